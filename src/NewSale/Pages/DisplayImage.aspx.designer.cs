@@ -1,0 +1,34 @@
+namespace WebApplication.Pages
+{
+    public partial class DisplayImageControl
+    {
+        protected global::DevExpress.Web.ASPxFormLayout AddCommentFormLayout;
+        protected global::DevExpress.Web.ASPxDateEdit fFromDate;
+        protected global::DevExpress.Web.ASPxDateEdit fToDate;
+        protected global::DevExpress.Web.ASPxComboBox cbRegion;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsRegion;
+        protected global::DevExpress.Web.ASPxComboBox cbCity;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsCity;
+        protected global::DevExpress.Web.ASPxComboBox cbAccount;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsAccount;
+        protected global::DevExpress.Web.ASPxComboBox cbOutlet;
+        protected global::System.Web.UI.WebControls.ObjectDataSource obsgetOutlet;
+        protected global::DevExpress.Web.ASPxComboBox cbProduct;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsProduct;
+        protected global::DevExpress.Web.ASPxComboBox cbLearder;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsLeader;
+        protected global::DevExpress.Web.ASPxComboBox cbEmployee;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsEmployee;
+        protected global::DevExpress.Web.ASPxRadioButtonList OptionRadioButtonList;
+        protected global::DevExpress.Web.ASPxButton FilterButton;
+        protected global::DevExpress.Web.ASPxCallbackPanel ExportASPxCallbackPanel;
+        protected global::DevExpress.Web.PanelContent PanelContent2;
+        protected global::DevExpress.Web.ASPxCallbackPanel ASPxCallbackPanel1;
+        protected global::DevExpress.Web.ASPxButton btnDownload;
+        protected global::DevExpress.Web.ASPxHyperLink hpExport;
+        protected global::DevExpress.Web.ASPxGridView gvSale;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsSale;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsEOutlets;
+        protected global::DevExpress.Web.ASPxLabel lbDelId;
+    }
+}

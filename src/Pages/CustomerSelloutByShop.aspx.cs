@@ -1,0 +1,368 @@
+namespace WebApplication.Pages
+{
+    using DevExpress.Utils;
+    using DevExpress.Web;
+    using LogicTier;
+    using LogicTier.Controllers;
+    using System;
+    using System.Data;
+    using System.Linq;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+    using WebApplication.Code;
+
+    public partial class CustomerSelloutByShop : Code.Permission
+    {
+        #region Properties        
+        public string Last_Year_Amt = "";
+        public string TargetQty = "";
+        public string Day = "";
+        public string Last_Amt = "";
+        public string Last_Year_Qty = "";
+        public string Result_Amt = "";
+        public string Result_Qty = "";
+        public string TargetAmt = "";
+        public string LineAmt = "";
+        public string ColumnAmt = "";
+        public string LineQty = "";
+        public string ColumnQty = "";
+        public string Range = "";
+        public string QtyAT = "";
+        public string AmtAT = "";
+        public string QtyALY = "";
+        public string AmtALY = "";
+        #endregion
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Request.QueryString["p"] != null && Request.QueryString["sp"] != null && Request.QueryString["cm"] != null && Request.QueryString["cy"] != null)
+            {
+                var product = Convert.ToString(Request.QueryString["p"]);
+                var shop = Convert.ToString(Request.QueryString["sp"]);
+                var month = Convert.ToString(Request.QueryString["cm"]);
+                var year = Convert.ToString(Request.QueryString["cy"]);
+                bind(Convert.ToInt32(month), Convert.ToInt32(year), Convert.ToInt32(shop), product);
+            }
+        }
+        private void bind(int? Month, int? Year, int? ShopId, string Product)
+        {
+                string userSellout = userInfo.UserName == "QUARIZA" ? "Hitachi" : userInfo.UserName;
+                DataTable listSellout = new SaleOutBL().customer_getSellout_ByShop(userSellout, Year, Month, null, null, null, null, Product, null, ShopId);
+                if (listSellout != null && listSellout.Rows.Count > 0)
+                {
+                    DataView dview = new DataView(listSellout) { RowFilter = "DataGroup='Amt'" };
+                    DataTable dt = dview.ToTable();
+                    dview.RowFilter = "DataGroup='Qty'";
+                    DataTable dt2 = dview.ToTable();
+                    // add rows   
+                    DataTable tempDt = new DataTable();
+                    for (int k = 0; k < dt.Columns.Count; k++)
+                    {
+                        tempDt.Columns.Add(dt.Columns[k].ColumnName, typeof(string));
+                    }
+                    // add rows from dt(data) to tempdt
+                    DataRow[] target = dt.Select("DataGroup='Amt' and Range='Target'");
+                    if (target.Count() > 0)
+                    {
+                        DataRow dr1 = tempDt.NewRow();
+                        for (int k = 0; k < dt.Columns.Count; k++)
+                        {
+                            if (k >= 5)
+                            {
+                                dr1[k] = Util.ToString(target[0][k]) != "" ? Convert.ToInt32(target[0][k]).ToString("#,##").Replace(".", ",") : "";
+                            }
+                            else
+                            {
+                                dr1[k] = target[0][k];
+                            }
+                        }
+                        tempDt.Rows.Add(dr1);
+                    }
+
+                    DataRow[] result = dt.Select("DataGroup='Amt' and Range='Result'");
+                    if (result.Count() > 0)
+                    {
+                        DataRow dr2 = tempDt.NewRow();
+                        for (int k = 0; k < dt.Columns.Count; k++)
+                        {
+                            if (k >= 5)
+                            {
+                                dr2[k] = Util.ToString(result[0][k]) != "" ? Convert.ToInt32(result[0][k]).ToString("#,##").Replace(".", ",") : "";
+                            }
+                            else
+                            {
+                                dr2[k] = result[0][k];
+                            }
+                        }
+                        tempDt.Rows.Add(dr2);
+
+                        // AT
+                        DataRow drAT = tempDt.NewRow();
+                        if (target.Count() > 0)
+                        {
+                            for (int k = 0; k < dt.Columns.Count; k++)
+                            {
+                                if (k >= 5)
+                                {
+                                    try
+                                    {
+                                        drAT[k] = String.Format("{0}{1}", Math.Round(Convert.ToDecimal(result[0][k]) / Convert.ToDecimal(target[0][k]) * 100, 1), "%").Replace(",0%", "%");
+                                    }
+                                    catch
+                                    {
+                                        drAT[k] = "-";
+                                    }
+                                }
+                                else if (k == 4)
+                                {
+                                    drAT[k] = "AT%";
+                                }
+                                else
+                                {
+                                    drAT[k] = target[0][k];
+                                }
+                            }
+                        }
+                        tempDt.Rows.Add(drAT);
+                    }
+
+                    DataRow[] lastyear = dt.Select("DataGroup='Amt' and Range='Lastyear'");
+                    if (lastyear.Count() > 0)
+                    {
+                        DataRow dr3 = tempDt.NewRow();
+                        for (int k = 0; k < dt.Columns.Count; k++)
+                        {
+                            if (k >= 5)
+                            {
+                                dr3[k] = Util.ToString(lastyear[0][k]) != "" ? Convert.ToInt32(lastyear[0][k]).ToString("#,##").Replace(".", ",") : "";
+                            }
+                            else
+                            {
+                                dr3[k] = lastyear[0][k];
+                            }
+                        }
+                        DataRow drALY = tempDt.NewRow();
+                        if (target.Count() > 0)
+                        {
+                            for (int k = 0; k < dt2.Columns.Count; k++)
+                            {
+                                if (k >= 5)
+                                {
+                                    try
+                                    {
+                                        drALY[k] = String.Format("{0}{1}", Math.Round(Convert.ToDecimal(result[0][k]) / Convert.ToDecimal(lastyear[0][k]) * 100, 1), "%").Replace(",0%", "%");
+                                    }
+                                    catch
+                                    {
+                                        drALY[k] = "-";
+                                    }
+                                }
+                                else if (k == 4)
+                                {
+                                    drALY[k] = "ALY%";
+                                }
+                                else
+                                {
+                                    drALY[k] = result[0][k];
+                                }
+                            }
+                        }
+                        tempDt.Rows.Add(dr3);
+                        tempDt.Rows.Add(drALY);
+                    }
+                    //
+                    grData.DataSource = tempDt;
+                    grData.DataBind();
+
+                    // add rows   
+                    DataTable tempDt2 = new DataTable();
+                    for (int k = 0; k < dt2.Columns.Count; k++)
+                    {
+                        tempDt2.Columns.Add(dt2.Columns[k].ColumnName, typeof(string));
+                    }
+                    // add rows from dt(data) to tempdt
+                    DataRow[] target2 = dt2.Select("DataGroup='Qty' and Range='Target'");
+                    if (target2.Count() > 0)
+                    {
+                        DataRow dr1 = tempDt2.NewRow();
+                        for (int k = 0; k < dt2.Columns.Count; k++)
+                        {
+                            dr1[k] = target2[0][k];
+                        }
+                        tempDt2.Rows.Add(dr1);
+                    }
+
+                    DataRow[] result2 = dt2.Select("DataGroup='Qty' and Range='Result'");
+                    if (result2.Count() > 0)
+                    {
+                        DataRow dr2 = tempDt2.NewRow();
+                        for (int k = 0; k < dt2.Columns.Count; k++)
+                        {
+                            dr2[k] = result2[0][k];
+                        }
+                        tempDt2.Rows.Add(dr2);
+
+                        // AT
+                        DataRow drAT = tempDt2.NewRow();
+                        if (target2.Count() > 0)
+                        {
+                            for (int k = 0; k < dt2.Columns.Count; k++)
+                            {
+                                if (k >= 5)
+                                {
+                                    try
+                                    {
+                                        drAT[k] = String.Format("{0}{1}", Math.Round(Convert.ToDecimal(result2[0][k]) / Convert.ToDecimal(target2[0][k]) * 100, 1), "%").Replace(",0%", "%");
+                                    }
+                                    catch
+                                    {
+                                        drAT[k] = "-";
+                                    }
+                                }
+                                else if (k == 4)
+                                {
+                                    drAT[k] = "AT%";
+                                }
+                                else
+                                {
+                                    drAT[k] = target2[0][k];
+                                }
+                            }
+                        }
+                        tempDt2.Rows.Add(drAT);
+                    }
+
+                    DataRow[] lastyear2 = dt2.Select("DataGroup='Qty' and Range='Lastyear'");
+                    if (lastyear2.Count() > 0)
+                    {
+                        DataRow dr3 = tempDt2.NewRow();
+                        for (int k = 0; k < dt2.Columns.Count; k++)
+                        {
+                            dr3[k] = lastyear2[0][k];
+                        }
+                        DataRow drALY = tempDt2.NewRow();
+                        if (target2.Count() > 0)
+                        {
+                            for (int k = 0; k < dt2.Columns.Count; k++)
+                            {
+                                if (k >= 5)
+                                {
+                                    try
+                                    {
+                                        drALY[k] = String.Format("{0}{1}", Math.Round(Convert.ToDecimal(result2[0][k]) / Convert.ToDecimal(lastyear2[0][k]) * 100, 1), "%").Replace(",0%", "%");
+                                    }
+                                    catch
+                                    {
+                                        drALY[k] = "-";
+                                    }
+                                }
+                                else if (k == 4)
+                                {
+                                    drALY[k] = "ALY%";
+                                }
+                                else
+                                {
+                                    drALY[k] = target2[0][k];
+                                }
+                            }
+                        }
+                        tempDt2.Rows.Add(dr3);
+                        tempDt2.Rows.Add(drALY);
+                    }
+                    //
+                    grDataQty.DataSource = tempDt2;
+                    grDataQty.DataBind();
+
+                    try
+                    {
+                        lbqdealer.Text = Convert.ToString(dt.Rows[0][2]);
+                        lbqprovince.Text = Convert.ToString(dt.Rows[0][1]);
+                        lbqshopname.Text = Convert.ToString(dt.Rows[0][3]);
+                    }
+                    catch
+                    {
+                    }
+                    try
+                    {
+                        lbadealer.Text = Convert.ToString(dt2.Rows[0][2]);
+                        lbaprovince.Text = Convert.ToString(dt2.Rows[0][1]);
+                        lbashopname.Text = Convert.ToString(dt2.Rows[0][3]);
+                    }
+                    catch
+                    {
+                    }
+                    addColumns(grData, grDataQty, dt, dt2);
+                    chart(Year, Month, ShopId, Product);
+                }
+                else
+                {
+                    grData.DataSource = null;
+                    grData.DataBind();
+
+                    grDataQty.DataSource = null;
+                    grDataQty.DataBind();
+                }
+        }
+        public static void addColumns(ASPxGridView gr, ASPxGridView gr2, DataTable dt, DataTable dt2)
+        {
+            try
+            {
+                gr.Settings.ShowFooter = true;
+                for (int i = 4; i < dt.Columns.Count; i++)
+                {
+                    GridViewDataTextColumn col = new GridViewDataTextColumn();
+                    col.Caption = dt.Columns[i].ColumnName;
+                    if (i <= 4)
+                    {
+                        col.FixedStyle = GridViewColumnFixedStyle.Left;
+                    }
+                    col.FieldName = dt.Columns[i].ColumnName;
+                    col.HeaderStyle.HorizontalAlign = HorizontalAlign.Center;
+                    col.HeaderStyle.VerticalAlign = VerticalAlign.Middle;
+                    col.CellStyle.VerticalAlign = VerticalAlign.Middle;
+                    col.CellStyle.HorizontalAlign = HorizontalAlign.Center;
+                    col.CellStyle.Wrap = DefaultBoolean.True;
+                    col.PropertiesEdit.DisplayFormatString = "{0:#,##}";
+                    col.PropertiesEdit.EncodeHtml = false;
+                    col.Settings.AllowHeaderFilter = DefaultBoolean.True;
+                    col.VisibleIndex = i;
+                    gr.Columns.Add(col);
+                }
+                // 2
+                gr2.Settings.ShowFooter = true;
+                if (dt2 != null && dt2.Rows.Count > 0)
+                {
+                    for (int i = 4; i < dt2.Columns.Count; i++)
+                    {
+                        GridViewDataTextColumn col = new GridViewDataTextColumn();
+                        col.Caption = dt2.Columns[i].ColumnName;
+                        if (i <= 4)
+                        {
+                            col.FixedStyle = GridViewColumnFixedStyle.Left;
+                        }
+                        col.FieldName = dt2.Columns[i].ColumnName;
+                        col.HeaderStyle.HorizontalAlign = HorizontalAlign.Center;
+                        col.HeaderStyle.VerticalAlign = VerticalAlign.Middle;
+                        col.CellStyle.VerticalAlign = VerticalAlign.Middle;
+                        col.CellStyle.HorizontalAlign = HorizontalAlign.Center;
+                        col.CellStyle.Wrap = DefaultBoolean.True;
+                        col.PropertiesEdit.DisplayFormatString = "{0:#,##}";
+                        col.PropertiesEdit.EncodeHtml = false;
+                        col.Settings.AllowHeaderFilter = DefaultBoolean.True;
+                        col.VisibleIndex = i;
+                        gr2.Columns.Add(col);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+        protected void aspCallbackPanel_Callback(object sender, CallbackEventArgsBase e)
+        {
+            aspCallbackPanel.JSProperties["cpAlert"] = "";
+            var funcs = e.Parameter.Split('|');
+            bind(Convert.ToInt32(Request.QueryString["cm"]), Convert.ToInt32(Request.QueryString["cy"]), Convert.ToInt32(Request.QueryString["sp"]), Convert.ToString(Request.QueryString["p"]));
+        }
+    }
+}

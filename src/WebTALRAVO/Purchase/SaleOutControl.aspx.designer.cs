@@ -1,0 +1,52 @@
+namespace WebApplication.Pages
+{
+    public partial class SaleOutControl
+    {
+        protected global::DevExpress.Web.ASPxFormLayout AddCommentFormLayout;
+        protected global::DevExpress.Web.ASPxDateEdit fFromDate;
+        protected global::DevExpress.Web.ASPxDateEdit fToDate;
+        protected global::DevExpress.Web.ASPxComboBox cbRegion;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsRegion;
+        protected global::DevExpress.Web.ASPxComboBox cbCity;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsCity;
+        protected global::DevExpress.Web.ASPxComboBox cbAccount;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsAccount;
+        protected global::DevExpress.Web.ASPxComboBox cbOutlet;
+        protected global::System.Web.UI.WebControls.ObjectDataSource obsgetOutlet;
+        protected global::DevExpress.Web.ASPxComboBox cbLearder;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsLeader;
+        protected global::DevExpress.Web.ASPxComboBox cbEmployee;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsEmployee;
+        protected global::DevExpress.Web.ASPxComboBox cbProduct;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsProduct;
+        protected global::DevExpress.Web.ASPxComboBox cbRange;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsRange;
+        protected global::DevExpress.Web.ASPxComboBox cbCapacity;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsCapacity;
+        protected global::DevExpress.Web.ASPxComboBox cbType;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsType;
+        protected global::DevExpress.Web.ASPxComboBox cbModel;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsModel;
+        protected global::DevExpress.Web.ASPxRadioButtonList radioButtonList;
+        protected global::DevExpress.Web.ASPxRadioButtonList OptionRadioButtonList;
+        protected global::DevExpress.Web.ASPxCheckBox chkDumplicate;
+        protected global::DevExpress.Web.ASPxButton FilterButton;
+        protected global::DevExpress.Web.ASPxButton btImport;
+        protected global::DevExpress.Web.ASPxCallbackPanel ASPxCallbackPanel1;
+        protected global::ExportToolbar.ToolbarExport ToolbarExport1;
+        protected global::DevExpress.Web.ASPxGridViewExporter ASPxGridViewExporter1;
+        protected global::DevExpress.Web.ASPxButton btnSelectAll;
+        protected global::DevExpress.Web.ASPxButton btnSelectAllOnPage;
+        protected global::DevExpress.Web.ASPxButton btnUnselectAll;
+        protected global::DevExpress.Web.ASPxButton btnConfirm;
+        protected global::DevExpress.Web.ASPxGridView gvSale;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsSale;
+        protected global::System.Web.UI.WebControls.ObjectDataSource odsEOutlets;
+        protected global::DevExpress.Web.ASPxPopupControl pcImport;
+        protected global::DevExpress.Web.ASPxPanel Panel1;
+        protected global::DevExpress.Web.ASPxFormLayout ASPxFormLayout1;
+        protected global::DevExpress.Web.ASPxUploadControl UploadControl;
+        protected global::DevExpress.Web.ASPxButton btOK;
+        protected global::DevExpress.Web.ASPxButton btCancel;
+    }
+}
