@@ -30,7 +30,7 @@ namespace WebApplication.Pages.Account
             {
                 // Validate the user password
                 User user = new UserBL().Login(UserName.Text);
-                byte[] hashedPassword = User.HashPassword(Password.Text.Trim());
+                byte[] hashedPassword = LogicTier.Models.User.HashPassword(Password.Text.Trim());
 
                 // User logon status 
                 if (user != null)
@@ -38,7 +38,7 @@ namespace WebApplication.Pages.Account
                     if (Convert.ToBase64String(hashedPassword).Equals(Convert.ToBase64String(user.Password)))
                     {
                         //Set session
-                        Employee em = getUserInfo(user.UserName);
+                        LogicTier.Models.Employee em = getUserInfo(user.UserName);
                         if (em != null)
                         {
                             Session["UserInfo"] = em; // User infomation                    
@@ -50,7 +50,7 @@ namespace WebApplication.Pages.Account
                         }
 
                         //Check position
-                        string pos = ((Employee)Session["UserInfo"]).Position;
+                        string pos = ((LogicTier.Models.Employee)Session["UserInfo"]).Position;
 
                         if (pos.ToUpper() == "PC")
                         {
@@ -87,7 +87,7 @@ namespace WebApplication.Pages.Account
         /// </summary>
         /// <param name="userName"></param>
         /// <returns></returns>
-        private Employee getUserInfo(string userName)
+        private LogicTier.Models.Employee getUserInfo(string userName)
         {
             try
             {

@@ -17,5 +17,24 @@ namespace WebApplication.Pages.PCDesktop
                 load();
             }
         }
+
+        private void load()
+        {
+            LogicTier.Models.Employee em = new EmployeeBL().getByUserName(userInfo.UserName);
+            ltr1.Text = em.EmployeeName;
+            ltr2.Text = em.Position;
+            lb0.Text = em.EmployeeCode;
+            lb1.Text = em.EmployeeName;
+            lb2.Text = em.Sex == null ? "" : (em.Sex.Value ? "Nam" : "Nữ");
+            ltrdate1.Text = em.Birthday?.ToString("dd/MM/yyyy");
+            lb3.Text = em.IdNumber;
+            lb4.Text = em.Phone;
+            lb5.Text = em.Email;
+            lb6.Text = em.Address;
+            lb7.Text = em.AccountName;
+            lb8.Text = em.ParentName;
+            lb9.Text = em.UserName;
+            hdfKey.Set("EmployeeId", em.EmployeeId);
+        }
     }
 }
