@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using LogicTier.Helper;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>A browser session on the site that run.sh started on http://127.0.0.1:8080/.</summary>
+    public class Site : IDisposable
+    {
+        public const string Base = "http://127.0.0.1:8080";
+        private readonly HttpClient client;
+        public string Html { get; private set; }
+        public HttpResponseMessage Response { get; private set; }
+        public string Url { get; private set; }
+
+        public Site()
+        {
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
+            client.Timeout = TimeSpan.FromMinutes(3);
+        }
+
+        public static string Root
+        {
+            get
+            {
+                var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+                while (!File.Exists(Path.Combine(dir.FullName, "run.sh"))) dir = dir.Parent;
+                return dir.FullName;
+            }
+        }
+
+        /// <summary>Points the business layer at the started site's database.</summary>
+        public static void UseSiteDatabase()
+        {
+            SqlHelper.ConnectionString = "Data Source=" + Path.Combine(Root, "src", "App_Data", "talravo.db");
+        }
+
+        private void Read(HttpResponseMessage response)
+        {
+            Response = response;
+            Html = Encoding.UTF8.GetString(response.Content.ReadAsByteArrayAsync().Result);
+        }
+
+        public HttpResponseMessage Get(string url)
+        {
+            Url = url;
+            Read(client.GetAsync(Base + url).Result);
+            return Response;
+        }
+
+        /// <summary>The form fields of the page: hidden ones and inputs with a value.</summary>
+        public Dictionary<string, string> Fields()
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*>"))
+            {
+                var name = Regex.Match(m.Value, "name=\"([^\"]+)\"");
+                var type = Regex.Match(m.Value, "type=\"([^\"]+)\"");
+                if (!name.Success || (type.Success && (type.Groups[1].Value == "submit" || type.Groups[1].Value == "file"))) continue;
+                var value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                fields[name.Groups[1].Value] = value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : "";
+            }
+            return fields;
+        }
+
+        /// <summary>Posts the page back with its hidden fields, the given values and event target.</summary>
+        public HttpResponseMessage Post(Dictionary<string, string> values, string eventTarget = "", string eventArgument = "")
+        {
+            var fields = Fields();
+            fields["__EVENTTARGET"] = eventTarget;
+            fields["__EVENTARGUMENT"] = eventArgument;
+            foreach (var kv in values) fields[kv.Key] = kv.Value;
+            Read(client.PostAsync(Base + Url, new FormUrlEncodedContent(fields)).Result);
+            return Response;
+        }
+
+        public string Location
+        {
+            get { return Response.Headers.Location == null ? null : Response.Headers.Location.OriginalString; }
+        }
+
+        public void SignIn(string userName, string password)
+        {
+            Get("/Pages/Account/Login.aspx");
+            Post(new Dictionary<string, string> { { "UserName", userName }, { "Password", password }, { "btSignIn", "Đăng nhập" } });
+            Assert.Equal(HttpStatusCode.Found, Response.StatusCode);
+        }
+
+        public void Dispose() { client.Dispose(); }
+    }
+}
