@@ -21,6 +21,7 @@ CREATE TABLE Employee (
     Email TEXT,
     Address TEXT,
     Pic BLOB,
+    ShiftType TEXT,
     Deleted INTEGER NOT NULL DEFAULT 0
 );
 
@@ -38,6 +39,142 @@ CREATE TABLE Menu (
     Position TEXT,
     SortOrder INTEGER NOT NULL DEFAULT 0
 );
+
+-- Positions by rank: a lower Level is a higher rank (the possible parents of a position).
+CREATE TABLE Position (
+    Position TEXT PRIMARY KEY COLLATE NOCASE,
+    PositionName TEXT,
+    Level INTEGER
+);
+
+-- Regions, cities and districts offered by the combos (outlets add their own values).
+CREATE TABLE Location (
+    LocationId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Region TEXT,
+    City TEXT,
+    District TEXT
+);
+
+-- Dealers (the "Account" of an outlet, ObjectId).
+CREATE TABLE ObjectData (
+    ObjectId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ObjectName TEXT,
+    AccountId INTEGER REFERENCES Account(AccountId)
+);
+
+-- Coordinates are DOUBLE: Mono.Data.Sqlite reads a REAL column as a float (System.Single).
+CREATE TABLE Outlet (
+    ShopId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopCode TEXT NOT NULL,
+    ShopName TEXT,
+    AccountId INTEGER REFERENCES Account(AccountId),
+    ObjectId INTEGER,
+    Area TEXT,
+    Region TEXT,
+    City TEXT,
+    District TEXT,
+    Address TEXT,
+    Latitude DOUBLE,
+    Longitude DOUBLE,
+    Pic BLOB,
+    IsDelete INTEGER NOT NULL DEFAULT 0,
+    StatusName TEXT,
+    ShopNotice TEXT,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    UpdateDate DATETIME,
+    Deleted INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE EmployeeActivity (
+    ActivityId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    ActivityType TEXT NOT NULL,
+    ActivityDate DATETIME,
+    Description TEXT
+);
+
+CREATE TABLE EmployeeByShop (
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    ShopId INTEGER NOT NULL REFERENCES Outlet(ShopId),
+    ActiveDate DATETIME NOT NULL,
+    CatId INTEGER,
+    CatName TEXT,
+    PRIMARY KEY (EmployeeId, ShopId, ActiveDate)
+);
+
+-- Product categories ("Product"); Products.Product names one of them.
+CREATE TABLE ProductMaster (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    Product TEXT NOT NULL UNIQUE COLLATE NOCASE
+);
+
+CREATE TABLE Products (
+    ProductId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Product TEXT,
+    Model TEXT NOT NULL,
+    Capacity TEXT,
+    Range TEXT,
+    Type TEXT,
+    Description TEXT,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    IsNew INTEGER NOT NULL DEFAULT 0,
+    RangeSellout TEXT,
+    RangeDisplay TEXT,
+    GroupRange TEXT
+);
+
+-- Bulk-copy targets of the imports (ActiveDate is the month's text 'yyyy-MM-01', or 'yyyy-MM').
+CREATE TABLE ListedPrice (
+    ListedPriceId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProductId INTEGER NOT NULL,
+    ActiveDate TEXT NOT NULL,
+    Price NUMERIC,
+    RefePrice NUMERIC
+);
+
+CREATE TABLE TargetForincentive (
+    TargetId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL,
+    ActiveDate TEXT NOT NULL,
+    targetamount NUMERIC,
+    Range TEXT,
+    UNIQUE (EmployeeId, ActiveDate, Range) ON CONFLICT REPLACE
+);
+
+CREATE TABLE OutletByMonth (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL,
+    ActiveDate TEXT NOT NULL
+);
+
+CREATE TABLE ProductTarget (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ActiveDate TEXT NOT NULL,
+    ShopId INTEGER NOT NULL,
+    ProductId INTEGER,
+    ProductName TEXT,
+    RangeSellout TEXT,
+    TargetQty INTEGER,
+    TargetAmt NUMERIC,
+    ProductIndex INTEGER,
+    SelloutIndex INTEGER,
+    DisplayIndex INTEGER
+);
+
+CREATE TABLE OutletActivity (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL,
+    ActiveDate TEXT NOT NULL
+);
+
+INSERT INTO Position (Position, PositionName, Level) VALUES
+    ('Admin', 'Admin', 1), ('PM', 'Project manager', 2), ('Sup', 'Supervisor', 3),
+    ('Leader', 'Leader', 4), ('PC', 'PC', 5), ('CUSTOMER', 'Customer', NULL);
+
+INSERT INTO Location (Region, City) VALUES
+    ('Miền Bắc', 'Hà Nội'), ('Miền Bắc', 'Hải Phòng'), ('Miền Trung', 'Đà Nẵng'),
+    ('Miền Nam', 'Hồ Chí Minh'), ('Miền Nam', 'Cần Thơ');
 
 -- The one admin account of a new site: admin / Admin@123 (SHA-256 of the password).
 INSERT INTO Account (AccountId, AccountName) VALUES (1, 'TALRAVO');

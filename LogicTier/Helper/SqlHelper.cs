@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Mono.Data.Sqlite;
@@ -91,7 +92,7 @@ namespace LogicTier.Helper
         private static object ToDb(object value)
         {
             if (value == null) return DBNull.Value;
-            if (value is DateTime) return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss");
+            if (value is DateTime) return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             if (value is bool) return (bool)value ? 1 : 0;
             return value;
         }
@@ -182,10 +183,10 @@ namespace LogicTier.Helper
             if (value == null || value == DBNull.Value) return null;
             Type target = Nullable.GetUnderlyingType(type) ?? type;
             if (target.IsInstanceOfType(value)) return value;
-            if (target == typeof(DateTime)) return Convert.ToDateTime(value);
+            if (target == typeof(DateTime)) return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
             if (target == typeof(bool)) return Convert.ToInt64(value) != 0;
             if (target == typeof(Guid)) return new Guid(value.ToString());
-            return Convert.ChangeType(value, target);
+            return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
         }
     }
 }

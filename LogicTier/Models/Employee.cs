@@ -22,5 +22,6 @@ namespace LogicTier.Models
         public string Email { get; set; }
         public string Address { get; set; }
         public byte[] Pic { get; set; }
+        public string ShiftType { get; set; }
     }
 }
