@@ -187,3 +187,13 @@ INSERT INTO Menu (MenuId, ParentId, MenuName, Url, Position, SortOrder) VALUES
     (1, NULL, 'Hồ sơ', '~/Pages/PCDesktop/PCProfile.aspx', 'PCDesktop', 1),
     (2, NULL, 'Bán hàng', '~/Pages/PCDesktop/PCSaleOut.aspx', 'PCDesktop', 2),
     (3, NULL, 'Chấm công', '~/Pages/PCDesktop/PCAttendance.aspx', 'PCDesktop', 3);
+
+CREATE TABLE TimeShift (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShiftName TEXT NOT NULL,
+    FromTime TEXT,
+    ToTime TEXT,
+    AccountId INTEGER REFERENCES Account(AccountId)
+);
+INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
+    ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);

@@ -1,7 +1,10 @@
-// Stand-in for the DevExpress ASP.NET editors (commercial, not served here): only the
-// members this site uses, rendered as plain HTML controls.
+// Stand-in for DevExpress editors (commercial, not served here): only the members this site uses, rendered as plain HTML controls.
 using System;
+using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -17,15 +20,18 @@ namespace DevExpress.Web
     public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
 
     /// <summary>A text editor that takes part in the page's validation through its Validation event.</summary>
-    public class ASPxTextBox : TextBox, IValidator
+    public class ASPxTextBox : TextBox, IValidator, IDxEditor
     {
         public event EventHandler<ValidationEventArgs> Validation;
         public string ErrorMessage { get; set; }
         public bool IsValid { get; set; } = true;
-        public object Value
+        public string ClientInstanceName { get; set; }
+        public string NullText { get; set; }
+
+        public virtual object Value
         {
             get { return string.IsNullOrEmpty(Text) ? null : Text; }
-            set { Text = value == null ? "" : value.ToString(); }
+            set { Text = value == null || value is DBNull ? "" : Convert.ToString(value, CultureInfo.CurrentCulture); }
         }
 
         protected override void OnInit(EventArgs e)
@@ -36,25 +42,70 @@ namespace DevExpress.Web
 
         public void Validate()
         {
+            if (Validation == null) return;
             var args = new ValidationEventArgs { IsValid = true, Value = Value };
-            if (Validation != null) Validation(this, args);
+            Validation(this, args);
             IsValid = args.IsValid;
             ErrorMessage = args.ErrorText;
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!string.IsNullOrEmpty(NullText)) writer.AddAttribute("placeholder", NullText);
+            base.AddAttributesToRender(writer);
         }
 
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
             if (!IsValid)
-                writer.Write("<span class=\"dxeError\">" + System.Web.HttpUtility.HtmlEncode(ErrorMessage) + "</span>");
+                writer.Write("<span class=\"dxeError\">" + HttpUtility.HtmlEncode(ErrorMessage) + "</span>");
         }
     }
 
     public class ASPxButtonEdit : ASPxTextBox { }
 
-    /// <summary>A button; with CausesValidation it raises Click only when the page is valid.</summary>
+    /// <summary>A multi-line text editor.</summary>
+    public class ASPxMemo : ASPxTextBox
+    {
+        public ASPxMemo() { TextMode = TextBoxMode.MultiLine; }
+
+        // Written by hand: Mono indents the text after <textarea>, which would add a tab on every postback.
+        protected override void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<textarea name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" id=\"" + ClientID + "\""
+                + (Rows > 0 ? " rows=\"" + Rows + "\"" : "") + (Columns > 0 ? " cols=\"" + Columns + "\"" : "")
+                + (ReadOnly ? " readonly=\"readonly\"" : "") + (Enabled ? "" : " disabled=\"disabled\"")
+                + (string.IsNullOrEmpty(NullText) ? "" : " placeholder=\"" + HttpUtility.HtmlAttributeEncode(NullText) + "\"")
+                + ">\r\n" + HttpUtility.HtmlEncode(Text) + "</textarea>");
+        }
+    }
+
+    public class ASPxLabel : Label { }
+
+    /// <summary>A button; with CausesValidation it raises Click only when the page is valid.
+    /// AutoPostBack="false" makes it a plain client button that runs only OnClientClick.</summary>
     public class ASPxButton : Button
     {
+        [DefaultValue(true)]
+        public bool AutoPostBack
+        {
+            get { object o = ViewState["AutoPostBack"]; return o == null || (bool)o; }
+            set { ViewState["AutoPostBack"] = value; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (AutoPostBack) { base.AddAttributesToRender(writer); return; }
+            string script = OnClientClick;
+            bool submit = UseSubmitBehavior;
+            OnClientClick = (string.IsNullOrEmpty(script) ? "" : script.TrimEnd(';') + ";") + "return false;";
+            UseSubmitBehavior = false;
+            base.AddAttributesToRender(writer);
+            OnClientClick = script;
+            UseSubmitBehavior = submit;
+        }
+
         protected override void RaisePostBackEvent(string eventArgument)
         {
             if (CausesValidation)
@@ -63,6 +114,168 @@ namespace DevExpress.Web
                 if (!Page.IsValid) return;
             }
             OnClick(EventArgs.Empty);
+            OnCommand(new CommandEventArgs(CommandName, CommandArgument));
+        }
+    }
+
+    /// <summary>A check box; Value is its Checked state as an object (for data binding).</summary>
+    public class ASPxCheckBox : CheckBox, IDxEditor
+    {
+        public bool ReadOnly
+        {
+            get { object o = ViewState["ReadOnly"]; return o != null && (bool)o; }
+            set { ViewState["ReadOnly"] = value; }
+        }
+
+        public object Value
+        {
+            get { return Checked; }
+            set { Checked = value != null && !(value is DBNull) && Convert.ToBoolean(value, CultureInfo.InvariantCulture); }
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (ReadOnly) InputAttributes["onclick"] = "return false;";
+            base.Render(writer);
+        }
+    }
+
+    public enum EditFormat { Date, DateTime, Time, Custom }
+
+    /// <summary>A date editor: a text input holding the date as yyyy-MM-dd (or EditFormatString), parsed back on postback.</summary>
+    public class ASPxDateEdit : TextBox, IDxEditor
+    {
+        static readonly string[] Formats = { "yyyy-MM-dd", "yyyy-MM-dd HH:mm", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-ddTHH:mm", "yyyy-MM", "dd/MM/yyyy", "MM/yyyy" };
+
+        public string DisplayFormatString { get; set; }
+        public string EditFormatString { get; set; }
+        public EditFormat EditFormat { get; set; }
+        public string ClientInstanceName { get; set; }
+
+        /// <summary>The date, or DateTime.MinValue when empty.</summary>
+        public DateTime Date
+        {
+            get { object o = ViewState["Date"]; return o == null ? DateTime.MinValue : (DateTime)o; }
+            set { if (value == DateTime.MinValue) ViewState.Remove("Date"); else ViewState["Date"] = value; }
+        }
+
+        public object Value
+        {
+            get { return ViewState["Date"]; }
+            set
+            {
+                if (value == null || value is DBNull) { ViewState.Remove("Date"); return; }
+                if (value is DateTime) { Date = (DateTime)value; return; }
+                Text = Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+        }
+
+        string CurrentFormat
+        {
+            get
+            {
+                string f = !string.IsNullOrEmpty(EditFormatString) ? EditFormatString : DisplayFormatString;
+                if (string.IsNullOrEmpty(f)) return EditFormat == EditFormat.DateTime ? "yyyy-MM-dd HH:mm" : "yyyy-MM-dd";
+                int start = f.IndexOf("{0:", StringComparison.Ordinal);
+                if (start >= 0) f = f.Substring(start + 3).TrimEnd('}');
+                return f;
+            }
+        }
+
+        public override string Text
+        {
+            get { object o = ViewState["Date"]; return o == null ? "" : ((DateTime)o).ToString(CurrentFormat, CultureInfo.InvariantCulture); }
+            set
+            {
+                DateTime d;
+                string s = (value ?? "").Trim();
+                if (s.Length == 0) ViewState.Remove("Date");
+                else if (DateTime.TryParseExact(s, CurrentFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out d)
+                    || DateTime.TryParseExact(s, Formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out d)
+                    || DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d)
+                    || DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out d))
+                    ViewState["Date"] = d;
+                else ViewState.Remove("Date");
+            }
+        }
+
+        protected override bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string posted = postCollection[postDataKey];
+            if (posted == null || ReadOnly || !Enabled) return false;
+            string old = Text;
+            Text = posted;
+            return old != Text;
+        }
+    }
+
+    public class BinaryImageEditingSettings
+    {
+        public bool Enabled { get; set; }
+    }
+
+    /// <summary>An image shown from bytes kept in ViewState. With EditingSettings-Enabled="true" it also takes an uploaded file.</summary>
+    public class ASPxBinaryImage : Image, IDxEditor
+    {
+        readonly BinaryImageEditingSettings editingSettings = new BinaryImageEditingSettings();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BinaryImageEditingSettings EditingSettings { get { return editingSettings; } }
+
+        /// <summary>Accepted for compatibility: the bytes are always kept in ViewState.</summary>
+        public bool StoreContentBytesInViewState { get; set; }
+        public bool ReadOnly { get; set; }
+
+        public byte[] ContentBytes
+        {
+            get { return ViewState["Bytes"] as byte[]; }
+            set { if (value == null || value.Length == 0) ViewState.Remove("Bytes"); else ViewState["Bytes"] = value; }
+        }
+
+        public object Value
+        {
+            get { return ContentBytes; }
+            set { ContentBytes = value as byte[]; }
+        }
+
+        bool AcceptsUpload { get { return editingSettings.Enabled && !ReadOnly; } }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (AcceptsUpload && Page != null && Page.IsPostBack)
+            {
+                HttpPostedFile file = Page.Request.Files[UniqueID];
+                if (file != null && file.ContentLength > 0)
+                {
+                    using (MemoryStream ms = new MemoryStream())
+                    {
+                        file.InputStream.CopyTo(ms);
+                        ContentBytes = ms.ToArray();
+                    }
+                }
+            }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (AcceptsUpload && Page != null && Page.Form != null) Page.Form.Enctype = "multipart/form-data";
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            byte[] bytes = ContentBytes;
+            writer.Write("<span id=\"" + ClientID + "\" class=\"dxBinaryImage\">");
+            if (bytes != null)
+            {
+                string mime = bytes.Length > 3 && bytes[0] == 0x89 && bytes[1] == 0x50 ? "image/png"
+                    : bytes.Length > 3 && bytes[0] == 0x47 && bytes[1] == 0x49 ? "image/gif" : "image/jpeg";
+                writer.Write("<img src=\"data:" + mime + ";base64," + Convert.ToBase64String(bytes) + "\" alt=\"\" />");
+            }
+            if (AcceptsUpload)
+                writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" />");
+            writer.Write("</span>");
         }
     }
 
@@ -71,4 +284,18 @@ namespace DevExpress.Web
 
     [ParseChildren(false), PersistChildren(true)]
     public class ASPxFormLayout : Panel { }
+
+    /// <summary>A captioned row of a form layout: the caption, then the controls written inside it.</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class LayoutItem : Panel
+    {
+        public string Caption { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (!string.IsNullOrEmpty(Caption))
+                writer.Write("<label class=\"dxflCaption\">" + HttpUtility.HtmlEncode(Caption) + "</label> ");
+            base.RenderContents(writer);
+        }
+    }
 }

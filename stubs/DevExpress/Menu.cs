@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress menu and hidden field: the members this site uses, plain HTML.
+// Stand-in for the DevExpress menu and hidden field (commercial, not served here): the members this site uses, plain HTML.
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;

@@ -149,5 +149,52 @@ namespace WebApplication.Pages
                 Response.End();
             }
         }
+
+        private void Shift()
+        {
+            DataTable dt = bindShift();
+            string fileName = string.Format("{0}_{1}_{2}.xlsx", "Shift", DateTime.Now.ToString("yyyyMMdd_HHmmss"), DateTime.Now.Millisecond);
+            string path = Server.MapPath("~/Content/Export/" + fileName);
+            using (ExcelPackage p = new ExcelPackage(new FileInfo(path)))
+            {
+                ExcelWorksheet sheet1 = p.Workbook.Worksheets.Add("Shift");
+                sheet1.Cells[1, 1].LoadFromDataTable(dt, true);
+                Permission.Border(sheet1, 1, 1, dt.Rows.Count + 1, dt.Columns.Count);
+                p.Save();
+            }
+            SendFile(path);
+        }
+
+        /// <summary>The sell-out target workbook (template_target.xlsx) of this month, laid out as the Outlets page's
+        /// target imports read it: month in C1, year in C2, rows from row 5 with the shop code in column 2.
+        /// Sheet 1 = the account's shops of the month, sheet 2 = their product targets.</summary>
+        private void ShopSaleOut()
+        {
+            DataSet ds = new OutletBL().Target_Export(DateTime.Now.Year, DateTime.Now.Month, userInfo.AccountId);
+            string fileName = string.Format("{0}_{1}_{2}.xlsx", "Target", DateTime.Now.ToString("yyyyMMdd_HHmmss"), DateTime.Now.Millisecond);
+            FileInfo template = new FileInfo(Server.MapPath("~/Content/template/template_target.xlsx"));
+            string path = Server.MapPath("~/Content/Export/" + fileName);
+            using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
+            {
+                for (int i = 0; i < 2 && i < ds.Tables.Count; i++)
+                {
+                    ExcelWorksheet sheet = p.Workbook.Worksheets[i + 1];
+                    sheet.Cells["C1"].Value = DateTime.Now.Month;
+                    sheet.Cells["C2"].Value = DateTime.Now.Year;
+                    sheet.Cells[5, 1].LoadFromDataTable(ds.Tables[i], false);
+                    Permission.Border(sheet, 4, 1, ds.Tables[i].Rows.Count + 4, ds.Tables[i].Columns.Count);
+                }
+                p.Save();
+            }
+            SendFile(path);
+        }
+
+        private void SendFile(string filePath)
+        {
+            Response.AppendHeader("content-disposition", "attachment; filename=" + System.IO.Path.GetFileName(filePath));
+            Response.ContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
+            Response.WriteFile(filePath);
+            Response.End();
+        }
     }
 }

@@ -197,7 +197,7 @@ namespace WebApplication.Pages
 
         private void employee()
         {
-            Employee emp = new EmployeeBL().getTopCode();
+            LogicTier.Models.Employee emp = new EmployeeBL().getTopCode();
             this.lbcode.Text = emp.EmployeeCode;
         }
 
@@ -729,8 +729,8 @@ namespace WebApplication.Pages
                             dt2.Columns.Add("targetamount", typeof(decimal));
                             dt2.Columns.Add("Range", typeof(string));
 
-                            List<Employee> employeeList = new EmployeeBL().getList(null, null, null, null, null, null, null, null);
-                            List<Products> productList = new ProductsBL().getList(null,null,null,null,null,null,false);
+                            List<LogicTier.Models.Employee> employeeList = new EmployeeBL().getList(null, null, null, null, null, null, null, null);
+                            List<LogicTier.Models.Products> productList = new ProductsBL().getList(null,null,null,null,null,null,false);
 
                             int cloNumber = ws.Dimension.End.Column;
                             for (int rowNumber = 4; rowNumber <= ws.Dimension.End.Row; rowNumber++)

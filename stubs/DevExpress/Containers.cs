@@ -1,0 +1,134 @@
+// Stand-in for DevExpress containers (commercial, not served here): callback panel, popup and page control as plain panels.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace DevExpress.Web
+{
+    /// <summary>The content of a panel (written directly inside the panel, without a PanelCollection wrapper).</summary>
+    public class PanelContent : PlaceHolder { }
+
+    /// <summary>A panel whose callbacks are plain postbacks: __EVENTTARGET = the panel's UniqueID,
+    /// __EVENTARGUMENT = the parameter. The values the code puts in JSProperties are rendered after it as
+    /// &lt;span class="dxjs" data-key="cpAlert"&gt;text&lt;/span&gt;.</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class ASPxCallbackPanel : Panel, IPostBackEventHandler
+    {
+        readonly Dictionary<string, object> jsProperties = new Dictionary<string, object>();
+
+        public event CallbackEventHandlerBase Callback;
+
+        public Dictionary<string, object> JSProperties { get { return jsProperties; } }
+        public string ClientInstanceName { get; set; }
+
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            if (Callback == null) return;
+            try
+            {
+                Callback(this, new CallbackEventArgsBase(eventArgument ?? ""));
+            }
+            catch (Exception ex) when (!(ex is System.Threading.ThreadAbortException))
+            {
+                jsProperties["error"] = Dx.UnwrapMessage(ex);
+            }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            Dx.PostBack(this, "");
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            base.RenderContents(writer);
+            Dx.RenderJSProperties(writer, jsProperties);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            base.Render(writer);
+            Dx.RenderClientObject(writer, this, ClientInstanceName, null);
+        }
+    }
+
+    /// <summary>A popup window, rendered in place as a plain titled block (always visible: there is no client side).</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class ASPxPopupControl : Panel
+    {
+        public string HeaderText { get; set; }
+        public string ClientInstanceName { get; set; }
+        public bool ShowOnPageLoad { get; set; }
+        public bool Modal { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (!string.IsNullOrEmpty(HeaderText))
+                writer.Write("<div class=\"dxpcHeader\">" + HttpUtility.HtmlEncode(HeaderText) + "</div>");
+            base.RenderContents(writer);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            base.Render(writer);
+            Dx.RenderClientObject(writer, this, ClientInstanceName,
+                "Show:function(){},Hide:function(){},GetVisible:function(){return true;}");
+        }
+    }
+
+    /// <summary>A page of an ASPxPageControl; its controls are written directly inside it.</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class TabPage : Panel
+    {
+        public string Text { get; set; }
+        public string Name { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write("<h4 class=\"dxtcTab\">" + HttpUtility.HtmlEncode(Text ?? Name ?? "") + "</h4>");
+            base.RenderContents(writer);
+        }
+    }
+
+    public class TabPageCollection : IEnumerable
+    {
+        readonly List<TabPage> pages;
+        internal TabPageCollection(List<TabPage> pages) { this.pages = pages; }
+        public int Count { get { return pages.Count; } }
+        public TabPage this[int index] { get { return pages[index]; } }
+        public TabPage FindByName(string name) { return pages.Find(p => p.Name == name || p.ID == name); }
+        public IEnumerator GetEnumerator() { return pages.GetEnumerator(); }
+    }
+
+    /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class ASPxPageControl : Panel
+    {
+        public int ActiveTabIndex
+        {
+            get { object o = ViewState["ActiveTabIndex"]; return o == null ? 0 : (int)o; }
+            set { ViewState["ActiveTabIndex"] = value; }
+        }
+
+        public string ClientInstanceName { get; set; }
+
+        public TabPageCollection TabPages
+        {
+            get
+            {
+                List<TabPage> pages = new List<TabPage>();
+                foreach (Control c in Controls) if (c is TabPage) pages.Add((TabPage)c);
+                return new TabPageCollection(pages);
+            }
+        }
+
+        public TabPage ActiveTabPage
+        {
+            get { TabPageCollection pages = TabPages; int i = ActiveTabIndex; return i >= 0 && i < pages.Count ? pages[i] : null; }
+        }
+    }
+}
