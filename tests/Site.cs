@@ -82,6 +82,27 @@ namespace Tests
             return Response;
         }
 
+        /// <summary>Posts the page back as multipart, with a file under the upload control's name.</summary>
+        public HttpResponseMessage PostFile(string uploadName, string fileName, byte[] content, Dictionary<string, string> values = null, string eventTarget = "")
+        {
+            var fields = Fields();
+            fields["__EVENTTARGET"] = eventTarget;
+            fields["__EVENTARGUMENT"] = "";
+            if (values != null) foreach (var kv in values) fields[kv.Key] = kv.Value;
+            var form = new MultipartFormDataContent();
+            foreach (var kv in fields) form.Add(new StringContent(kv.Value), kv.Key);
+            form.Add(new ByteArrayContent(content), uploadName, fileName);
+            Read(client.PostAsync(Base + Url, form).Result);
+            return Response;
+        }
+
+        /// <summary>A message the page shows after a postback (JSProperties, CallbackData), or null.</summary>
+        public string Message(string key)
+        {
+            var m = Regex.Match(Html, "<span class=\"dxjs\" data-key=\"" + key + "\">(.*?)</span>", RegexOptions.Singleline);
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+        }
+
         public string Location
         {
             get { return Response.Headers.Location == null ? null : Response.Headers.Location.OriginalString; }
