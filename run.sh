@@ -15,12 +15,13 @@ stop() {
 
 start() {
     dotnet build "$root/src/WebApplication.csproj" -nologo -v q
+    # the servers must not keep fd 3 (the lock of "flock /tmp/build.lock ./run.sh") open
     mkdir -p "$run/tmp" "$root/src/App_Data/Mail" "$root/src/Uploads" "$root/src/Content/Export"
     stop
     MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$root/src" /socket=tcp:127.0.0.1:9000 \
-        /logfile="$run/mono.log" /loglevels=Standard > "$run/mono.out" 2>&1 &
+        /logfile="$run/mono.log" /loglevels=Standard > "$run/mono.out" 2>&1 3>&- &
     echo $! > "$run/mono.pid"
-    nginx -p "$root/" -c "$root/conf/nginx.conf" -e "$run/nginx-error.log"
+    nginx -p "$root/" -c "$root/conf/nginx.conf" -e "$run/nginx-error.log" 3>&-
     for i in $(seq 1 60); do
         if curl -sf -o /dev/null -m 60 http://127.0.0.1:8080/Pages/Account/Login.aspx; then
             echo "site on http://127.0.0.1:8080/Pages/Account/Login.aspx"; return 0

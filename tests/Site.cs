@@ -64,7 +64,9 @@ namespace Tests
             {
                 var name = Regex.Match(m.Value, "name=\"([^\"]+)\"");
                 var type = Regex.Match(m.Value, "type=\"([^\"]+)\"");
-                if (!name.Success || (type.Success && (type.Groups[1].Value == "submit" || type.Groups[1].Value == "file"))) continue;
+                string t = type.Success ? type.Groups[1].Value : "";
+                // as a browser: no buttons, files or unchecked boxes
+                if (!name.Success || t == "submit" || t == "button" || t == "file" || ((t == "checkbox" || t == "radio") && !Regex.IsMatch(m.Value, "\\schecked"))) continue;
                 var value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
                 fields[name.Groups[1].Value] = value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : "";
             }

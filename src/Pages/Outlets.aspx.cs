@@ -389,6 +389,11 @@ namespace WebApplication.Pages
             odstarget.SelectParameters["ActiveMonth"].DefaultValue = Convert.ToString(month);
             odstarget.SelectParameters["ActiveYear"].DefaultValue = Convert.ToString(year);
             gvtargetshop.DataBind();
+            odstargetAmt.SelectParameters["AccountId"].DefaultValue = accid;
+            odstargetAmt.SelectParameters["shopCode"].DefaultValue = shopCode;
+            odstargetAmt.SelectParameters["ActiveMonth"].DefaultValue = Convert.ToString(month);
+            odstargetAmt.SelectParameters["ActiveYear"].DefaultValue = Convert.ToString(year);
+            gvtargetshopAmt.DataBind();
         }
         protected void ASPxCallbackPanel1_Callback(object sender, CallbackEventArgsBase e)
         {

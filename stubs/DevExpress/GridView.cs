@@ -326,6 +326,23 @@ namespace DevExpress.Web
 
         static bool Done(int affected, Exception ex) { return false; }
 
+        /// <summary>As .NET's ObjectDataSource does (Mono's does not), converts the values to the types of the properties of its
+        /// DataObjectTypeName (a "12" the page put in NewValues to an int?).</summary>
+        static IDictionary ToDataObjectTypes(DataSourceView view, IDictionary values)
+        {
+            ObjectDataSourceView ods = view as ObjectDataSourceView;
+            if (ods == null || string.IsNullOrEmpty(ods.DataObjectTypeName) || values == null) return values;
+            Type type = System.Web.Compilation.BuildManager.GetType(ods.DataObjectTypeName, false, true);
+            if (type == null) return values;
+            PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(type);
+            foreach (object key in new ArrayList(values.Keys))
+            {
+                PropertyDescriptor pd = properties.Find(key as string ?? "", true);
+                if (pd != null) values[key] = Dx.ConvertTo(values[key], pd.PropertyType);
+            }
+            return values;
+        }
+
         // ---- editing ----
 
         public void StartEdit(int visibleIndex)
@@ -367,7 +384,7 @@ namespace DevExpress.Web
                 rows = null;
                 if (args.Cancel) return;
                 view = EditableView();
-                if (view != null && view.CanInsert) view.Insert(args.NewValues, Done);
+                if (view != null && view.CanInsert) view.Insert(ToDataObjectTypes(view, args.NewValues), Done);
             }
             else
             {
@@ -378,7 +395,7 @@ namespace DevExpress.Web
                 rows = null;
                 if (args.Cancel) return;
                 view = EditableView();
-                if (view != null && view.CanUpdate) view.Update(args.Keys, args.NewValues, args.OldValues, Done);
+                if (view != null && view.CanUpdate) view.Update(ToDataObjectTypes(view, args.Keys), ToDataObjectTypes(view, args.NewValues), args.OldValues, Done);
             }
             CancelEdit();
             rows = null;

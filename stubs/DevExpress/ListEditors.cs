@@ -231,7 +231,7 @@ namespace DevExpress.Web
 
         protected override void PerformSelect()
         {
-            OnDataBinding(EventArgs.Empty);
+            if (!inCallback && !inInit) OnDataBinding(EventArgs.Empty);
             IEnumerable data = Dx.Select(this, DataSourceID, DataSource);
             if (data != null) PerformDataBinding(data);
             RequiresDataBinding = false;
@@ -288,8 +288,12 @@ namespace DevExpress.Web
         bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             if (ReadOnly || !Enabled) return false;
+            LoadPostedItems(postCollection[postDataKey + "$items"]);
             return LoadPosted(postCollection.GetValues(postDataKey));
         }
+
+        /// <summary>The items the client changed, posted as "value\ttext" lines (a list box with EnableSynchronization).</summary>
+        protected virtual void LoadPostedItems(string posted) { }
 
         /// <summary>Applies the posted value(s): the option whose value string matches is selected; "" selects nothing.</summary>
         protected virtual bool LoadPosted(string[] posted)
@@ -312,9 +316,25 @@ namespace DevExpress.Web
             if (ValueChanged != null) ValueChanged(this, EventArgs.Empty);
         }
 
+        bool inCallback, inInit;
+
+        /// <summary>Likewise a DataBind() in an Init handler (the items of an editor in an edit form) binds the items alone:
+        /// the Bind("...") expressions are evaluated when the form itself is bound.</summary>
+        protected override void OnInit(EventArgs e)
+        {
+            inInit = true;
+            try { base.OnInit(e); }
+            finally { inInit = false; }
+        }
+
+        /// <summary>As DevExpress's callback, which sends back only the items, a DataBind() in the Callback handler binds
+        /// the items alone: the value stays and binding expressions (Bind("...") in an edit form) are not evaluated.</summary>
         void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
         {
-            if (Callback != null) Callback(this, new CallbackEventArgsBase(eventArgument ?? ""));
+            if (Callback == null) return;
+            inCallback = true;
+            try { Callback(this, new CallbackEventArgsBase(eventArgument ?? "")); }
+            finally { inCallback = false; }
         }
 
         protected string OnChangeScript
@@ -322,23 +342,37 @@ namespace DevExpress.Web
             get { return AutoPostBack ? "__doPostBack('','')" : null; }
         }
 
-        protected void RenderClientObject(HtmlTextWriter writer)
+        protected void RenderClientObject(HtmlTextWriter writer, string extraMembers = null)
         {
             Dx.RenderClientObject(writer, this, ClientInstanceName,
-                "GetValue:function(){var e=document.getElementById(" + Dx.JsString(ClientID) + ");return e&&e.value!==''?e.value:null;}");
+                "GetValue:function(){var e=document.getElementById(" + Dx.JsString(ClientID) + ");return e&&e.value!==''?e.value:null;}"
+                + (extraMembers == null ? "" : "," + extraMembers));
         }
 
         protected static string Encode(string s) { return HttpUtility.HtmlAttributeEncode(s ?? ""); }
     }
 
-    /// <summary>A drop-down list: a &lt;select name="UniqueID"&gt; with an empty first option for "nothing selected".</summary>
+    public enum DropDownStyle { DropDownList, DropDown }
+
+    /// <summary>A drop-down list: a &lt;select name="UniqueID"&gt; with an empty first option for "nothing selected".
+    /// DropDownStyle="DropDown" also takes typed values: an &lt;input list&gt; with the items in a &lt;datalist&gt;.</summary>
     public class ASPxComboBox : ASPxListEdit
     {
-        protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Select; } }
+        public DropDownStyle DropDownStyle { get; set; }
+
+        bool Typed { get { return DropDownStyle == DropDownStyle.DropDown; } }
+
+        protected override HtmlTextWriterTag TagKey { get { return Typed ? HtmlTextWriterTag.Input : HtmlTextWriterTag.Select; } }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            if (Typed)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+                writer.AddAttribute(HtmlTextWriterAttribute.Value, Dx.Key(Value));
+                writer.AddAttribute("list", ClientID + "_list");
+            }
             if (ReadOnly || !Enabled) writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
             if (OnChangeScript != null) writer.AddAttribute("onchange", OnChangeScript);
             base.AddAttributesToRender(writer);
@@ -346,6 +380,7 @@ namespace DevExpress.Web
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
+            if (Typed) return;
             int selected = SelectedIndex;
             writer.Write("<option value=\"\">" + HttpUtility.HtmlEncode(NullText ?? "") + "</option>");
             for (int i = 0; i < Items.Count; i++)
@@ -356,6 +391,13 @@ namespace DevExpress.Web
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
+            if (Typed)
+            {
+                writer.Write("<datalist id=\"" + Encode(ClientID + "_list") + "\">");
+                foreach (ListEditItem item in Items)
+                    writer.Write("<option value=\"" + Encode(Dx.Key(item.Value)) + "\">" + HttpUtility.HtmlEncode(item.Text ?? "") + "</option>");
+                writer.Write("</datalist>");
+            }
             RenderClientObject(writer);
         }
     }
@@ -367,6 +409,30 @@ namespace DevExpress.Web
         public int Rows { get; set; }
 
         bool Multi { get { return SelectionMode != ListEditSelectionMode.Single; } }
+
+        /// <summary>True: the items the client adds or removes (AddItem, RemoveItem) come back with the form
+        /// (hidden input UniqueID$items) and replace Items on the postback.</summary>
+        public Utils.DefaultBoolean EnableSynchronization { get; set; } = Utils.DefaultBoolean.Default;
+
+        bool Sync { get { return EnableSynchronization == Utils.DefaultBoolean.True; } }
+
+        protected override void LoadPostedItems(string posted)
+        {
+            if (!Sync || posted == null) return;
+            Items.Clear();
+            foreach (string line in posted.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int tab = line.IndexOf('\t');
+                string value = tab < 0 ? line : line.Substring(0, tab);
+                Items.Add(tab < 0 ? value : line.Substring(tab + 1), Dx.ConvertTo(value, ValueType));
+            }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Sync && Page != null) Page.RegisterRequiresPostBack(this);
+        }
 
         public List<ListEditItem> SelectedItems
         {
@@ -428,7 +494,18 @@ namespace DevExpress.Web
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
-            RenderClientObject(writer);
+            if (!Sync) { RenderClientObject(writer); return; }
+            List<string> lines = new List<string>();
+            foreach (ListEditItem item in Items) lines.Add(Dx.Key(item.Value) + "\t" + item.Text);
+            writer.Write("<input type=\"hidden\" id=\"" + ClientID + "_items\" name=\"" + Encode(UniqueID + "$items") + "\" value=\""
+                + Encode(string.Join("\n", lines.ToArray())).Replace("\n", "&#10;").Replace("\t", "&#9;") + "\" />");
+            string e = "document.getElementById(" + Dx.JsString(ClientID) + ")";
+            RenderClientObject(writer,
+                "_sync:function(){var e=" + e + ",l=[];for(var i=0;i<e.options.length;i++)l.push(e.options[i].value+'\\t'+e.options[i].text);"
+                + "document.getElementById(" + Dx.JsString(ClientID + "_items") + ").value=l.join('\\n');},"
+                + "AddItem:function(t,v){var o=document.createElement('option');o.text=t;o.value=v==null?t:String(v);" + e + ".appendChild(o);this._sync();},"
+                + "RemoveItem:function(i){" + e + ".remove(i);this._sync();},"
+                + "GetItemCount:function(){return " + e + ".options.length;}");
         }
     }
 

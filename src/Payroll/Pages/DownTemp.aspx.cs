@@ -60,8 +60,8 @@ namespace WebApplication.Pages
         {
             DataTable dt = new OutletBL().getByAccount(userInfo.AccountId);
             string fileName = string.Format("{0}_{1}_{2}.xlsx", "Outlet_Info", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
-            FileInfo template = new FileInfo(Server.MapPath("~\\Content\\template\\template_outlet_info.xlsx"));
-            string path = Server.MapPath("~\\Content\\Export\\" + fileName);
+            FileInfo template = new FileInfo(Server.MapPath("~/Content/template/template_outlet_info.xlsx"));
+            string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
             {
                 ExcelWorksheet sheet1 = p.Workbook.Worksheets["Outlet"];
@@ -71,7 +71,7 @@ namespace WebApplication.Pages
                 p.Save();
                 p.Dispose();
 
-                string filePath = Server.MapPath("~\\Content\\Export\\" + fileName);
+                string filePath = Server.MapPath("~/Content/Export/" + fileName);
                 string realName = System.IO.Path.GetFileName(filePath);
                 string ctype = "application/vnd.ms-excel";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + realName);
@@ -86,11 +86,11 @@ namespace WebApplication.Pages
         {
             DataTable dt = new OutletBL().getByAccount(userInfo.AccountId);
             string fileName = string.Format("{0}_{1}_{2}.xlsx", "Dealer_Info", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
-            FileInfo template = new FileInfo(Server.MapPath("~\\Content\\template\\template_dealer_info.xlsx"));
-            string path = Server.MapPath("~\\Content\\Export\\" + fileName);
+            FileInfo template = new FileInfo(Server.MapPath("~/Content/template/template_dealer_info.xlsx"));
+            string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
             {
-                string filePath = Server.MapPath("~\\Content\\Export\\" + fileName);
+                string filePath = Server.MapPath("~/Content/Export/" + fileName);
                 string realName = System.IO.Path.GetFileName(filePath);
                 string ctype = "application/vnd.ms-excel";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + realName);
@@ -105,8 +105,8 @@ namespace WebApplication.Pages
         {
             DataTable dt = new ProductsBL().getListPrice();
             string fileName = string.Format("{0}_{1}_{2}.xlsx", "ListPrice", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
-            FileInfo template = new FileInfo(Server.MapPath("~\\Content\\template\\List_Price.xlsx"));
-            string path = Server.MapPath("~\\Content\\Export\\" + fileName);
+            FileInfo template = new FileInfo(Server.MapPath("~/Content/template/List_Price.xlsx"));
+            string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
             {
                 ExcelWorksheet sheet1 = p.Workbook.Worksheets["Model"];
@@ -116,7 +116,7 @@ namespace WebApplication.Pages
                 p.Save();
                 p.Dispose();
 
-                string filePath = Server.MapPath("~\\Content\\Export\\" + fileName);
+                string filePath = Server.MapPath("~/Content/Export/" + fileName);
                 string realName = System.IO.Path.GetFileName(filePath);
                 string ctype = "application/vnd.ms-excel";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + realName);
@@ -130,8 +130,8 @@ namespace WebApplication.Pages
         {
             new ProductsBL().getListPrice();
             string fileName = string.Format("{0}_{1}_{2}.xlsx", "ListPriceBrand", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
-            FileInfo template = new FileInfo(Server.MapPath("~\\Content\\template\\TemplateImportPriceBrand.xlsx"));
-            string path = Server.MapPath("~\\Content\\Export\\" + fileName);
+            FileInfo template = new FileInfo(Server.MapPath("~/Content/template/TemplateImportPriceBrand.xlsx"));
+            string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
             {
                 ExcelWorksheet sheet1 = p.Workbook.Worksheets["Import"];
@@ -139,7 +139,7 @@ namespace WebApplication.Pages
                 p.Save();
                 p.Dispose();
 
-                string filePath = Server.MapPath("~\\Content\\Export\\" + fileName);
+                string filePath = Server.MapPath("~/Content/Export/" + fileName);
                 string realName = System.IO.Path.GetFileName(filePath);
                 string ctype = "application/vnd.ms-excel";
                 Response.AppendHeader("content-disposition", "attachment; filename=" + realName);

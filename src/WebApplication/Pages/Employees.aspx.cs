@@ -743,7 +743,7 @@ namespace WebApplication.Pages
                                         string range = ToString(ws.Cells[3, cloRange].Value);
                                         if (range.Length != 0)
                                         {
-                                            range = productList.Where(p => p.Range.ToLower() == range.ToLower()).Select(p => p.Range).FirstOrDefault();
+                                            range = productList.Where(p => p.Range != null && p.Range.ToLower() == range.ToLower()).Select(p => p.Range).FirstOrDefault();
                                             if (range != null)
                                             {
                                                 decimal targetamount = ToDec(ws.Cells[rowNumber, cloRange].Value);
