@@ -23,7 +23,7 @@ namespace Tests
         [Theory]
         [InlineData("Admin", "/Pages/ReportDashboard.aspx")]
         [InlineData("PC", "/Pages/Employee/Support.aspx")]
-        [InlineData("SUP", "/Pages/Suppervisor/Attendance.aspx")]
+        [InlineData("Sup", "/Pages/Suppervisor/Attendance.aspx")]
         [InlineData("CUSTOMER", "/Pages/CustomerMain.aspx")]
         public void EachPositionGoesToItsStartPage(string position, string startPage)
         {
