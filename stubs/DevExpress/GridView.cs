@@ -288,7 +288,10 @@ namespace DevExpress.Web
             {
                 string[] parts = fieldNames[0].Split(';');
                 if (parts.Length == 1) return Dx.GetField(row, fieldNames[0]);
-                fieldNames = parts;
+                // a compound key (KeyFieldName "A;B") reads as its values joined by '|'
+                object[] key = new object[parts.Length];
+                for (int i = 0; i < parts.Length; i++) key[i] = Dx.GetField(row, parts[i].Trim());
+                return KeyText(key);
             }
             object[] values = new object[fieldNames.Length];
             for (int i = 0; i < fieldNames.Length; i++) values[i] = Dx.GetField(row, fieldNames[i].Trim());
