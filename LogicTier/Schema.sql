@@ -197,3 +197,36 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+-- Working plan: the shift of an employee on a day (WorkingDate 'yyyy-MM-dd'; ShiftType the shift's name, "Off" a day off).
+CREATE TABLE WorkingPlan (
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    WorkingDate DATE NOT NULL,
+    ShiftType TEXT,
+    ShiftId INTEGER,
+    ShopId INTEGER,
+    PRIMARY KEY (EmployeeId, WorkingDate)
+);
+
+-- Shift change requests: ShiftType is the asked shift; BlockStatus the approval key of the mail's links, '1' once confirmed.
+CREATE TABLE EditWorkPlan (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    WorkingDate DATE NOT NULL,
+    ShiftType TEXT,
+    Comment TEXT,
+    BlockStatus TEXT,
+    ConfirmBy INTEGER,
+    CreatedDate DATETIME DEFAULT CURRENT_TIMESTAMP
+);
+
+-- Timesheet cards: an employee's check-in and check-out at a shop on a day.
+CREATE TABLE Attendance (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    ShopId INTEGER,
+    AttendantDate DATE NOT NULL,
+    ShiftType TEXT,
+    CheckIn DATETIME,
+    CheckOut DATETIME
+);

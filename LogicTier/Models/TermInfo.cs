@@ -13,5 +13,7 @@ namespace LogicTier.Models
         public string MonthName { get; set; }
         public DateTime? FromDate { get; set; }
         public DateTime? ToDate { get; set; }
+        /// <summary>The week of the year of a week (weeks start on Monday, as strftime's %W).</summary>
+        public int? WeekByYear { get; set; }
     }
 }

@@ -129,5 +129,18 @@ namespace WebApplication.Code
             decimal result;
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
+
+        /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
+        public static string UniqueId(int length)
+        {
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+            byte[] bytes = new byte[length];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            StringBuilder sb = new StringBuilder(length);
+            foreach (byte b in bytes)
+                sb.Append(chars[b % chars.Length]);
+            return sb.ToString();
+        }
     }
 }

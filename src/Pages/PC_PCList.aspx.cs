@@ -283,7 +283,7 @@ namespace WebApplication.Pages
                       
                         worksheet1.Cells["A5"].Value = "WORKING PLAN " + month + "/" + year;
                         worksheet1.Cells[10, 1].LoadFromDataTable(dt2, false);
-                        Border(worksheet1, 10, 1, dt.Rows.Count+9, dt2.Columns.Count);
+                        Border(worksheet1, 10, 1, dt2.Rows.Count+9, dt2.Columns.Count);
 
                         package.Save();
                         package.Dispose();

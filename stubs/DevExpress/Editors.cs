@@ -116,6 +116,27 @@ namespace DevExpress.Web
             OnClick(EventArgs.Empty);
             OnCommand(new CommandEventArgs(CommandName, CommandArgument));
         }
+
+        public string ClientInstanceName { get; set; }
+
+        readonly ButtonClientSideEvents clientSideEvents = new ButtonClientSideEvents();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ButtonClientSideEvents ClientSideEvents { get { return clientSideEvents; } }
+
+        /// <summary>ClientSideEvents.Click ("function (s, e) {...}") runs on a click, before OnClientClick.</summary>
+        protected override void Render(HtmlTextWriter writer)
+        {
+            string script = OnClientClick;
+            if (!string.IsNullOrEmpty(clientSideEvents.Click)) OnClientClick = "(" + clientSideEvents.Click + ")(this, {});" + script;
+            base.Render(writer);
+            OnClientClick = script;
+        }
+    }
+
+    public class ButtonClientSideEvents
+    {
+        public string Click { get; set; }
     }
 
     /// <summary>A check box; Value is its Checked state as an object (for data binding).</summary>
@@ -156,7 +177,7 @@ namespace DevExpress.Web
         public DateTime Date
         {
             get { object o = ViewState["Date"]; return o == null ? DateTime.MinValue : (DateTime)o; }
-            set { if (value == DateTime.MinValue) ViewState.Remove("Date"); else ViewState["Date"] = value; }
+            set { ViewState.Remove("Text"); if (value == DateTime.MinValue) ViewState.Remove("Date"); else ViewState["Date"] = value; }
         }
 
         public object Value
@@ -164,7 +185,7 @@ namespace DevExpress.Web
             get { return ViewState["Date"]; }
             set
             {
-                if (value == null || value is DBNull) { ViewState.Remove("Date"); return; }
+                if (value == null || value is DBNull) { ViewState.Remove("Date"); ViewState.Remove("Text"); return; }
                 if (value is DateTime) { Date = (DateTime)value; return; }
                 Text = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
@@ -184,11 +205,12 @@ namespace DevExpress.Web
 
         public override string Text
         {
-            get { object o = ViewState["Date"]; return o == null ? "" : ((DateTime)o).ToString(CurrentFormat, CultureInfo.InvariantCulture); }
+            get { object o = ViewState["Date"]; return o == null ? (ViewState["Text"] as string ?? "") : ((DateTime)o).ToString(CurrentFormat, CultureInfo.InvariantCulture); }
             set
             {
                 DateTime d;
                 string s = (value ?? "").Trim();
+                ViewState["Text"] = s; // what was posted, even when it is not a date
                 if (s.Length == 0) ViewState.Remove("Date");
                 else if (DateTime.TryParseExact(s, CurrentFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out d)
                     || DateTime.TryParseExact(s, Formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out d)

@@ -201,6 +201,8 @@ namespace DevExpress.Web
         public object Value { get; private set; }
         public string Text { get; set; }
         public object GetValue(string fieldName) { return Dx.GetField(row, fieldName); }
+        /// <summary>The exported value of the cell (its text).</summary>
+        public object TextValue { get { return Text; } set { Text = value == null ? null : Convert.ToString(value, CultureInfo.CurrentCulture); } }
     }
 
     public delegate void ASPxGridViewExportRenderingEventHandler(object sender, ASPxGridViewExportRenderingEventArgs e);

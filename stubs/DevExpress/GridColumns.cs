@@ -78,6 +78,17 @@ namespace DevExpress.Web
         void IStateManager.TrackViewState() { tracking = true; ((IStateManager)state).TrackViewState(); }
         object IStateManager.SaveViewState() { return ((IStateManager)state).SaveViewState(); }
         void IStateManager.LoadViewState(object saved) { if (saved != null) ((IStateManager)state).LoadViewState(saved); }
+
+        readonly GridViewHeaderStyle headerStyle = new GridViewHeaderStyle();
+        readonly GridViewCellStyle cellStyle = new GridViewCellStyle();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewHeaderStyle HeaderStyle { get { return headerStyle; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewCellStyle CellStyle { get { return cellStyle; } }
+
+        public GridViewColumnFixedStyle FixedStyle { get; set; }
     }
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
@@ -163,6 +174,8 @@ namespace DevExpress.Web
     public class TextEditProperties
     {
         public string DisplayFormatString { get; set; }
+        /// <summary>False: the cell's text is written as HTML.</summary>
+        public bool EncodeHtml { get; set; } = true;
     }
 
     public class GridViewDataTextColumn : GridViewDataColumn
@@ -173,6 +186,9 @@ namespace DevExpress.Web
         public TextEditProperties PropertiesTextEdit { get { return properties; } }
 
         internal override string DisplayFormat { get { return properties.DisplayFormatString; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextEditProperties PropertiesEdit { get { return properties; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn

@@ -770,7 +770,8 @@ namespace DevExpress.Web
                         {
                             IDictionary<string, string> lookup;
                             lookups.TryGetValue(c, out lookup);
-                            writer.Write(HttpUtility.HtmlEncode(data.GetDisplayText(Dx.GetField(row, data.FieldName), lookup)));
+                            string text = data.GetDisplayText(Dx.GetField(row, data.FieldName), lookup);
+                            writer.Write(data is GridViewDataTextColumn && !((GridViewDataTextColumn)data).PropertiesEdit.EncodeHtml ? text : HttpUtility.HtmlEncode(text));
                         }
                     }
                     writer.Write("</td>");
@@ -785,6 +786,7 @@ namespace DevExpress.Web
                 }
             }
             if (EditMode == 1 && !editShown) RenderEditFormRow(writer, span);
+            if (Settings.ShowFooter) RenderFooter(writer, list, visible, detailToggle);
             writer.Write("</table>");
             bool checkboxes = false;
             foreach (GridViewColumn c in visible) checkboxes |= c is GridViewCommandColumn && ((GridViewCommandColumn)c).ShowSelectCheckbox;
@@ -881,6 +883,34 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
+        }
+
+        readonly ASPxGridViewSettings settings = new ASPxGridViewSettings();
+        readonly ASPxSummaryItemCollection totalSummary = new ASPxSummaryItemCollection();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ASPxGridViewSettings Settings { get { return settings; } }
+
+        /// <summary>The totals of the footer (Settings.ShowFooter), each under the column ShowInColumn (or FieldName) names.</summary>
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ASPxSummaryItemCollection TotalSummary { get { return totalSummary; } }
+
+        void RenderFooter(HtmlTextWriter writer, List<object> list, List<GridViewColumn> visible, bool detailToggle)
+        {
+            writer.Write("<tr class=\"dxgvFooter\">");
+            if (detailToggle) writer.Write("<td></td>");
+            foreach (GridViewColumn c in visible)
+            {
+                GridViewDataColumn data = c as GridViewDataColumn;
+                List<string> texts = new List<string>();
+                foreach (ASPxSummaryItem item in totalSummary)
+                {
+                    string column = string.IsNullOrEmpty(item.ShowInColumn) ? item.FieldName : item.ShowInColumn;
+                    if (data != null && (column == data.FieldName || column == data.Name)) texts.Add(item.Compute(list));
+                }
+                writer.Write("<td>" + HttpUtility.HtmlEncode(string.Join(" ", texts.ToArray())) + "</td>");
+            }
+            writer.Write("</tr>");
         }
     }
 }

@@ -227,12 +227,15 @@ namespace DevExpress.Web.ASPxPivotGrid
             List<object> list;
             if (!cells.TryGetValue(key, out list)) return null;
             List<decimal> values = new List<decimal>();
+            List<string> texts = new List<string>();
             foreach (object row in list)
             {
                 object v = Dx.GetField(row, field.FieldName);
                 if (v == null) continue;
-                try { values.Add(Convert.ToDecimal(v, CultureInfo.InvariantCulture)); } catch (Exception) { }
+                try { values.Add(Convert.ToDecimal(v, CultureInfo.InvariantCulture)); } catch (Exception) { texts.Add(Convert.ToString(v, CultureInfo.CurrentCulture)); }
             }
+            // a text data field (a shift's name, ...) shows its texts
+            if (texts.Count > 0 && field.SummaryType != PivotSummaryType.Count) return string.Join(", ", texts.Distinct().ToArray());
             switch (field.SummaryType)
             {
                 case PivotSummaryType.Count: return (decimal)list.Count;
@@ -276,11 +279,12 @@ namespace DevExpress.Web.ASPxPivotGrid
             writer.Write("<table class=\"dxpgTable\" border=\"1\" cellspacing=\"0\" cellpadding=\"3\"><tr class=\"dxpgHeader\">");
             foreach (string h in table.Headers) writer.Write("<th>" + HttpUtility.HtmlEncode(h) + "</th>");
             writer.Write("</tr>");
+            int rowFieldCount = InArea(PivotArea.RowArea).Count;
             foreach (object[] row in table.Rows)
             {
                 writer.Write("<tr class=\"dxpgRow\">");
-                foreach (object cell in row)
-                    writer.Write("<td>" + HttpUtility.HtmlEncode(cell is decimal ? ((decimal)cell).ToString("0.##", CultureInfo.InvariantCulture) : Convert.ToString(cell)) + "</td>");
+                for (int i = 0; i < row.Length; i++)
+                    RenderCell(writer, row[i], i >= rowFieldCount);
                 writer.Write("</tr>");
             }
             writer.Write("</table>");
@@ -291,7 +295,34 @@ namespace DevExpress.Web.ASPxPivotGrid
             base.Render(writer);
             Dx.RenderClientObject(writer, this, ClientInstanceName, null);
         }
+
+        /// <summary>Raised for each data cell before it is rendered: the handler may set its colors.</summary>
+        public event PivotCustomCellStyleEventHandler CustomCellStyle;
+
+        void RenderCell(HtmlTextWriter writer, object cell, bool dataCell)
+        {
+            string style = "";
+            if (dataCell && CustomCellStyle != null)
+            {
+                PivotCustomCellStyleEventArgs args = new PivotCustomCellStyleEventArgs(cell);
+                CustomCellStyle(this, args);
+                if (!args.CellStyle.BackColor.IsEmpty) style += "background-color:" + System.Drawing.ColorTranslator.ToHtml(args.CellStyle.BackColor) + ";";
+                if (!args.CellStyle.ForeColor.IsEmpty) style += "color:" + System.Drawing.ColorTranslator.ToHtml(args.CellStyle.ForeColor) + ";";
+            }
+            writer.Write((style.Length == 0 ? "<td>" : "<td style=\"" + style + "\">")
+                + HttpUtility.HtmlEncode(cell is decimal ? ((decimal)cell).ToString("0.##", CultureInfo.InvariantCulture) : Convert.ToString(cell)) + "</td>");
+        }
     }
+
+    /// <summary>A data cell of the pivot grid: its Value, and the CellStyle it is drawn with.</summary>
+    public class PivotCustomCellStyleEventArgs : EventArgs
+    {
+        internal PivotCustomCellStyleEventArgs(object value) { Value = value; CellStyle = new TableItemStyle(); }
+        public object Value { get; private set; }
+        public TableItemStyle CellStyle { get; private set; }
+    }
+
+    public delegate void PivotCustomCellStyleEventHandler(object sender, PivotCustomCellStyleEventArgs e);
 
     /// <summary>Writes the pivot grid named ASPxPivotGridID (its summed table) to the response and ends it;
     /// saveAsFile false sends it inline.</summary>

@@ -34,7 +34,7 @@ namespace WebApplication.Pages
         protected ASPxGridView gvEditWPlan;
         protected ObjectDataSource odsEditWP;
 
-        public List<Employee> lstEmp
+        public List<LogicTier.Models.Employee> lstEmp
         {
             get { return new EmployeeBL().getListAdmin(null, null, null, null, userInfo.UserName, null); }
         }
