@@ -150,8 +150,9 @@ namespace Tests
         {
             string u = Uid(); int sup = Employee("S" + u, "Sup", 1), pc = Employee("P" + u, "PC", sup), stranger = Employee("X" + u, "PC", 1);
             Plan(pc, "2025-06-02", "Ca sáng");
-            foreach (var r in new[] { Tuple.Create(pc, 2, "Ca chiều"), Tuple.Create(pc, 3, "Off"), Tuple.Create(stranger, 2, "Off") })
+            foreach (var r in new[] { Tuple.Create(pc, 2, "Ca chiều"), Tuple.Create(pc, 3, "Off"), Tuple.Create(pc, 4, "Off"), Tuple.Create(stranger, 2, "Off") })
                 new EditWorkPlanBL().Insert(new EditWorkPlan { EmployeeId = r.Item1, WorkingDate = new DateTime(2025, 6, r.Item2), ShiftType = r.Item3, Comment = "c", BlockStatus = "K" + Uid() });
+            new WorkingPlanBL().EditTimeSheet(new WorkingPlan { EmployeeId = pc, WorkingDate = new DateTime(2025, 6, 4), ShiftType = "Off", confirmBy = 1 }); // by the admin, whom the SUP does not see
             using (var site = Open("S" + u, "/Pages/EditWorkPlanControl.aspx"))
             {
                 Assert.Contains("name=\"cbLearder\" disabled=\"disabled\"", site.Html);
@@ -159,18 +160,19 @@ namespace Tests
                 Assert.Equal("Ngày không đúng định dạng! [vd: 2017-01-01].", site.Message("cpAlert"));
                 site.Post(D("fFromDate", "2025-06-01", "fToDate", "2025-06-30"), "ASPxCallbackPanel1", "filter");
                 string[] rows = Rows(site);
-                Assert.Equal(2, rows.Length);
-                Assert.Contains("data-key=\"" + pc + "|2025-06-02 00:00:00|Ca chiều\"", rows[1]);
-                site.Post(D(), "ASPxCallbackPanel1", "1");
+                Assert.Equal(3, rows.Length);
+                Assert.Contains("data-key=\"" + pc + "|2025-06-02 00:00:00|Ca chiều\"", rows[2]);
+                site.Post(D(), "ASPxCallbackPanel1", "2");
                 Assert.Equal("Ca chiều", Scalar("SELECT ShiftType FROM WorkingPlan WHERE EmployeeId = @p0 AND WorkingDate = '2025-06-02'", pc));
-                Assert.Matches(">NV S" + u + "<.*>Confirm<", Rows(site)[1]);
-                site.Post(D(), "gvEditWPlan", "DELETE|0");
-                Assert.Single(Rows(site));
+                Assert.Matches(">NV S" + u + "<.*>Confirm<", Rows(site)[2]);
+                Assert.Contains("<td></td><td>Confirm</td>", Rows(site)[0]);
+                site.Post(D(), "gvEditWPlan", "DELETE|1");
+                Assert.Equal(2, Rows(site).Length);
                 Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM EditWorkPlan WHERE EmployeeId = @p0 AND WorkingDate = '2025-06-03'", pc));
 
                 site.Post(D(), "ToolbarExport1", "Xlsx");
                 var ws = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
-                Assert.Equal("NV S" + u + "|Confirm", ws.Cells[2, 7].Text + "|" + ws.Cells[2, 8].Text);
+                Assert.Equal("NV S" + u + "|Confirm", ws.Cells[3, 7].Text + "|" + ws.Cells[3, 8].Text);
                 site.Post(D(), "ToolbarExport1", "Csv");
                 Assert.Contains("Ca chiều,c,NV S" + u + ",Confirm", site.Html);
                 site.Post(D(), "ToolbarExport1", "Pdf");

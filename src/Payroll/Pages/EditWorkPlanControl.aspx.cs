@@ -47,7 +47,7 @@ namespace WebApplication.Pages
             {
                 return null;
             }
-            return lstEmp.Where(s => s.EmployeeId == Convert.ToInt32(arg)).FirstOrDefault().EmployeeName;
+            return lstEmp.Where(s => s.EmployeeId == Convert.ToInt32(arg)).FirstOrDefault()?.EmployeeName;
         }
 
         protected string BindStatus(object arg)
