@@ -230,3 +230,85 @@ CREATE TABLE Attendance (
     CheckIn DATETIME,
     CheckOut DATETIME
 );
+
+-- Training lessons (courses) of an account and their slides; "sort" is the order the sort popups set.
+INSERT INTO Account (AccountId, AccountName) VALUES (3, 'Draviria');
+
+CREATE TABLE Lessons (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseType TEXT,
+    AccountId INTEGER REFERENCES Account(AccountId),
+    AccountName TEXT,
+    CourseName TEXT NOT NULL,
+    ProductId INTEGER,
+    ProductName TEXT,
+    sort INTEGER NOT NULL DEFAULT 0
+);
+
+-- SlideContent is the address of the slide's image, video or (IsDocument) document.
+CREATE TABLE Lesson_bank (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    LessonId INTEGER NOT NULL,
+    SlideContent TEXT,
+    IsVideo INTEGER NOT NULL DEFAULT 0,
+    IsDocument INTEGER NOT NULL DEFAULT 0,
+    SlideIndex INTEGER NOT NULL DEFAULT 0,
+    status INTEGER,
+    sort INTEGER NOT NULL DEFAULT 0
+);
+
+-- The question bank of a course (CourseId = Lessons.Id); ansTrue names the right answer.
+CREATE TABLE TrainingQuestions (
+    QuestionId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseId INTEGER NOT NULL,
+    QuestionName TEXT NOT NULL,
+    KindOfType TEXT,
+    ansA TEXT,
+    ansB TEXT,
+    ansC TEXT,
+    ansD TEXT,
+    ansE TEXT,
+    ansF TEXT,
+    ansTrue TEXT,
+    numHeight INTEGER NOT NULL DEFAULT 0
+);
+
+-- Exams of a testing course (CourseId = Lessons.Id): open from FromDate to ToDate, NoQuestion questions drawn from the
+-- course's bank, Timer minutes to answer them.
+CREATE TABLE TrainingExam (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseId INTEGER NOT NULL,
+    FromDate DATETIME NOT NULL,
+    ToDate DATETIME NOT NULL,
+    NoQuestion INTEGER NOT NULL,
+    Timer INTEGER NOT NULL
+);
+
+-- An employee's place in an exam: Finish the attempt last finished, NoCorrect and Percent its result; the Knowledge and
+-- Manner scores of his supervisor's assessment, with who gave them.
+CREATE TABLE TrainingCourses (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ExamId INTEGER NOT NULL REFERENCES TrainingExam(Id),
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    Finish INTEGER NOT NULL DEFAULT 0,
+    NoCorrect INTEGER,
+    Percent DOUBLE,
+    FinishDate DATETIME,
+    Knowledge INTEGER,
+    KnowledgeBy INTEGER,
+    Manner INTEGER,
+    MannerBy INTEGER,
+    UNIQUE (ExamId, EmployeeId)
+);
+
+-- The questions of an employee's attempt (Finish) at a course: AnsChoose the answer given, AnsKey the right one.
+CREATE TABLE TrainingLog (
+    LogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL,
+    CourseId INTEGER NOT NULL,
+    Finish INTEGER NOT NULL,
+    QuestionId INTEGER NOT NULL,
+    AnsChoose TEXT,
+    AnsKey TEXT,
+    CreatedDate DATETIME
+);

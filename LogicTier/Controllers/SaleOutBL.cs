@@ -66,5 +66,51 @@ namespace LogicTier.Controllers
                 FROM pc CROSS JOIN m ORDER BY pc.EmployeeCode",
                 CodeHelper.Blank(userName), year, month, CodeHelper.Blank(area), CodeHelper.Blank(gfk));
         }
+
+        /// <summary>The places of the customer's PCs (the CTE "pc", area @p3, regions @p4) in the exams open in a month (@p1, @p2),
+        /// of the dealers (Outlet.ObjectId) of a list ("3,5", @p5; null: all) and of one PC (@p6; null: all).</summary>
+        private const string monthPlaces = @"m(d) AS (SELECT printf('%04d-%02d-01', @p1, @p2)),
+                r AS (SELECT pc.*, c.ExamId, l.CourseName, x.FromDate, x.ToDate, x.NoQuestion, c.Finish, c.NoCorrect, c.Percent,
+                        c.Knowledge, c.Manner
+                    FROM pc CROSS JOIN m JOIN TrainingCourses c ON c.EmployeeId = pc.EmployeeId JOIN TrainingExam x ON x.Id = c.ExamId
+                        JOIN Lessons l ON l.Id = x.CourseId
+                    WHERE date(x.FromDate) <= date(m.d, '+1 month', '-1 day') AND date(x.ToDate) >= m.d
+                      AND (@p5 IS NULL OR instr(',' || @p5 || ',', ',' || (SELECT o.ObjectId FROM Employee y JOIN Outlet o ON o.ShopId = y.ShopId
+                          WHERE y.EmployeeId = pc.EmployeeId) || ',') > 0)
+                      AND (@p6 IS NULL OR pc.EmployeeId = @p6)) ";
+
+        /// <summary>The online test results of the customer's PCs in the exams open in a month, a row per PC and exam; filters:
+        /// area, regions (gfk, "North,South") and dealers (account, "3,5"), null for all.</summary>
+        public DataTable customer_exportOnlinetest(string userName, int year, int month, string area, string gfk, string account)
+        {
+            return SqlHelper.Table("WITH " + customerPcs.Trim() + ", " + monthPlaces
+                + @"SELECT EmployeeCode, EmployeeName, ShopName, Region, CourseName, date(FromDate) AS FromDate, date(ToDate) AS ToDate,
+                    NoQuestion, NoCorrect, Percent, Knowledge, Manner
+                FROM r ORDER BY EmployeeCode, FromDate, ExamId",
+                CodeHelper.Blank(userName), year, month, CodeHelper.Blank(area), CodeHelper.Blank(gfk), CodeHelper.Blank(account), null);
+        }
+
+        /// <summary>The month's evaluation of the customer's PCs (of the regions gfk), a row per PC: EmployeeId and EmployeeCode
+        /// (keys), EmployeeName, ShopName, Region, the exams, those done, the right answers, their average percent and the
+        /// average Knowledge and Manner scores.</summary>
+        public DataTable customer_getEvaluation(string userName, int year, int month, string gfk)
+        {
+            return SqlHelper.Table("WITH " + customerPcs.Trim() + ", " + monthPlaces
+                + @"SELECT EmployeeId, EmployeeCode, EmployeeName, ShopName, Region, COUNT(*) AS Exams, COUNT(NoCorrect) AS Done,
+                    SUM(NoCorrect) AS Correct, ROUND(AVG(Percent), 2) AS Percent, ROUND(AVG(Knowledge), 2) AS Knowledge, ROUND(AVG(Manner), 2) AS Manner
+                FROM r GROUP BY EmployeeId ORDER BY EmployeeCode",
+                CodeHelper.Blank(userName), year, month, null, CodeHelper.Blank(gfk), null, null);
+        }
+
+        /// <summary>One PC's places in the exams open in a month, with EmployeeName (filters as customer_exportOnlinetest;
+        /// region: one region or a list).</summary>
+        public DataTable customer_exportEvaluation(string userName, int? pcId, int year, int month, string area, string region, string account)
+        {
+            return SqlHelper.Table("WITH " + customerPcs.Trim() + ", " + monthPlaces
+                + @"SELECT EmployeeName, CourseName, date(FromDate) AS FromDate, date(ToDate) AS ToDate, NoQuestion, Finish, NoCorrect,
+                    Percent, Knowledge, Manner
+                FROM r ORDER BY FromDate, ExamId",
+                CodeHelper.Blank(userName), year, month, CodeHelper.Blank(area), CodeHelper.Blank(region), CodeHelper.Blank(account), pcId);
+        }
     }
 }

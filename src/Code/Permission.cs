@@ -142,5 +142,9 @@ namespace WebApplication.Code
                 sb.Append(chars[b % chars.Length]);
             return sb.ToString();
         }
+
+        /// <summary>The months' names by number: monthArray[1] is "January" ([0] is empty).</summary>
+        public static readonly string[] monthArray = { "", "January", "February", "March", "April", "May", "June", "July",
+            "August", "September", "October", "November", "December" };
     }
 }

@@ -169,6 +169,17 @@ namespace DevExpress.Web
         }
 
         internal virtual IDxEditor CreateDefaultEditor() { return new ASPxTextBox(); }
+
+        readonly GridViewDataColumnSettings settings = new GridViewDataColumnSettings();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewDataColumnSettings Settings { get { return settings; } }
+    }
+
+    /// <summary>A column's settings; the header filter is client-side only, so it is kept, not rendered.</summary>
+    public class GridViewDataColumnSettings
+    {
+        public DefaultBoolean AllowHeaderFilter { get; set; }
     }
 
     public class TextEditProperties

@@ -79,6 +79,9 @@ namespace DevExpress.Web
     {
         readonly Paddings paddings = new Paddings();
         public Paddings Paddings { get { return paddings; } }
+
+        /// <summary>DevExpress's three-state value; True or Default wrap the text.</summary>
+        public new DefaultBoolean Wrap { get { return base.Wrap ? DefaultBoolean.True : DefaultBoolean.False; } set { base.Wrap = value != DefaultBoolean.False; } }
     }
 }
 

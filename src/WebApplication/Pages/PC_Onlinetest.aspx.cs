@@ -73,6 +73,43 @@ namespace WebApplication.Pages
         {
             bind();
         }
+
+        void bind()
+        {
+            if (cbMonth.SelectedIndex <= -1)
+            {
+                aspCallbackPanel.JSProperties["cpAlert"] = "Please select Month!.";
+                return;
+            }
+
+            int month = 0, year = 0;
+            var monthList = odsMonth.Select().Cast<TermInfo>().ToList();
+            if (monthList != null && monthList.Count > 0)
+            {
+                month = monthList[cbMonth.SelectedIndex].Month.Value;
+                year = monthList[cbMonth.SelectedIndex].Year.Value;
+            }
+
+            string gfk = hdfKey.Get("gfk").ToString();
+            string account = hdfKey.Get("account").ToString();
+
+            DataTable dt = new SaleOutBL().customer_exportOnlinetest(userInfo.UserName, year, month, cbArea.SelectedIndex > -1 ? cbArea.Value.ToString() : null, gfk != "" ? gfk : null, account != "" ? account : null);
+
+            if (dt != null && dt.Rows.Count > 0)
+            {
+                grData.Columns.Clear();
+                grData.TotalSummary.Clear();
+                grData.DataSource = dt;
+                grData.DataBind();
+
+                addColumns(grData, dt);
+            }
+            else
+            {
+                grData.DataSource = null;
+                grData.DataBind();
+            }
+        }
         public static void addColumns(ASPxGridView gr, DataTable dt)
         {
             try

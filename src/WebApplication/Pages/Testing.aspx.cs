@@ -68,7 +68,7 @@ namespace WebApplication.Pages
                     nameedit = txtnameedit.Text;
                     id = 3;
                     rationvalue = "Draviria";
-                    var item = new Lessons
+                    var item = new LogicTier.Models.Lessons
                     {
                         Id = Convert.ToInt32(tmp[1]),
                         CourseType = "Manner",

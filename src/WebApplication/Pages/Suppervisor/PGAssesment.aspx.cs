@@ -57,7 +57,7 @@ namespace WebApplication.Pages.Suppervisor
                             }
                             if (Session["r3"] != null)
                             {
-                                saveResult3 = new TrainingCoursesBL().Assessment(Convert.ToInt32(lstParam[1].Split('_')[1]), Convert.ToInt32(Session["r3"]), userInfo.EmployeeId, "Manner");
+                                saveResult3 = new TrainingCoursesBL().Assessment(Convert.ToInt32(lstParam[2].Split('_')[1]), Convert.ToInt32(Session["r3"]), userInfo.EmployeeId, "Manner");
                             }
 
                             if (saveResult > 0 || saveResult2 > 0 || saveResult3 > 0)
