@@ -8,5 +8,7 @@
         RouteCollection routes = RouteTable.Routes;
         // the links of the shift change mail (RegisterPlan): approve (/1) or reject (/0) the request of a key
         routes.Add(new Route("chuyen-ca/{Key}/{Status}", new QueryStringRouteHandler("~/Pages/ConfirmWP.aspx")));
+        // the link of a scheduled test (TestingList): the exam (ECId) and its course (Id)
+        routes.Add(new Route("pg/online-testing/{ECId}/{Id}.html", new QueryStringRouteHandler("~/Pages/Employee/OnlineTesting.aspx")));
     }
 </script>
