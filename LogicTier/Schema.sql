@@ -197,3 +197,76 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+-- Stock counts of the PCs (BlockStatus: the level that may still edit the row, see Permission.GetBlock; Confirm raises it).
+CREATE TABLE Stock (
+    StockId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL,
+    ShopId INTEGER NOT NULL,
+    ProductId INTEGER NOT NULL,
+    StockDate TEXT NOT NULL,
+    Quantity INTEGER,
+    BlockStatus INTEGER NOT NULL DEFAULT -1,
+    CreatedDate DATETIME,
+    ConfirmDate DATETIME,
+    Deleted INTEGER NOT NULL DEFAULT 0
+);
+
+-- Display counts by shop and model (ReportDate 'yyyy-MM-dd'); rows come from the PCs, the grid and the import.
+CREATE TABLE StockDisplay (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER,
+    ShopId INTEGER,
+    ReportDate TEXT,
+    Product TEXT,
+    Model TEXT,
+    Display INTEGER,
+    CreatedDate DATETIME,
+    ConfirmDate DATETIME,
+    WeekConfirm INTEGER,
+    YearConfirm INTEGER,
+    BlockStatus INTEGER NOT NULL DEFAULT -1,
+    Deleted INTEGER NOT NULL DEFAULT 0
+);
+
+-- Display photos (PhotoUrl from the site root, e.g. /UploadFiles/Display/x.jpg).
+CREATE TABLE ImageDisplay (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER,
+    ShopId INTEGER,
+    ReportDate TEXT,
+    Product TEXT,
+    Model TEXT,
+    PhotoUrl TEXT,
+    BinaryImg BLOB,
+    Comment TEXT,
+    isExport INTEGER NOT NULL DEFAULT 0,
+    BlockStatus INTEGER NOT NULL DEFAULT -1,
+    CreatedDate DATETIME,
+    Deleted INTEGER NOT NULL DEFAULT 0
+);
+
+-- Monthly shop-checking files of an account (Active 0 = removed).
+CREATE TABLE ShopChecking (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    AccountId INTEGER,
+    AccountName TEXT,
+    FileName TEXT,
+    FilePath TEXT,
+    FileType TEXT,
+    Month INTEGER,
+    Year INTEGER,
+    Active INTEGER NOT NULL DEFAULT 1,
+    CreatedDate DATETIME
+);
+
+-- Answers of the task questions (AnsPath: an image from the site root).
+CREATE TABLE TaskAnswer (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    BankId INTEGER,
+    AnsContent TEXT,
+    AnsMark INTEGER,
+    AnsPath TEXT
+);
+
+ALTER TABLE Products ADD COLUMN GroupName TEXT;

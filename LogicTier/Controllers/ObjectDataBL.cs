@@ -11,5 +11,12 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Query<ObjectData>("SELECT * FROM ObjectData WHERE @p0 IS NULL OR AccountId = @p0 ORDER BY ObjectName", AccountId);
         }
+    
+        /// <summary>The objects of a type of an account (null: all accounts); type "Account": the dealers.</summary>
+        public List<ObjectData> getlist(int? AccountId, string type)
+        {
+            return SqlHelper.Query<ObjectData>("SELECT * FROM ObjectData WHERE @p1 = 'Account' AND (@p0 IS NULL OR AccountId = @p0) ORDER BY ObjectName",
+                AccountId, type);
+        }
     }
 }

@@ -172,5 +172,39 @@ namespace LogicTier.Controllers
                 WHERE o.Deleted = 0 AND (@p0 IS NULL OR o.AccountId = @p0)
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
+    
+        /// <summary>CTE "viewer"/"scope" plus the condition: outlets of the viewer's account when an admin or PM, otherwise the
+        /// outlets of the employees the viewer sees (EmployeeByShop from a date, null: any); no viewer: every outlet.</summary>
+        private static string UserShops(string idParam, string nameParam, string dateParam)
+        {
+            return "((" + idParam + " IS NULL AND " + nameParam + " IS NULL)"
+                + " OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm') AND (v.AccountId IS NULL OR v.AccountId = o.AccountId))"
+                + " OR o.ShopId IN (SELECT es.ShopId FROM EmployeeByShop es WHERE es.EmployeeId IN (SELECT Id FROM scope)"
+                + " AND (" + dateParam + " IS NULL OR date(es.ActiveDate) <= " + dateParam + ")))";
+        }
+
+        /// <summary>The active outlets a user (by id or user name) sees, by region, city and dealer (null: no filter).</summary>
+        public List<Outlet> getOutletByUser(int? EmployeeId, string region, string city, int? objectId, string userName)
+        {
+            return SqlHelper.Query<Outlet>(EmployeeBL.ScopeCte("@p0", "@p4") + select + @"WHERE o.Deleted = 0 AND o.IsDelete = 0
+                  AND (@p1 IS NULL OR o.Region = @p1) AND (@p2 IS NULL OR o.City = @p2) AND (@p3 IS NULL OR o.ObjectId = @p3)
+                  AND " + UserShops("@p0", "@p4", "NULL") + " ORDER BY o.ShopName",
+                EmployeeId, CodeHelper.Blank(region), CodeHelper.Blank(city), objectId, CodeHelper.Blank(userName));
+        }
+
+        /// <summary>The active outlets of an employee on a date (those assigned to him or to those under him by then;
+        /// an admin or PM: his account's). A null date is today.</summary>
+        public List<Outlet> getOutletByEmployee(int? empId, string activeDate)
+        {
+            string day = CodeHelper.Blank(activeDate) == null ? DateTime.Now.ToString("yyyy-MM-dd") : CodeHelper.DateKey(activeDate);
+            return SqlHelper.Query<Outlet>(EmployeeBL.ScopeCte("@p0", "NULL") + select + "WHERE o.Deleted = 0 AND o.IsDelete = 0 AND @p0 IS NOT NULL AND "
+                + UserShops("@p0", "NULL", "@p1") + " ORDER BY o.ShopName", empId, day);
+        }
+
+        /// <summary>Today's outlets of the signed-in employee (the session's user).</summary>
+        public List<Outlet> getOutletOfUser(Employee user)
+        {
+            return getOutletByEmployee(user == null ? null : user.EmployeeId, null);
+        }
     }
 }

@@ -16,5 +16,6 @@ namespace LogicTier.Models
         public string RangeSellout { get; set; }
         public string RangeDisplay { get; set; }
         public string GroupRange { get; set; }
+        public string GroupName { get; set; }
     }
 }

@@ -118,16 +118,74 @@ namespace WebApplication.Code
             return value == null || value == DBNull.Value ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
-        public int? ToInt(object value)
+        public int ToInt(object value)
         {
             int result;
-            return int.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : (int?)null;
+            return int.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
         public decimal ToDec(object value)
         {
             decimal result;
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
+        }
+
+        /// <summary>The BlockStatus a row gets when the signed-in user writes it, and that user may still edit: PC -1, Sup 0, PM 1, Admin 2.</summary>
+        public int GetBlock
+        {
+            get
+            {
+                switch ((userInfo.Position ?? "").ToLower())
+                {
+                    case "pc": return -1;
+                    case "sup": return 0;
+                    case "pm": return 1;
+                    default: return 2;
+                }
+            }
+        }
+
+        /// <summary>True when the shop is one of the signed-in employee's shops (EmployeeByShop).</summary>
+        public bool blockEdit(int? shopId)
+        {
+            if (shopId == null) return false;
+            foreach (var shop in new LogicTier.Controllers.EmployeeByShopBL().getList(userInfo.EmployeeId))
+                if (shop.ShopId == shopId) return true;
+            return false;
+        }
+
+        /// <summary>A random text of letters and digits of that length (unique file names).</summary>
+        public static string UniqueId(int length)
+        {
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+            byte[] bytes = new byte[length];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create()) rng.GetBytes(bytes);
+            StringBuilder sb = new StringBuilder(length);
+            foreach (byte b in bytes) sb.Append(chars[b % chars.Length]);
+            return sb.ToString();
+        }
+
+        /// <summary>Thin borders of that colour ("#rrggbb") on every cell of the range.</summary>
+        public static void Border(ExcelWorksheet ws, int fromRow, int fromCol, int toRow, int toCol, string hexColor)
+        {
+            Border(ws, fromRow, fromCol, toRow, toCol);
+            if (toRow < fromRow || toCol < fromCol)
+                return;
+            var color = System.Drawing.ColorTranslator.FromHtml(hexColor);
+            var border = ws.Cells[fromRow, fromCol, toRow, toCol].Style.Border;
+            border.Top.Color.SetColor(color);
+            border.Bottom.Color.SetColor(color);
+            border.Left.Color.SetColor(color);
+            border.Right.Color.SetColor(color);
+        }
+
+        /// <summary>Fills the range with a colour ("#rrggbb"), bold or not, aligned.</summary>
+        public static void FormatCell(ExcelRange range, string hexColor, bool bold, ExcelHorizontalAlignment align)
+        {
+            range.Style.Fill.PatternType = ExcelFillStyle.Solid;
+            range.Style.Fill.BackgroundColor.SetColor(System.Drawing.ColorTranslator.FromHtml(hexColor));
+            range.Style.Font.Bold = bold;
+            range.Style.HorizontalAlignment = align;
         }
     }
 }

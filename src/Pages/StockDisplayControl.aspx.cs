@@ -819,7 +819,7 @@ namespace WebApplication.Pages
         {
             ProductsBL objPrdBL = new ProductsBL();
             #region [raw]
-            List<Products> lstprod = objPrdBL.getList();
+            List<LogicTier.Models.Products> lstprod = objPrdBL.getList();
             int rowStart = 4;
             int prodstart = 4;
             string tails = "";
@@ -831,7 +831,7 @@ namespace WebApplication.Pages
                     ws.Cells[i + 4, col + 1].Value = raw.Rows[i][col];
                     if (col >= 3 && i == 0)
                     {
-                        Products prod = lstprod.Where(p => p.Model.ToLower() == raw.Columns[col].ColumnName.ToLower()).AsEnumerable().FirstOrDefault();
+                        LogicTier.Models.Products prod = lstprod.Where(p => p.Model.ToLower() == raw.Columns[col].ColumnName.ToLower()).AsEnumerable().FirstOrDefault();
                         if (prod != null)
                         {
                             ws.Cells[2, col + 1].Value = prod.GroupName;
@@ -947,6 +947,90 @@ namespace WebApplication.Pages
                         }
             };
             return dt;
+        }
+
+        /// <summary>
+        /// Import số trưng bày từ file excel (dòng 3 trở đi: ShopCode, EmployeeCode, ngày, Model, Display)
+        /// </summary>
+        /// <param name="file"></param>
+        /// <returns>thông báo dòng lỗi đầu tiên, hoặc số dòng đã import</returns>
+        private string ImportDisplay(UploadedFile file)
+        {
+            string folder = Server.MapPath(string.Format("~/Uploads/{0}/", DateTime.Now.ToString("MMyy")));
+            if (!Directory.Exists(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            string fileName = folder + string.Format("{0:yyyyMMdd_HHmmss}_{1}", DateTime.Now, WebApplication.Code.Permission.renamefile(file.FileName));
+            file.SaveAs(fileName);
+            DataTable dt = createdt();
+            List<LogicTier.Models.Products> lstProduct = new ProductsBL().getList();
+            List<LogicTier.Models.Employee> lstEm = new EmployeeBL().getList(null, null, null, null, null, null, 0);
+            List<Outlet> lstSp = new OutletBL().getOutletWithReference(userInfo.AccountId);
+            using (ExcelPackage package = new ExcelPackage(new FileInfo(fileName)))
+            {
+                ExcelWorksheet ws = package.Workbook.Worksheets[1];
+                int rowCount = ws.Dimension == null ? 0 : ws.Dimension.End.Row;
+                for (int rw = 3; rw <= rowCount; rw++)
+                {
+                    string shopCode = Convert.ToString(ws.Cells[rw, 1].Value).Trim();
+                    string employeeCode = Convert.ToString(ws.Cells[rw, 2].Value).Trim();
+                    string model = Convert.ToString(ws.Cells[rw, 4].Value).Trim();
+                    string display = Convert.ToString(ws.Cells[rw, 5].Value).Trim();
+                    if (shopCode == "" && employeeCode == "" && model == "")
+                    {
+                        continue;
+                    }
+                    DateTime date;
+                    object cell = ws.Cells[rw, 3].Value;
+                    bool isDate = cell is DateTime ? true : cell is double ? true : DateTime.TryParse(Convert.ToString(cell), out date);
+                    date = cell is DateTime ? (DateTime)cell : cell is double ? DateTime.FromOADate((double)cell) : isDate ? Convert.ToDateTime(cell) : DateTime.MinValue;
+                    int number;
+                    Outlet sp = lstSp.Where(w => w.ShopCode.ToLower() == shopCode.ToLower()).FirstOrDefault();
+                    LogicTier.Models.Employee employee = lstEm.Where(w => w.EmployeeCode.ToLower() == employeeCode.ToLower()).FirstOrDefault();
+                    LogicTier.Models.Products product = lstProduct.Where(w => w.Model.ToLower() == model.ToLower()).FirstOrDefault();
+                    if (sp == null)
+                    {
+                        return string.Format("Dòng {0}: không có shop {1}.", rw, shopCode);
+                    }
+                    if (employee == null)
+                    {
+                        return string.Format("Dòng {0}: không có nhân viên {1}.", rw, employeeCode);
+                    }
+                    if (!isDate)
+                    {
+                        return string.Format("Dòng {0}: ngày không đúng định dạng.", rw);
+                    }
+                    if (product == null)
+                    {
+                        return string.Format("Dòng {0}: không có model {1}.", rw, model);
+                    }
+                    if (!int.TryParse(display, out number))
+                    {
+                        return string.Format("Dòng {0}: số trưng bày không đúng.", rw);
+                    }
+                    DataRow row = dt.NewRow();
+                    row["EmployeeId"] = employee.EmployeeId;
+                    row["ShopId"] = sp.ShopId;
+                    row["ReportDate"] = date.ToString(m_Dateformat);
+                    row["Product"] = product.Product;
+                    row["Model"] = product.Model;
+                    row["Display"] = number;
+                    row["CreatedDate"] = DateTime.Now;
+                    row["BlockStatus"] = GetBlock;
+                    row["Deleted"] = false;
+                    dt.Rows.Add(row);
+                }
+            }
+            if (dt.Rows.Count == 0)
+            {
+                return "Không có dữ liệu!";
+            }
+            if (!BulkInsert.WriteToServerStockDisplay(dt))
+            {
+                return "Đã có lỗi xảy ra trong quá trình cập nhật dữ liệu.";
+            }
+            return string.Format("Import thành công {0} dòng.", dt.Rows.Count);
         }
         #endregion : //import StockDisplay
 

@@ -453,4 +453,18 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
+
+    /// <summary>A row's command cell before it is rendered: hiding Cell leaves the cell empty.</summary>
+    public class ASPxGridViewTableCommandCellEventArgs : EventArgs
+    {
+        public ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn commandColumn, int visibleIndex, TableCell cell)
+        {
+            CommandColumn = commandColumn; VisibleIndex = visibleIndex; Cell = cell;
+        }
+        public GridViewCommandColumn CommandColumn { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public TableCell Cell { get; private set; }
+    }
+
+    public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
 }

@@ -760,7 +760,7 @@ namespace DevExpress.Web
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
                         if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
-                        writer.Write(string.Join(" ", links.ToArray()));
+                        if (CommandCellShown(command, r)) writer.Write(string.Join(" ", links.ToArray()));
                     }
                     else if (data != null)
                     {
@@ -881,6 +881,17 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
+        }
+
+        public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
+
+        /// <summary>Raises HtmlCommandCellPrepared for a row's command cell; false when the code hid the cell.</summary>
+        bool CommandCellShown(GridViewCommandColumn command, int visibleIndex)
+        {
+            if (HtmlCommandCellPrepared == null) return true;
+            TableCell cell = new TableCell();
+            HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
+            return cell.Visible;
         }
     }
 }

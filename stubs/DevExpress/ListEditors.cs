@@ -399,7 +399,13 @@ namespace DevExpress.Web
                 writer.Write("</datalist>");
             }
             RenderClientObject(writer);
+            Dx.RenderJSProperties(writer, jsProperties);
         }
+
+        readonly Dictionary<string, object> jsProperties = new Dictionary<string, object>();
+
+        /// <summary>Values rendered after the combo as &lt;span class="dxjs" data-key="name"&gt;value&lt;/span&gt; (non-empty ones).</summary>
+        public Dictionary<string, object> JSProperties { get { return jsProperties; } }
     }
 
     /// <summary>A list box: a &lt;select size="n"&gt;, multiple when SelectionMode is Multiple or CheckColumn.</summary>

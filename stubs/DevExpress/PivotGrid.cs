@@ -290,7 +290,13 @@ namespace DevExpress.Web.ASPxPivotGrid
         {
             base.Render(writer);
             Dx.RenderClientObject(writer, this, ClientInstanceName, null);
+            Dx.RenderJSProperties(writer, jsProperties);
         }
+
+        readonly Dictionary<string, object> jsProperties = new Dictionary<string, object>();
+
+        /// <summary>Values rendered after the pivot grid as &lt;span class="dxjs" data-key="name"&gt;value&lt;/span&gt; (non-empty ones).</summary>
+        public Dictionary<string, object> JSProperties { get { return jsProperties; } }
     }
 
     /// <summary>Writes the pivot grid named ASPxPivotGridID (its summed table) to the response and ends it;

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using LogicTier.Helper;
+using LogicTier.Models;
+
+namespace LogicTier.Controllers
+{
+    public class StockDisplayBL
+    {
+        private const string select = @"SELECT sd.Id, sd.EmployeeId, e.EmployeeCode, e.EmployeeName, sd.ShopId, o.ShopCode, o.ShopName,
+                d.ObjectName AS Account, o.Region, o.City, sd.ReportDate, sd.Product, sd.Model, sd.Display, sd.BlockStatus
+            FROM StockDisplay sd LEFT JOIN Employee e ON e.EmployeeId = sd.EmployeeId LEFT JOIN Outlet o ON o.ShopId = sd.ShopId
+            LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId ";
+
+        /// <summary>Week of the year of a 'yyyy-MM-dd' column (weeks start on Monday; days before the first Monday are week 0).</summary>
+        private const string week = "CAST(strftime('%W', sd.ReportDate) AS INTEGER)";
+
+        /// <summary>The display rows of a PC for a day, a shop and a product category (null shop or product: all).</summary>
+        public List<StockDisplay> getByEmployee(int? empId, int? shopId, string rpDate, string product)
+        {
+            return SqlHelper.Query<StockDisplay>(select + @"WHERE sd.Deleted = 0 AND sd.EmployeeId = @p0 AND (@p1 IS NULL OR sd.ShopId = @p1)
+                  AND sd.ReportDate = @p2 AND (@p3 IS NULL OR sd.Product = @p3)
+                ORDER BY o.ShopName, sd.Model", empId, shopId, StockBL.Day(rpDate), CodeHelper.Blank(product));
+        }
+
+        /// <summary>The display rows the user sees; each null argument is no filter. BlockStatus: the viewer's level
+        /// (PC 0, Sup 1, PM 2, Admin 3), who sees the rows not confirmed above it.</summary>
+        public List<StockDisplay> getList(string Region, int? ObjectId, int? ShopId, string city, string FromDate, string ToDate, int? ParentId,
+            int? EmployeeId, int? BlockStatus, string userName)
+        {
+            return SqlHelper.Query<StockDisplay>(EmployeeBL.ScopeCte("NULL", "@p9") + select + @"WHERE sd.Deleted = 0
+                  AND (@p0 IS NULL OR o.Region = @p0) AND (@p1 IS NULL OR o.ObjectId = @p1) AND (@p2 IS NULL OR sd.ShopId = @p2)
+                  AND (@p3 IS NULL OR o.City = @p3) AND (@p4 IS NULL OR sd.ReportDate >= @p4) AND (@p5 IS NULL OR sd.ReportDate <= @p5)
+                  AND (@p6 IS NULL OR e.ParentId = @p6) AND (@p7 IS NULL OR sd.EmployeeId = @p7) AND (@p8 IS NULL OR sd.BlockStatus <= @p8)
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p9") + @"
+                ORDER BY sd.ReportDate DESC, o.ShopName, sd.Product, sd.Model",
+                CodeHelper.Blank(Region), ObjectId, ShopId, CodeHelper.Blank(city), StockBL.Day(FromDate), StockBL.Day(ToDate), ParentId,
+                EmployeeId, BlockStatus, CodeHelper.Blank(userName));
+        }
+
+        public int Delete(long id)
+        {
+            return SqlHelper.Execute("UPDATE StockDisplay SET Deleted = 1 WHERE Id = @p0", id);
+        }
+
+        /// <summary>The weeks (Week) that hold display rows.</summary>
+        public DataTable getWeek()
+        {
+            return SqlHelper.Table("SELECT DISTINCT " + week + " AS Week FROM StockDisplay sd WHERE sd.Deleted = 0 ORDER BY Week");
+        }
+
+        /// <summary>CTE "rows": the display rows of a year the user sees, with their week (Wk), city, dealer and shop.</summary>
+        private static string Rows(string year, string userName)
+        {
+            return EmployeeBL.ScopeCte("NULL", userName) + @", rows AS (
+                SELECT sd.ShopId, sd.Product, sd.Model, sd.Display, " + week + @" AS Wk, COALESCE(o.City, '') AS City,
+                    o.ObjectId, COALESCE(d.ObjectName, '') AS Dealer, o.ShopName
+                FROM StockDisplay sd JOIN Outlet o ON o.ShopId = sd.ShopId LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId
+                LEFT JOIN Employee e ON e.EmployeeId = sd.EmployeeId
+                WHERE sd.Deleted = 0 AND strftime('%Y', sd.ReportDate) = " + year + " AND " + EmployeeBL.ScopeWhere("e", "NULL", userName) + ") ";
+        }
+
+        private static string Name(string text)
+        {
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
+
+        private static string Year(int year)
+        {
+            return year.ToString("0000", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The models of a product category that have display rows (ordered by model).</summary>
+        private static List<string> Models(int year, string product, string userName)
+        {
+            var list = new List<string>();
+            foreach (DataRow r in SqlHelper.Table(Rows("@p0", "@p2") + "SELECT DISTINCT Model FROM rows WHERE Product = @p1 AND COALESCE(Model, '') <> '' ORDER BY Model",
+                Year(year), product, CodeHelper.Blank(userName)).Rows)
+                list.Add(Convert.ToString(r[0]));
+            return list;
+        }
+
+        /// <summary>Per dealer of a product category: "Dealer", "No. of shop" (shops with rows), then the display of each of the
+        /// four weeks up to week (columns named by the week's number).</summary>
+        public DataTable DisplaySummaryWeekreport(int year, int week, string product, string userName)
+        {
+            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week - 3, week };
+            string sql = Rows("@p0", "@p2") + "SELECT Dealer AS \"Dealer\", COUNT(DISTINCT ShopId) AS \"No. of shop\"";
+            for (int w = week - 3; w <= week; w++)
+            {
+                sql += ", SUM(CASE WHEN Wk = @p" + args.Count + " THEN Display END) AS " + Name(w.ToString(CultureInfo.InvariantCulture));
+                args.Add(w);
+            }
+            return SqlHelper.Table(sql + " FROM rows WHERE Product = @p1 AND Wk BETWEEN @p3 AND @p4 GROUP BY Dealer ORDER BY Dealer", args.ToArray());
+        }
+
+        /// <summary>Per shop of a product category: "City", "Dealer", "ShopName", the display of each model in week
+        /// ("week|model"), a column "t1|", each model in week - 4, a column "t2|", then the totals of the four weeks up to week ("w|Total").</summary>
+        public DataTable DisplayWeekreport(int year, int week, string product, string userName)
+        {
+            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week - 4, week };
+            var models = Models(year, product, userName);
+            string sql = Rows("@p0", "@p2") + "SELECT City AS \"City\", Dealer AS \"Dealer\", ShopName AS \"ShopName\"";
+            foreach (int w in new[] { week, week - 4 })
+            {
+                foreach (string m in models)
+                {
+                    sql += ", SUM(CASE WHEN Wk = @p" + args.Count + " AND Model = @p" + (args.Count + 1) + " THEN Display END) AS "
+                        + Name(w.ToString(CultureInfo.InvariantCulture) + "|" + m);
+                    args.Add(w);
+                    args.Add(m);
+                }
+                sql += ", NULL AS " + Name(w == week ? "t1|" : "t2|");
+            }
+            for (int w = week - 3; w <= week; w++)
+            {
+                sql += ", SUM(CASE WHEN Wk = @p" + args.Count + " THEN Display END) AS " + Name(w.ToString(CultureInfo.InvariantCulture) + "|Total");
+                args.Add(w);
+            }
+            return SqlHelper.Table(sql + @" FROM rows WHERE Product = @p1 AND Wk BETWEEN @p3 AND @p4
+                GROUP BY ShopId ORDER BY City, Dealer, ShopName", args.ToArray());
+        }
+
+        /// <summary>Per shop of a product category: "City", "Dealer", "ShopName", then the display of week of each model (columns named by the model).</summary>
+        public DataTable DisplayRawWeekreport(int year, int week, string product, string userName)
+        {
+            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week };
+            string sql = Rows("@p0", "@p2") + "SELECT City AS \"City\", Dealer AS \"Dealer\", ShopName AS \"ShopName\"";
+            foreach (string m in Models(year, product, userName))
+            {
+                sql += ", SUM(CASE WHEN Model = @p" + args.Count + " THEN Display END) AS " + Name(m);
+                args.Add(m);
+            }
+            return SqlHelper.Table(sql + " FROM rows WHERE Product = @p1 AND Wk = @p3 GROUP BY ShopId ORDER BY City, Dealer, ShopName", args.ToArray());
+        }
+
+        /// <summary>Per model (with rows in week or week - 4): "Product", "Model", then for each dealer its display in week - 4 and in
+        /// week, columns named "W&lt;week&gt;|&lt;ObjectId&gt;".</summary>
+        public DataTable DisplaySummaryAll(int year, int week, string userName)
+        {
+            var args = new List<object> { Year(year), CodeHelper.Blank(userName), week - 4, week };
+            string sql = Rows("@p0", "@p1") + "SELECT Product AS \"Product\", Model AS \"Model\"";
+            var dealers = SqlHelper.Table(Rows("@p0", "@p1") + "SELECT DISTINCT ObjectId FROM rows WHERE ObjectId IS NOT NULL AND Wk IN (@p2, @p3) ORDER BY ObjectId",
+                args.ToArray());
+            foreach (DataRow d in dealers.Rows)
+            {
+                string id = Convert.ToString(d[0], CultureInfo.InvariantCulture);
+                foreach (int w in new[] { week - 4, week })
+                {
+                    sql += ", SUM(CASE WHEN ObjectId = @p" + args.Count + " AND Wk = @p" + (args.Count + 1) + " THEN Display END) AS "
+                        + Name("W" + w.ToString(CultureInfo.InvariantCulture) + "|" + id);
+                    args.Add(d[0]);
+                    args.Add(w);
+                }
+            }
+            return SqlHelper.Table(sql + " FROM rows WHERE Wk IN (@p2, @p3) GROUP BY Product, Model ORDER BY Product, Model", args.ToArray());
+        }
+    }
+}

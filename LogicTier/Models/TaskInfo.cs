@@ -1,0 +1,7 @@
+namespace LogicTier.Models
+{
+    public class TaskInfo
+    {
+        public string AnsPath { get; set; }
+    }
+}
