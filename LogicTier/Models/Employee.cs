@@ -2,6 +2,7 @@ using System;
 
 namespace LogicTier.Models
 {
+    [Serializable]
     public class Employee
     {
         public int? EmployeeId { get; set; }
