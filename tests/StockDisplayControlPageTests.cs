@@ -65,9 +65,16 @@ namespace Tests
             var shop = StockData.D("cbOutlet", d.Shop1.ToString());
             site.Post(shop, Grid, "ADDNEW");
             Assert.Contains("<option value=\"" + d.Shop2 + "\">Shop2 " + d.U + "</option>", site.Html);
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString(), Grid + "$ec0$txtReportDate", d.Today, Grid + "$ec2$eCbxOutlets", d.Shop1.ToString(),
-                Grid + "$ec3$cbeditEmployee", d.Pc1.ToString(), Grid + "$ec4$cbeProduct", "REF", Grid + "$ec5$cbeModel", d.R1, Grid + "$ec6$txeDisplay", "9"), Grid, "UPDATE");
-            Assert.Equal("2|0", Scalar("SELECT BlockStatus || '|' || Deleted FROM StockDisplay WHERE ShopId = @p0 AND Model = @p1 AND Display = 9", d.Shop1, d.R1));
+            var row = StockData.D("cbOutlet", d.Shop1.ToString(), Grid + "$ec0$txtReportDate", "2025-08-01", Grid + "$ec2$eCbxOutlets", "",
+                Grid + "$ec3$cbeditEmployee", d.Pc1.ToString(), Grid + "$ec4$cbeProduct", "REF", Grid + "$ec5$cbeModel", d.R1, Grid + "$ec6$txeDisplay", "9");
+            site.Post(row, Grid, "UPDATE");
+            Assert.Contains("'ShopId' to be null", site.Message("error"));
+            row[Grid + "$ec2$eCbxOutlets"] = d.Shop1.ToString();
+            site.Post(row, Grid, "UPDATE");
+            row[Grid + "$ec6$txeDisplay"] = "";
+            site.Post(shop, Grid, "ADDNEW");
+            site.Post(row, Grid, "UPDATE");
+            Assert.Equal("9|2|0,|2|0", Scalar("SELECT group_concat(COALESCE(Display, '') || '|' || BlockStatus || '|' || Deleted) FROM StockDisplay WHERE ShopId = @p0 AND ReportDate = '2025-08-01'", d.Shop1));
 
             long old = (long)Scalar("SELECT Id FROM StockDisplay WHERE ShopId = @p0 AND Model = @p1 AND Display = 2", d.Shop1, d.R2);
             site.Post(shop, Grid, "STARTEDIT|" + StockData.Keys(site).IndexOf(old.ToString()));

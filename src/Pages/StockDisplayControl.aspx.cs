@@ -313,7 +313,7 @@ namespace WebApplication.Pages
             row["ReportDate"] = txtReportDate.Date.ToString(m_Dateformat);
             row["Product"] = cbeProduct.Value;
             row["Model"] = cbeModel.Value;
-            row["Display"] = txeDisplay.Value;
+            row["Display"] = txeDisplay.Value ?? DBNull.Value;
             row["BlockStatus"] = GetBlock;
             row["Deleted"] = 0;
             availTable.Rows.Add(row);
@@ -359,7 +359,7 @@ namespace WebApplication.Pages
             row["ReportDate"] = txtReportDate.Date.ToString(m_Dateformat);
             row["Product"] = cbeProduct.Value;
             row["Model"] = cbeModel.Value;
-            row["Display"] = txeDisplay.Value;
+            row["Display"] = txeDisplay.Value ?? DBNull.Value;
             row["BlockStatus"] = GetBlock;
             row["Deleted"] = 0;
             availTable.Rows.Add(row);
