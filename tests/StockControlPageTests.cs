@@ -152,6 +152,12 @@ namespace Tests
         {
             var d = Data();
             var site = StockData.Open("admin", "/Pages/StockControl.aspx");
+            site.Post(StockData.D(), "cbEmployee", d.Sup.ToString());
+            Assert.Equal(new[] { d.Pc1, d.Pc2 }.Select(i => i.ToString()), Regex.Matches(site.Html, "<option value=\"(\\d+)\">Name PC").Cast<Match>().Select(m => m.Groups[1].Value));
+            site.Post(StockData.D(), "cbOutlet", "Miền Nam;null;" + d.Dealer2);
+            string outlets = Regex.Match(site.Html, "<select name=\"cbOutlet\".*?</select>", RegexOptions.Singleline).Value;
+            Assert.Contains("<option value=\"" + d.Shop2 + "\">Shop2 " + d.U, outlets);
+            Assert.DoesNotContain("Shop1 " + d.U, outlets);
             site.Post(StockData.D("fFromDate", "", "fToDate", "", "cbOutlet", d.Shop2.ToString()), Panel, "filter");
             var keys = StockData.Keys(site);
             Assert.Equal(new[] { Key(d, d.Stock3), Key(d, d.Stock2), Key(d, d.Stock4) }.OrderBy(k => k), keys.OrderBy(k => k));
