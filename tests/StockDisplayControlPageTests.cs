@@ -145,7 +145,7 @@ namespace Tests
             Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
             var file = SqlHelper.Query<ShopCheckingInfo>("SELECT * FROM ShopChecking WHERE FileName = @p0", name).Single();
             Assert.Equal(new object[] { 1, 11, 2025, "pdf", 1 }, new object[] { file.AccountId, file.Month, file.Year, file.FileType, file.Active });
-            Assert.Matches("^/UploadFiles/ShopChecking/[A-Z0-9]{10}_Kiem_tra.pdf$", file.FilePath);
+            Assert.Matches("^/UploadFiles/ShopChecking/[A-Za-z0-9]{10}_Kiem_tra.pdf$", file.FilePath);
             site.Get(file.FilePath);
             Assert.Equal(4, site.Response.Content.ReadAsByteArrayAsync().Result.Length);
 

@@ -130,6 +130,19 @@ namespace WebApplication.Code
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
+        /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
+        public static string UniqueId(int length)
+        {
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+            byte[] bytes = new byte[length];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            StringBuilder sb = new StringBuilder(length);
+            foreach (byte b in bytes)
+                sb.Append(chars[b % chars.Length]);
+            return sb.ToString();
+        }
+
         /// <summary>The BlockStatus a row gets when the signed-in user writes it, and that user may still edit: PC -1, Sup 0, PM 1, Admin 2.</summary>
         public int GetBlock
         {
@@ -152,17 +165,6 @@ namespace WebApplication.Code
             foreach (var shop in new LogicTier.Controllers.EmployeeByShopBL().getList(userInfo.EmployeeId))
                 if (shop.ShopId == shopId) return true;
             return false;
-        }
-
-        /// <summary>A random text of letters and digits of that length (unique file names).</summary>
-        public static string UniqueId(int length)
-        {
-            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-            byte[] bytes = new byte[length];
-            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create()) rng.GetBytes(bytes);
-            StringBuilder sb = new StringBuilder(length);
-            foreach (byte b in bytes) sb.Append(chars[b % chars.Length]);
-            return sb.ToString();
         }
 
         /// <summary>Thin borders of that colour ("#rrggbb") on every cell of the range.</summary>
