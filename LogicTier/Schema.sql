@@ -197,3 +197,25 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+CREATE TABLE Articles (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleName TEXT,
+    ArticleType TEXT,
+    ArticleContent TEXT,
+    DatePost TEXT,
+    Position TEXT,
+    Region TEXT,
+    StatusId INTEGER,
+    StatusName TEXT,
+    ImagePath TEXT,
+    FilePath TEXT
+);
+
+CREATE TABLE ArticlesGallery (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleId INTEGER REFERENCES Articles(Id),
+    ImagePath TEXT,
+    "Index" INTEGER NOT NULL DEFAULT 0,
+    ImageName TEXT
+);

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace WebApplication.Code
 {
@@ -12,6 +13,13 @@ namespace WebApplication.Code
             if (double.TryParse((value ?? "").Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out result))
                 return result;
             return null;
+        }
+
+        /// <summary>Writes the image's bytes as folder/fileName (replacing a file of that name).</summary>
+        public static void WriteImage(byte[] bytes, string folder, string fileName)
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, fileName), bytes);
         }
     }
 }

@@ -220,3 +220,5 @@ namespace DevExpress.Utils
 namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
+namespace DevExpress.Data { internal static class NamespaceMarker { } }
+namespace DevExpress.Security { internal static class NamespaceMarker { } }

@@ -104,17 +104,16 @@ namespace DevExpress.Web
         public IEnumerator GetEnumerator() { return pages.GetEnumerator(); }
     }
 
-    /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).</summary>
+    /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).
+    /// Its callbacks are those of the callback panel (PerformCallback, Callback, JSProperties).</summary>
     [ParseChildren(false), PersistChildren(true)]
-    public class ASPxPageControl : Panel
+    public class ASPxPageControl : ASPxCallbackPanel
     {
         public int ActiveTabIndex
         {
             get { object o = ViewState["ActiveTabIndex"]; return o == null ? 0 : (int)o; }
             set { ViewState["ActiveTabIndex"] = value; }
         }
-
-        public string ClientInstanceName { get; set; }
 
         public TabPageCollection TabPages
         {
@@ -131,4 +130,7 @@ namespace DevExpress.Web
             get { TabPageCollection pages = TabPages; int i = ActiveTabIndex; return i >= 0 && i < pages.Count ? pages[i] : null; }
         }
     }
+
+    /// <summary>The content of a popup (written directly inside the popup, without a ContentCollection wrapper).</summary>
+    public class PopupControlContentControl : PlaceHolder { }
 }

@@ -252,6 +252,7 @@ namespace DevExpress.Web
                     {
                         file.InputStream.CopyTo(ms);
                         ContentBytes = ms.ToArray();
+                        uploadedFileName = Path.GetFileName(file.FileName.Replace('\\', '/'));
                     }
                 }
             }
@@ -277,6 +278,11 @@ namespace DevExpress.Web
                 writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" />");
             writer.Write("</span>");
         }
+
+        string uploadedFileName = "";
+
+        /// <summary>The name of the image file posted now; "" when none came with this post.</summary>
+        public string GetUploadedFileName() { return uploadedFileName; }
     }
 
     [ParseChildren(false), PersistChildren(true)]

@@ -67,7 +67,7 @@ namespace DevExpress.Web
     }
 
     /// <summary>An &lt;input type="file" name="UniqueID"&gt;. When a postback brings a file under that name, FileUploadComplete
-    /// is raised (in the control's Load, after the page's); the CallbackData the handler sets is rendered after it as
+    /// is raised (in the control's Load, after the page's; once per file when it brings several); the CallbackData the handler sets is rendered after it as
     /// &lt;span class="dxjs" data-key="CallbackData"&gt;text&lt;/span&gt; (ErrorText likewise). Makes the form multipart.</summary>
     [ParseChildren(true), PersistChildren(false)]
     public class ASPxUploadControl : FileUpload
@@ -91,16 +91,25 @@ namespace DevExpress.Web
         {
             base.OnLoad(e);
             if (Page == null || !Page.IsPostBack) return;
-            HttpPostedFile posted = Page.Request.Files[UniqueID];
-            if (posted == null || (posted.ContentLength == 0 && string.IsNullOrEmpty(posted.FileName))) return;
-            UploadedFile file = new UploadedFile(posted);
-            file.IsValid = IsAllowed(file);
-            UploadedFile = file;
-            FileUploadCompleteEventArgs args = new FileUploadCompleteEventArgs(file);
-            if (!file.IsValid) args.ErrorText = "The file is not allowed.";
-            if (FileUploadComplete != null) FileUploadComplete(this, args);
-            callbackData = args.CallbackData;
-            errorText = args.ErrorText;
+            HttpFileCollection posts = Page.Request.Files;
+            System.Collections.Generic.List<UploadedFile> files = new System.Collections.Generic.List<UploadedFile>();
+            for (int i = 0; i < posts.Count; i++)
+            {
+                HttpPostedFile posted = posts[i];
+                if (posts.AllKeys[i] != UniqueID || posted == null || (posted.ContentLength == 0 && string.IsNullOrEmpty(posted.FileName))) continue;
+                files.Add(new UploadedFile(posted));
+            }
+            UploadedFiles = files.ToArray();
+            foreach (UploadedFile file in UploadedFiles)
+            {
+                file.IsValid = IsAllowed(file);
+                UploadedFile = file;
+                FileUploadCompleteEventArgs args = new FileUploadCompleteEventArgs(file);
+                if (!file.IsValid) args.ErrorText = "The file is not allowed.";
+                if (FileUploadComplete != null) FileUploadComplete(this, args);
+                callbackData = args.CallbackData ?? callbackData;
+                errorText = args.ErrorText ?? errorText;
+            }
         }
 
         bool IsAllowed(UploadedFile file)
@@ -122,6 +131,7 @@ namespace DevExpress.Web
 
         protected override void Render(HtmlTextWriter writer)
         {
+            if (advancedModeSettings.EnableMultiSelect) Attributes["multiple"] = "multiple";
             base.Render(writer);
             if (ShowUploadButton)
                 writer.Write("<input type=\"submit\" value=\"" + HttpUtility.HtmlAttributeEncode(UploadButtonText ?? "Upload") + "\" />");
@@ -129,5 +139,19 @@ namespace DevExpress.Web
             Dx.RenderValue(writer, "ErrorText", errorText);
             Dx.RenderClientObject(writer, this, ClientInstanceName, "Upload:function(){var f=document.forms[0];if(f)f.submit();}");
         }
+
+        /// <summary>The files of the current post (several when AdvancedModeSettings.EnableMultiSelect lets the user pick several).</summary>
+        public UploadedFile[] UploadedFiles { get; private set; } = new UploadedFile[0];
+
+        readonly UploadAdvancedModeSettings advancedModeSettings = new UploadAdvancedModeSettings();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public UploadAdvancedModeSettings AdvancedModeSettings { get { return advancedModeSettings; } }
+    }
+
+    public class UploadAdvancedModeSettings
+    {
+        /// <summary>Lets the file input take several files at once.</summary>
+        public bool EnableMultiSelect { get; set; }
     }
 }

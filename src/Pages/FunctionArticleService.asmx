@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="FunctionArticleService.asmx.cs" Class="WebApplication.Pages.FunctionArticleService" %>
