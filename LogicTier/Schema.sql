@@ -303,3 +303,26 @@ CREATE TABLE TaskAnswer (
 );
 
 ALTER TABLE Products ADD COLUMN GroupName TEXT;
+-- Articles: news, events, forum posts and notices (ArticleType); DatePost "yyyy-MM-dd HH:mm:ss".
+CREATE TABLE Articles (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleName TEXT,
+    ArticleType TEXT,
+    ArticleContent TEXT,
+    DatePost TEXT,
+    Position TEXT,
+    Region TEXT,
+    StatusId INTEGER,
+    StatusName TEXT,
+    ImagePath TEXT,
+    FilePath TEXT
+);
+
+-- The slides of an article, in the order of their Index; ImageName their caption.
+CREATE TABLE ArticlesGallery (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleId INTEGER REFERENCES Articles(Id),
+    ImagePath TEXT,
+    "Index" INTEGER NOT NULL DEFAULT 0,
+    ImageName TEXT
+);

@@ -8,5 +8,8 @@
         RouteCollection routes = RouteTable.Routes;
         // the links of the shift change mail (RegisterPlan): approve (/1) or reject (/0) the request of a key
         routes.Add(new Route("chuyen-ca/{Key}/{Status}", new QueryStringRouteHandler("~/Pages/ConfirmWP.aspx")));
+        // the news and events links of CustomerMain's menu
+        routes.MapPageRoute("news", "news.html", "~/Pages/Community_News.aspx");
+        routes.MapPageRoute("community-events", "Community_Events.aspx", "~/Pages/Community_Events.aspx");
     }
 </script>
