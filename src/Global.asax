@@ -10,5 +10,8 @@
         routes.Add(new Route("chuyen-ca/{Key}/{Status}", new QueryStringRouteHandler("~/Pages/ConfirmWP.aspx")));
         // the link of a scheduled test (TestingList): the exam (ECId) and its course (Id)
         routes.Add(new Route("pg/online-testing/{ECId}/{Id}.html", new QueryStringRouteHandler("~/Pages/Employee/OnlineTesting.aspx")));
+        // the news and events links of CustomerMain's menu
+        routes.MapPageRoute("news", "news.html", "~/Pages/Community_News.aspx");
+        routes.MapPageRoute("community-events", "Community_Events.aspx", "~/Pages/Community_Events.aspx");
     }
 </script>

@@ -274,6 +274,7 @@ namespace DevExpress.Web
                     {
                         file.InputStream.CopyTo(ms);
                         ContentBytes = ms.ToArray();
+                        uploadedFileName = Path.GetFileName(file.FileName.Replace('\\', '/'));
                     }
                 }
             }
@@ -299,6 +300,11 @@ namespace DevExpress.Web
                 writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" />");
             writer.Write("</span>");
         }
+
+        string uploadedFileName = "";
+
+        /// <summary>The name of the image file posted now; "" when none came with this post.</summary>
+        public string GetUploadedFileName() { return uploadedFileName; }
     }
 
     [ParseChildren(false), PersistChildren(true)]
@@ -318,6 +324,20 @@ namespace DevExpress.Web
             if (!string.IsNullOrEmpty(Caption))
                 writer.Write("<label class=\"dxflCaption\">" + HttpUtility.HtmlEncode(Caption) + "</label> ");
             base.RenderContents(writer);
+        }
+    }
+
+    /// <summary>A number editor: a text input whose Value is the decimal typed (null when empty or not a number).</summary>
+    public class ASPxSpinEdit : ASPxTextBox
+    {
+        public override object Value
+        {
+            get
+            {
+                decimal d;
+                return decimal.TryParse(Text, NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : (object)null;
+            }
+            set { base.Value = value; }
         }
     }
 }

@@ -294,7 +294,13 @@ namespace DevExpress.Web.ASPxPivotGrid
         {
             base.Render(writer);
             Dx.RenderClientObject(writer, this, ClientInstanceName, null);
+            Dx.RenderJSProperties(writer, jsProperties);
         }
+
+        readonly Dictionary<string, object> jsProperties = new Dictionary<string, object>();
+
+        /// <summary>Values rendered after the pivot grid as &lt;span class="dxjs" data-key="name"&gt;value&lt;/span&gt; (non-empty ones).</summary>
+        public Dictionary<string, object> JSProperties { get { return jsProperties; } }
 
         /// <summary>Raised for each data cell before it is rendered: the handler may set its colors.</summary>
         public event PivotCustomCellStyleEventHandler CustomCellStyle;
