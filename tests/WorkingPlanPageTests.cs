@@ -27,7 +27,7 @@ namespace Tests
         static string Day(int offset) => DateTime.Today.AddDays(offset).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         /// <summary>An employee of the site's database with a sign-in (user name = code in lower case, password "pw").</summary>
-        static int Employee(string code, string position, int? parentId, int accountId = 1, string email = null, long? shopId = null)
+        internal static int Employee(string code, string position, int? parentId, int accountId = 1, string email = null, long? shopId = null)
         {
             Site.UseSiteDatabase();
             int id = (int)SqlHelper.Insert(@"INSERT INTO Employee (EmployeeCode, EmployeeName, Position, ParentId, UserName, AccountId, Email, ShopId)

@@ -29,7 +29,7 @@
                 <DetailRow>
                     <dx:ASPxPageControl ID="pageControl" runat="server">
                         <dx:TabPage runat="server" Text="PC">
-                            <table>
+                            <dx:ContentControl ID="ContentControl1" runat="server"><table>
                                 <tr><th>Course</th><th>From</th><th>To</th><th>Questions</th><th>Attempt</th><th>Correct</th><th>%</th><th>Knowledge</th><th>Manner</th></tr>
                                 <asp:Repeater ID="rptGallery" runat="server" OnInit="rptGallery_Init">
                                     <ItemTemplate>
@@ -38,7 +38,7 @@
                                             <td><%# Eval("Percent") %></td><td><%# Eval("Knowledge") %></td><td><%# Eval("Manner") %></td></tr>
                                     </ItemTemplate>
                                 </asp:Repeater>
-                            </table>
+                            </table></dx:ContentControl>
                         </dx:TabPage>
                     </dx:ASPxPageControl>
                 </DetailRow>

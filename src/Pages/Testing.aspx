@@ -6,7 +6,7 @@
 <form id="form1" runat="server">
     <dx:ASPxCallbackPanel ID="ASPxCallbackPanel3" runat="server" ClientInstanceName="cp3" OnCallback="ASPxCallbackPanel3_Callback">
         <a href="javascript:void(0)" onclick="cp.PerformCallback('new;-1');pcImport.Show();">Tạo mới</a>
-        <dx:ASPxGridView ID="gvLessions" runat="server" KeyFieldName="Id" ClientInstanceName="gvLessions">
+        <dx:ASPxGridView ID="gvLessions" runat="server" KeyFieldName="Id" ClientInstanceName="gvLessions" SettingsPager-Mode="ShowAllRecords">
             <Columns>
                 <dx:GridViewDataTextColumn FieldName="CourseName" Caption="Bài kiểm tra" />
                 <dx:GridViewDataTextColumn FieldName="AccountName" Caption="Khách hàng" />

@@ -1,4 +1,5 @@
-// Stand-in for DevExpress's callback control and drop-down editor (commercial, not served here): only what the pages use.
+// Stand-in for DevExpress's callback control, drop-down editor and tab page content (commercial, not served here): only what
+// the pages use.
 using System;
 using System.Collections.Generic;
 using System.Web.UI;
@@ -46,4 +47,9 @@ namespace DevExpress.Web
 
     /// <summary>A drop-down editor, as a plain text box holding the text of what was picked (its drop-down window is client-side).</summary>
     public class ASPxDropDownEdit : ASPxTextBox { }
+
+    /// <summary>The content of a tab page. A naming container, as the page control is in DevExpress: the IDs of the controls
+    /// in it are its own, and their NamingContainer.NamingContainer is the page control's (a grid's detail row, ...).</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class ContentControl : System.Web.UI.WebControls.PlaceHolder, INamingContainer { }
 }

@@ -105,10 +105,9 @@ namespace DevExpress.Web
     }
 
     /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).
-    /// Its callbacks are those of the callback panel (PerformCallback, Callback, JSProperties).
-    /// A naming container, as DevExpress's is: the IDs of the controls on its pages are its own.</summary>
+    /// Its callbacks are those of the callback panel (PerformCallback, Callback, JSProperties).</summary>
     [ParseChildren(false), PersistChildren(true)]
-    public class ASPxPageControl : ASPxCallbackPanel, INamingContainer
+    public class ASPxPageControl : ASPxCallbackPanel
     {
         public int ActiveTabIndex
         {
