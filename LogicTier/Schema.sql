@@ -197,3 +197,61 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+-- Sell-out: the sales of the PCs (SaleDate is the day's text 'yyyy-MM-dd'; BlockStatus the level that may still edit it).
+CREATE TABLE SaleOut (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProductId INTEGER,
+    EmployeeId INTEGER,
+    ShopId INTEGER,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    CreatedDate DATETIME,
+    BlockStatus INTEGER NOT NULL DEFAULT 0,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    HashCode TEXT,
+    autoDate DATETIME
+);
+
+-- Sell-out rows of an uploaded workbook, by codes, until they are confirmed into SaleOut.
+CREATE TABLE SaleOutTemp (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Model TEXT,
+    ShopCode TEXT,
+    EmployeeCode TEXT,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    BlockStatus INTEGER,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    UserId INTEGER
+);
+
+CREATE TABLE Log (
+    LogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    IPAddress TEXT,
+    CreatedOn DATETIME,
+    LogTypeID INTEGER,
+    Message TEXT,
+    Exception TEXT,
+    PageURL TEXT,
+    ReferrerURL TEXT,
+    user_name TEXT
+);
+
+-- Colours of the sale form; ObjType is the product they belong to (empty: every product).
+CREATE TABLE Color (
+    ColorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ColorName TEXT NOT NULL,
+    ObjType TEXT
+);
+INSERT INTO Color (ColorName, ObjType) VALUES ('Đen', NULL), ('Trắng', NULL), ('Bạc', NULL);

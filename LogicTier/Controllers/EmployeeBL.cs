@@ -112,5 +112,11 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Execute("UPDATE Employee SET Deleted = 1 WHERE EmployeeId = @p0; DELETE FROM User WHERE EmployeeId = @p0", id);
         }
+
+        /// <summary>The current employees that userName (or userId) sees; each null argument is no filter.</summary>
+        public List<Employee> getListAdmin(int? AccountId, string empCode, string pos, int? parentId, string userName, int? userId)
+        {
+            return getList(AccountId, empCode, pos, parentId, null, userId, null, userName);
+        }
     }
 }

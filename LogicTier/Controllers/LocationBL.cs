@@ -25,5 +25,18 @@ namespace LogicTier.Controllers
             return SqlHelper.Query<Location>("SELECT DISTINCT District, City FROM " + all
                 + "WHERE COALESCE(District, '') <> '' AND (@p0 IS NULL OR City = @p0) ORDER BY District", CodeHelper.Blank(city));
         }
+
+        private static readonly string[] fields = { "Region", "City", "District" };
+
+        /// <summary>The distinct values of fieldDisplay whose fieldName is fieldValue (null: all), in the property named fieldDisplay.</summary>
+        public List<Location> getField(string fieldName, string fieldValue, string fieldDisplay)
+        {
+            if (System.Array.IndexOf(fields, fieldDisplay) < 0 || (CodeHelper.Blank(fieldName) != null && System.Array.IndexOf(fields, fieldName) < 0))
+                throw new System.ArgumentException("Unknown field");
+            string value = CodeHelper.Blank(fieldValue);
+            string where = value == null || CodeHelper.Blank(fieldName) == null ? "" : " AND " + fieldName + " = @p0";
+            return SqlHelper.Query<Location>("SELECT DISTINCT " + fieldDisplay + " FROM " + all + "WHERE COALESCE(" + fieldDisplay + ", '') <> ''"
+                + where + " ORDER BY " + fieldDisplay, value);
+        }
     }
 }

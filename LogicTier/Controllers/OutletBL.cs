@@ -172,5 +172,31 @@ namespace LogicTier.Controllers
                 WHERE o.Deleted = 0 AND (@p0 IS NULL OR o.AccountId = @p0)
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
+
+        /// <summary>The active outlets of an account by region, city and dealer (null: no filter) that userName may see:
+        /// all of them for admin and PM, otherwise those assigned to the user or to the employees under them.</summary>
+        public List<Outlet> getOutletByAccount(int? AccountId, string region, string city, int? objectId, string userName)
+        {
+            return SqlHelper.Query<Outlet>(EmployeeBL.ScopeCte("NULL", "@p4") + select + @"WHERE o.Deleted = 0 AND o.IsDelete = 0
+                  AND (@p0 IS NULL OR o.AccountId = @p0) AND (@p1 IS NULL OR o.Region = @p1) AND (@p2 IS NULL OR o.City = @p2)
+                  AND (@p3 IS NULL OR o.ObjectId = @p3)
+                  AND (@p4 IS NULL OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm'))
+                    OR o.ShopId IN (SELECT es.ShopId FROM EmployeeByShop es WHERE es.EmployeeId IN (SELECT Id FROM scope)))
+                ORDER BY o.ShopName", AccountId, CodeHelper.Blank(region), CodeHelper.Blank(city), objectId, CodeHelper.Blank(userName));
+        }
+
+        /// <summary>The outlets an employee is assigned to on a date ("yyyy-MM-dd"; null: today).</summary>
+        public List<Outlet> getByEmployee(int? empId, string activeDate)
+        {
+            return SqlHelper.Query<Outlet>(select + @"WHERE o.Deleted = 0 AND o.ShopId IN (SELECT es.ShopId FROM EmployeeByShop es
+                    WHERE es.EmployeeId = @p0 AND date(es.ActiveDate) <= date(@p1))
+                ORDER BY o.ShopName", empId, CodeHelper.Blank(activeDate) == null ? DateTime.Now.ToString("yyyy-MM-dd") : CodeHelper.DateKey(activeDate));
+        }
+
+        /// <summary>The outlets of the signed-in employee today.</summary>
+        public List<Outlet> getByEmployee(Employee employee)
+        {
+            return getByEmployee(employee == null ? null : employee.EmployeeId, null);
+        }
     }
 }

@@ -129,5 +129,41 @@ namespace WebApplication.Code
             decimal result;
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
+
+        /// <summary>The BlockStatus of a row the user writes, the level up to which the user may still edit it:
+        /// PC -1, Sup 0, PM 1, Admin 2.</summary>
+        public int GetBlock
+        {
+            get
+            {
+                switch ((userInfo.Position ?? "").ToLower())
+                {
+                    case "sup": return 0;
+                    case "pm": return 1;
+                    case "admin": return 2;
+                    default: return -1;
+                }
+            }
+        }
+
+        public decimal ConvertToDe(object value)
+        {
+            return ToDec(value);
+        }
+
+        public static void EnsureDirExist(string path)
+        {
+            if (!Directory.Exists(path))
+                Directory.CreateDirectory(path);
+        }
+
+        /// <summary>The client's address (the first one a proxy forwarded, else the remote address).</summary>
+        public string GetIPAddress()
+        {
+            string forwarded = Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            if (!string.IsNullOrEmpty(forwarded))
+                return forwarded.Split(',')[0].Trim();
+            return Request.ServerVariables["REMOTE_ADDR"];
+        }
     }
 }

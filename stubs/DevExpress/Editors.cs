@@ -156,7 +156,7 @@ namespace DevExpress.Web
         public DateTime Date
         {
             get { object o = ViewState["Date"]; return o == null ? DateTime.MinValue : (DateTime)o; }
-            set { if (value == DateTime.MinValue) ViewState.Remove("Date"); else ViewState["Date"] = value; }
+            set { ViewState.Remove("BadText"); if (value == DateTime.MinValue) ViewState.Remove("Date"); else ViewState["Date"] = value; }
         }
 
         public object Value
@@ -184,7 +184,7 @@ namespace DevExpress.Web
 
         public override string Text
         {
-            get { object o = ViewState["Date"]; return o == null ? "" : ((DateTime)o).ToString(CurrentFormat, CultureInfo.InvariantCulture); }
+            get { object o = ViewState["Date"]; return o == null ? (ViewState["BadText"] as string ?? "") : ((DateTime)o).ToString(CurrentFormat, CultureInfo.InvariantCulture); }
             set
             {
                 DateTime d;
@@ -196,6 +196,7 @@ namespace DevExpress.Web
                     || DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out d))
                     ViewState["Date"] = d;
                 else ViewState.Remove("Date");
+                if (ViewState["Date"] == null && s.Length > 0) ViewState["BadText"] = s; else ViewState.Remove("BadText");
             }
         }
 
@@ -283,7 +284,26 @@ namespace DevExpress.Web
     public class ASPxPanel : Panel { }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class ASPxFormLayout : Panel { }
+    public class ASPxFormLayout : Panel
+    {
+        /// <summary>The layout item of that Name inside the layout; null when none.</summary>
+        public LayoutItem FindItemOrGroupByName(string name)
+        {
+            return Find(this, name);
+        }
+
+        static LayoutItem Find(Control parent, string name)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                LayoutItem item = c as LayoutItem;
+                if (item != null && item.Name == name) return item;
+                LayoutItem found = Find(c, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+    }
 
     /// <summary>A captioned row of a form layout: the caption, then the controls written inside it.</summary>
     [ParseChildren(false), PersistChildren(true)]
@@ -297,5 +317,23 @@ namespace DevExpress.Web
                 writer.Write("<label class=\"dxflCaption\">" + HttpUtility.HtmlEncode(Caption) + "</label> ");
             base.RenderContents(writer);
         }
+
+        public string Name { get; set; }
+
+        /// <summary>False: the item is rendered hidden (display:none).</summary>
+        public bool ClientVisible
+        {
+            get { object o = ViewState["ClientVisible"]; return o == null || (bool)o; }
+            set { ViewState["ClientVisible"] = value; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!ClientVisible) writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+            base.AddAttributesToRender(writer);
+        }
     }
+
+    /// <summary>A number editor: a text input (Text is what was posted).</summary>
+    public class ASPxSpinEdit : ASPxTextBox { }
 }

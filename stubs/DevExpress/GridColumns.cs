@@ -291,6 +291,12 @@ namespace DevExpress.Web
         public bool ShowSelectCheckbox { get { return Flag("ShowSelectCheckbox"); } set { ViewState["ShowSelectCheckbox"] = value; } }
 
         bool Flag(string key) { object o = ViewState[key]; return o != null && (bool)o; }
+
+        readonly GridViewCommandColumnCustomButtonCollection customButtons = new GridViewCommandColumnCustomButtonCollection();
+
+        /// <summary>Buttons of the page's own commands: a click raises the grid's CustomButtonCallback with the button's ID.</summary>
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewCommandColumnCustomButtonCollection CustomButtons { get { return customButtons; } }
     }
 
     /// <summary>The grid's templates: EditForm (two-way) replaces the default edit form, DetailRow is shown under an expanded row.</summary>

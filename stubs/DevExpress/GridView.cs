@@ -609,6 +609,7 @@ namespace DevExpress.Web
                     case "SELECTALL": Selection.SelectAll(); break;
                     case "UNSELECTALL": Selection.UnselectAll(); break;
                     case "CUSTOMCALLBACK": RaiseCustomCallback(parameter); break;
+                    case "CUSTOMBUTTON": RaiseCustomButton(parameter); break;
                     default: RaiseCustomCallback(argument); break;
                 }
             }
@@ -740,15 +741,16 @@ namespace DevExpress.Web
             for (int r = start; r < end; r++)
             {
                 object row = list[r];
-                writer.Write("<tr class=\"dxgvDataRow\" data-visible-index=\"" + r + "\" data-key=\"" + HttpUtility.HtmlAttributeEncode(KeyText(KeyOf(row))) + "\">");
+                writer.Write("<tr class=\"dxgvDataRow\"" + PrepareRow(r, row) + " data-visible-index=\"" + r + "\" data-key=\"" + HttpUtility.HtmlAttributeEncode(KeyText(KeyOf(row))) + "\">");
                 if (detailToggle) writer.Write("<td>" + Link("DETAILROW|" + r, DetailIndex == r ? "-" : "+") + "</td>");
                 for (int i = 0; i < visible.Count; i++)
                 {
                     GridViewColumn c = visible[i];
-                    writer.Write("<td>");
+                    string cell = PrepareCell(c, r, row);
+                    writer.Write("<td" + cell + ">");
                     GridViewCommandColumn command = c as GridViewCommandColumn;
                     GridViewDataColumn data = c as GridViewDataColumn;
-                    if (command != null)
+                    if (command != null && cell != null)
                     {
                         List<string> links = new List<string>();
                         if (command.ShowSelectCheckbox)
@@ -760,6 +762,7 @@ namespace DevExpress.Web
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
                         if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
+                        foreach (GridViewCommandColumnCustomButton b in command.CustomButtons) links.Add(Link("CUSTOMBUTTON|" + b.ID + "|" + r, b.Text ?? b.ID));
                         writer.Write(string.Join(" ", links.ToArray()));
                     }
                     else if (data != null)
@@ -881,6 +884,63 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
+        }
+
+        public event ASPxGridViewCustomButtonCallbackEventHandler CustomButtonCallback;
+        public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
+        public event ASPxGridViewTableRowEventHandler HtmlRowPrepared;
+        public event ASPxGridViewTableDataCellEventHandler HtmlDataCellPrepared;
+        /// <summary>Declared for the markup's wiring: the stand-in has no custom summaries, so it is never raised.</summary>
+        public event DevExpress.Data.CustomSummaryEventHandler CustomSummaryCalculate;
+
+        /// <summary>The visible index of the focused row: the row whose custom button was clicked last; -1 when none.</summary>
+        public int FocusedRowIndex
+        {
+            get { object o = ViewState["FocusedRowIndex"]; return o == null ? -1 : (int)o; }
+            set { ViewState["FocusedRowIndex"] = value; }
+        }
+
+        /// <summary>"buttonId|visibleIndex": focuses the row and raises CustomButtonCallback.</summary>
+        void RaiseCustomButton(string parameter)
+        {
+            int bar = parameter.LastIndexOf('|');
+            int index = int.Parse(parameter.Substring(bar + 1), CultureInfo.InvariantCulture);
+            FocusedRowIndex = index;
+            if (CustomButtonCallback != null) CustomButtonCallback(this, new ASPxGridViewCustomButtonCallbackEventArgs(parameter.Substring(0, bar), index));
+            rows = null;
+        }
+
+        static string Style(System.Drawing.Color fore, System.Drawing.Color back)
+        {
+            string style = (fore.IsEmpty ? "" : "color:" + System.Drawing.ColorTranslator.ToHtml(fore) + ";")
+                + (back.IsEmpty ? "" : "background-color:" + System.Drawing.ColorTranslator.ToHtml(back) + ";");
+            return style.Length == 0 ? "" : " style=\"" + style + "\"";
+        }
+
+        /// <summary>Raises HtmlRowPrepared for a data row; the style of the row it set.</summary>
+        string PrepareRow(int visibleIndex, object row)
+        {
+            if (HtmlRowPrepared == null) return "";
+            ASPxGridViewTableRowEventArgs args = new ASPxGridViewTableRowEventArgs(GridViewRowType.Data, visibleIndex, row, KeyOf(row));
+            HtmlRowPrepared(this, args);
+            return Style(args.Row.ForeColor, args.Row.BackColor);
+        }
+
+        /// <summary>Raises HtmlCommandCellPrepared or HtmlDataCellPrepared for a cell; the style of the cell it set, or null when
+        /// a command cell was hidden (its commands are not rendered).</summary>
+        string PrepareCell(GridViewColumn column, int visibleIndex, object row)
+        {
+            TableCell cell = new TableCell();
+            GridViewCommandColumn command = column as GridViewCommandColumn;
+            GridViewDataColumn data = column as GridViewDataColumn;
+            if (command != null && HtmlCommandCellPrepared != null)
+            {
+                HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell, KeyOf(row)));
+                if (!cell.Visible) return null;
+            }
+            if (data != null && HtmlDataCellPrepared != null)
+                HtmlDataCellPrepared(this, new ASPxGridViewTableDataCellEventArgs(data, visibleIndex, cell, row, KeyOf(row)));
+            return Style(cell.ForeColor, cell.BackColor);
         }
     }
 }

@@ -21,6 +21,42 @@ namespace WebApplication.Pages.Employee
 
         protected async void ASPxCallbackPanel1_Callback(object sender, CallbackEventArgsBase e)
         {
+            if (e.Parameter == "filter")
+            {
+                Session["needBind"] = true;
+                filtering();
+            }
+            else if (e.Parameter == "save")
+            {
+                if (cbxOutlets.Value == null || cbModel.Value == null || ToInt(txQuantity.Text) == null || string.IsNullOrWhiteSpace(txPrice.Text))
+                {
+                    ASPxCallbackPanel1.JSProperties["cpAlert"] = "Nhập cửa hàng, model, số lượng và giá.";
+                    return;
+                }
+                var date = DateTime.Now;
+                if (!string.IsNullOrEmpty(txReportDate.Text) && !DateTime.TryParse(txReportDate.Text, out date))
+                {
+                    ASPxCallbackPanel1.JSProperties["cpAlert"] = "Ngày không đúng định dạng! [vd: 2017-01-01].";
+                    return;
+                }
+                var sale = new LogicTier.Models.SaleOut
+                {
+                    ShopId = Convert.ToInt32(cbxOutlets.Value), ProductId = Convert.ToInt32(cbModel.Value), Color = ToString(cbColor.Value),
+                    Quantity = ToInt(txQuantity.Text), Price = ToDec(txPrice.Text), CusName = txCustomerName.Text, CusPhone = txMobile.Text,
+                    CussAdd = txAddress.Text, SaleDate = date.ToString(m_Dateformat), EmployeeId = userInfo.EmployeeId, BlockStatus = GetBlock
+                };
+                if (string.IsNullOrEmpty(hfSaleId.Value))
+                    new SaleOutBL().Insert(sale);
+                else
+                {
+                    sale.SaleId = Convert.ToInt64(hfSaleId.Value);
+                    new SaleOutBL().Update(sale);
+                }
+                hfSaleId.Value = "";
+                clearText();
+                filtering();
+                ASPxCallbackPanel1.JSProperties["cpAlert"] = "Lưu thành công.";
+            }
         }
 
         protected void gvSale_Init(object sender, EventArgs e)
@@ -73,6 +109,31 @@ namespace WebApplication.Pages.Employee
                     bindSale(Convert.ToInt64(saleId));
                 }
             }
+        }
+
+        private void bindSale(long saleId)
+        {
+            var sale = new SaleOutBL().getById(saleId);
+            if (sale == null)
+                return;
+            hfSaleId.Value = sale.SaleId.ToString();
+            cbxOutlets.Value = sale.ShopId;
+            cbProduct.Value = sale.Product;
+            odsModel.SelectParameters["product"].DefaultValue = sale.Product;
+            cbModel.DataBind();
+            cbModel.Value = sale.ProductId;
+            lbRange.Text = sale.Range;
+            lbCapacity.Text = sale.Capacity;
+            lbType.Text = sale.Type;
+            odsColor.SelectParameters["objType"].DefaultValue = sale.Product;
+            cbColor.DataBind();
+            cbColor.Value = sale.Color;
+            txQuantity.Text = ToString(sale.Quantity);
+            txPrice.Text = ToString(sale.Price);
+            lbTotalValue.Text = ToString(sale.TotalValue);
+            txCustomerName.Text = sale.CusName;
+            txMobile.Text = sale.CusPhone;
+            txAddress.Text = sale.CussAdd;
         }
 
         private void clearText()

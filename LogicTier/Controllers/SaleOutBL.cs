@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using LogicTier.Helper;
+using LogicTier.Models;
+
+namespace LogicTier.Controllers
+{
+    public class SaleOutBL
+    {
+        /// <summary>The sales with their outlet, dealer, employee, leader and model; Duplicate is 1 when another current sale
+        /// has the same model and customer phone on the same day (the same month when @ismonth is 1).</summary>
+        private static string Sales(string ismonth)
+        {
+            return @"SELECT s.SaleId, s.ProductId, s.EmployeeId, s.ShopId, date(s.SaleDate) AS SaleDate, s.Color, s.Quantity, s.Price,
+                    s.Quantity * s.Price AS TotalValue, s.CusName, s.CusPhone, s.CussAdd, s.CreatedDate, s.BlockStatus,
+                    o.ShopCode, o.ShopName, o.Region, o.City, o.ObjectId, d.ObjectName, e.EmployeeCode, e.EmployeeName, e.ParentId,
+                    p.EmployeeName AS ParentName, pr.Product, pr.Model, pr.Range, pr.Capacity, pr.Type,
+                    CASE WHEN COALESCE(s.CusPhone, '') <> '' AND EXISTS (SELECT 1 FROM SaleOut x WHERE x.Deleted = 0 AND x.SaleId <> s.SaleId
+                        AND x.ProductId = s.ProductId AND x.CusPhone = s.CusPhone
+                        AND (CASE WHEN " + ismonth + @" = 1 THEN substr(date(x.SaleDate), 1, 7) = substr(date(s.SaleDate), 1, 7)
+                            ELSE date(x.SaleDate) = date(s.SaleDate) END)) THEN 1 ELSE 0 END AS Duplicate
+                FROM SaleOut s LEFT JOIN Outlet o ON o.ShopId = s.ShopId LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId
+                    LEFT JOIN Employee e ON e.EmployeeId = s.EmployeeId LEFT JOIN Employee p ON p.EmployeeId = e.ParentId
+                    LEFT JOIN Products pr ON pr.ProductId = s.ProductId
+                WHERE s.Deleted = 0 ";
+        }
+
+        /// <summary>The sales of an employee (null: all those userName sees) from one day to another (texts "yyyy-MM-dd").</summary>
+        public List<SaleOut> getList(string userName, int? empId, string from, string to)
+        {
+            return SqlHelper.Query<SaleOut>(EmployeeBL.ScopeCte("NULL", "@p0") + Sales("0")
+                + @"AND (@p1 IS NULL OR s.EmployeeId = @p1)
+                  AND (@p2 IS NULL OR date(s.SaleDate) >= date(@p2)) AND (@p3 IS NULL OR date(s.SaleDate) <= date(@p3))
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p0") + @"
+                ORDER BY date(s.SaleDate) DESC, s.SaleId DESC",
+                CodeHelper.Blank(userName), empId, CodeHelper.Blank(from), CodeHelper.Blank(to));
+        }
+
+        /// <summary>The sales of SaleOutControl; each null argument is no filter. BlockStatus: the viewer's level (PC 0 ... Admin 3),
+        /// only rows up to it; Duplicate: 0 the rows without a duplicate, 1 those with one, -1 all; Ismonth: duplicates within the month.</summary>
+        public List<SaleOut> getSaleOut(string Region, int? ObjectId, int? ShopId, string city, string FromDate, string ToDate, int? ParentId,
+            int? EmployeeId, int? productId, string product, string range, string capacity, string type, int? BlockStatus, string userName,
+            int? Duplicate, bool? Ismonth)
+        {
+            return SqlHelper.Query<SaleOut>(EmployeeBL.ScopeCte("NULL", "@p14") + "SELECT * FROM (" + Sales("@p16")
+                + @"AND (@p0 IS NULL OR o.Region = @p0) AND (@p1 IS NULL OR o.ObjectId = @p1) AND (@p2 IS NULL OR s.ShopId = @p2)
+                  AND (@p3 IS NULL OR o.City = @p3)
+                  AND (@p4 IS NULL OR date(s.SaleDate) >= date(@p4)) AND (@p5 IS NULL OR date(s.SaleDate) <= date(@p5))
+                  AND (@p6 IS NULL OR e.ParentId = @p6) AND (@p7 IS NULL OR s.EmployeeId = @p7) AND (@p8 IS NULL OR s.ProductId = @p8)
+                  AND (@p9 IS NULL OR pr.Product = @p9) AND (@p10 IS NULL OR pr.Range = @p10) AND (@p11 IS NULL OR pr.Capacity = @p11)
+                  AND (@p12 IS NULL OR pr.Type = @p12) AND (@p13 IS NULL OR s.BlockStatus <= @p13)
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p14") + @")
+                WHERE @p15 IS NULL OR @p15 = -1 OR Duplicate = @p15
+                ORDER BY SaleDate DESC, SaleId DESC",
+                CodeHelper.Blank(Region), ObjectId, ShopId, CodeHelper.Blank(city), CodeHelper.Blank(FromDate), CodeHelper.Blank(ToDate), ParentId,
+                EmployeeId, productId, CodeHelper.Blank(product), CodeHelper.Blank(range), CodeHelper.Blank(capacity), CodeHelper.Blank(type),
+                BlockStatus, CodeHelper.Blank(userName), Duplicate, Ismonth == true);
+        }
+
+        public SaleOut getById(long id)
+        {
+            return SqlHelper.First<SaleOut>(Sales("0") + "AND s.SaleId = @p0", id);
+        }
+
+        /// <summary>Adds a sale; returns its SaleId.</summary>
+        public long Insert(SaleOut s)
+        {
+            return SqlHelper.Insert(@"INSERT INTO SaleOut (ProductId, EmployeeId, ShopId, SaleDate, Color, Quantity, Price, CusName, CusPhone, CussAdd,
+                    CreatedDate, BlockStatus, Deleted)
+                VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, COALESCE(@p11, 0), 0)",
+                s.ProductId, s.EmployeeId, s.ShopId, CodeHelper.DateKey(s.SaleDate), CodeHelper.Blank(s.Color), s.Quantity, s.Price,
+                s.CusName, s.CusPhone, s.CussAdd, DateTime.Now, s.BlockStatus);
+        }
+
+        /// <summary>Updates the outlet, model, colour, quantity, price and customer of a sale; a missing date keeps the stored one.</summary>
+        public int Update(SaleOut s)
+        {
+            return SqlHelper.Execute(@"UPDATE SaleOut SET ShopId = @p1, ProductId = @p2, SaleDate = COALESCE(@p3, SaleDate), Color = @p4,
+                    Quantity = @p5, Price = @p6, CusName = @p7, CusPhone = @p8, CussAdd = @p9
+                WHERE SaleId = @p0",
+                s.SaleId, s.ShopId, s.ProductId, CodeHelper.Blank(s.SaleDate) == null ? null : CodeHelper.DateKey(s.SaleDate),
+                CodeHelper.Blank(s.Color), s.Quantity, s.Price, s.CusName, s.CusPhone, s.CussAdd);
+        }
+
+        /// <summary>Marks a sale deleted.</summary>
+        public int Delete(long id)
+        {
+            return SqlHelper.Execute("UPDATE SaleOut SET Deleted = 1 WHERE SaleId = @p0", id);
+        }
+
+        /// <summary>Raises a sale to the confirming level (PC 0, Sup 1, PM 2, Admin 3); a sale already at that level or above
+        /// stays. True when the sale was raised.</summary>
+        public bool Confirm(long id, int? status)
+        {
+            if (status == null) return false;
+            return SqlHelper.Execute("UPDATE SaleOut SET BlockStatus = @p1 WHERE SaleId = @p0 AND Deleted = 0 AND BlockStatus < @p1", id, status) > 0;
+        }
+
+        /// <summary>Removes the sales of a month at the outlets of an account (null: every account).</summary>
+        public int DeleteMonthly(int? accountId, int month, int year)
+        {
+            return SqlHelper.Execute(@"DELETE FROM SaleOut WHERE substr(date(SaleDate), 1, 7) = @p1
+                AND (@p0 IS NULL OR ShopId IN (SELECT ShopId FROM Outlet WHERE AccountId = @p0))", accountId, CodeHelper.MonthKey(year, month));
+        }
+
+        /// <summary>The report of an employee's sales (RowNum, ShopName, SaleDate, Model, Quantity, Price, TotalValue), by day;
+        /// shopId and productId null: every outlet and model.</summary>
+        public List<SaleOut> PCReport(int? employeeId, int? shopId, int? productId, string fromDate, string toDate)
+        {
+            return SqlHelper.Query<SaleOut>(@"SELECT ROW_NUMBER() OVER (ORDER BY date(s.SaleDate), s.SaleId) AS RowNum, s.SaleId, o.ShopName,
+                    date(s.SaleDate) AS SaleDate, pr.Model, s.Quantity, s.Price, s.Quantity * s.Price AS TotalValue
+                FROM SaleOut s LEFT JOIN Outlet o ON o.ShopId = s.ShopId LEFT JOIN Products pr ON pr.ProductId = s.ProductId
+                WHERE s.Deleted = 0 AND s.EmployeeId = @p0 AND (@p1 IS NULL OR s.ShopId = @p1) AND (@p2 IS NULL OR s.ProductId = @p2)
+                  AND (@p3 IS NULL OR date(s.SaleDate) >= date(@p3)) AND (@p4 IS NULL OR date(s.SaleDate) <= date(@p4))
+                ORDER BY RowNum", employeeId, shopId, productId, CodeHelper.Blank(fromDate), CodeHelper.Blank(toDate));
+        }
+
+        /// <summary>"yyyy-MM" of a month; null (no rows) when the month is not given.</summary>
+        private static string Month(int? year, int? month)
+        {
+            return year == null || month == null ? null : CodeHelper.MonthKey(year.Value, month.Value);
+        }
+
+        /// <summary>An employee's sales of a month by day: SaleDate, Quantity and TotalValue of the day.</summary>
+        public List<SaleOut> getDailySale(string userName, int? empId, int? month, int? year)
+        {
+            return SqlHelper.Query<SaleOut>(EmployeeBL.ScopeCte("NULL", "@p0") + @"SELECT date(s.SaleDate) AS SaleDate, SUM(s.Quantity) AS Quantity,
+                    SUM(s.Quantity * s.Price) AS TotalValue
+                FROM SaleOut s JOIN Employee e ON e.EmployeeId = s.EmployeeId
+                WHERE s.Deleted = 0 AND s.EmployeeId = @p1 AND substr(date(s.SaleDate), 1, 7) = @p2
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p0") + @"
+                GROUP BY date(s.SaleDate) ORDER BY date(s.SaleDate)", CodeHelper.Blank(userName), empId, Month(year, month));
+        }
+
+        /// <summary>The PCs' sell-out of a month against their incentive target (TargetForincentive summed over the ranges):
+        /// ParentName, EmployeeCode, EmployeeName, Outlets, Quantity, SellOut, Target, Rate (% of the target).
+        /// ShopId and account (a dealer) count only the sales there, and then list only the PCs that sold there.</summary>
+        public DataTable getPerformance(string userName, int? empId, int? ParentId, int? ShopId, int? account, int? month, int? year)
+        {
+            return SqlHelper.Table(EmployeeBL.ScopeCte("NULL", "@p0") + @", sales AS (
+                    SELECT s.EmployeeId, SUM(s.Quantity) AS Quantity, SUM(s.Quantity * s.Price) AS SellOut,
+                        GROUP_CONCAT(DISTINCT o.ShopName) AS Outlets
+                    FROM SaleOut s LEFT JOIN Outlet o ON o.ShopId = s.ShopId
+                    WHERE s.Deleted = 0 AND substr(date(s.SaleDate), 1, 7) = @p5
+                      AND (@p3 IS NULL OR s.ShopId = @p3) AND (@p4 IS NULL OR o.ObjectId = @p4)
+                    GROUP BY s.EmployeeId),
+                  target AS (SELECT EmployeeId, SUM(targetamount) AS Target FROM TargetForincentive
+                    WHERE substr(ActiveDate, 1, 7) = @p5 GROUP BY EmployeeId)
+                SELECT e.EmployeeId, p.EmployeeName AS ParentName, e.EmployeeCode, e.EmployeeName, sa.Outlets,
+                    COALESCE(sa.Quantity, 0) AS Quantity, COALESCE(sa.SellOut, 0) AS SellOut, t.Target,
+                    CASE WHEN t.Target > 0 THEN ROUND(100.0 * COALESCE(sa.SellOut, 0) / t.Target, 2) END AS Rate
+                FROM Employee e LEFT JOIN Employee p ON p.EmployeeId = e.ParentId
+                    LEFT JOIN sales sa ON sa.EmployeeId = e.EmployeeId LEFT JOIN target t ON t.EmployeeId = e.EmployeeId
+                WHERE e.Deleted = 0 AND e.Position = 'PC' COLLATE NOCASE
+                  AND (sa.EmployeeId IS NOT NULL OR (t.EmployeeId IS NOT NULL AND @p3 IS NULL AND @p4 IS NULL))
+                  AND (@p1 IS NULL OR e.EmployeeId = @p1) AND (@p2 IS NULL OR e.ParentId = @p2)
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p0") + @"
+                ORDER BY p.EmployeeName, e.EmployeeCode",
+                CodeHelper.Blank(userName), empId, ParentId, ShopId, account, Month(year, month));
+        }
+
+        private const string temStatus = @"CASE WHEN pr.ProductId IS NULL THEN 'Error: Model không tồn tại'
+                WHEN o.ShopId IS NULL THEN 'Error: Shop Code không tồn tại' WHEN e.EmployeeId IS NULL THEN 'Error: Mã nhân viên không tồn tại'
+                WHEN date(t.SaleDate) IS NULL THEN 'Error: Ngày không đúng định dạng' ELSE 'OK' END";
+
+        private const string temJoins = @"FROM SaleOutTemp t
+                LEFT JOIN Products pr ON pr.ProductId = (SELECT x.ProductId FROM Products x WHERE x.Deleted = 0 AND x.Model = trim(t.Model) COLLATE NOCASE LIMIT 1)
+                LEFT JOIN Outlet o ON o.ShopId = (SELECT x.ShopId FROM Outlet x WHERE x.Deleted = 0 AND x.ShopCode = trim(t.ShopCode) COLLATE NOCASE LIMIT 1)
+                LEFT JOIN Employee e ON e.EmployeeId = (SELECT x.EmployeeId FROM Employee x WHERE x.Deleted = 0 AND x.EmployeeCode = trim(t.EmployeeCode) COLLATE NOCASE LIMIT 1) ";
+
+        /// <summary>The imported rows of a user (SaleOutTemp) with SaleStatus "OK" or "Error ..." for a code or date that is not known.</summary>
+        public List<SaleOut> getTemList(int? EmployeeId)
+        {
+            return SqlHelper.Query<SaleOut>(@"SELECT t.SaleId, t.Model, t.ShopCode, t.EmployeeCode, t.SaleDate, t.Color, t.Quantity, t.Price,
+                    t.Quantity * t.Price AS TotalValue, t.CusName, t.CusPhone, t.CussAdd, t.BlockStatus, t.UserId,
+                    o.ShopName, e.EmployeeName, pr.Product, " + temStatus + " AS SaleStatus "
+                + temJoins + "WHERE t.UserId = @p0 AND t.Deleted = 0 ORDER BY t.SaleId", EmployeeId);
+        }
+
+        public int temSaleoutDelete(long id)
+        {
+            return SqlHelper.Execute("DELETE FROM SaleOutTemp WHERE SaleId = @p0", id);
+        }
+
+        /// <summary>Moves the imported rows of ids ("1,2,3") whose status is OK into SaleOut; the rows with an error stay.
+        /// True when a row was moved.</summary>
+        public bool temSaleOutConfirm(string ids)
+        {
+            var list = (ids ?? "").Split(',').Select(i => i.Trim()).Where(i => i.Length > 0)
+                .Select(i => long.Parse(i, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)).ToList();
+            if (list.Count == 0) return false;
+            string ok = "SELECT t.SaleId " + temJoins + "WHERE t.SaleId IN (" + string.Join(",", list) + ") AND " + temStatus + " = 'OK'";
+            int moved = SqlHelper.Execute(@"INSERT INTO SaleOut (ProductId, EmployeeId, ShopId, SaleDate, Color, Quantity, Price, CusName, CusPhone,
+                    CussAdd, CreatedDate, BlockStatus, Deleted)
+                SELECT pr.ProductId, e.EmployeeId, o.ShopId, date(t.SaleDate), NULLIF(t.Color, ''), t.Quantity, t.Price, t.CusName, t.CusPhone,
+                    t.CussAdd, @p0, COALESCE(t.BlockStatus, 0), 0 " + temJoins + "WHERE t.SaleId IN (" + ok + ")", DateTime.Now);
+            SqlHelper.Execute("DELETE FROM SaleOutTemp WHERE SaleId IN (SELECT SaleId FROM (" + ok + "))");
+            return moved > 0;
+        }
+    }
+}

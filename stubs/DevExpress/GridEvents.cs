@@ -1,0 +1,89 @@
+// Stand-in for DevExpress grid custom buttons, row and cell events and the summary event types (commercial, not served here):
+// only what the pages and their markup use.
+using System;
+using System.Collections.ObjectModel;
+using System.Web.UI.WebControls;
+
+namespace DevExpress.Web
+{
+    /// <summary>A custom button of a command column, rendered as a link in each row.</summary>
+    public class GridViewCommandColumnCustomButton
+    {
+        public string ID { get; set; }
+        public string Text { get; set; }
+    }
+
+    public class GridViewCommandColumnCustomButtonCollection : Collection<GridViewCommandColumnCustomButton> { }
+
+    public class ASPxGridViewCustomButtonCallbackEventArgs : EventArgs
+    {
+        public ASPxGridViewCustomButtonCallbackEventArgs(string buttonId, int visibleIndex) { ButtonID = buttonId; VisibleIndex = visibleIndex; }
+        public string ButtonID { get; private set; }
+        public int VisibleIndex { get; private set; }
+    }
+
+    public delegate void ASPxGridViewCustomButtonCallbackEventHandler(object sender, ASPxGridViewCustomButtonCallbackEventArgs e);
+
+    /// <summary>A data row about to be rendered: the handler may style Row.</summary>
+    public class ASPxGridViewTableRowEventArgs : EventArgs
+    {
+        readonly object row;
+
+        internal ASPxGridViewTableRowEventArgs(GridViewRowType rowType, int visibleIndex, object row, object keyValue)
+        {
+            RowType = rowType; VisibleIndex = visibleIndex; this.row = row; KeyValue = keyValue; Row = new TableRow();
+        }
+
+        public GridViewRowType RowType { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public object KeyValue { get; private set; }
+        public TableRow Row { get; private set; }
+        public object GetValue(string fieldName) { return Dx.GetField(row, fieldName); }
+    }
+
+    public delegate void ASPxGridViewTableRowEventHandler(object sender, ASPxGridViewTableRowEventArgs e);
+
+    /// <summary>A command cell about to be rendered: Cell.Visible = false leaves it empty.</summary>
+    public class ASPxGridViewTableCommandCellEventArgs : EventArgs
+    {
+        internal ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn column, int visibleIndex, TableCell cell, object keyValue)
+        {
+            CommandColumn = column; VisibleIndex = visibleIndex; Cell = cell; KeyValue = keyValue;
+        }
+
+        public GridViewCommandColumn CommandColumn { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public TableCell Cell { get; private set; }
+        public object KeyValue { get; private set; }
+    }
+
+    public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
+
+    /// <summary>A data cell about to be rendered: the handler may style Cell.</summary>
+    public class ASPxGridViewTableDataCellEventArgs : EventArgs
+    {
+        readonly object row;
+
+        internal ASPxGridViewTableDataCellEventArgs(GridViewDataColumn column, int visibleIndex, TableCell cell, object row, object keyValue)
+        {
+            DataColumn = column; VisibleIndex = visibleIndex; Cell = cell; this.row = row; KeyValue = keyValue;
+        }
+
+        public GridViewDataColumn DataColumn { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public TableCell Cell { get; private set; }
+        public object KeyValue { get; private set; }
+        public object CellValue { get { return Dx.GetField(row, DataColumn.FieldName); } }
+    }
+
+    public delegate void ASPxGridViewTableDataCellEventHandler(object sender, ASPxGridViewTableDataCellEventArgs e);
+}
+
+namespace DevExpress.Data
+{
+    public class CustomSummaryEventArgs : EventArgs { }
+
+    public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);
+}
+
+namespace DevExpress.SpreadsheetSource.Xlsx.Schema { internal static class NamespaceMarker { } }
