@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -117,6 +118,40 @@ namespace Tests
             Assert.Equal(HttpStatusCode.Found, Response.StatusCode);
         }
 
+        /// <summary>Posts back to the event target with the given fields ("name", "value", "name", "value", ...).</summary>
+        public HttpResponseMessage PostBack(string eventTarget, string eventArgument, params string[] fieldValues)
+        {
+            var values = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < fieldValues.Length; i += 2) values[fieldValues[i]] = fieldValues[i + 1];
+            return Post(values, eventTarget, eventArgument);
+        }
+
+        /// <summary>The data rows of the grid whose element id is gridId.</summary>
+        public List<GridRow> GridRows(string gridId)
+        {
+            var rows = new List<GridRow>();
+            var grid = Regex.Match(Html, "<div id=\"" + gridId + "\".*?</table>", RegexOptions.Singleline);
+            foreach (Match m in Regex.Matches(grid.Value, "<tr class=\"dxgvDataRow\"([^>]*)>(.*?)</tr>", RegexOptions.Singleline))
+                rows.Add(new GridRow
+                {
+                    Key = WebUtility.HtmlDecode(Regex.Match(m.Groups[1].Value, "data-key=\"([^\"]*)\"").Groups[1].Value),
+                    Red = m.Groups[1].Value.Contains("background-color:Red"),
+                    Html = m.Groups[2].Value,
+                    Cells = Regex.Matches(m.Groups[2].Value, "<td[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
+                        .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray()
+                });
+            return rows;
+        }
+
         public void Dispose() { client.Dispose(); }
+    }
+
+    /// <summary>A data row of a grid: its key, whether it is shown red, its cells' text and its html.</summary>
+    public class GridRow
+    {
+        public string Key;
+        public bool Red;
+        public string[] Cells;
+        public string Html;
     }
 }
