@@ -17,9 +17,8 @@ namespace DevExpress.Web
 
     public class ASPxGridViewCustomButtonCallbackEventArgs : EventArgs
     {
-        public ASPxGridViewCustomButtonCallbackEventArgs(string buttonId, int visibleIndex) { ButtonID = buttonId; VisibleIndex = visibleIndex; }
+        public ASPxGridViewCustomButtonCallbackEventArgs(string buttonId) { ButtonID = buttonId; }
         public string ButtonID { get; private set; }
-        public int VisibleIndex { get; private set; }
     }
 
     public delegate void ASPxGridViewCustomButtonCallbackEventHandler(object sender, ASPxGridViewCustomButtonCallbackEventArgs e);
@@ -29,14 +28,12 @@ namespace DevExpress.Web
     {
         readonly object row;
 
-        internal ASPxGridViewTableRowEventArgs(GridViewRowType rowType, int visibleIndex, object row, object keyValue)
+        internal ASPxGridViewTableRowEventArgs(GridViewRowType rowType, object row)
         {
-            RowType = rowType; VisibleIndex = visibleIndex; this.row = row; KeyValue = keyValue; Row = new TableRow();
+            RowType = rowType; this.row = row; Row = new TableRow();
         }
 
         public GridViewRowType RowType { get; private set; }
-        public int VisibleIndex { get; private set; }
-        public object KeyValue { get; private set; }
         public TableRow Row { get; private set; }
         public object GetValue(string fieldName) { return Dx.GetField(row, fieldName); }
     }
@@ -46,15 +43,14 @@ namespace DevExpress.Web
     /// <summary>A command cell about to be rendered: Cell.Visible = false leaves it empty.</summary>
     public class ASPxGridViewTableCommandCellEventArgs : EventArgs
     {
-        internal ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn column, int visibleIndex, TableCell cell, object keyValue)
+        internal ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn column, int visibleIndex, TableCell cell)
         {
-            CommandColumn = column; VisibleIndex = visibleIndex; Cell = cell; KeyValue = keyValue;
+            CommandColumn = column; VisibleIndex = visibleIndex; Cell = cell;
         }
 
         public GridViewCommandColumn CommandColumn { get; private set; }
         public int VisibleIndex { get; private set; }
         public TableCell Cell { get; private set; }
-        public object KeyValue { get; private set; }
     }
 
     public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
@@ -64,15 +60,13 @@ namespace DevExpress.Web
     {
         readonly object row;
 
-        internal ASPxGridViewTableDataCellEventArgs(GridViewDataColumn column, int visibleIndex, TableCell cell, object row, object keyValue)
+        internal ASPxGridViewTableDataCellEventArgs(GridViewDataColumn column, TableCell cell, object row)
         {
-            DataColumn = column; VisibleIndex = visibleIndex; Cell = cell; this.row = row; KeyValue = keyValue;
+            DataColumn = column; Cell = cell; this.row = row;
         }
 
         public GridViewDataColumn DataColumn { get; private set; }
-        public int VisibleIndex { get; private set; }
         public TableCell Cell { get; private set; }
-        public object KeyValue { get; private set; }
         public object CellValue { get { return Dx.GetField(row, DataColumn.FieldName); } }
     }
 

@@ -741,7 +741,7 @@ namespace DevExpress.Web
             for (int r = start; r < end; r++)
             {
                 object row = list[r];
-                writer.Write("<tr class=\"dxgvDataRow\"" + PrepareRow(r, row) + " data-visible-index=\"" + r + "\" data-key=\"" + HttpUtility.HtmlAttributeEncode(KeyText(KeyOf(row))) + "\">");
+                writer.Write("<tr class=\"dxgvDataRow\"" + PrepareRow(row) + " data-visible-index=\"" + r + "\" data-key=\"" + HttpUtility.HtmlAttributeEncode(KeyText(KeyOf(row))) + "\">");
                 if (detailToggle) writer.Write("<td>" + Link("DETAILROW|" + r, DetailIndex == r ? "-" : "+") + "</td>");
                 for (int i = 0; i < visible.Count; i++)
                 {
@@ -906,7 +906,7 @@ namespace DevExpress.Web
             int bar = parameter.LastIndexOf('|');
             int index = int.Parse(parameter.Substring(bar + 1), CultureInfo.InvariantCulture);
             FocusedRowIndex = index;
-            if (CustomButtonCallback != null) CustomButtonCallback(this, new ASPxGridViewCustomButtonCallbackEventArgs(parameter.Substring(0, bar), index));
+            if (CustomButtonCallback != null) CustomButtonCallback(this, new ASPxGridViewCustomButtonCallbackEventArgs(parameter.Substring(0, bar)));
             rows = null;
         }
 
@@ -918,10 +918,10 @@ namespace DevExpress.Web
         }
 
         /// <summary>Raises HtmlRowPrepared for a data row; the style of the row it set.</summary>
-        string PrepareRow(int visibleIndex, object row)
+        string PrepareRow(object row)
         {
             if (HtmlRowPrepared == null) return "";
-            ASPxGridViewTableRowEventArgs args = new ASPxGridViewTableRowEventArgs(GridViewRowType.Data, visibleIndex, row, KeyOf(row));
+            ASPxGridViewTableRowEventArgs args = new ASPxGridViewTableRowEventArgs(GridViewRowType.Data, row);
             HtmlRowPrepared(this, args);
             return Style(args.Row.ForeColor, args.Row.BackColor);
         }
@@ -935,11 +935,11 @@ namespace DevExpress.Web
             GridViewDataColumn data = column as GridViewDataColumn;
             if (command != null && HtmlCommandCellPrepared != null)
             {
-                HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell, KeyOf(row)));
+                HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
                 if (!cell.Visible) return null;
             }
             if (data != null && HtmlDataCellPrepared != null)
-                HtmlDataCellPrepared(this, new ASPxGridViewTableDataCellEventArgs(data, visibleIndex, cell, row, KeyOf(row)));
+                HtmlDataCellPrepared(this, new ASPxGridViewTableDataCellEventArgs(data, cell, row));
             return Style(cell.ForeColor, cell.BackColor);
         }
     }
