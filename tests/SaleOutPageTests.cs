@@ -252,7 +252,7 @@ namespace Tests
             {
                 site.PostBack(Panel, "filter");
                 var cards = Regex.Matches(site.Html, "<div class=\"dxcvCard\">(.*?)</div></div>").Cast<Match>()
-                    .Select(m => string.Join("|", Regex.Matches(m.Value, "data-field=\"\\w+\">([^<]*)").Cast<Match>().Select(c => c.Groups[1].Value)));
+                    .Select(m => string.Join("|", Regex.Matches(m.Value, "</span> ([^<]*)</div>").Cast<Match>().Select(c => c.Groups[1].Value)));
                 Assert.Equal(new[] { first + "|3|50", second + "|3|90" }, cards);
                 site.PostBack(Panel, "filter", "txReportDate", "01/13/2020x");
                 Assert.Equal(BadDate, site.Message("cpAlert"));

@@ -198,5 +198,11 @@ namespace LogicTier.Controllers
         {
             return getByEmployee(employee == null ? null : employee.EmployeeId, null);
         }
+
+        /// <summary>The areas of the current outlets, for a combo (Area).</summary>
+        public List<Outlet> getArea()
+        {
+            return SqlHelper.Query<Outlet>("SELECT DISTINCT Area FROM Outlet WHERE Deleted = 0 AND COALESCE(Area, '') <> '' ORDER BY Area");
+        }
     }
 }

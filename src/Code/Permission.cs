@@ -130,6 +130,19 @@ namespace WebApplication.Code
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
+        /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
+        public static string UniqueId(int length)
+        {
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+            byte[] bytes = new byte[length];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            StringBuilder sb = new StringBuilder(length);
+            foreach (byte b in bytes)
+                sb.Append(chars[b % chars.Length]);
+            return sb.ToString();
+        }
+
         /// <summary>The BlockStatus of a row the user writes, the level up to which the user may still edit it:
         /// PC -1, Sup 0, PM 1, Admin 2.</summary>
         public int GetBlock

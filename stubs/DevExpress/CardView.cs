@@ -1,5 +1,4 @@
-// Stand-in for the DevExpress card view (commercial, not served here): one plain block per data row, with its columns'
-// captions and values.
+// Stand-in for the DevExpress card view (commercial, not served here): each bound item rendered as a plain card of captioned fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,30 +10,43 @@ using System.Web.UI.WebControls;
 
 namespace DevExpress.Web
 {
-    public class CardViewColumn
+    /// <summary>A field of the cards: FieldName shown after Caption, formatted by PropertiesTextEdit.DisplayFormatString.</summary>
+    public class CardViewTextColumn
     {
+        readonly TextEditProperties properties = new TextEditProperties();
+
         public string FieldName { get; set; }
         public string Caption { get; set; }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextEditProperties PropertiesTextEdit { get { return properties; } }
     }
 
-    public class CardViewTextColumn : CardViewColumn { }
+    public class CardViewColumnCollection : Collection<CardViewTextColumn> { }
 
-    public class CardViewColumnCollection : Collection<CardViewColumn> { }
-
-    /// <summary>Binds DataSourceID or DataSource and renders each row as &lt;div class="dxcvCard"&gt; holding "Caption: value" lines.</summary>
+    /// <summary>Cards of the items of DataSource / DataSourceID (what the last DataBind selected), one field a line;
+    /// "No data to display" when there is none.</summary>
     [ParseChildren(true), PersistChildren(false)]
     public class ASPxCardView : DataBoundControl
     {
         readonly CardViewColumnCollection columns = new CardViewColumnCollection();
         List<object> rows;
 
-        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), MergableProperty(false)]
         public CardViewColumnCollection Columns { get { return columns; } }
+
+        public string ClientInstanceName { get; set; }
 
         public int PageIndex
         {
             get { object o = ViewState["PageIndex"]; return o == null ? 0 : (int)o; }
-            set { ViewState["PageIndex"] = value; }
+            set { ViewState["PageIndex"] = Math.Max(0, value); }
+        }
+
+        protected override IDataSource GetDataSource()
+        {
+            if (IsBoundUsingDataSourceID) return Dx.FindDataSource(this, DataSourceID);
+            return DataSource as IDataSource;
         }
 
         protected override void PerformSelect()
@@ -54,11 +66,17 @@ namespace DevExpress.Web
             foreach (object row in rows)
             {
                 writer.Write("<div class=\"dxcvCard\">");
-                foreach (CardViewColumn c in columns)
-                    writer.Write("<div>" + HttpUtility.HtmlEncode(c.Caption ?? c.FieldName) + ": <span data-field=\"" + HttpUtility.HtmlAttributeEncode(c.FieldName)
-                        + "\">" + HttpUtility.HtmlEncode(Dx.Format(Dx.GetField(row, c.FieldName), null)) + "</span></div>");
+                foreach (CardViewTextColumn c in columns)
+                    writer.Write("<div><span class=\"dxcvCaption\">" + HttpUtility.HtmlEncode(c.Caption ?? c.FieldName) + ":</span> "
+                        + HttpUtility.HtmlEncode(Dx.Format(Dx.GetField(row, c.FieldName), c.PropertiesTextEdit.DisplayFormatString)) + "</div>");
                 writer.Write("</div>");
             }
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            base.Render(writer);
+            Dx.RenderClientObject(writer, this, ClientInstanceName, null);
         }
     }
 }
