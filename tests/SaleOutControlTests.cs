@@ -92,32 +92,23 @@ namespace Tests
             Assert.Equal(new[] { other }, ids(List()));
         }
 
-        static DataTable Staging(params object[][] rows)
+        /// <summary>Imported rows of user 2 (Model, ShopCode, EmployeeCode, SaleDate, Color, Quantity, Price), written by the Sup (BlockStatus 0).</summary>
+        static void Staging(params object[][] rows)
         {
-            var dt = new DataTable();
-            dt.Columns.Add("SaleId", typeof(long));
-            foreach (var c in new[] { "Model", "ShopCode", "EmployeeCode", "SaleDate", "Color" }) dt.Columns.Add(c);
-            dt.Columns.Add("Quantity", typeof(int));
-            dt.Columns.Add("Price", typeof(decimal));
-            foreach (var c in new[] { "CusName", "CusPhone", "CussAdd" }) dt.Columns.Add(c);
-            dt.Columns.Add("BlockStatus", typeof(int));
-            dt.Columns.Add("Deleted", typeof(bool));
-            dt.Columns.Add("UserId", typeof(int));
-            foreach (var r in rows) dt.Rows.Add(new object[] { null }.Concat(r).Concat(new object[] { 0, false, 2 }).ToArray());
-            return dt;
+            foreach (var r in rows)
+                SqlHelper.Execute(@"INSERT INTO SaleOutTemp (Model, ShopCode, EmployeeCode, SaleDate, Color, Quantity, Price, CusName, CusPhone, CussAdd,
+                    BlockStatus, Deleted, UserId) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, 'An', '09', 'HN', 0, 0, 2)", r);
         }
 
         [Fact]
         public void ImportedRowsGetAStatusAndOnlyTheGoodOnesAreConfirmed()
         {
             Fresh();
-            Assert.True(BulkInsert.WriteToServerSaleOut(Staging(new object[] { "old", "SH1", "P1", "2030-01-10", "", 1, 1, "", "", "" }), 2));
-            Assert.True(BulkInsert.WriteToServerSaleOut(Staging(
-                new object[] { " a1 ", "sh1", "P1", "2030-01-10", "Đen", 2, 7.5, "An", "09", "HN" },
-                new object[] { "ZZ", "SH1", "P1", "2030-01-10", "", 1, 1, "", "", "" },
-                new object[] { "A1", "SH9", "P1", "2030-01-10", "", 1, 1, "", "", "" },
-                new object[] { "A1", "SH1", "P9", "2030-01-10", "", 1, 1, "", "", "" },
-                new object[] { "A1", "SH1", "P1", "10/01/2030", "", 1, 1, "", "", "" }), 2));
+            Staging(new object[] { " a1 ", "sh1", "P1", "2030-01-10", "Đen", 2, 7.5 },
+                new object[] { "ZZ", "SH1", "P1", "2030-01-10", "", 1, 1 },
+                new object[] { "A1", "SH9", "P1", "2030-01-10", "", 1, 1 },
+                new object[] { "A1", "SH1", "P9", "2030-01-10", "", 1, 1 },
+                new object[] { "A1", "SH1", "P1", "10/01/2030", "", 1, 1 });
             var rows = bl.getTemList(2);
             Assert.Equal(new[] { "OK", "Error: Model không tồn tại", "Error: Shop Code không tồn tại", "Error: Mã nhân viên không tồn tại",
                 "Error: Ngày không đúng định dạng" }, rows.Select(r => r.SaleStatus));

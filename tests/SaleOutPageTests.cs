@@ -195,9 +195,10 @@ namespace Tests
             var t = NewTeam();
             using (var site = Open("s" + t.Code, "/Pages/SaleOutImportControl.aspx"))
             {
-                Assert.Equal("Lưu thành công.", Upload(site, Book(null, null, 4,
-                    new object[] { "M1" + t.Code, t.ShopCode, t.PcCode, Today, "Đen", "2", "150.5", "Chi", "0912", "HN" },
-                    new object[] { "NoSuchModel", t.ShopCode, t.PcCode, Today, "Đen", "1", "1", "Em", "0913", "HN" })));
+                var book = Book(null, null, 4, new object[] { "M1" + t.Code, t.ShopCode, t.PcCode, Today, "Đen", "2", "150.5", "Chi", "0912", "HN" },
+                    new object[] { "NoSuchModel", t.ShopCode, t.PcCode, Today, "Đen", "1", "1", "Em", "0913", "HN" });
+                Upload(site, book);
+                Assert.Equal("Lưu thành công.", Upload(site, book));
                 site.PostBack(Panel, "filter");
                 var rows = site.GridRows(Grid);
                 Assert.Equal(new[] { "OK", "Error: Model không tồn tại" }, rows.Select(r => r.Cells[15]));

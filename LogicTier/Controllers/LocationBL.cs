@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LogicTier.Helper;
 using LogicTier.Models;
@@ -25,18 +26,18 @@ namespace LogicTier.Controllers
             return SqlHelper.Query<Location>("SELECT DISTINCT District, City FROM " + all
                 + "WHERE COALESCE(District, '') <> '' AND (@p0 IS NULL OR City = @p0) ORDER BY District", CodeHelper.Blank(city));
         }
-
-        private static readonly string[] fields = { "Region", "City", "District" };
-
-        /// <summary>The distinct values of fieldDisplay whose fieldName is fieldValue (null: all), in the property named fieldDisplay.</summary>
+    
+        /// <summary>The distinct values of fieldDisplay (Region, City or District) where fieldName is fieldValue (null: all),
+        /// in the property named fieldDisplay (the cascading combos).</summary>
         public List<Location> getField(string fieldName, string fieldValue, string fieldDisplay)
         {
-            if (System.Array.IndexOf(fields, fieldDisplay) < 0 || (CodeHelper.Blank(fieldName) != null && System.Array.IndexOf(fields, fieldName) < 0))
-                throw new System.ArgumentException("Unknown field");
+            string[] names = { "Region", "City", "District" };
+            string display = Array.Find(names, n => string.Equals(n, fieldDisplay, StringComparison.OrdinalIgnoreCase));
+            string field = Array.Find(names, n => string.Equals(n, fieldName, StringComparison.OrdinalIgnoreCase));
+            if (display == null || (CodeHelper.Blank(fieldName) != null && field == null)) throw new ArgumentException("Unknown field");
             string value = CodeHelper.Blank(fieldValue);
-            string where = value == null || CodeHelper.Blank(fieldName) == null ? "" : " AND " + fieldName + " = @p0";
-            return SqlHelper.Query<Location>("SELECT DISTINCT " + fieldDisplay + " FROM " + all + "WHERE COALESCE(" + fieldDisplay + ", '') <> ''"
-                + where + " ORDER BY " + fieldDisplay, value);
+            return SqlHelper.Query<Location>("SELECT DISTINCT " + display + " FROM " + all + "WHERE COALESCE(" + display + ", '') <> ''"
+                + (value == null || field == null ? "" : " AND " + field + " = @p0") + " ORDER BY " + display, value);
         }
     }
 }

@@ -1,5 +1,2 @@
-namespace WebApplication.Services
-{
-    /// <summary>The namespace of the site's web services, which pages import.</summary>
-    internal static class NamespaceMarker { }
-}
+// The namespace the PC pages import (Stock, StockDisplay) without naming any of its types.
+namespace WebApplication.Services { internal static class NamespaceMarker { } }

@@ -355,6 +355,17 @@ namespace DevExpress.Web
         }
     }
 
-    /// <summary>A number editor: a text input (Text is what was posted).</summary>
-    public class ASPxSpinEdit : ASPxTextBox { }
+    /// <summary>A number editor: a text input whose Value is the decimal typed (null when empty or not a number).</summary>
+    public class ASPxSpinEdit : ASPxTextBox
+    {
+        public override object Value
+        {
+            get
+            {
+                decimal d;
+                return decimal.TryParse(Text, NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : (object)null;
+            }
+            set { base.Value = value; }
+        }
+    }
 }

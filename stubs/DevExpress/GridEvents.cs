@@ -40,21 +40,6 @@ namespace DevExpress.Web
 
     public delegate void ASPxGridViewTableRowEventHandler(object sender, ASPxGridViewTableRowEventArgs e);
 
-    /// <summary>A command cell about to be rendered: Cell.Visible = false leaves it empty.</summary>
-    public class ASPxGridViewTableCommandCellEventArgs : EventArgs
-    {
-        internal ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn column, int visibleIndex, TableCell cell)
-        {
-            CommandColumn = column; VisibleIndex = visibleIndex; Cell = cell;
-        }
-
-        public GridViewCommandColumn CommandColumn { get; private set; }
-        public int VisibleIndex { get; private set; }
-        public TableCell Cell { get; private set; }
-    }
-
-    public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
-
     /// <summary>A data cell about to be rendered: the handler may style Cell.</summary>
     public class ASPxGridViewTableDataCellEventArgs : EventArgs
     {

@@ -1,19 +1,47 @@
 using System;
+using System.Configuration;
 using System.Data;
-using LogicTier.Helper;
+using System.Data.SqlClient;
 
-namespace LogicTier.Controllers
+namespace WebApplication.Code
 {
-    /// <summary>Bulk inserts of the imports.</summary>
+    /// <summary>Bulk copies of the pages' rows into the database tables.</summary>
     public static class BulkInsert
     {
+        /// <summary>Adds the display rows (EmployeeId, ShopId, ReportDate, Product, Model, Display, BlockStatus, Deleted, ...) to
+        /// StockDisplay, created now; false when they could not be written.</summary>
+        public static bool WriteToServerStockDisplay(DataTable table)
+        {
+            try
+            {
+                if (!table.Columns.Contains("CreatedDate"))
+                {
+                    table.Columns.Add("CreatedDate", typeof(DateTime));
+                    foreach (DataRow row in table.Rows) row["CreatedDate"] = DateTime.Now;
+                }
+                string connection = ConfigurationManager.ConnectionStrings["talravoConnection"].ConnectionString;
+                using (var bulkCopy = new SqlBulkCopy(connection, SqlBulkCopyOptions.Default))
+                {
+                    bulkCopy.DestinationTableName = "StockDisplay";
+                    foreach (DataColumn column in table.Columns)
+                        bulkCopy.ColumnMappings.Add(column.ColumnName, column.ColumnName);
+                    bulkCopy.WriteToServer(table);
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         private static readonly string[] temColumns = { "Model", "ShopCode", "EmployeeCode", "SaleDate", "Color", "Quantity", "Price",
             "CusName", "CusPhone", "CussAdd", "BlockStatus", "Deleted" };
 
         /// <summary>Replaces the imported sell-out rows (SaleOutTemp) of an employee with the rows of the table. True when done.</summary>
         public static bool WriteToServerSaleOut(DataTable table, int employeeId)
         {
-            using (var con = SqlHelper.Open())
+            using (var con = LogicTier.Helper.SqlHelper.Open())
             using (var tx = con.BeginTransaction())
             using (var cmd = con.CreateCommand())
             {
