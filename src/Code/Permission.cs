@@ -189,5 +189,25 @@ namespace WebApplication.Code
             range.Style.Font.Bold = bold;
             range.Style.HorizontalAlignment = align;
         }
+
+        public decimal ConvertToDe(object value)
+        {
+            return ToDec(value);
+        }
+
+        public static void EnsureDirExist(string path)
+        {
+            if (!Directory.Exists(path))
+                Directory.CreateDirectory(path);
+        }
+
+        /// <summary>The client's address (the first one a proxy forwarded, else the remote address).</summary>
+        public string GetIPAddress()
+        {
+            string forwarded = Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            if (!string.IsNullOrEmpty(forwarded))
+                return forwarded.Split(',')[0].Trim();
+            return Request.ServerVariables["REMOTE_ADDR"];
+        }
     }
 }
