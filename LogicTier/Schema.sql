@@ -197,3 +197,88 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+-- Brands of the price survey and of the competitor records (PriceByBrand's brand ids).
+CREATE TABLE Brand (
+    BrandId INTEGER PRIMARY KEY,
+    BrandName TEXT NOT NULL
+);
+INSERT INTO Brand (BrandId, BrandName) VALUES
+    (1, 'Hitachi'), (2, 'LG'), (3, 'Toshiba'), (4, 'Panasonic'), (5, 'Samsung'),
+    (6, 'Aqua'), (7, 'Electrolux'), (8, 'Sharp'), (9, 'Mitsubishi'), (10, 'Beko');
+
+-- The models of every brand in the price survey, and the survey's prices (bulk-copy target; AccountId = the dealer's ObjectId).
+CREATE TABLE ProductByBrand (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    BrandId INTEGER,
+    BrandName TEXT,
+    Product TEXT,
+    Cat TEXT,
+    Range TEXT,
+    Model TEXT NOT NULL,
+    Cap TEXT
+);
+
+CREATE TABLE PriceByBrand (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ReportDate TEXT NOT NULL,
+    BrandId INTEGER,
+    AccountId INTEGER,
+    Model TEXT,
+    Price NUMERIC,
+    ProductId INTEGER
+);
+
+-- Prices found at the shops for the models (Products), with the promotion's dates.
+CREATE TABLE PriceReport (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL REFERENCES Outlet(ShopId),
+    ProductId INTEGER NOT NULL REFERENCES Products(ProductId),
+    EmployeeId INTEGER,
+    Price NUMERIC,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    ReportDate DATETIME NOT NULL
+);
+
+-- Price-activity documents (files under /UploadFiles/PriceActivity/); Active 0 = removed.
+CREATE TABLE PriceActivity (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ActivityName TEXT,
+    ActivityDate DATETIME,
+    FilePath TEXT,
+    FileType TEXT,
+    BrandId INTEGER,
+    BrandName TEXT,
+    DealerId INTEGER,
+    DealerName TEXT,
+    Active INTEGER NOT NULL DEFAULT 1,
+    CreateDate DATETIME
+);
+
+-- Competitor prices and displays recorded by the PCs at their outlets.
+CREATE TABLE Compertitor (
+    CompertitorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER REFERENCES Employee(EmployeeId),
+    ShopId INTEGER REFERENCES Outlet(ShopId),
+    ReportDate DATETIME,
+    Brand TEXT,
+    Product TEXT,
+    Model TEXT,
+    Type TEXT,
+    Quantity INTEGER,
+    BlockStatus INTEGER NOT NULL DEFAULT -1,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    reporttype TEXT
+);
+
+-- Errors the pages log (LogBL.Save).
+CREATE TABLE Log (
+    LogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    LogTypeID INTEGER,
+    user_name TEXT,
+    Message TEXT,
+    Exception TEXT,
+    PageURL TEXT,
+    CreateDate DATETIME
+);

@@ -172,5 +172,32 @@ namespace LogicTier.Controllers
                 WHERE o.Deleted = 0 AND (@p0 IS NULL OR o.AccountId = @p0)
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
+
+        private const string seenBy = @"o.Deleted = 0 AND o.IsDelete = 0
+                  AND (o.ShopId IN (SELECT es.ShopId FROM EmployeeByShop es WHERE es.EmployeeId IN (SELECT Id FROM scope) AND (@d IS NULL OR date(es.ActiveDate) <= @d))
+                    OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm') AND (v.AccountId IS NULL OR v.AccountId = o.AccountId))) ";
+
+        /// <summary>The active outlets an employee (by id, else user name) may see: those of his people's assignments (his own for a PC);
+        /// admin and PM: the account's. region, city and objectId (the dealer) filter when given.</summary>
+        public List<Outlet> getOutletByEmployee(int? EmployeeId, string region, string city, int? objectId, string userName)
+        {
+            return SqlHelper.Query<Outlet>(EmployeeBL.ScopeCte("@p0", "@p4") + select + "WHERE " + seenBy.Replace("@d", "NULL") + @"
+                  AND (@p1 IS NULL OR o.Region = @p1) AND (@p2 IS NULL OR o.City = @p2) AND (@p3 IS NULL OR o.ObjectId = @p3)
+                ORDER BY o.ShopName", EmployeeId, CodeHelper.Blank(region), CodeHelper.Blank(city), objectId, CodeHelper.Blank(userName));
+        }
+
+        /// <summary>The outlets an employee may see on a date ("yyyy-MM-dd"; null: any): those he or his people were assigned to by then;
+        /// admin and PM: the account's.</summary>
+        public List<Outlet> getOutletByEmpDate(int? empId, string activeDate)
+        {
+            string day = CodeHelper.Blank(activeDate) == null ? null : CodeHelper.DateKey(activeDate);
+            return SqlHelper.Query<Outlet>(EmployeeBL.ScopeCte("@p0", "NULL") + select + "WHERE " + seenBy.Replace("@d", "@p1") + "ORDER BY o.ShopName", empId, day);
+        }
+
+        /// <summary>The outlets of the signed-in employee (the session's user) today.</summary>
+        public List<Outlet> getOutletOfUser(Employee user)
+        {
+            return getOutletByEmpDate(user == null ? null : user.EmployeeId, DateTime.Now.ToString("yyyy-MM-dd"));
+        }
     }
 }

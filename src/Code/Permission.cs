@@ -129,5 +129,36 @@ namespace WebApplication.Code
             decimal result;
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
+
+        /// <summary>The BlockStatus of a row the user writes, up to which he may still edit it: PC -1, Sup 0, PM 1, Admin 2.</summary>
+        public int GetBlock
+        {
+            get
+            {
+                switch ((userInfo.Position ?? "").ToLower())
+                {
+                    case "sup": return 0;
+                    case "pm": return 1;
+                    case "admin": return 2;
+                    default: return -1;
+                }
+            }
+        }
+
+        /// <summary>The order of the product categories (then the channels) in the pivots' custom sort.</summary>
+        public System.Collections.Generic.List<string> l = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
+
+        private static readonly Random random = new Random();
+
+        /// <summary>A random text of letters and digits, to make upload names unique.</summary>
+        public static string UniqueId(int length)
+        {
+            const string chars = "abcdefghijklmnopqrstuvwxyz0123456789";
+            StringBuilder sb = new StringBuilder();
+            lock (random)
+                for (int i = 0; i < length; i++)
+                    sb.Append(chars[random.Next(chars.Length)]);
+            return sb.ToString();
+        }
     }
 }

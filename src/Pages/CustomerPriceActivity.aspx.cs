@@ -60,5 +60,30 @@ namespace WebApplication.Pages
             string[] param = e.Parameter.Split('|');
             bind();
         }
+
+        private void bind()
+        {
+            if (cbMonth.SelectedIndex <= -1)
+            {
+                aspCallbackPanel.JSProperties["cpAlert"] = "Please select Month!.";
+                return;
+            }
+            int month = 0;
+            int year = 0;
+            int indexmonth = cbMonth.SelectedIndex;
+            var lstMonth = odsMonth.Select().Cast<TermInfo>().ToList();
+            if (lstMonth != null && lstMonth.Count > 0)
+            {
+                month = lstMonth[indexmonth].Month.Value;
+                year = lstMonth[indexmonth].Year.Value;
+            }
+            var lstData = new PriceActivityBL().getDynamic(null, year, month, null, null, null);
+            grDataBrand.DataSource = lstData.Where(r => r.BrandId != null).ToList();
+            grDataBrand.DataBind();
+            grData.DataSource = lstData.Where(r => r.DealerId != null).ToList();
+            grData.DataBind();
+            grALT.DataSource = new PriceActivityBL().getDynamic(null, year, month, Convert.ToString(hdfKey.Get("userName")), null, null);
+            grALT.DataBind();
+        }
     }
 }

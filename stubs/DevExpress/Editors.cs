@@ -298,4 +298,18 @@ namespace DevExpress.Web
             base.RenderContents(writer);
         }
     }
+
+    /// <summary>A number editor: a text input whose Value is the number typed (null when empty or not a number).</summary>
+    public class ASPxSpinEdit : ASPxTextBox
+    {
+        public override object Value
+        {
+            get
+            {
+                decimal d;
+                return decimal.TryParse(Text, NumberStyles.Number, CultureInfo.InvariantCulture, out d) ? (object)d : null;
+            }
+            set { base.Value = value; }
+        }
+    }
 }

@@ -163,6 +163,7 @@ namespace DevExpress.Web
     public class TextEditProperties
     {
         public string DisplayFormatString { get; set; }
+        public bool EncodeHtml { get; set; } = true;
     }
 
     public class GridViewDataTextColumn : GridViewDataColumn
@@ -173,6 +174,18 @@ namespace DevExpress.Web
         public TextEditProperties PropertiesTextEdit { get { return properties; } }
 
         internal override string DisplayFormat { get { return properties.DisplayFormatString; } }
+
+        readonly GridViewDataColumnSettings settings = new GridViewDataColumnSettings();
+        readonly GridColumnHeaderFilterSettings settingsHeaderFilter = new GridColumnHeaderFilterSettings();
+        readonly GridViewCellStyle headerStyle = new GridViewCellStyle(), cellStyle = new GridViewCellStyle();
+
+        /// <summary>The same properties as PropertiesTextEdit (DisplayFormatString formats the cells).</summary>
+        public TextEditProperties PropertiesEdit { get { return properties; } }
+        public GridViewDataColumnSettings Settings { get { return settings; } }
+        public GridColumnHeaderFilterSettings SettingsHeaderFilter { get { return settingsHeaderFilter; } }
+        public GridViewColumnFixedStyle FixedStyle { get; set; }
+        public GridViewCellStyle HeaderStyle { get { return headerStyle; } }
+        public GridViewCellStyle CellStyle { get { return cellStyle; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -453,4 +466,46 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
+
+    /// <summary>Column settings kept for the pages that set them; the plain grid has no header filter nor search panel.</summary>
+    public class GridViewDataColumnSettings
+    {
+        public DefaultBoolean AllowHeaderFilter { get; set; }
+        public DefaultBoolean AllowFilterBySearchPanel { get; set; }
+    }
+
+    public enum GridHeaderFilterMode { List, CheckedList }
+
+    public class GridColumnHeaderFilterSettings
+    {
+        public GridHeaderFilterMode Mode { get; set; }
+    }
+
+    public enum GridViewColumnFixedStyle { None, Left }
+
+    public class GridViewCellStyle
+    {
+        public HorizontalAlign HorizontalAlign { get; set; }
+        public VerticalAlign VerticalAlign { get; set; }
+        public DefaultBoolean Wrap { get; set; }
+    }
+
+    /// <summary>The cell of a command column being rendered: hiding it (Visible false) renders an empty cell.</summary>
+    public class ASPxGridViewTableCommandCellEventArgs : EventArgs
+    {
+        internal ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn column, int visibleIndex, TableCell cell)
+        {
+            CommandColumn = column; VisibleIndex = visibleIndex; Cell = cell;
+        }
+        public GridViewCommandColumn CommandColumn { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public TableCell Cell { get; private set; }
+    }
+
+    public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
+
+    public class ASPxGridViewSettings
+    {
+        public bool ShowFooter { get; set; }
+    }
 }

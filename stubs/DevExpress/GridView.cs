@@ -750,6 +750,7 @@ namespace DevExpress.Web
                     GridViewDataColumn data = c as GridViewDataColumn;
                     if (command != null)
                     {
+                        TableCell commandCell = CommandCellPrepared(command, r);
                         List<string> links = new List<string>();
                         if (command.ShowSelectCheckbox)
                         {
@@ -760,7 +761,7 @@ namespace DevExpress.Web
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
                         if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
-                        writer.Write(string.Join(" ", links.ToArray()));
+                        writer.Write(commandCell.Visible ? string.Join(" ", links.ToArray()) : HttpUtility.HtmlEncode(commandCell.Text));
                     }
                     else if (data != null)
                     {
@@ -881,6 +882,20 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
+        }
+
+        readonly ASPxGridViewSettings settings = new ASPxGridViewSettings();
+        public ASPxGridViewSettings Settings { get { return settings; } }
+
+        /// <summary>Raised for each row's cell of a command column as it renders.</summary>
+        public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
+
+        TableCell CommandCellPrepared(GridViewCommandColumn column, int visibleIndex)
+        {
+            TableCell cell = new TableCell();
+            if (HtmlCommandCellPrepared != null)
+                HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(column, visibleIndex, cell));
+            return cell;
         }
     }
 }

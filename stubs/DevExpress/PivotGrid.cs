@@ -330,3 +330,7 @@ namespace DevExpress.Web.ASPxPivotGrid
         public void ExportXlsxToResponse(string fileName, bool saveAsFile) { ExportXlsxToResponse(fileName, null, saveAsFile); }
     }
 }
+
+// Namespaces the pages import without naming any of their types.
+namespace DevExpress.Web.ASPxPivotGrid.Data { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPivotGrid { internal static class NamespaceMarker { } }
