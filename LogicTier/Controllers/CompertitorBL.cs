@@ -29,7 +29,7 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>The records the user sees (his people's; admin and PM: the account's), each null argument no filter.
-        /// BlockStatus: the rows up to that level. reporttype: 0 prices, 1 displays, otherwise both.</summary>
+        /// No user: none. BlockStatus: the rows up to that level. reporttype: 0 prices, 1 displays, otherwise both.</summary>
         public List<Compertitor> getCompertitor(string Region, int? ObjectId, int? ShopId, string city, string FromDate, string ToDate,
             int? ParentId, int? EmployeeId, int? BlockStatus, string userName, int? reporttype)
         {
@@ -38,7 +38,7 @@ namespace LogicTier.Controllers
                   AND (@p0 IS NULL OR o.Region = @p0) AND (@p1 IS NULL OR o.ObjectId = @p1) AND (@p2 IS NULL OR c.ShopId = @p2)
                   AND (@p3 IS NULL OR o.City = @p3) AND (@p4 IS NULL OR date(c.ReportDate) >= @p4) AND (@p5 IS NULL OR date(c.ReportDate) <= @p5)
                   AND (@p6 IS NULL OR e.ParentId = @p6) AND (@p7 IS NULL OR c.EmployeeId = @p7) AND (@p8 IS NULL OR c.BlockStatus <= @p8)
-                  AND (@p10 IS NULL OR c.reporttype = @p10) AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p9") + @"
+                  AND (@p10 IS NULL OR c.reporttype = @p10) AND @p9 IS NOT NULL AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p9") + @"
                 ORDER BY c.ReportDate DESC, c.CompertitorId DESC",
                 CodeHelper.Blank(Region), ObjectId, ShopId, CodeHelper.Blank(city), Day(FromDate), Day(ToDate), ParentId, EmployeeId,
                 BlockStatus, CodeHelper.Blank(userName), type);

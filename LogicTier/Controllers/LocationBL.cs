@@ -25,5 +25,16 @@ namespace LogicTier.Controllers
             return SqlHelper.Query<Location>("SELECT DISTINCT District, City FROM " + all
                 + "WHERE COALESCE(District, '') <> '' AND (@p0 IS NULL OR City = @p0) ORDER BY District", CodeHelper.Blank(city));
         }
+
+        /// <summary>The distinct values of fieldDisplay (Region, City or District) where fieldName is fieldValue (null: all), for the cascading combos.</summary>
+        public List<Location> getField(string fieldName, string fieldValue, string fieldDisplay)
+        {
+            string[] fields = { "Region", "City", "District" };
+            string display = System.Array.Find(fields, f => f == fieldDisplay);
+            string name = System.Array.Find(fields, f => f == fieldName);
+            if (display == null || name == null) throw new System.ArgumentException("Unknown field " + (display == null ? fieldDisplay : fieldName));
+            return SqlHelper.Query<Location>("SELECT DISTINCT " + display + " FROM " + all + "WHERE COALESCE(" + display + ", '') <> '' AND (@p0 IS NULL OR "
+                + name + " = @p0) ORDER BY " + display, CodeHelper.Blank(fieldValue));
+        }
     }
 }

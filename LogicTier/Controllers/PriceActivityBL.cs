@@ -57,5 +57,11 @@ namespace LogicTier.Controllers
                 dealerId, info.DealerName, info.Active);
             return info.Id;
         }
+
+        /// <summary>The brands a document may name (BrandId, BrandName).</summary>
+        public List<PriceActivityInfo> getBrand()
+        {
+            return SqlHelper.Query<PriceActivityInfo>("SELECT BrandId, BrandName FROM Brand ORDER BY BrandId");
+        }
     }
 }
