@@ -118,5 +118,17 @@ namespace Tests
         }
 
         public void Dispose() { client.Dispose(); }
+
+        /// <summary>Adds an employee of the admin's account with a sign-in (password "pw"), unless that user exists; returns the EmployeeId.</summary>
+        public static int NewUser(string position, string userName, int? parentId = null)
+        {
+            UseSiteDatabase();
+            var known = new LogicTier.Controllers.EmployeeBL().getByUserName(userName);
+            if (known != null) return known.EmployeeId.Value;
+            int id = new LogicTier.Controllers.EmployeeBL().Insert(new LogicTier.Models.Employee
+                { EmployeeCode = userName, EmployeeName = userName, Position = position, UserName = userName, ParentId = parentId, AccountId = 1 });
+            new LogicTier.Controllers.UserBL().Insert(new LogicTier.Models.User { UserName = userName, Password = LogicTier.Models.User.HashPassword("pw"), EmployeeId = id });
+            return id;
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace LogicTier.Controllers
         public DataTable customer_getPrice_Brand(string userName, int year, int month, string gfk)
         {
             string key = CodeHelper.MonthKey(year, month);
-            DataTable prices = SqlHelper.Table(@"SELECT p.ProductId, b.AccountId, b.Price FROM PriceByBrand b JOIN ProductByBrand p ON p.Id = b.ProductId
+            DataTable prices = SqlHelper.Table(@"SELECT b.ProductId, b.AccountId, b.Price FROM PriceByBrand b JOIN ProductByBrand p ON p.Id = b.ProductId
                 WHERE substr(b.ReportDate, 1, 7) = @p0 AND (@p1 IS NULL OR p.Cat = @p1)", key, CodeHelper.Blank(gfk));
             DataTable models = SqlHelper.Table(@"SELECT p.Id, p.BrandName AS Brand, p.Product, p.Range, p.Model, p.Cap,
                     " + Listed("RefePrice", "p.Model") + " AS RefePrice, " + Listed("Price", "p.Model") + @" AS Price

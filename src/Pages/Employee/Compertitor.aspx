@@ -4,8 +4,8 @@
 <head runat="server"><meta charset="utf-8" /><title>Đối thủ</title></head>
 <body>
 <form id="form1" runat="server">
-    <asp:ObjectDataSource ID="odsOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletOfUser">
-        <SelectParameters><asp:SessionParameter Name="user" SessionField="UserInfo" Type="Object" /></SelectParameters>
+    <asp:ObjectDataSource ID="odsOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletOfUser" EnableViewState="false">
+        <SelectParameters><asp:SessionParameter Name="user" SessionField="UserInfo" /></SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsObjectData" runat="server" TypeName="LogicTier.Controllers.CompertitorBL" SelectMethod="getBrand" />
     <dx:ASPxCallbackPanel ID="ASPxCallbackPanel1" runat="server" ClientInstanceName="cp">
