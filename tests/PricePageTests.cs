@@ -8,6 +8,7 @@ using LogicTier.Helper;
 using LogicTier.Models;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -17,16 +18,6 @@ namespace Tests
     {
         static readonly DateTime Term = DateTime.Now.Day >= 16 ? DateTime.Now : DateTime.Now.AddMonths(-1);
 
-        static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
-
-        static Dictionary<string, string> D(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
 
         static int Insert(string sql, params object[] args) { Site.UseSiteDatabase(); return (int)SqlHelper.Insert(sql, args); }
 

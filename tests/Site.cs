@@ -130,5 +130,19 @@ namespace Tests
             new LogicTier.Controllers.UserBL().Insert(new LogicTier.Models.User { UserName = userName, Password = LogicTier.Models.User.HashPassword("pw"), EmployeeId = id });
             return id;
         }
+
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> D(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>A fresh 8-character code.</summary>
+        public static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
+
+        /// <summary>A value read from the started site's database.</summary>
+        public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
     }
 }
