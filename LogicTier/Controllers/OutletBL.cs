@@ -173,6 +173,12 @@ namespace LogicTier.Controllers
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
 
+        /// <summary>The areas of the current outlets, for a combo (Area).</summary>
+        public List<Outlet> getArea()
+        {
+            return SqlHelper.Query<Outlet>("SELECT DISTINCT Area FROM Outlet WHERE Deleted = 0 AND COALESCE(Area, '') <> '' ORDER BY Area");
+        }
+
         private const string seenBy = @"o.Deleted = 0 AND o.IsDelete = 0
                   AND (o.ShopId IN (SELECT es.ShopId FROM EmployeeByShop es WHERE es.EmployeeId IN (SELECT Id FROM scope) AND (@d IS NULL OR date(es.ActiveDate) <= @d))
                     OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm') AND (v.AccountId IS NULL OR v.AccountId = o.AccountId))) ";

@@ -148,16 +148,16 @@ namespace WebApplication.Code
         /// <summary>The order of the product categories (then the channels) in the pivots' custom sort.</summary>
         public System.Collections.Generic.List<string> l = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
 
-        private static readonly Random random = new Random();
-
-        /// <summary>A random text of letters and digits, to make upload names unique.</summary>
+        /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
         public static string UniqueId(int length)
         {
-            const string chars = "abcdefghijklmnopqrstuvwxyz0123456789";
-            StringBuilder sb = new StringBuilder();
-            lock (random)
-                for (int i = 0; i < length; i++)
-                    sb.Append(chars[random.Next(chars.Length)]);
+            const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
+            byte[] bytes = new byte[length];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            StringBuilder sb = new StringBuilder(length);
+            foreach (byte b in bytes)
+                sb.Append(chars[b % chars.Length]);
             return sb.ToString();
         }
     }

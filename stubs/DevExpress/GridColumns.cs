@@ -78,6 +78,17 @@ namespace DevExpress.Web
         void IStateManager.TrackViewState() { tracking = true; ((IStateManager)state).TrackViewState(); }
         object IStateManager.SaveViewState() { return ((IStateManager)state).SaveViewState(); }
         void IStateManager.LoadViewState(object saved) { if (saved != null) ((IStateManager)state).LoadViewState(saved); }
+
+        readonly GridViewHeaderStyle headerStyle = new GridViewHeaderStyle();
+        readonly GridViewCellStyle cellStyle = new GridViewCellStyle();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewHeaderStyle HeaderStyle { get { return headerStyle; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewCellStyle CellStyle { get { return cellStyle; } }
+
+        public GridViewColumnFixedStyle FixedStyle { get; set; }
     }
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
@@ -163,6 +174,7 @@ namespace DevExpress.Web
     public class TextEditProperties
     {
         public string DisplayFormatString { get; set; }
+        /// <summary>False: the cell's text is written as HTML.</summary>
         public bool EncodeHtml { get; set; } = true;
     }
 
@@ -175,17 +187,14 @@ namespace DevExpress.Web
 
         internal override string DisplayFormat { get { return properties.DisplayFormatString; } }
 
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextEditProperties PropertiesEdit { get { return properties; } }
+
         readonly GridViewDataColumnSettings settings = new GridViewDataColumnSettings();
         readonly GridColumnHeaderFilterSettings settingsHeaderFilter = new GridColumnHeaderFilterSettings();
-        readonly GridViewCellStyle headerStyle = new GridViewCellStyle(), cellStyle = new GridViewCellStyle();
 
-        /// <summary>The same properties as PropertiesTextEdit (DisplayFormatString formats the cells).</summary>
-        public TextEditProperties PropertiesEdit { get { return properties; } }
         public GridViewDataColumnSettings Settings { get { return settings; } }
         public GridColumnHeaderFilterSettings SettingsHeaderFilter { get { return settingsHeaderFilter; } }
-        public GridViewColumnFixedStyle FixedStyle { get; set; }
-        public GridViewCellStyle HeaderStyle { get { return headerStyle; } }
-        public GridViewCellStyle CellStyle { get { return cellStyle; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -481,15 +490,6 @@ namespace DevExpress.Web
         public GridHeaderFilterMode Mode { get; set; }
     }
 
-    public enum GridViewColumnFixedStyle { None, Left }
-
-    public class GridViewCellStyle
-    {
-        public HorizontalAlign HorizontalAlign { get; set; }
-        public VerticalAlign VerticalAlign { get; set; }
-        public DefaultBoolean Wrap { get; set; }
-    }
-
     /// <summary>The cell of a command column being rendered: hiding it (Visible false) renders an empty cell.</summary>
     public class ASPxGridViewTableCommandCellEventArgs : EventArgs
     {
@@ -503,9 +503,4 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
-
-    public class ASPxGridViewSettings
-    {
-        public bool ShowFooter { get; set; }
-    }
 }
