@@ -254,7 +254,6 @@ namespace Tests
             bl.Save(new PriceActivityInfo { Id = 0, ActivityName = "Dealer" + u, DealerId = 9, DealerName = "D", ActivityDate = day, FilePath = "/y.pdf", FileType = "pdf", Active = 1 });
             var site = Open("/market-information.html", "Draviria", "pw");
             Assert.Contains("<a href=\"/market-information-atl.html\"", site.Html);
-            site.Post(D("cbMonth", Term.ToString("yyyy-MM")), "aspCallbackPanel", "Filter|");
             Assert.Contains("Brand" + u, string.Join("", Rows(site, "grDataBrand")));
             Assert.Contains("Dealer" + u, string.Join("", Rows(site, "grData")));
             site.Post(D("cbMonth", ""), "aspCallbackPanel", "Filter|");

@@ -31,5 +31,11 @@ namespace LogicTier.Controllers
                     'W' || strftime('%W', d) || '/' || strftime('%Y', d) || ' (' || strftime('%d/%m', d) || ' - ' || strftime('%d/%m', date(d, '+6 days')) || ')' AS IdSelected
                 FROM w ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
+
+        /// <summary>The 12 months up to the current one, oldest first (each month of the year once).</summary>
+        public List<TermInfo> getLastMonths()
+        {
+            return getMonth().FindAll(t => new DateTime(t.Year.Value, t.Month.Value, 1) > DateTime.Today.AddMonths(-12) && new DateTime(t.Year.Value, t.Month.Value, 1) <= DateTime.Today);
+        }
     }
 }

@@ -6,7 +6,7 @@
 <form id="form1" runat="server">
     <dx:ASPxHiddenField ID="hdfKey" runat="server" />
     <asp:ObjectDataSource ID="odsTerm" runat="server" TypeName="LogicTier.Controllers.TermInfoBL" SelectMethod="getMonth" />
-    <asp:ObjectDataSource ID="odsMonth" runat="server" TypeName="LogicTier.Controllers.TermInfoBL" SelectMethod="getMonth" />
+    <asp:ObjectDataSource ID="odsMonth" runat="server" TypeName="LogicTier.Controllers.TermInfoBL" SelectMethod="getLastMonths" />
     <asp:ObjectDataSource ID="odsArea" runat="server" TypeName="LogicTier.Controllers.LocationBL" SelectMethod="getRegion" />
     <asp:ObjectDataSource ID="odsProduct" runat="server" TypeName="LogicTier.Controllers.ProductsBL" SelectMethod="getProduct" />
     <dx:ASPxComboBox ID="cbTerm" runat="server" DataSourceID="odsTerm" TextField="MonthName" ValueField="IdSelected" />
