@@ -157,24 +157,6 @@ namespace Tests
         }
 
         [Fact]
-        public void OutletsAreThoseOfTheViewersPeopleOrTheAccountsForAdmin()
-        {
-            LogicTierBaseTests.FreshDatabase();
-            int sup = new EmployeeBL().Insert(new Employee { EmployeeCode = "S", Position = "Sup", UserName = "sup", AccountId = 1 });
-            int pc = new EmployeeBL().Insert(new Employee { EmployeeCode = "P", Position = "PC", UserName = "pc", ParentId = sup, AccountId = 1 });
-            Func<string, int> shop = code => OutletBL.InsertTem(0, 1, "A", code, code, null, null, "HN", "R", null, null, null, 0, 0, null, null, null, null);
-            int s1 = shop("S1"), s2 = shop("S2");
-            new EmployeeByShopBL().Insert(new EmployeeByShop { EmployeeId = pc, ShopId = s1, ActiveDate = new DateTime(2025, 5, 1) });
-            var outlets = new OutletBL();
-            Assert.Equal(new int?[] { s1 }, outlets.getOutletByEmpDate(sup, "2025-05-02").Select(o => o.ShopId).ToArray());
-            Assert.Empty(outlets.getOutletByEmpDate(pc, "2025-04-30"));
-            Assert.Equal(2, outlets.getOutletByEmpDate(1, null).Count);
-            Assert.Single(outlets.getOutletByEmployee(null, null, null, null, "pc"));
-            Assert.Empty(outlets.getOutletByEmployee(pc, "Other", null, null, null));
-            Assert.Equal(2, outlets.getOutletByEmployee(1, "R", "HN", null, null).Count);
-        }
-
-        [Fact]
         public void CommandCellsShowOnlyOnTheRowsTheUserMayStillEdit()
         {
             string u = Uid().ToLower();

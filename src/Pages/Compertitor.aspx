@@ -13,7 +13,7 @@
     <asp:ObjectDataSource ID="odsAccount" runat="server" TypeName="LogicTier.Controllers.ObjectDataBL" SelectMethod="getList">
         <SelectParameters><asp:Parameter Name="AccountId" Type="Int32" /></SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="obsgetOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletByEmployee">
+    <asp:ObjectDataSource ID="obsgetOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletByUser">
         <SelectParameters>
             <asp:Parameter Name="EmployeeId" Type="Int32" /><asp:Parameter Name="region" /><asp:Parameter Name="city" />
             <asp:Parameter Name="objectId" Type="Int32" /><asp:Parameter Name="userName" />
@@ -46,7 +46,7 @@
             <asp:Parameter Name="deleted" Type="Int32" /><asp:Parameter Name="userName" />
         </SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="odsEOutlets" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletByEmpDate">
+    <asp:ObjectDataSource ID="odsEOutlets" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletByEmployee">
         <SelectParameters><asp:Parameter Name="empId" Type="Int32" /><asp:Parameter Name="activeDate" /></SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsECcompertitor" runat="server" TypeName="LogicTier.Controllers.CompertitorBL" SelectMethod="getDisplay">

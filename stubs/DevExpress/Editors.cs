@@ -321,7 +321,7 @@ namespace DevExpress.Web
         }
     }
 
-    /// <summary>A number editor: a text input whose Value is the number typed (null when empty or not a number).</summary>
+    /// <summary>A number editor: a text input whose Value is the decimal typed (null when empty or not a number).</summary>
     public class ASPxSpinEdit : ASPxTextBox
     {
         public override object Value
@@ -329,7 +329,7 @@ namespace DevExpress.Web
             get
             {
                 decimal d;
-                return decimal.TryParse(Text, NumberStyles.Number, CultureInfo.InvariantCulture, out d) ? (object)d : null;
+                return decimal.TryParse(Text, NumberStyles.Any, CultureInfo.InvariantCulture, out d) ? d : (object)null;
             }
             set { base.Value = value; }
         }

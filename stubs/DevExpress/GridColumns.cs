@@ -490,12 +490,12 @@ namespace DevExpress.Web
         public GridHeaderFilterMode Mode { get; set; }
     }
 
-    /// <summary>The cell of a command column being rendered: hiding it (Visible false) renders an empty cell.</summary>
+    /// <summary>A row's command cell before it is rendered: hiding Cell leaves the cell empty.</summary>
     public class ASPxGridViewTableCommandCellEventArgs : EventArgs
     {
-        internal ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn column, int visibleIndex, TableCell cell)
+        public ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn commandColumn, int visibleIndex, TableCell cell)
         {
-            CommandColumn = column; VisibleIndex = visibleIndex; Cell = cell;
+            CommandColumn = commandColumn; VisibleIndex = visibleIndex; Cell = cell;
         }
         public GridViewCommandColumn CommandColumn { get; private set; }
         public int VisibleIndex { get; private set; }

@@ -750,7 +750,6 @@ namespace DevExpress.Web
                     GridViewDataColumn data = c as GridViewDataColumn;
                     if (command != null)
                     {
-                        TableCell commandCell = CommandCellPrepared(command, r);
                         List<string> links = new List<string>();
                         if (command.ShowSelectCheckbox)
                         {
@@ -761,7 +760,7 @@ namespace DevExpress.Web
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
                         if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
-                        writer.Write(commandCell.Visible ? string.Join(" ", links.ToArray()) : HttpUtility.HtmlEncode(commandCell.Text));
+                        if (CommandCellShown(command, r)) writer.Write(string.Join(" ", links.ToArray()));
                     }
                     else if (data != null)
                     {
@@ -886,6 +885,17 @@ namespace DevExpress.Web
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
         }
 
+        public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
+
+        /// <summary>Raises HtmlCommandCellPrepared for a row's command cell; false when the code hid the cell.</summary>
+        bool CommandCellShown(GridViewCommandColumn command, int visibleIndex)
+        {
+            if (HtmlCommandCellPrepared == null) return true;
+            TableCell cell = new TableCell();
+            HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
+            return cell.Visible;
+        }
+
         readonly ASPxGridViewSettings settings = new ASPxGridViewSettings();
         readonly ASPxSummaryItemCollection totalSummary = new ASPxSummaryItemCollection();
 
@@ -912,17 +922,6 @@ namespace DevExpress.Web
                 writer.Write("<td>" + HttpUtility.HtmlEncode(string.Join(" ", texts.ToArray())) + "</td>");
             }
             writer.Write("</tr>");
-        }
-
-        /// <summary>Raised for each row's cell of a command column as it renders.</summary>
-        public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
-
-        TableCell CommandCellPrepared(GridViewCommandColumn column, int visibleIndex)
-        {
-            TableCell cell = new TableCell();
-            if (HtmlCommandCellPrepared != null)
-                HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(column, visibleIndex, cell));
-            return cell;
         }
     }
 }
