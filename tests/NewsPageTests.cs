@@ -20,9 +20,9 @@ namespace Tests
             string name = NewName(type);
             using (var site = Admin("/Pages/" + create + ".aspx"))
             {
-                site.Post(Site.Values(title, ""), "FormCallback", "save;");
+                site.Post(Site.D(title, ""), "FormCallback", "save;");
                 Assert.Equal("Nhập tiêu đề tin tức", site.Message("cpAlert"));
-                site.PostFile("ImageControl", "cover.png", Png, Site.Values(title, name, "editorContent", "<p>x</p>", "rdStatus", "0", "__EVENTARGUMENT", "save;"), "FormCallback");
+                site.PostFile("ImageControl", "cover.png", Png, Site.D(title, name, "editorContent", "<p>x</p>", "rdStatus", "0", "__EVENTARGUMENT", "save;"), "FormCallback");
                 Assert.Equal(saved, site.Message("cpAlert"));
                 site.PostFile("UploadControl", "note.pdf", Encoding.ASCII.GetBytes("%PDF-1.4"));
                 int id = int.Parse(Regex.Match(site.Message("CallbackData"), "^Sucess_(\\d+)$").Groups[1].Value);
@@ -37,16 +37,16 @@ namespace Tests
                 site.Get("/Pages/" + create + ".aspx?Id=" + id);
                 Assert.Contains("value=\"" + name + "\"", site.Html);
                 Assert.Contains("href=\"/UploadFiles/" + type + "/Files/note.pdf\"", site.Html);
-                site.Post(Site.Values("ckDelete", "on"), "FormCallback", "save;" + id);
+                site.Post(Site.D("ckDelete", "on"), "FormCallback", "save;" + id);
                 Assert.Equal("LoadData_" + id, site.Message("cpAlert"));
                 article = ArticlesBL.GetList(id, type).Single();
                 Assert.True(article.FilePath == null && article.ImagePath == "/UploadFiles/" + type + "/Images/cover.png");
 
                 site.Get("/Pages/" + list + ".aspx");
-                site.Post(Site.Values(), "DataCallback", "delete;" + id);
+                site.Post(Site.D(), "DataCallback", "delete;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
                 Assert.DoesNotContain(site.GridRows(), r => r.Contains(name));
-                site.Post(Site.Values(), "DataCallback", "delete;" + id);
+                site.Post(Site.D(), "DataCallback", "delete;" + id);
                 Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
             }
         }

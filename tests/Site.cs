@@ -127,9 +127,7 @@ namespace Tests
         /// <summary>Posts back to the event target with the given fields ("name", "value", "name", "value", ...).</summary>
         public HttpResponseMessage PostBack(string eventTarget, string eventArgument, params string[] fieldValues)
         {
-            var values = new Dictionary<string, string>();
-            for (int i = 0; i + 1 < fieldValues.Length; i += 2) values[fieldValues[i]] = fieldValues[i + 1];
-            return Post(values, eventTarget, eventArgument);
+            return Post(D(fieldValues), eventTarget, eventArgument);
         }
 
         /// <summary>The data rows of the grid whose element id is gridId.</summary>
@@ -151,14 +149,6 @@ namespace Tests
 
         public void Dispose() { client.Dispose(); }
 
-        /// <summary>Form values from name, value, name, value, ...</summary>
-        public static Dictionary<string, string> Values(params string[] nameValue)
-        {
-            var values = new Dictionary<string, string>();
-            for (int i = 0; i < nameValue.Length; i += 2) values[nameValue[i]] = nameValue[i + 1];
-            return values;
-        }
-
         /// <summary>The data rows (their HTML) of the grids on the page.</summary>
         public List<string> GridRows()
         {
@@ -166,6 +156,32 @@ namespace Tests
             foreach (Match m in Regex.Matches(Html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline)) rows.Add(m.Value);
             return rows;
         }
+
+        /// <summary>Adds an employee of the admin's account with a sign-in (password "pw"), unless that user exists; returns the EmployeeId.</summary>
+        public static int NewUser(string position, string userName, int? parentId = null)
+        {
+            UseSiteDatabase();
+            var known = new LogicTier.Controllers.EmployeeBL().getByUserName(userName);
+            if (known != null) return known.EmployeeId.Value;
+            int id = new LogicTier.Controllers.EmployeeBL().Insert(new LogicTier.Models.Employee
+                { EmployeeCode = userName, EmployeeName = userName, Position = position, UserName = userName, ParentId = parentId, AccountId = 1 });
+            new LogicTier.Controllers.UserBL().Insert(new LogicTier.Models.User { UserName = userName, Password = LogicTier.Models.User.HashPassword("pw"), EmployeeId = id });
+            return id;
+        }
+
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> D(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>A fresh 8-character code.</summary>
+        public static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
+
+        /// <summary>A value read from the started site's database.</summary>
+        public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
     }
 
     /// <summary>A data row of a grid: its key, whether it is shown red, its cells' text and its html.</summary>

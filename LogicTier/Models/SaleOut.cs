@@ -39,6 +39,7 @@ namespace LogicTier.Models
         public int Duplicate { get; set; }
         /// <summary>Of an imported row: "OK", or "Error ..." naming the code that is not known.</summary>
         public string SaleStatus { get; set; }
+        public string Account { get; set; }
         public int? UserId { get; set; }
         public long? RowNum { get; set; }
     }

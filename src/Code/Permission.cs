@@ -130,6 +130,9 @@ namespace WebApplication.Code
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
+        /// <summary>The order of the product categories (then the channels) in the pivots' custom sort.</summary>
+        public System.Collections.Generic.List<string> l = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
+
         /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
         public static string UniqueId(int length)
         {

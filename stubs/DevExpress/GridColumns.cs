@@ -189,6 +189,12 @@ namespace DevExpress.Web
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public TextEditProperties PropertiesEdit { get { return properties; } }
+
+        readonly GridViewDataColumnSettings settings = new GridViewDataColumnSettings();
+        readonly GridColumnHeaderFilterSettings settingsHeaderFilter = new GridColumnHeaderFilterSettings();
+
+        public GridViewDataColumnSettings Settings { get { return settings; } }
+        public GridColumnHeaderFilterSettings SettingsHeaderFilter { get { return settingsHeaderFilter; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -475,6 +481,20 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
+
+    /// <summary>Column settings kept for the pages that set them; the plain grid has no header filter nor search panel.</summary>
+    public class GridViewDataColumnSettings
+    {
+        public DefaultBoolean AllowHeaderFilter { get; set; }
+        public DefaultBoolean AllowFilterBySearchPanel { get; set; }
+    }
+
+    public enum GridHeaderFilterMode { List, CheckedList }
+
+    public class GridColumnHeaderFilterSettings
+    {
+        public GridHeaderFilterMode Mode { get; set; }
+    }
 
     /// <summary>A row's command cell before it is rendered: hiding Cell leaves the cell empty.</summary>
     public class ASPxGridViewTableCommandCellEventArgs : EventArgs
