@@ -407,3 +407,136 @@ CREATE TABLE ArticlesGallery (
     "Index" INTEGER NOT NULL DEFAULT 0,
     ImageName TEXT
 );
+
+-- Sell-out: the sales of the PCs (SaleDate is the day's text 'yyyy-MM-dd'; BlockStatus the level that may still edit it).
+CREATE TABLE SaleOut (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProductId INTEGER,
+    EmployeeId INTEGER,
+    ShopId INTEGER,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    CreatedDate DATETIME,
+    BlockStatus INTEGER NOT NULL DEFAULT 0,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    HashCode TEXT,
+    autoDate DATETIME
+);
+
+-- Sell-out rows of an uploaded workbook, by codes, until they are confirmed into SaleOut.
+CREATE TABLE SaleOutTemp (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Model TEXT,
+    ShopCode TEXT,
+    EmployeeCode TEXT,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    BlockStatus INTEGER,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    UserId INTEGER
+);
+
+CREATE TABLE Log (
+    LogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    IPAddress TEXT,
+    CreatedOn DATETIME,
+    LogTypeID INTEGER,
+    Message TEXT,
+    Exception TEXT,
+    PageURL TEXT,
+    ReferrerURL TEXT,
+    user_name TEXT
+);
+
+-- Colours of the sale form; ObjType is the product they belong to (empty: every product).
+CREATE TABLE Color (
+    ColorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ColorName TEXT NOT NULL,
+    ObjType TEXT
+);
+INSERT INTO Color (ColorName, ObjType) VALUES ('Đen', NULL), ('Trắng', NULL), ('Bạc', NULL);
+
+-- Brands of the price survey and of the competitor records (PriceByBrand's brand ids).
+CREATE TABLE Brand (
+    BrandId INTEGER PRIMARY KEY,
+    BrandName TEXT NOT NULL
+);
+INSERT INTO Brand (BrandId, BrandName) VALUES
+    (1, 'Hitachi'), (2, 'LG'), (3, 'Toshiba'), (4, 'Panasonic'), (5, 'Samsung'),
+    (6, 'Aqua'), (7, 'Electrolux'), (8, 'Sharp'), (9, 'Mitsubishi'), (10, 'Beko');
+
+-- The models of every brand in the price survey, and the survey's prices (bulk-copy target; AccountId = the dealer's ObjectId).
+CREATE TABLE ProductByBrand (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    BrandId INTEGER,
+    BrandName TEXT,
+    Product TEXT,
+    Cat TEXT,
+    Range TEXT,
+    Model TEXT NOT NULL,
+    Cap TEXT
+);
+
+CREATE TABLE PriceByBrand (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ReportDate TEXT NOT NULL,
+    BrandId INTEGER,
+    AccountId INTEGER,
+    Model TEXT,
+    Price NUMERIC,
+    ProductId INTEGER
+);
+
+-- Prices found at the shops for the models (Products), with the promotion's dates.
+CREATE TABLE PriceReport (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL REFERENCES Outlet(ShopId),
+    ProductId INTEGER NOT NULL REFERENCES Products(ProductId),
+    EmployeeId INTEGER,
+    Price NUMERIC,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    ReportDate DATETIME NOT NULL
+);
+
+-- Price-activity documents (files under /UploadFiles/PriceActivity/); Active 0 = removed.
+CREATE TABLE PriceActivity (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ActivityName TEXT,
+    ActivityDate DATETIME,
+    FilePath TEXT,
+    FileType TEXT,
+    BrandId INTEGER,
+    BrandName TEXT,
+    DealerId INTEGER,
+    DealerName TEXT,
+    Active INTEGER NOT NULL DEFAULT 1,
+    CreateDate DATETIME
+);
+
+-- Competitor prices and displays recorded by the PCs at their outlets.
+CREATE TABLE Compertitor (
+    CompertitorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER REFERENCES Employee(EmployeeId),
+    ShopId INTEGER REFERENCES Outlet(ShopId),
+    ReportDate DATETIME,
+    Brand TEXT,
+    Product TEXT,
+    Model TEXT,
+    Type TEXT,
+    Quantity INTEGER,
+    BlockStatus INTEGER NOT NULL DEFAULT -1,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    reporttype TEXT
+);
+

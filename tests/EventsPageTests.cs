@@ -46,10 +46,10 @@ namespace Tests
             string title = NewName("Ev");
             using (var site = Admin("/Pages/EventsCreate.aspx"))
             {
-                site.Post(Site.Values("txtEventsName", ""), "FormCallback", "save;");
+                site.Post(Site.D("txtEventsName", ""), "FormCallback", "save;");
                 Assert.Equal("Nhập tiêu đề sự kiện", site.Message("cpAlert"));
                 site.PostFile("ImageControl", "cover.png", Png,
-                    Site.Values("txtEventsName", title, "editorContent", "<p>Hội chợ</p>", "rdStatus", "1", "__EVENTARGUMENT", "save;"), "FormCallback");
+                    Site.D("txtEventsName", title, "editorContent", "<p>Hội chợ</p>", "rdStatus", "1", "__EVENTARGUMENT", "save;"), "FormCallback");
                 Assert.Equal("UploadFile_0", site.Message("cpAlert"));
                 site.PostFile("UploadControl", "plan.pdf", Encoding.ASCII.GetBytes("%PDF-1.4"));
                 int id = int.Parse(Regex.Match(site.Message("CallbackData"), "^Sucess_(\\d+)$").Groups[1].Value);
@@ -67,10 +67,10 @@ namespace Tests
                 Assert.Contains("href=\"/UploadFiles/Events/Files/plan.pdf\"", site.Html);
                 Assert.Contains("NavigateSlide(" + id + ")", site.Html);
                 Assert.Contains("window.location = 'EventsSlide.aspx?Id=' + id", site.Html);
-                site.Post(Site.Values("txtEventsName", title + "!"), "FormCallback", "save;" + id);
+                site.Post(Site.D("txtEventsName", title + "!"), "FormCallback", "save;" + id);
                 Assert.Equal("UploadFile_" + id, site.Message("cpAlert"));
                 Assert.True(Saved(id).ArticleName == title + "!" && Saved(id).ImagePath == saved.ImagePath && Saved(id).FilePath == saved.FilePath);
-                site.Post(Site.Values("ckDelete", "on"), "FormCallback", "save;" + id);
+                site.Post(Site.D("ckDelete", "on"), "FormCallback", "save;" + id);
                 Assert.Equal("LoadData_" + id, site.Message("cpAlert"));
                 Assert.True(Saved(id).FilePath == null && Saved(id).ImagePath == saved.ImagePath);
             }
@@ -115,7 +115,7 @@ namespace Tests
                 var row = Assert.Single(site.GridRows(), r => r.Contains(recent));
                 Assert.Contains("href='EventsCreate.aspx?Id=" + id + "'", row);
                 Assert.DoesNotContain(site.GridRows(), r => r.Contains(old) || r.Contains(recent + "News"));
-                site.Post(Site.Values("fFromDate", DateTime.Today.AddDays(-41).ToString("yyyy-MM-dd")), "DataCallback", "filter");
+                site.Post(Site.D("fFromDate", DateTime.Today.AddDays(-41).ToString("yyyy-MM-dd")), "DataCallback", "filter");
                 Assert.Contains(site.GridRows(), r => r.Contains(old));
 
                 site.Post(None, "DataCallback", "delete;" + id);

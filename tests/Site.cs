@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -123,15 +124,30 @@ namespace Tests
             Assert.Equal(HttpStatusCode.Found, Response.StatusCode);
         }
 
-        public void Dispose() { client.Dispose(); }
-
-        /// <summary>Form values from name, value, name, value, ...</summary>
-        public static Dictionary<string, string> Values(params string[] nameValue)
+        /// <summary>Posts back to the event target with the given fields ("name", "value", "name", "value", ...).</summary>
+        public HttpResponseMessage PostBack(string eventTarget, string eventArgument, params string[] fieldValues)
         {
-            var values = new Dictionary<string, string>();
-            for (int i = 0; i < nameValue.Length; i += 2) values[nameValue[i]] = nameValue[i + 1];
-            return values;
+            return Post(D(fieldValues), eventTarget, eventArgument);
         }
+
+        /// <summary>The data rows of the grid whose element id is gridId.</summary>
+        public List<GridRow> GridRows(string gridId)
+        {
+            var rows = new List<GridRow>();
+            var grid = Regex.Match(Html, "<div id=\"" + gridId + "\".*?</table>", RegexOptions.Singleline);
+            foreach (Match m in Regex.Matches(grid.Value, "<tr class=\"dxgvDataRow\"([^>]*)>(.*?)</tr>", RegexOptions.Singleline))
+                rows.Add(new GridRow
+                {
+                    Key = WebUtility.HtmlDecode(Regex.Match(m.Groups[1].Value, "data-key=\"([^\"]*)\"").Groups[1].Value),
+                    Red = m.Groups[1].Value.Contains("background-color:Red"),
+                    Html = m.Groups[2].Value,
+                    Cells = Regex.Matches(m.Groups[2].Value, "<td[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
+                        .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray()
+                });
+            return rows;
+        }
+
+        public void Dispose() { client.Dispose(); }
 
         /// <summary>The data rows (their HTML) of the grids on the page.</summary>
         public List<string> GridRows()
@@ -140,5 +156,40 @@ namespace Tests
             foreach (Match m in Regex.Matches(Html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline)) rows.Add(m.Value);
             return rows;
         }
+
+        /// <summary>Adds an employee of the admin's account with a sign-in (password "pw"), unless that user exists; returns the EmployeeId.</summary>
+        public static int NewUser(string position, string userName, int? parentId = null)
+        {
+            UseSiteDatabase();
+            var known = new LogicTier.Controllers.EmployeeBL().getByUserName(userName);
+            if (known != null) return known.EmployeeId.Value;
+            int id = new LogicTier.Controllers.EmployeeBL().Insert(new LogicTier.Models.Employee
+                { EmployeeCode = userName, EmployeeName = userName, Position = position, UserName = userName, ParentId = parentId, AccountId = 1 });
+            new LogicTier.Controllers.UserBL().Insert(new LogicTier.Models.User { UserName = userName, Password = LogicTier.Models.User.HashPassword("pw"), EmployeeId = id });
+            return id;
+        }
+
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> D(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>A fresh 8-character code.</summary>
+        public static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
+
+        /// <summary>A value read from the started site's database.</summary>
+        public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
+    }
+
+    /// <summary>A data row of a grid: its key, whether it is shown red, its cells' text and its html.</summary>
+    public class GridRow
+    {
+        public string Key;
+        public bool Red;
+        public string[] Cells;
+        public string Html;
     }
 }
