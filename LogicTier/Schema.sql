@@ -197,3 +197,110 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+-- Surveys (Task), their questions (TaskBank) and answer choices (TaskAnswer).
+CREATE TABLE Task (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    AccountId INTEGER,
+    AccountName TEXT,
+    Region TEXT,
+    Position TEXT,
+    Category TEXT,
+    TaskName TEXT,
+    TaskType TEXT,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    Active INTEGER NOT NULL DEFAULT 1
+);
+
+CREATE TABLE TaskBank (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL REFERENCES Task(Id),
+    BankContent TEXT,
+    BankType TEXT,
+    ControllType TEXT,
+    Required INTEGER NOT NULL DEFAULT 0,
+    BankIndex INTEGER,
+    BankPath TEXT
+);
+
+CREATE TABLE TaskAnswer (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    BankId INTEGER NOT NULL REFERENCES TaskBank(Id),
+    AnsContent TEXT,
+    AnsMark NUMERIC,
+    AnsPath TEXT
+);
+
+-- The answers of each employee; TaskReport: the answer counts of the finished surveys (ResultTime = times chosen).
+CREATE TABLE TaskResult (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    BankId INTEGER NOT NULL,
+    AnsId INTEGER,
+    AnsMark NUMERIC,
+    AnsText TEXT,
+    ResultTime INTEGER,
+    ResultDate DATETIME
+);
+
+CREATE TABLE TaskReport (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL,
+    BankId INTEGER NOT NULL,
+    AnsId INTEGER,
+    ResultTime INTEGER NOT NULL DEFAULT 1
+);
+
+-- Notices, news, events and forum posts (ArticleType).
+CREATE TABLE Articles (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleName TEXT,
+    ArticleType TEXT,
+    ArticleContent TEXT,
+    DatePost DATETIME,
+    Position TEXT,
+    Region TEXT,
+    StatusId INTEGER,
+    StatusName TEXT,
+    FilePath TEXT,
+    ImagePath TEXT,
+    EmployeeId INTEGER,
+    CreateDate DATETIME
+);
+
+-- Outlet issues: each report of an issue is a row (ParentID: the first report), IssueId its state (IssueState),
+-- statusid the reviewer's status; IssuedImage: the photos of a report.
+CREATE TABLE IssueState (
+    IssueId INTEGER PRIMARY KEY,
+    StateName TEXT NOT NULL
+);
+INSERT INTO IssueState (IssueId, StateName) VALUES (1, 'Báo hư'), (2, 'Báo hư lần 2'), (3, 'Chờ sửa'), (4, 'Hoàn thành');
+
+CREATE TABLE Issued (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ParentID INTEGER,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    Product TEXT,
+    IssueName TEXT,
+    IssueId INTEGER NOT NULL REFERENCES IssueState(IssueId),
+    statusid INTEGER,
+    Note TEXT
+);
+
+CREATE TABLE IssuedImage (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    IssueId INTEGER NOT NULL,
+    ImagePath TEXT
+);
+
+INSERT INTO Menu (MenuId, ParentId, MenuName, Url, Position, SortOrder) VALUES
+    (140, NULL, 'Khảo sát', '~/Pages/Employee/Tasks.aspx', 'PC', 1),
+    (141, NULL, 'Sự cố', '~/Pages/Employee/Issuedlist.aspx', 'PC', 2),
+    (142, 141, 'Báo sự cố', '~/Pages/Employee/Issue.aspx', 'PC', 1);

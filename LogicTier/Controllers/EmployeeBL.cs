@@ -112,5 +112,13 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Execute("UPDATE Employee SET Deleted = 1 WHERE EmployeeId = @p0; DELETE FROM User WHERE EmployeeId = @p0", id);
         }
+
+        /// <summary>The current employees of an account, a position and a parent (each null: no filter), for the combos.</summary>
+        public List<Employee> getByPosition(int? AccountId, string pos, int? parentId)
+        {
+            return SqlHelper.Query<Employee>(select + @"WHERE e.Deleted = 0 AND (@p0 IS NULL OR e.AccountId = @p0)
+                  AND (@p1 IS NULL OR e.Position = @p1 COLLATE NOCASE) AND (@p2 IS NULL OR e.ParentId = @p2)
+                ORDER BY e.EmployeeName", AccountId, CodeHelper.Blank(pos), parentId);
+        }
     }
 }

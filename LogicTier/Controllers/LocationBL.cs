@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LogicTier.Helper;
 using LogicTier.Models;
@@ -24,6 +25,17 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Query<Location>("SELECT DISTINCT District, City FROM " + all
                 + "WHERE COALESCE(District, '') <> '' AND (@p0 IS NULL OR City = @p0) ORDER BY District", CodeHelper.Blank(city));
+        }
+
+        /// <summary>The distinct values of fieldDisplay (Region, City, District) where fieldName is fieldValue (null: all).</summary>
+        public List<Location> getField(string fieldName, string fieldValue, string fieldDisplay)
+        {
+            string[] fields = { "Region", "City", "District" };
+            if (Array.IndexOf(fields, fieldDisplay) < 0 || (fieldName != null && Array.IndexOf(fields, fieldName) < 0))
+                throw new ArgumentException("Unknown field");
+            string where = CodeHelper.Blank(fieldValue) == null || fieldName == null ? "" : " AND " + fieldName + " = @p0";
+            return SqlHelper.Query<Location>("SELECT DISTINCT " + fieldDisplay + " FROM " + all + "WHERE COALESCE(" + fieldDisplay + ", '') <> ''"
+                + where + " ORDER BY " + fieldDisplay, CodeHelper.Blank(fieldValue));
         }
     }
 }

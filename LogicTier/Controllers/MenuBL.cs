@@ -11,5 +11,11 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Query<Menu>("SELECT * FROM Menu WHERE Position = 'PCDesktop' ORDER BY ParentId IS NOT NULL, ParentId, SortOrder, MenuId");
         }
+
+        /// <summary>The menu of a position, each parent before its children.</summary>
+        public List<Menu> getPermission(string position)
+        {
+            return SqlHelper.Query<Menu>("SELECT * FROM Menu WHERE Position = @p0 COLLATE NOCASE ORDER BY ParentId IS NOT NULL, ParentId, SortOrder, MenuId", position);
+        }
     }
 }

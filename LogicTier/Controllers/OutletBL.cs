@@ -172,5 +172,16 @@ namespace LogicTier.Controllers
                 WHERE o.Deleted = 0 AND (@p0 IS NULL OR o.AccountId = @p0)
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
+
+        /// <summary>The active outlets an employee sees (an admin or PM: his account's; others: their shops and those of the
+        /// employees under them), of a region and a dealer (null: no filter).</summary>
+        public List<Outlet> getByEmployee(int? EmployeeId, string region, int? objectId)
+        {
+            return SqlHelper.Query<Outlet>(EmployeeBL.ScopeCte("@p0", "NULL") + select + @"WHERE o.Deleted = 0 AND o.IsDelete = 0
+                  AND (@p1 IS NULL OR o.Region = @p1) AND (@p2 IS NULL OR o.ObjectId = @p2)
+                  AND (@p0 IS NULL OR o.ShopId IN (SELECT es.ShopId FROM EmployeeByShop es WHERE es.EmployeeId IN (SELECT Id FROM scope))
+                    OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm') AND (v.AccountId IS NULL OR v.AccountId = o.AccountId)))
+                ORDER BY o.ShopName", EmployeeId, CodeHelper.Blank(region), objectId);
+        }
     }
 }

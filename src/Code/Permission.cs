@@ -129,5 +129,12 @@ namespace WebApplication.Code
             decimal result;
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
+
+        /// <summary>True when the shop is one of the signed-in employee's shops (EmployeeByShop): he may save its data.</summary>
+        public bool blockEdit(int? shopId)
+        {
+            if (shopId == null) return false;
+            return new LogicTier.Controllers.EmployeeByShopBL().getList(userInfo.EmployeeId).Exists(s => s.ShopId == shopId);
+        }
     }
 }

@@ -13,5 +13,12 @@ namespace WebApplication.Code
                 return result;
             return null;
         }
+
+        /// <summary>Writes the bytes as the file name in the folder (created if missing).</summary>
+        public static void WriteImage(byte[] bytes, string folder, string fileName)
+        {
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, fileName), bytes);
+        }
     }
 }

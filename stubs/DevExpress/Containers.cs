@@ -131,4 +131,8 @@ namespace DevExpress.Web
             get { TabPageCollection pages = TabPages; int i = ActiveTabIndex; return i >= 0 && i < pages.Count ? pages[i] : null; }
         }
     }
+
+    /// <summary>The content of a popup (written directly inside the popup, without a ContentCollection wrapper).</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public class PopupControlContentControl : Panel { }
 }

@@ -248,6 +248,7 @@ namespace DevExpress.Web
                 HttpPostedFile file = Page.Request.Files[UniqueID];
                 if (file != null && file.ContentLength > 0)
                 {
+                    uploadedFileName = Path.GetFileName((file.FileName ?? "").Replace('\\', '/'));
                     using (MemoryStream ms = new MemoryStream())
                     {
                         file.InputStream.CopyTo(ms);
@@ -277,6 +278,11 @@ namespace DevExpress.Web
                 writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" />");
             writer.Write("</span>");
         }
+
+        string uploadedFileName;
+
+        /// <summary>The name of the file posted to the image now; "" when none came.</summary>
+        public string GetUploadedFileName() { return uploadedFileName ?? ""; }
     }
 
     [ParseChildren(false), PersistChildren(true)]

@@ -188,6 +188,7 @@ namespace DevExpress.Web
                 IEnumerable data = Dx.Select(this, DataSourceID, DataSource);
                 rows = Dx.ToList(data);
                 itemType = ElementType(data, rows);
+                KeepRows();
                 if (preRendering) selectedInPreRender = true;
             }
             finally
@@ -207,7 +208,7 @@ namespace DevExpress.Web
 
         List<object> EnsureRows()
         {
-            if (rows == null && !selecting) DataBind();
+            if (rows == null && !selecting && !RestoreRows()) DataBind();
             return rows ?? new List<object>();
         }
 
@@ -558,6 +559,8 @@ namespace DevExpress.Web
             }
             itemHolder = new PlaceHolder { ID = "di", EnableViewState = false };
             Controls.Add(itemHolder);
+            builtFor = null;
+            if ((rows == null && RestoreRows()) || restored) FillItems();
             bindEditForm = bindDetailRow = false;
             ChildControlsCreated = true;
         }
@@ -643,7 +646,7 @@ namespace DevExpress.Web
         {
             preRendering = true;
             base.OnPreRender(e);
-            if (!selectedInPreRender) { rows = null; EnsureRows(); }
+            if (!selectedInPreRender && !restored) { rows = null; EnsureRows(); }
             int pages = PageCount;
             if (PageIndex >= pages) PageIndex = pages - 1;
             BuildItemTemplates();
@@ -653,6 +656,13 @@ namespace DevExpress.Web
         void BuildItemTemplates()
         {
             EnsureChildControls();
+            if (builtFor == null || builtFor != rows) FillItems();
+        }
+
+        /// <summary>The DataItemTemplate controls of the rows shown (built once for a row list, so they keep the values posted to them).</summary>
+        void FillItems()
+        {
+            builtFor = rows;
             itemHolder.Controls.Clear();
             itemContainers.Clear();
             int start, end;
@@ -881,6 +891,74 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
+        }
+    
+
+        List<object> builtFor;
+        bool restored;
+
+        /// <summary>The control of a DataItemTemplate cell (column, row at that visible index) by its ID; null when none.</summary>
+        public Control FindRowCellTemplateControl(int visibleIndex, GridViewDataColumn column, string id)
+        {
+            if (column == null) return null;
+            EnsureChildControls();
+            EnsureRows();
+            if (builtFor == null || builtFor != rows) FillItems();
+            GridViewDataItemTemplateContainer container;
+            return itemContainers.TryGetValue(columns.IndexOf(column) + "_" + visibleIndex, out container) ? container.FindControl(id) : null;
+        }
+
+        /// <summary>A grid bound in code (DataSource) keeps the simple values of its rows in ViewState, so that it shows them
+        /// again after a postback that does not bind it.</summary>
+        void KeepRows()
+        {
+            restored = false;
+            if (IsBoundUsingDataSourceID) return;
+            if (DataSource == null) { ViewState.Remove("Rows"); return; }
+            List<string> names = new List<string>();
+            List<PropertyDescriptor> props = new List<PropertyDescriptor>();
+            DataRowView first = rows.Count > 0 ? rows[0] as DataRowView : null;
+            if (first != null) foreach (DataColumn c in first.Row.Table.Columns) names.Add(c.ColumnName);
+            else if (rows.Count > 0 && rows[0] != null)
+                foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(rows[0]))
+                {
+                    Type t = Nullable.GetUnderlyingType(pd.PropertyType) ?? pd.PropertyType;
+                    if (t.IsPrimitive || t == typeof(string) || t == typeof(DateTime) || t == typeof(decimal)) { names.Add(pd.Name); props.Add(pd); }
+                }
+            object[] data = new object[rows.Count];
+            for (int r = 0; r < rows.Count; r++)
+            {
+                object[] values = new object[names.Count];
+                for (int i = 0; i < names.Count; i++) values[i] = first != null ? Dx.GetField(rows[r], names[i]) : (rows[r] == null ? null : props[i].GetValue(rows[r]));
+                data[r] = values;
+            }
+            ViewState["Rows"] = new object[] { names.ToArray(), data };
+        }
+
+        bool RestoreRows()
+        {
+            object[] saved = ViewState["Rows"] as object[];
+            if (IsBoundUsingDataSourceID || DataSource != null || saved == null) return false;
+            string[] names = (string[])saved[0];
+            object[] data = (object[])saved[1];
+            DataTable table = new DataTable();
+            for (int i = 0; i < names.Length; i++)
+            {
+                Type type = typeof(object);
+                foreach (object[] values in data) if (values[i] != null) { type = values[i].GetType(); break; }
+                table.Columns.Add(names[i], type);
+            }
+            foreach (object[] values in data)
+            {
+                object[] row = new object[values.Length];
+                for (int i = 0; i < values.Length; i++) row[i] = values[i] ?? DBNull.Value;
+                table.Rows.Add(row);
+            }
+            rows = new List<object>();
+            foreach (DataRowView view in table.DefaultView) rows.Add(view);
+            itemType = typeof(DataRowView);
+            restored = true;
+            return true;
         }
     }
 }

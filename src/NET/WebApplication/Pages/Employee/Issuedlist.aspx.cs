@@ -62,7 +62,7 @@ namespace WebApplication.Pages.Employee
             var node = treeList.FindNodeByKeyValue(e.NodeKey);
             if (node != null)
             {
-                var dataItem = node.DataItem as Issued;
+                var dataItem = node.DataItem as LogicTier.Models.Issued;
                 switch (dataItem.IssueId)
                 {
                     case 1:

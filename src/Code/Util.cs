@@ -1,0 +1,14 @@
+using System;
+using System.Globalization;
+
+namespace WebApplication.Code
+{
+    public static class Util
+    {
+        /// <summary>The value as text; "" for null.</summary>
+        public static string ToString(object value)
+        {
+            return value == null || value == DBNull.Value ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+    }
+}
