@@ -183,5 +183,12 @@ namespace LogicTier.Controllers
                     OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm') AND (v.AccountId IS NULL OR v.AccountId = o.AccountId)))
                 ORDER BY o.ShopName", EmployeeId, CodeHelper.Blank(region), objectId);
         }
+    
+
+        /// <summary>The outlets the signed-in employee sees (getByEmployee), for the combos of his pages.</summary>
+        public List<Outlet> getByUser(Employee user)
+        {
+            return getByEmployee(user == null ? null : user.EmployeeId, null, null);
+        }
     }
 }

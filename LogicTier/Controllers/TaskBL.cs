@@ -154,10 +154,11 @@ namespace LogicTier.Controllers
             return table;
         }
 
-        /// <summary>The answer choices of a question (AnsId = Id).</summary>
+        /// <summary>The answer choices of a question (AnsId = Id) with the question's survey and control type.</summary>
         public static List<TaskInfo> getAnsContent(int? bankId)
         {
-            return SqlHelper.Query<TaskInfo>("SELECT a.*, a.Id AS AnsId FROM TaskAnswer a WHERE a.BankId = @p0 ORDER BY a.Id", bankId);
+            return SqlHelper.Query<TaskInfo>(@"SELECT a.*, a.Id AS AnsId, b.TaskId, b.ControllType FROM TaskAnswer a JOIN TaskBank b ON b.Id = a.BankId
+                WHERE a.BankId = @p0 ORDER BY a.Id", bankId);
         }
 
         /// <summary>Stores the answers of a survey (TaskId, EmployeeId, BankId, AnsId, AnsMark, AnsText, ResultTime).</summary>

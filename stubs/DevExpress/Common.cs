@@ -115,7 +115,7 @@ namespace DevExpress.Web
         public static List<object> ToList(IEnumerable data)
         {
             List<object> list = new List<object>();
-            if (data != null) foreach (object o in data) list.Add(o);
+            if (data != null) foreach (object o in data) if (o != null) list.Add(o);
             return list;
         }
 

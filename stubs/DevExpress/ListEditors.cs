@@ -80,6 +80,7 @@ namespace DevExpress.Web
         public ListEditItem FindByValue(object value)
         {
             if (value == null) return null;
+            if (Editor != null) Editor.BindItemsForLookup();
             int i = IndexOfValue(value);
             return i < 0 ? null : items[i];
         }
@@ -317,6 +318,15 @@ namespace DevExpress.Web
         }
 
         bool inCallback, inInit;
+
+        /// <summary>An editor bound to a data source control gets its items when the code first looks one up (before its PreRender).</summary>
+        internal void BindItemsForLookup()
+        {
+            if (!IsBoundUsingDataSourceID || ViewState["Bound"] != null || Page == null || inInit || inCallback) return;
+            inInit = true;
+            try { DataBind(); }
+            finally { inInit = false; }
+        }
 
         /// <summary>Likewise a DataBind() in an Init handler (the items of an editor in an edit form) binds the items alone:
         /// the Bind("...") expressions are evaluated when the form itself is bound.</summary>
