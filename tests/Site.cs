@@ -118,5 +118,42 @@ namespace Tests
         }
 
         public void Dispose() { client.Dispose(); }
+
+        /// <summary>A new session signed in as that user.</summary>
+        public static Site As(string userName, string password)
+        {
+            var site = new Site();
+            site.SignIn(userName, password);
+            return site;
+        }
+
+        /// <summary>A short unique text for codes and names.</summary>
+        public static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
+
+        /// <summary>A value read from the started site's database.</summary>
+        public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
+
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> Form(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>The rows of the grid or tree list with that id, as the texts of their cells joined by '|'.</summary>
+        public List<string> Rows(string id)
+        {
+            var rows = new List<string>();
+            var m = Regex.Match(Html, "id=\"" + id + "\">(.*?)</table>", RegexOptions.Singleline);
+            foreach (Match r in Regex.Matches(m.Groups[1].Value, "<tr class=\"dx(?:gv|tl)DataRow\"[^>]*>(.*?)</tr>", RegexOptions.Singleline))
+            {
+                var cells = new List<string>();
+                foreach (Match c in Regex.Matches(r.Groups[1].Value, "<td>(.*?)</td>", RegexOptions.Singleline))
+                    cells.Add(WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]+>", "")).Trim());
+                rows.Add(string.Join("|", cells));
+            }
+            return rows;
+        }
     }
 }
