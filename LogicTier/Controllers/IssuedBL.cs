@@ -32,18 +32,19 @@ namespace LogicTier.Controllers
         /// between the dates, of an outlet, an issue (Id: its reports) and a state; each null argument is no filter.</summary>
         public List<Issued> getIssued(string Id, int? ShopId, string FromDate, string ToDate, string userName)
         {
-            return SqlHelper.Query<Issued>(EmployeeBL.ScopeCte("NULL", "@p4") + select + @"
-                WHERE (@p0 IS NULL OR i.Id = @p0 OR i.ParentID = @p0) AND (@p1 IS NULL OR i.ShopId = @p1)
-                  AND (@p2 IS NULL OR date(i.ReportDate) >= @p2) AND (@p3 IS NULL OR date(i.ReportDate) <= @p3)
-                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p4") + @"
-                ORDER BY i.ReportDate DESC, i.Id DESC", CodeHelper.Blank(Id), ShopId, Date(FromDate), Date(ToDate), CodeHelper.Blank(userName));
+            return getList(userName, Id, ShopId, null, FromDate, ToDate, null);
         }
 
         /// <summary>As getIssued, also by product and state (IssuedId).</summary>
         public List<Issued> getList(string userName, string id, int? shopId, string Product, string from, string to, int? IssuedId)
         {
-            return getIssued(id, shopId, from, to, userName).FindAll(i => (CodeHelper.Blank(Product) == null || i.Product == Product)
-                && (IssuedId == null || i.IssueId == IssuedId));
+            return SqlHelper.Query<Issued>(EmployeeBL.ScopeCte("NULL", "@p4") + select + @"
+                WHERE (@p0 IS NULL OR i.Id = @p0 OR i.ParentID = @p0) AND (@p1 IS NULL OR i.ShopId = @p1)
+                  AND (@p2 IS NULL OR date(i.ReportDate) >= @p2) AND (@p3 IS NULL OR date(i.ReportDate) <= @p3)
+                  AND (@p5 IS NULL OR i.Product = @p5) AND (@p6 IS NULL OR i.IssueId = @p6)
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p4") + @"
+                ORDER BY i.ReportDate DESC, i.Id DESC", CodeHelper.Blank(id), shopId, Date(from), Date(to), CodeHelper.Blank(userName),
+                CodeHelper.Blank(Product), IssuedId);
         }
 
         /// <summary>The issue tree of an employee: his reports and those of the employees under him (Id, ParentID).</summary>
