@@ -223,5 +223,18 @@ namespace LogicTier.Controllers
             return SqlHelper.Query<TaskInfo>(@"SELECT r.TaskId, r.EmployeeId, r.BankId, r.AnsId, r.AnsText FROM TaskResult r
                 WHERE r.TaskId = @p0 AND r.EmployeeId = @p1 ORDER BY r.BankId, r.AnsId", taskId, employeeId);
         }
+    
+
+        /// <summary>An answer of a task question (its AnsPath); null when there is none.</summary>
+        public static TaskInfo getAnswerInfo(int id)
+        {
+            return SqlHelper.First<TaskInfo>("SELECT AnsPath FROM TaskAnswer WHERE Id = @p0", id);
+        }
+
+        /// <summary>Sets the image of an answer.</summary>
+        public static int SaveAnswerImage(int id, string filePath)
+        {
+            return SqlHelper.Execute("UPDATE TaskAnswer SET AnsPath = @p1 WHERE Id = @p0", id, filePath);
+        }
     }
 }

@@ -14,26 +14,34 @@
         </SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsAccount" runat="server" TypeName="LogicTier.Controllers.AccountBL" SelectMethod="getList" />
-    <asp:ObjectDataSource ID="obsgetOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getByEmployee">
+    <asp:ObjectDataSource ID="obsgetOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletByUser">
         <SelectParameters>
             <asp:Parameter Name="EmployeeId" Type="Int32" />
             <asp:Parameter Name="region" Type="String" />
+            <asp:Parameter Name="city" Type="String" />
             <asp:Parameter Name="objectId" Type="Int32" />
+            <asp:Parameter Name="userName" Type="String" />
         </SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsEOutlets" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getFull" />
-    <asp:ObjectDataSource ID="odsLeader" runat="server" TypeName="LogicTier.Controllers.EmployeeBL" SelectMethod="getByPosition">
+    <asp:ObjectDataSource ID="odsLeader" runat="server" TypeName="LogicTier.Controllers.EmployeeBL" SelectMethod="getList">
         <SelectParameters>
             <asp:Parameter Name="AccountId" Type="Int32" />
+            <asp:Parameter Name="empCode" Type="String" />
             <asp:Parameter Name="pos" Type="String" />
             <asp:Parameter Name="parentId" Type="Int32" />
+            <asp:Parameter Name="emplName" Type="String" />
+            <asp:Parameter Name="userId" Type="Int32" />
         </SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="odsEmployee" runat="server" TypeName="LogicTier.Controllers.EmployeeBL" SelectMethod="getByPosition">
+    <asp:ObjectDataSource ID="odsEmployee" runat="server" TypeName="LogicTier.Controllers.EmployeeBL" SelectMethod="getList">
         <SelectParameters>
             <asp:Parameter Name="AccountId" Type="Int32" />
+            <asp:Parameter Name="empCode" Type="String" />
             <asp:Parameter Name="pos" Type="String" />
             <asp:Parameter Name="parentId" Type="Int32" />
+            <asp:Parameter Name="emplName" Type="String" />
+            <asp:Parameter Name="userId" Type="Int32" />
         </SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsissueState" runat="server" TypeName="LogicTier.Controllers.IssuedBL" SelectMethod="getState" />

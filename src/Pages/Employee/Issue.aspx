@@ -4,7 +4,7 @@
 <head runat="server"><meta charset="utf-8" /><title>Báo sự cố</title></head>
 <body>
 <form id="form1" runat="server">
-    <asp:ObjectDataSource ID="odsOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getByUser" EnableViewState="false">
+    <asp:ObjectDataSource ID="odsOutlet" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getOutletOfUser" EnableViewState="false">
         <SelectParameters><asp:SessionParameter Name="user" SessionField="UserInfo" /></SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsissueState" runat="server" TypeName="LogicTier.Controllers.IssuedBL" SelectMethod="getState" />
