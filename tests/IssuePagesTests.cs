@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using LogicTier.Controllers;
@@ -29,6 +31,20 @@ namespace Tests
             return pc;
         }
 
+        /// <summary>The rows of a grid, each as its cells' texts joined by '|'.</summary>
+        internal static List<string> Cells(Site site, string grid)
+        {
+            return site.GridRows(grid).Select(r => string.Join("|", r.Cells)).ToList();
+        }
+
+        /// <summary>The nodes of the issue tree, each as its cells' texts joined by '|'.</summary>
+        static List<string> TreeRows(Site site)
+        {
+            return Regex.Matches(site.Html, "<tr class=\"dxtlDataRow\"[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+                .Select(r => string.Join("|", Regex.Matches(r.Groups[1].Value, "<td>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
+                    .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]+>", "")).Trim()))).ToList();
+        }
+
         /// <summary>Writes a report of an issue (state 1 to 4) at an hour of today; returns its id.</summary>
         static int Report(int shop, int pc, int state, int hour, long? parent = null, string name = "Đèn hỏng")
         {
@@ -43,28 +59,28 @@ namespace Tests
             using (var site = Site.As("admin", "Admin@123"))
             {
                 site.Get("/Pages/Notify.aspx");
-                site.Post(Site.Form(), "PopupCallback", "new;x");
+                site.Post(Site.D(), "PopupCallback", "new;x");
                 Assert.Contains("PerformCallback('save;-1')", site.Html);
-                site.Post(Site.Form("txtNotifyName", ""), "PopupCallback", "save;-1");
+                site.Post(Site.D("txtNotifyName", ""), "PopupCallback", "save;-1");
                 Assert.Equal("Nhập tên thông báo", site.Message("cpAlert"));
-                site.Post(Site.Form("txtNotifyName", name, "memoContent", "Nội dung", "deDatePost", Today, "rdStatus", "1",
+                site.Post(Site.D("txtNotifyName", name, "memoContent", "Nội dung", "deDatePost", Today, "rdStatus", "1",
                     "clbRegion", "Miền Nam", "clbPosition", "PC"), "PopupCallback", "save;-1");
                 Assert.Equal("Thành công", site.Message("cpAlert"));
                 int id = Convert.ToInt32(Site.Scalar("SELECT Id FROM Articles WHERE ArticleName = @p0", name));
 
-                site.Post(Site.Form("fFromDate", Today, "fToDate", Today), "DataCallback", "filter");
-                Assert.Contains(site.Rows("gvNotify"), r => r.StartsWith(name + "|" + Today + "|Miền Nam|PC|Hiển thị"));
-                site.Post(Site.Form("fFromDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")), "DataCallback", "filter");
-                Assert.DoesNotContain(site.Rows("gvNotify"), r => r.StartsWith(name));
+                site.Post(Site.D("fFromDate", Today, "fToDate", Today), "DataCallback", "filter");
+                Assert.Contains(Cells(site, "gvNotify"), r => r.StartsWith(name + "|" + Today + "|Miền Nam|PC|Hiển thị"));
+                site.Post(Site.D("fFromDate", DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")), "DataCallback", "filter");
+                Assert.DoesNotContain(Cells(site, "gvNotify"), r => r.StartsWith(name));
 
                 site.Get("/Pages/Notify.aspx");
-                site.Post(Site.Form(), "PopupCallback", "edit;" + id);
+                site.Post(Site.D(), "PopupCallback", "edit;" + id);
                 Assert.Contains("value=\"" + name + "\" name=\"txtNotifyName\"", site.Html);
                 Assert.Contains("name=\"clbRegion\" value=\"Miền Nam\" checked", site.Html);
                 Assert.Contains("name=\"clbPosition\" value=\"PC\" checked", site.Html);
                 Assert.DoesNotContain("name=\"clbRegion\" value=\"Miền Bắc\" checked", site.Html);
 
-                site.Post(Site.Form(), "PopupCallback", "delete;" + id);
+                site.Post(Site.D(), "PopupCallback", "delete;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Articles WHERE Id = @p0", id));
             }
@@ -107,7 +123,7 @@ namespace Tests
             using (var site = Site.As(user, "secret1"))
             {
                 site.Get("/Pages/Employee/Issuedlist.aspx");
-                var rows = site.Rows("treeList");
+                var rows = TreeRows(site);
                 Assert.Equal(4, rows.Count);
                 Assert.EndsWith("|Kệ gãy|Hoàn thành|", rows[0]);
                 Assert.EndsWith("|Báo hư|báo hư lần 2", rows[1]);
@@ -130,35 +146,35 @@ namespace Tests
             {
                 site.Get("/Pages/IssuedControl.aspx");
                 Assert.Contains("<option value=\"" + sup + "\">", site.Html);
-                site.Post(Site.Form("cbLearder", sup.ToString()), "cbEmployee", sup.ToString());
+                site.Post(Site.D("cbLearder", sup.ToString()), "cbEmployee", sup.ToString());
                 Assert.Contains("<option value=\"" + pc + "\">", site.Html);
-                site.Post(Site.Form(), "cbOutlet", "Miền Trung;null;null");
+                site.Post(Site.D(), "cbOutlet", "Miền Trung;null;null");
                 Assert.Contains("<option value=\"" + shop + "\">", site.Html);
-                site.Post(Site.Form(), "cbCity", "Miền Trung");
+                site.Post(Site.D(), "cbCity", "Miền Trung");
                 Assert.Contains("<option value=\"Đà Nẵng\">", site.Html);
 
-                site.Post(Site.Form("cbOutlet", shop.ToString(), "fFromDate", Today, "fToDate", Today), "ASPxCallbackPanel1", "filter");
-                var rows = site.Rows("gvSale");
+                site.Post(Site.D("cbOutlet", shop.ToString(), "fFromDate", Today, "fToDate", Today), "ASPxCallbackPanel1", "filter");
+                var rows = Cells(site, "gvSale");
                 Assert.Equal(2, rows.Count);
                 Assert.Contains("|Kệ gãy|Hoàn thành|", rows[0]);
-                site.Post(Site.Form(), "gvSale", "DETAILROW|1");
+                site.Post(Site.D(), "gvSale", "DETAILROW|1");
                 Assert.Contains("<img src='/UploadFiles/Issue/p1.jpg'", site.Html);
 
-                site.Post(Site.Form(), "gvSale", "STARTEDIT|1");
-                site.Post(Site.Form("gvSale$ec7$ed", "3", "gvSale$ec8$ed", "Đã gọi thợ"), "gvSale", "UPDATE");
+                site.Post(Site.D(), "gvSale", "STARTEDIT|1");
+                site.Post(Site.D("gvSale$ec7$ed", "3", "gvSale$ec8$ed", "Đã gọi thợ"), "gvSale", "UPDATE");
                 Assert.Equal("3|Đã gọi thợ", Site.Scalar("SELECT statusid || '|' || Note FROM Issued WHERE Id = @p0", broken));
-                Assert.Contains(site.Rows("gvSale"), r => r.EndsWith("|Chờ sửa|Đã gọi thợ"));
+                Assert.Contains(Cells(site, "gvSale"), r => r.EndsWith("|Chờ sửa|Đã gọi thợ"));
 
-                site.Post(Site.Form(), "ToolbarExport1", "Xlsx");
+                site.Post(Site.D(), "ToolbarExport1", "Xlsx");
                 using (var p = new ExcelPackage(new System.IO.MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
                     Assert.Equal("Kệ gãy", p.Workbook.Worksheets[1].Cells[2, 5].Text);
 
                 site.Get("/Pages/IssuedControl.aspx");
-                site.Post(Site.Form("cbOutlet", shop.ToString()), "ASPxCallbackPanel1", "filter");
-                site.Post(Site.Form(), "gvSale", "DELETE|0");
+                site.Post(Site.D("cbOutlet", shop.ToString()), "ASPxCallbackPanel1", "filter");
+                site.Post(Site.D(), "gvSale", "DELETE|0");
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Issued WHERE Id = @p0", done));
-                Assert.Single(site.Rows("gvSale"));
-                site.Post(Site.Form(), "ToolbarExport1", "Csv");
+                Assert.Single(Cells(site, "gvSale"));
+                site.Post(Site.D(), "ToolbarExport1", "Csv");
                 string csv = Encoding.UTF8.GetString(site.Response.Content.ReadAsByteArrayAsync().Result);
                 Assert.Contains("Đèn hỏng", csv);
                 Assert.DoesNotContain("Kệ gãy", csv);

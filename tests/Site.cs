@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -87,13 +88,19 @@ namespace Tests
         /// <summary>Posts the page back as multipart, with a file under the upload control's name.</summary>
         public HttpResponseMessage PostFile(string uploadName, string fileName, byte[] content, Dictionary<string, string> values = null, string eventTarget = "")
         {
+            return PostFiles(uploadName, new Dictionary<string, byte[]> { { fileName, content } }, values, eventTarget);
+        }
+
+        /// <summary>Posts the page back as multipart, with several files (name, content) under the upload control's name.</summary>
+        public HttpResponseMessage PostFiles(string uploadName, Dictionary<string, byte[]> files, Dictionary<string, string> values = null, string eventTarget = "")
+        {
             var fields = Fields();
             fields["__EVENTTARGET"] = eventTarget;
             fields["__EVENTARGUMENT"] = "";
             if (values != null) foreach (var kv in values) fields[kv.Key] = kv.Value;
             var form = new MultipartFormDataContent();
             foreach (var kv in fields) form.Add(new StringContent(kv.Value), kv.Key);
-            form.Add(new ByteArrayContent(content), uploadName, fileName);
+            foreach (var file in files) form.Add(new ByteArrayContent(file.Value), uploadName, file.Key);
             Read(client.PostAsync(Base + Url, form).Result);
             return Response;
         }
@@ -117,7 +124,58 @@ namespace Tests
             Assert.Equal(HttpStatusCode.Found, Response.StatusCode);
         }
 
+        /// <summary>Posts back to the event target with the given fields ("name", "value", "name", "value", ...).</summary>
+        public HttpResponseMessage PostBack(string eventTarget, string eventArgument, params string[] fieldValues)
+        {
+            return Post(D(fieldValues), eventTarget, eventArgument);
+        }
+
+        /// <summary>The data rows of the grid whose element id is gridId.</summary>
+        public List<GridRow> GridRows(string gridId)
+        {
+            var rows = new List<GridRow>();
+            var grid = Regex.Match(Html, "<div id=\"" + gridId + "\".*?</table>", RegexOptions.Singleline);
+            foreach (Match m in Regex.Matches(grid.Value, "<tr class=\"dxgvDataRow\"([^>]*)>(.*?)</tr>", RegexOptions.Singleline))
+                rows.Add(new GridRow
+                {
+                    Key = WebUtility.HtmlDecode(Regex.Match(m.Groups[1].Value, "data-key=\"([^\"]*)\"").Groups[1].Value),
+                    Red = m.Groups[1].Value.Contains("background-color:Red"),
+                    Html = m.Groups[2].Value,
+                    Cells = Regex.Matches(m.Groups[2].Value, "<td[^>]*>(.*?)</td>", RegexOptions.Singleline).Cast<Match>()
+                        .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray()
+                });
+            return rows;
+        }
+
         public void Dispose() { client.Dispose(); }
+
+        /// <summary>The data rows (their HTML) of the grids on the page.</summary>
+        public List<string> GridRows()
+        {
+            var rows = new List<string>();
+            foreach (Match m in Regex.Matches(Html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline)) rows.Add(m.Value);
+            return rows;
+        }
+
+        /// <summary>Adds an employee of the admin's account with a sign-in (password "pw"), unless that user exists; returns the EmployeeId.</summary>
+        public static int NewUser(string position, string userName, int? parentId = null)
+        {
+            UseSiteDatabase();
+            var known = new LogicTier.Controllers.EmployeeBL().getByUserName(userName);
+            if (known != null) return known.EmployeeId.Value;
+            int id = new LogicTier.Controllers.EmployeeBL().Insert(new LogicTier.Models.Employee
+                { EmployeeCode = userName, EmployeeName = userName, Position = position, UserName = userName, ParentId = parentId, AccountId = 1 });
+            new LogicTier.Controllers.UserBL().Insert(new LogicTier.Models.User { UserName = userName, Password = LogicTier.Models.User.HashPassword("pw"), EmployeeId = id });
+            return id;
+        }
+
+        /// <summary>Form values from name, value pairs.</summary>
+        public static Dictionary<string, string> D(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
 
         /// <summary>A new session signed in as that user.</summary>
         public static Site As(string userName, string password)
@@ -127,33 +185,19 @@ namespace Tests
             return site;
         }
 
-        /// <summary>A short unique text for codes and names.</summary>
+        /// <summary>A fresh 8-character code.</summary>
         public static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
 
         /// <summary>A value read from the started site's database.</summary>
         public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
+    }
 
-        /// <summary>Form values from name, value pairs.</summary>
-        public static Dictionary<string, string> Form(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
-        /// <summary>The rows of the grid or tree list with that id, as the texts of their cells joined by '|'.</summary>
-        public List<string> Rows(string id)
-        {
-            var rows = new List<string>();
-            var m = Regex.Match(Html, "id=\"" + id + "\">(.*?)</table>", RegexOptions.Singleline);
-            foreach (Match r in Regex.Matches(m.Groups[1].Value, "<tr class=\"dx(?:gv|tl)DataRow\"[^>]*>(.*?)</tr>", RegexOptions.Singleline))
-            {
-                var cells = new List<string>();
-                foreach (Match c in Regex.Matches(r.Groups[1].Value, "<td>(.*?)</td>", RegexOptions.Singleline))
-                    cells.Add(WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]+>", "")).Trim());
-                rows.Add(string.Join("|", cells));
-            }
-            return rows;
-        }
+    /// <summary>A data row of a grid: its key, whether it is shown red, its cells' text and its html.</summary>
+    public class GridRow
+    {
+        public string Key;
+        public bool Red;
+        public string[] Cells;
+        public string Html;
     }
 }

@@ -72,13 +72,13 @@ namespace Tests
             {
                 Assert.Equal("Định dạng file phải là .xlsx", Import(site, name, new byte[] { 1, 2 }, "survey.xls"));
                 Assert.Equal("Import thành công!", Import(site, name));
-                site.Post(Site.Form(), "ASPxCallbackPanel3", "filter");
-                Assert.Contains(site.Rows("gvTasks"), r => r.StartsWith(name + "|TALRAVO|ALL|PC|"));
+                site.Post(Site.D(), "ASPxCallbackPanel3", "filter");
+                Assert.Contains(IssuePagesTests.Cells(site, "gvTasks"), r => r.StartsWith(name + "|TALRAVO|ALL|PC|"));
                 int id = Convert.ToInt32(Site.Scalar("SELECT Id FROM Task WHERE TaskName = @p0", name));
                 Assert.Equal("Màu nào?|cklist|1|1;Món nào?|ckbox|0|2", string.Join(";", TaskBL.getTaskBanks(id).Select(b => b.BankContent + "|" + b.ControllType + "|" + b.Required + "|" + b.BankIndex)));
                 Assert.Equal("Đỏ,Xanh,Vàng", string.Join(",", TaskBL.getAnsContent(TaskBL.getTaskBanks(id)[0].Id).Select(a => a.AnsContent)));
 
-                site.Post(Site.Form(), "ASPxCallbackPanel3", "delete;" + id);
+                site.Post(Site.D(), "ASPxCallbackPanel3", "delete;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM TaskBank WHERE TaskId = @p0", id));
             }
@@ -108,17 +108,17 @@ namespace Tests
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskDetail.aspx?id=" + id);
-                site.Post(Site.Form(), "ASPxCallbackPanel2", "editTask_" + banks[0]);
+                site.Post(Site.D(), "ASPxCallbackPanel2", "editTask_" + banks[0]);
                 Assert.Contains("value=\"Màu nào?\" name=\"txtname\"", site.Html);
-                site.Post(Site.Form("txtname", ""), "ASPxCallbackPanel2", "save_" + banks[0]);
+                site.Post(Site.D("txtname", ""), "ASPxCallbackPanel2", "save_" + banks[0]);
                 Assert.Equal("Nhập nội dung câu hỏi", site.Message("cpAlert"));
 
-                site.PostFile("ImageControl", "Anh 1.png", png, Site.Form("txtname", "Màu nào đẹp?", "rdck", "ckbox", "rdforce", "0",
+                site.PostFile("ImageControl", "Anh 1.png", png, Site.D("txtname", "Màu nào đẹp?", "rdck", "ckbox", "rdforce", "0",
                     "gvTaskAnswer$c0_1$txans", "Xanh lá", "__EVENTARGUMENT", "save_" + banks[0]), "ASPxCallbackPanel2");
                 Assert.Equal("Thành công", site.Message("cpAlert"));
 
                 site.Get("/Pages/TaskDetail.aspx?id=" + id);
-                site.Post(Site.Form(), "ASPxCallbackPanel2", "editTask_" + banks[0]);
+                site.Post(Site.D(), "ASPxCallbackPanel2", "editTask_" + banks[0]);
                 Assert.Contains("value=\"Màu nào đẹp?\" name=\"txtname\"", site.Html);
                 Assert.Contains("value=\"ckbox\" checked", site.Html);
                 Assert.Contains("value=\"Xanh lá\" name=\"gvTaskAnswer$c0_1$txans\"", site.Html);
@@ -140,17 +140,17 @@ namespace Tests
                 pc.Get("/Pages/Employee/Tasks.aspx");
                 Assert.Contains("<a href='TaskResult.aspx?Id=" + id + "'>", pc.Html);
                 pc.Get("/Pages/Employee/TaskResult.aspx?Id=" + id);
-                pc.Post(Site.Form(), "aspxCallback", "updateAns;" + id + ";" + banks[1] + ";" + answers[1][0]);
-                pc.Post(Site.Form(), "aspxCallback", "finish");
+                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[1] + ";" + answers[1][0]);
+                pc.Post(Site.D(), "aspxCallback", "finish");
                 Assert.Equal("Bạn chưa nhập đầy đủ câu trả lời bắt buộc!", pc.Message("cpAlert"));
                 pc.Get("/Pages/Employee/Tasks.aspx");
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM TaskResult WHERE EmployeeId = @p0", pcId));
 
                 pc.Get("/Pages/Employee/TaskResult.aspx?Id=" + id);
-                pc.Post(Site.Form(), "aspxCallback", "updateAns;" + id + ";" + banks[0] + ";" + answers[0][0]);
-                pc.Post(Site.Form(), "aspxCallback", "updateAns;" + id + ";" + banks[0] + ";" + answers[0][2]);
-                pc.Post(Site.Form(), "aspxCallback", "updateAns;" + id + ";" + banks[1] + ";" + answers[1][1]);
-                pc.Post(Site.Form(), "aspxCallback", "finish");
+                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[0] + ";" + answers[0][0]);
+                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[0] + ";" + answers[0][2]);
+                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[1] + ";" + answers[1][1]);
+                pc.Post(Site.D(), "aspxCallback", "finish");
                 Assert.Equal("1", pc.Message("cpAlert"));
                 pc.Get("/Pages/Employee/Tasks.aspx");
                 Assert.Equal(2L, Site.Scalar("SELECT COUNT(*) FROM TaskResult WHERE EmployeeId = @p0", pcId));
@@ -158,7 +158,7 @@ namespace Tests
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskReport.aspx");
-                site.Post(Site.Form("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
+                site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
                 Assert.Contains("<td>Yes</td><td>0</td><td>0%</td><td>0</td><td>0%</td><td>1</td><td>100%</td>", site.Html);
                 Assert.Contains("categories: ['Phở','Bún']", site.Html);
             }
@@ -188,13 +188,13 @@ namespace Tests
             {
                 pc.Get("/Pages/Employee/TaskSurvey.aspx?Id=" + id);
                 Assert.Contains("href=\"/Pages/Employee/Tasks.aspx\"", pc.Html);
-                pc.Post(Site.Form("rpTask$ctl01$cboxAnser", answers[1][1].ToString()), "aspxCallback", "submit");
+                pc.Post(Site.D("rpTask$ctl01$cboxAnser", answers[1][1].ToString()), "aspxCallback", "submit");
                 Assert.Equal("Bạn chưa nhập đầy đủ câu trả lời bắt buộc!", pc.Message("cpAlert"));
-                pc.Post(Site.Form("rpTask$ctl00$radioAnswer", answers[0][1].ToString(), "rpTask$ctl01$cboxAnser", answers[1][1].ToString()), "aspxCallback", "submit");
+                pc.Post(Site.D("rpTask$ctl00$radioAnswer", answers[0][1].ToString(), "rpTask$ctl01$cboxAnser", answers[1][1].ToString()), "aspxCallback", "submit");
                 Assert.Equal("1", pc.Message("cpAlert"));
                 Assert.Equal(answers[0][1] + "," + answers[1][1], string.Join(",", TaskBL.getAnsPC(id, pcId).Select(a => a.AnsId)));
                 Assert.Equal(1, TaskBL.Report(id).AsEnumerable().Single(r => r.Field<string>("AnsContent") == "Xanh").Field<int>(3));
-                pc.Post(Site.Form("btLogOut", "x"), "btLogOut");
+                pc.Post(Site.D("btLogOut", "x"), "btLogOut");
                 Assert.Equal("/Pages/Account/Login.aspx", pc.Location);
             }
         }
@@ -205,20 +205,22 @@ namespace Tests
             int[] banks; int[][] answers;
             int id = NewSurvey(out banks, out answers);
             int done, notDone;
-            string pcDone = NewPC(out done);
+            NewPC(out done);
             NewPC(out notDone);
+            string position = "P" + Site.Uid(); // the survey is for these two alone
+            SqlHelper.Execute("UPDATE Task SET Position = @p0 WHERE Id = @p1; UPDATE Employee SET Position = @p0 WHERE EmployeeId IN (@p2, @p3)", position, id, done, notDone);
             TaskBL.updateAns(id, banks[0], answers[0][0], done);
             string code = Convert.ToString(Site.Scalar("SELECT EmployeeCode FROM Employee WHERE EmployeeId = @p0", done));
             string other = Convert.ToString(Site.Scalar("SELECT EmployeeCode FROM Employee WHERE EmployeeId = @p0", notDone));
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskFinish.aspx?Id=" + id);
-                Assert.Contains(site.Rows("gvTaskFinish"), r => r.Contains("|" + code + "|") && r.EndsWith("|1"));
-                site.Post(Site.Form("rbStatusF", "0"), "ASPxCallbackPanel3", "filter");
-                Assert.Contains(site.Rows("gvTaskFinish"), r => r.Contains("|" + other + "|"));
-                Assert.DoesNotContain(site.Rows("gvTaskFinish"), r => r.Contains("|" + code + "|"));
+                Assert.Contains(IssuePagesTests.Cells(site, "gvTaskFinish"), r => r.Contains("|" + code + "|") && r.EndsWith("|1"));
+                site.Post(Site.D("rbStatusF", "0"), "ASPxCallbackPanel3", "filter");
+                Assert.Contains(IssuePagesTests.Cells(site, "gvTaskFinish"), r => r.Contains("|" + other + "|"));
+                Assert.DoesNotContain(IssuePagesTests.Cells(site, "gvTaskFinish"), r => r.Contains("|" + code + "|"));
 
-                site.Post(Site.Form("rbStatusF", "1"), "ImageExcelCallbackPanel", "export");
+                site.Post(Site.D("rbStatusF", "1"), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("Export succsess!.", site.Message("cpAlert"));
                 string href = Regex.Match(site.Html, "id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
                 var response = site.Get(href);
@@ -230,7 +232,7 @@ namespace Tests
                     Assert.Equal("", ws.Cells[7, 5].Text);
                 }
                 site.Get("/Pages/TaskFinish.aspx?Id=0");
-                site.Post(Site.Form(), "ImageExcelCallbackPanel", "export");
+                site.Post(Site.D(), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("Export empty!.", site.Message("cpAlert"));
             }
         }
@@ -243,7 +245,7 @@ namespace Tests
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskReport.aspx");
-                site.Post(Site.Form("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
+                site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
                 Assert.Contains("No data return", site.Html);
             }
         }

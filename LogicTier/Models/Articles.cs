@@ -2,7 +2,7 @@ using System;
 
 namespace LogicTier.Models
 {
-    /// <summary>A notice, news item, event or forum post (ArticleType); Position and Region are ';'-joined codes.</summary>
+    /// <summary>A news, event, forum or notice article (ArticleType "News", "Events", "Forum", "Notify").</summary>
     public class Articles
     {
         public int Id { get; set; }
@@ -10,13 +10,15 @@ namespace LogicTier.Models
         public string ArticleType { get; set; }
         public string ArticleContent { get; set; }
         public DateTime? DatePost { get; set; }
+        /// <summary>The positions it is for, ';'-joined ("ALL" for everyone).</summary>
         public string Position { get; set; }
+        /// <summary>The regions it is for, ';'-joined ("ALL" for everyone).</summary>
         public string Region { get; set; }
         public int? StatusId { get; set; }
         public string StatusName { get; set; }
-        public string FilePath { get; set; }
+        /// <summary>The cover image, a path under the web root ("/UploadFiles/...").</summary>
         public string ImagePath { get; set; }
-        public int? EmployeeId { get; set; }
-        public DateTime? CreateDate { get; set; }
+        /// <summary>The attached file, a path under the web root.</summary>
+        public string FilePath { get; set; }
     }
 }

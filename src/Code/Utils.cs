@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace WebApplication.Code
 {
@@ -14,11 +15,11 @@ namespace WebApplication.Code
             return null;
         }
 
-        /// <summary>Writes the bytes as the file name in the folder (created if missing).</summary>
+        /// <summary>Writes the image's bytes as folder/fileName (replacing a file of that name).</summary>
         public static void WriteImage(byte[] bytes, string folder, string fileName)
         {
-            System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, fileName), bytes);
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, fileName), bytes);
         }
     }
 }
