@@ -553,34 +553,25 @@ namespace DevExpress.Web
         }
     }
 
-    /// <summary>Check boxes named UniqueID, one per item and valued by the item's value; each item is selected on its own.</summary>
-    public class ASPxCheckBoxList : ASPxListEdit
+    /// <summary>A list box shown as check boxes named UniqueID, one per item and valued by the item's value.</summary>
+    public class ASPxCheckBoxList : ASPxListBox
     {
+        public ASPxCheckBoxList() { SelectionMode = ListEditSelectionMode.CheckColumn; }
+
         public RepeatDirection RepeatDirection { get; set; }
-
-        internal override bool IsItemSelected(ListEditItem item) { return item.MultiSelected; }
-
-        internal override void SetItemSelected(ListEditItem item, bool selected) { item.MultiSelected = selected; }
-
-        protected override bool LoadPosted(string[] posted)
-        {
-            HashSet<string> set = new HashSet<string>(posted ?? new string[0]);
-            bool changed = false;
-            foreach (ListEditItem item in Items)
-            {
-                bool sel = set.Contains(Dx.Key(item.Value));
-                if (sel != item.MultiSelected) { item.MultiSelected = sel; changed = true; }
-            }
-            return changed;
-        }
 
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            if (Page != null) Page.RegisterRequiresPostBack(this);
+            if (Page != null) Page.RegisterRequiresPostBack(this); // no box checked posts nothing
         }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Span; } }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+        }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
@@ -588,16 +579,10 @@ namespace DevExpress.Web
             {
                 string id = ClientID + "_" + i;
                 writer.Write("<input type=\"checkbox\" id=\"" + id + "\" name=\"" + Encode(UniqueID) + "\" value=\"" + Encode(Dx.Key(Items[i].Value)) + "\""
-                    + (Items[i].MultiSelected ? " checked=\"checked\"" : "") + (ReadOnly || !Enabled ? " disabled=\"disabled\"" : "") + " />"
+                    + (Items[i].Selected ? " checked=\"checked\"" : "") + (ReadOnly || !Enabled ? " disabled=\"disabled\"" : "") + " />"
                     + "<label for=\"" + id + "\">" + HttpUtility.HtmlEncode(Items[i].Text ?? "") + "</label>"
                     + (RepeatDirection == RepeatDirection.Vertical ? "<br />" : " "));
             }
-        }
-
-        protected override void Render(HtmlTextWriter writer)
-        {
-            base.Render(writer);
-            Dx.RenderClientObject(writer, this, ClientInstanceName, null);
         }
     }
 }
