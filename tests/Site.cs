@@ -177,6 +177,14 @@ namespace Tests
             return d;
         }
 
+        /// <summary>A new session signed in as that user.</summary>
+        public static Site As(string userName, string password)
+        {
+            var site = new Site();
+            site.SignIn(userName, password);
+            return site;
+        }
+
         /// <summary>A fresh 8-character code.</summary>
         public static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text.RegularExpressions;
 using LogicTier.Helper;
 using OfficeOpenXml;
@@ -15,17 +14,12 @@ namespace Tests
     /// customers' reports on the started site.</summary>
     public class TestingPageTests
     {
-        static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
-
         static Site Open(string code, string page)
         {
-            var site = new Site();
-            site.SignIn(code.ToLower(), "pw");
+            var site = Site.As(code.ToLower(), "pw");
             site.Get(page);
             return site;
         }
-
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
 
         static int Insert(string sql, params object[] args) { Site.UseSiteDatabase(); return (int)SqlHelper.Insert(sql, args); }
 
@@ -50,31 +44,31 @@ namespace Tests
         [Fact]
         public void TestingKeepsTheMannerCoursesOfAccount3()
         {
-            string u = Uid();
+            string u = Site.Uid();
             WorkingPlanPageTests.Employee("A" + u, "Admin", null, 3);
             using (var site = Open("A" + u, "/Pages/Testing.aspx"))
             {
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "new;-1");
+                site.Post(Site.D(), "ASPxCallbackPanel1", "new;-1");
                 Assert.Contains("cp.PerformCallback('save;-1')", site.Html);
-                site.Post(Site.Values("txtnameedit", ""), "ASPxCallbackPanel1", "save;-1");
+                site.Post(Site.D("txtnameedit", ""), "ASPxCallbackPanel1", "save;-1");
                 Assert.Equal("Nhập tên bài học", site.Message("cpAlert"));
-                site.Post(Site.Values("txtnameedit", "Tác phong " + u), "ASPxCallbackPanel1", "save;-1");
+                site.Post(Site.D("txtnameedit", "Tác phong " + u), "ASPxCallbackPanel1", "save;-1");
                 Assert.Equal("Thành công", site.Message("cpAlert"));
                 string row = site.GridRows().Single(r => r.Contains(u));
                 string id = Regex.Match(row, "TestingDetail.aspx\\?id=(\\d+)").Groups[1].Value;
                 Assert.Contains("TestingCourse.aspx?Id=" + id, row);
 
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "edit;" + id);
+                site.Post(Site.D(), "ASPxCallbackPanel1", "edit;" + id);
                 Assert.Equal("Tác phong " + u, site.Fields()["txtnameedit"]);
-                site.Post(Site.Values("txtnameedit", "Kiến thức " + u), "ASPxCallbackPanel1", "save;" + id);
+                site.Post(Site.D("txtnameedit", "Kiến thức " + u), "ASPxCallbackPanel1", "save;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
-                Assert.Equal("Kiến thức " + u + "|Manner|3|Draviria", Scalar("SELECT CourseName || '|' || CourseType || '|' || AccountId || '|' || AccountName FROM Lessons WHERE Id = @p0", id));
+                Assert.Equal("Kiến thức " + u + "|Manner|3|Draviria", Site.Scalar("SELECT CourseName || '|' || CourseType || '|' || AccountId || '|' || AccountName FROM Lessons WHERE Id = @p0", id));
 
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "delete;" + id);
+                site.Post(Site.D(), "ASPxCallbackPanel1", "delete;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
-                site.Post(Site.Values(), "ASPxCallbackPanel3", "");
+                site.Post(Site.D(), "ASPxCallbackPanel3", "");
                 Assert.DoesNotContain(site.GridRows(), r => r.Contains(u));
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "delete;" + id);
+                site.Post(Site.D(), "ASPxCallbackPanel1", "delete;" + id);
                 Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
             }
         }
@@ -95,7 +89,7 @@ namespace Tests
         [Fact]
         public void TestingDetailImportsTheQuestionsWorkbookOfACourse()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int course = Course("Q " + u);
             WorkingPlanPageTests.Employee("A" + u, "Admin", null, 3);
             using (var site = Open("A" + u, "/Pages/TestingDetail.aspx?id=" + course))
@@ -108,15 +102,14 @@ namespace Tests
                 Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
                 site.Get("/Pages/TestingDetail.aspx?id=" + course);
                 Assert.Contains("<span id=\"lbname\">Q " + u + "</span>", site.Html);
-                Assert.Equal(new[] { "Câu 1?|B|a1|b1|c1", "Câu 3?|A|a3|b3" }, site.GridRows().Select(r =>
-                    string.Join("|", Regex.Matches(r, "<td>([^<]+)</td>").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)))));
+                Assert.Equal(new[] { "Câu 1?|B|a1|b1|c1", "Câu 3?|A|a3|b3" }, site.GridRows("gvQuestion").Select(r => string.Join("|", r.Cells.Where(c => c != ""))));
             }
         }
 
         [Fact]
         public void TestingCourseAndLessonCourseListTheExamsOfACourse()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int course = Course("E " + u);
             Exam(course, -1, 1, 3, 10); Exam(course, -10, -5, 5, 15);
             WorkingPlanPageTests.Employee("A" + u, "Admin", null, 3);
@@ -141,7 +134,7 @@ namespace Tests
         [Fact]
         public void TestingListShowsEachExamByItsDates()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int pc = WorkingPlanPageTests.Employee("P" + u, "PC", null, 3);
             int open = Exam(Course("Open " + u), -1, 1), past = Exam(Course("Past " + u), -5, -1), future = Exam(Course("Next " + u), 1, 5),
                 done = Exam(Course("Done " + u), -1, 1);
@@ -154,7 +147,7 @@ namespace Tests
                 Assert.Contains("Số câu: 3", cards[0]);
                 Assert.Contains("Thời gian: 10 phút", cards[0]);
                 Assert.Contains("Bắt đầu thi", cards.Single(c => c.Contains("Open " + u)));
-                Assert.Contains("href='/pg/online-testing/" + open + "/" + Scalar("SELECT CourseId FROM TrainingExam WHERE Id = @p0", open) + ".html'", site.Html);
+                Assert.Contains("href='/pg/online-testing/" + open + "/" + Site.Scalar("SELECT CourseId FROM TrainingExam WHERE Id = @p0", open) + ".html'", site.Html);
                 Assert.Contains("Hết hạn", cards.Single(c => c.Contains("Past " + u)));
                 Assert.Contains("Chưa mở", cards.Single(c => c.Contains("Next " + u)));
                 Assert.Contains("Đúng: 2 câu", cards.Single(c => c.Contains("Done " + u)));
@@ -164,7 +157,7 @@ namespace Tests
         [Fact]
         public void OnlineTestingSavesTheAnswersAndScoresTheAttempt()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int pc = WorkingPlanPageTests.Employee("P" + u, "PC", null, 3);
             int course = Course("T " + u, "ABCA"), exam = Exam(course, -1, 1, 3, 10);
             Place(exam, pc);
@@ -178,24 +171,24 @@ namespace Tests
                 site.Get("/pg/online-testing/" + exam + "/" + course + ".html");
                 Assert.Equal(logs, Regex.Matches(site.Html, "data-log=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).Distinct());
 
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "finishtest");
+                site.Post(Site.D(), "ASPxCallbackPanel1", "finishtest");
                 Assert.Equal("Bạn chưa làm bài hoặc các câu trả lời đều sai.", site.Message("cpAlert"));
                 foreach (string log in logs)
                 {
-                    string right = (string)Scalar("SELECT AnsKey FROM TrainingLog WHERE LogId = @p0", log);
-                    site.Post(Site.Values(), "ASPxCallbackPanel1", "updateAns;" + log + ";" + (log == logs[0] ? "F" : right));
+                    string right = (string)Site.Scalar("SELECT AnsKey FROM TrainingLog WHERE LogId = @p0", log);
+                    site.Post(Site.D(), "ASPxCallbackPanel1", "updateAns;" + log + ";" + (log == logs[0] ? "F" : right));
                 }
-                Assert.Equal("F", Scalar("SELECT AnsChoose FROM TrainingLog WHERE LogId = @p0", logs[0]));
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "finishtest");
+                Assert.Equal("F", Site.Scalar("SELECT AnsChoose FROM TrainingLog WHERE LogId = @p0", logs[0]));
+                site.Post(Site.D(), "ASPxCallbackPanel1", "finishtest");
                 Assert.Equal("3;2", site.Message("cpAlert"));
-                Assert.Equal("1|2|66.67", Scalar("SELECT Finish || '|' || NoCorrect || '|' || Percent FROM TrainingCourses WHERE ExamId = @p0", exam));
+                Assert.Equal("1|2|66.67", Site.Scalar("SELECT Finish || '|' || NoCorrect || '|' || Percent FROM TrainingCourses WHERE ExamId = @p0", exam));
             }
         }
 
         [Fact]
         public void PGAssesmentSavesTheThreeScoresEachOnItsPlace()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int sup = WorkingPlanPageTests.Employee("S" + u, "Sup", null, 3);
             int pc1 = WorkingPlanPageTests.Employee("P" + u, "PC", sup, 3), pc2 = WorkingPlanPageTests.Employee("Q" + u, "PC", sup, 3);
             int course = Course("A " + u), first = Exam(course, -1, 1), second = Exam(course, -3, -2);
@@ -206,14 +199,14 @@ namespace Tests
                 Assert.Equal(3, ids.Count);
                 Assert.Contains("NV Q" + u, site.Html);
                 string save = "assessSave;a_" + ids[0] + ",b_" + ids[1] + ",c_" + ids[2];
-                site.Post(Site.Values(), "ASPxCallbackPanel1", save);
+                site.Post(Site.D(), "ASPxCallbackPanel1", save);
                 Assert.Equal("Lưu đánh giá KHÔNG thành công.", site.Message("cpAlert"));
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "radio1;4");
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "radio2;3");
-                site.Post(Site.Values(), "ASPxCallbackPanel1", "radio3;5");
-                site.Post(Site.Values(), "ASPxCallbackPanel1", save);
+                site.Post(Site.D(), "ASPxCallbackPanel1", "radio1;4");
+                site.Post(Site.D(), "ASPxCallbackPanel1", "radio2;3");
+                site.Post(Site.D(), "ASPxCallbackPanel1", "radio3;5");
+                site.Post(Site.D(), "ASPxCallbackPanel1", save);
                 Assert.Equal("Lưu đánh giá thành công", site.Message("cpAlert"));
-                Assert.Equal(string.Join(",", "4 " + sup + " -", "3 " + sup + " -", "- 5 " + sup), Scalar(@"SELECT group_concat(s, ',') FROM (SELECT
+                Assert.Equal(string.Join(",", "4 " + sup + " -", "3 " + sup + " -", "- 5 " + sup), Site.Scalar(@"SELECT group_concat(s, ',') FROM (SELECT
                     COALESCE(Knowledge || ' ' || KnowledgeBy, '-') || ' ' || COALESCE(Manner || ' ' || MannerBy, '-') AS s
                     FROM TrainingCourses WHERE Id IN (@p0, @p1, @p2) ORDER BY CASE Id WHEN @p0 THEN 0 WHEN @p1 THEN 1 ELSE 2 END)", ids[0], ids[1], ids[2]));
             }
@@ -237,16 +230,16 @@ namespace Tests
         [Fact]
         public void PC_OnlinetestListsAndExportsTheResultsOfTheMonth()
         {
-            string u = Uid(), month = CustomerWithResults(u);
+            string u = Site.Uid(), month = CustomerWithResults(u);
             using (var site = Open("C" + u, "/Pages/PC_Onlinetest.aspx"))
             {
                 string last = DateTime.Today.AddMonths(-1).ToString("yyyy-MM", CultureInfo.InvariantCulture);
                 Assert.Contains("<option value=\"" + last + "\" selected=\"selected\">", site.Html);
-                site.Post(Site.Values("cbMonth", month), "aspCallbackPanel", "filter");
+                site.Post(Site.D("cbMonth", month), "aspCallbackPanel", "filter");
                 Assert.Equal(2, site.GridRows().Count);
                 Assert.Matches("<td>P" + u + "</td>.*<td>R " + u + "</td>.*<td>2</td><td>50</td>", site.GridRows()[0]);
 
-                site.Post(Site.Values("cbMonth", month), "ImageExcelCallbackPanel", "export");
+                site.Post(Site.D("cbMonth", month), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("Export succsess!.", site.Message("cpAlert"));
                 string link = Regex.Match(site.Html, "href=\"([^\"]*)\">Download</a>").Groups[1].Value.Replace('\\', '/');
                 site.Get(link);
@@ -257,7 +250,7 @@ namespace Tests
                     Assert.Equal("", ws.Cells[10, 1].Text);
                 }
                 site.Get("/Pages/PC_Onlinetest.aspx");
-                site.Post(Site.Values("cbMonth", DateTime.Parse(month + "-01").AddMonths(-1).ToString("yyyy-MM")), "ImageExcelCallbackPanel", "export");
+                site.Post(Site.D("cbMonth", DateTime.Parse(month + "-01").AddMonths(-1).ToString("yyyy-MM")), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("No data!.", site.Message("cpAlert"));
             }
         }
@@ -265,16 +258,16 @@ namespace Tests
         [Fact]
         public void PC_EvaluationShowsARowPerPCAndItsDetail()
         {
-            string u = Uid(), month = CustomerWithResults(u);
+            string u = Site.Uid(), month = CustomerWithResults(u);
             using (var site = Open("C" + u, "/Pages/PC_Evaluation.aspx"))
             {
-                site.Post(Site.Values("cbMonth", month), "aspCallbackPanel", "filter");
+                site.Post(Site.D("cbMonth", month), "aspCallbackPanel", "filter");
                 Assert.Equal(2, site.GridRows().Count);
                 Assert.Matches("<td>NV P" + u + "</td><td>Shop " + u + "</td>.*<td>1</td><td>1</td><td>2</td><td>50</td>", site.GridRows()[0]);
-                site.Post(Site.Values("cbMonth", month), "grData", "DETAILROW|0");
+                site.Post(Site.D("cbMonth", month), "grData", "DETAILROW|0");
                 Assert.Contains("<h4 class=\"dxtcTab\">NV P" + u + "</h4>", site.Html);
                 Assert.Single(Regex.Matches(site.Html, "<tr class=\"evaluation\"><td>R " + u + "</td>"));
-                site.Post(Site.Values("cbMonth", ""), "aspCallbackPanel", "filter");
+                site.Post(Site.D("cbMonth", ""), "aspCallbackPanel", "filter");
                 Assert.Equal("Please select Month!.", site.Message("cpAlert"));
             }
         }
