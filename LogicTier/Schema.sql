@@ -197,3 +197,22 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+CREATE TABLE SaleOut (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProductId INTEGER,
+    EmployeeId INTEGER,
+    ShopId INTEGER,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    CreatedDate DATETIME,
+    BlockStatus INTEGER NOT NULL DEFAULT 0,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    HashCode TEXT,
+    autoDate DATETIME
+);

@@ -172,5 +172,11 @@ namespace LogicTier.Controllers
                 WHERE o.Deleted = 0 AND (@p0 IS NULL OR o.AccountId = @p0)
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
+
+        /// <summary>The areas of the outlets (Area), for the area combos.</summary>
+        public List<Outlet> getArea()
+        {
+            return SqlHelper.Query<Outlet>("SELECT DISTINCT Area FROM Outlet WHERE Deleted = 0 AND COALESCE(Area, '') <> '' ORDER BY Area");
+        }
     }
 }

@@ -302,6 +302,78 @@ namespace WebApplication.Pages
                     grDataQty.DataBind();
                 }
         }
+        private void chart(int? Year, int? Month, int? ShopId, string Product)
+        {
+            string userSellout = userInfo.UserName == "QUARIZA" ? "Hitachi" : userInfo.UserName;
+            DataSet ds = new SaleOutBL().customer_getSellout_Summary_Chart(userSellout, Year, Month, null, null, null, null, Product, ShopId);
+            DataTable dtData = ds.Tables[0];
+            DataRow target = ds.Tables[1].Rows[0];
+            string[] day = new string[dtData.Columns.Count - 4];
+            for (int i = 4; i < dtData.Columns.Count; i++)
+            {
+                day[i - 4] = dtData.Columns[i].ColumnName;
+            }
+            string[] resultAmt = Series(dtData, "columnPivot='Result_Amt'", true), resultQty = Series(dtData, "columnPivot='Result_Qty'", true);
+            string[] lastAmt = Series(dtData, "columnPivot='Last_Year_Amt'", true), lastQty = Series(dtData, "columnPivot='Last_Year_Qty'", true);
+            string[] targetQty = Enumerable.Repeat(Util.ToString(target[2]), day.Length).ToArray(), targetAmt = Enumerable.Repeat(Util.ToString(target[3]), day.Length).ToArray();
+            LbDay.Text = string.Join(",", day);
+            LbResult_Amt.Text = string.Join(",", resultAmt);
+            LbResult_Qty.Text = string.Join(",", resultQty);
+            LbLast_Year_Amt.Text = string.Join(",", lastAmt);
+            LbLast_Year_Qty.Text = string.Join(",", lastQty);
+            LbTargetQty.Text = string.Join(",", targetQty);
+            LbTargetAmt.Text = string.Join(",", targetAmt);
+            LbQtyAT.Text = Percent(resultQty, targetQty);
+            LbAmtAT.Text = Percent(resultAmt, targetAmt);
+            LbQtyALY.Text = Percent(resultQty, lastQty);
+            LbAmtALY.Text = Percent(resultAmt, lastAmt);
+
+            DataTable dt = new SaleOutBL().customer_getSellout_ByShop_Chart_Range(userSellout, Year, Month, null, null, null, null, Product, null, ShopId);
+            string[] range = new string[dt.Columns.Count - 4];
+            for (int i = 4; i < dt.Columns.Count; i++)
+            {
+                range[i - 4] = dt.Columns[i].ColumnName;
+            }
+            string[] rTargetQty = Series(dt, "DataGroup='Qty' and columnPivot='Target_Qty'", false), rResultQty = Series(dt, "DataGroup='Qty' and columnPivot='Result_Qty'", false);
+            string[] rLastQty = Series(dt, "DataGroup='Qty' and columnPivot='Last_Qty'", false), rTargetAmt = Series(dt, "DataGroup='Amt' and columnPivot='Target_Amt'", false);
+            string[] rResultAmt = Series(dt, "DataGroup='Amt' and columnPivot='Result_Amt'", false), rLastAmt = Series(dt, "DataGroup='Amt' and columnPivot='Last_Amt'", false);
+            RLbRange.Text = string.Join(",", range);
+            RTarget_Qty.Text = string.Join(",", rTargetQty);
+            RResult_Qty.Text = string.Join(",", rResultQty);
+            RLast_Qty.Text = string.Join(",", rLastQty);
+            RTarget_Amt.Text = string.Join(",", rTargetAmt);
+            RResult_Amt.Text = string.Join(",", rResultAmt);
+            RLast_Amt.Text = string.Join(",", rLastAmt);
+            RAT_Qty.Text = Percent(rResultQty, rTargetQty);
+            RALY_Qty.Text = Percent(rResultQty, rLastQty);
+            RAT_Amt.Text = Percent(rResultAmt, rTargetAmt);
+            RALY_Amt.Text = Percent(rResultAmt, rLastAmt);
+        }
+        /// <summary>The values of the row matching filter from column 4 on; an empty value is the previous one (carry) or 0.</summary>
+        private static string[] Series(DataTable dt, string filter, bool carry)
+        {
+            DataRow[] rows = dt.Select(filter);
+            string[] values = new string[dt.Columns.Count - 4];
+            string last = "0";
+            for (int i = 4; i < dt.Columns.Count; i++)
+            {
+                string value = rows.Length > 0 ? Util.ToString(rows[0][i]) : "";
+                values[i - 4] = value != "" ? value : (carry ? last : "0");
+                last = values[i - 4];
+            }
+            return values;
+        }
+        /// <summary>Each value of a as a percentage of b's (2 decimals, '.'), 0 where either is 0.</summary>
+        private static string Percent(string[] a, string[] b)
+        {
+            string[] values = new string[a.Length];
+            for (int i = 0; i < a.Length; i++)
+            {
+                decimal x = Convert.ToDecimal(a[i], System.Globalization.CultureInfo.InvariantCulture), y = Convert.ToDecimal(b[i], System.Globalization.CultureInfo.InvariantCulture);
+                values[i] = x > 0 && y > 0 ? Math.Round(x / y * 100, 2).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0";
+            }
+            return string.Join(",", values);
+        }
         public static void addColumns(ASPxGridView gr, ASPxGridView gr2, DataTable dt, DataTable dt2)
         {
             try

@@ -220,3 +220,16 @@ namespace DevExpress.Utils
 namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPivotGrid { internal static class NamespaceMarker { } }
+
+namespace DevExpress.Data
+{
+    /// <summary>What a grid's footer summary computes.</summary>
+    public enum SummaryItemType { Sum, Count }
+}
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>How a column sorts (by value or by display text).</summary>
+    public enum ColumnSortMode { Default, Value }
+}

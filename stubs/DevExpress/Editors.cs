@@ -298,4 +298,7 @@ namespace DevExpress.Web
             base.RenderContents(writer);
         }
     }
+
+    /// <summary>An editor whose list drops down from a text box (the region picks); the text box alone here.</summary>
+    public class ASPxDropDownEdit : ASPxTextBox { }
 }

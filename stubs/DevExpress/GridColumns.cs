@@ -78,6 +78,10 @@ namespace DevExpress.Web
         void IStateManager.TrackViewState() { tracking = true; ((IStateManager)state).TrackViewState(); }
         object IStateManager.SaveViewState() { return ((IStateManager)state).SaveViewState(); }
         void IStateManager.LoadViewState(object saved) { if (saved != null) ((IStateManager)state).LoadViewState(saved); }
+
+        public GridViewColumnFixedStyle FixedStyle { get; set; }
+        public GridViewCellStyle HeaderStyle { get; } = new GridViewCellStyle();
+        public GridViewCellStyle CellStyle { get; } = new GridViewCellStyle();
     }
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
@@ -158,11 +162,18 @@ namespace DevExpress.Web
         }
 
         internal virtual IDxEditor CreateDefaultEditor() { return new ASPxTextBox(); }
+
+        public GridViewDataColumnSettings Settings { get; } = new GridViewDataColumnSettings();
+        public GridViewDataColumnHeaderFilterSettings SettingsHeaderFilter { get; } = new GridViewDataColumnHeaderFilterSettings();
+
+        /// <summary>False: the cell's text is written as HTML (a link the page built).</summary>
+        internal virtual bool EncodeHtml { get { return true; } }
     }
 
     public class TextEditProperties
     {
         public string DisplayFormatString { get; set; }
+        public bool EncodeHtml { get; set; } = true;
     }
 
     public class GridViewDataTextColumn : GridViewDataColumn
@@ -173,6 +184,10 @@ namespace DevExpress.Web
         public TextEditProperties PropertiesTextEdit { get { return properties; } }
 
         internal override string DisplayFormat { get { return properties.DisplayFormatString; } }
+
+        public TextEditProperties PropertiesEdit { get { return properties; } }
+
+        internal override bool EncodeHtml { get { return properties.EncodeHtml; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -453,4 +468,63 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
+
+    public enum GridViewColumnFixedStyle { None, Left }
+
+    public enum GridHeaderFilterMode { List, CheckedList }
+
+    /// <summary>The alignment of a column's header or cells (kept, not rendered: no styling here).</summary>
+    public class GridViewCellStyle
+    {
+        public HorizontalAlign HorizontalAlign { get; set; }
+        public VerticalAlign VerticalAlign { get; set; }
+        public DefaultBoolean Wrap { get; set; } = DefaultBoolean.Default;
+    }
+
+    public class GridViewDataColumnSettings
+    {
+        public DefaultBoolean AllowHeaderFilter { get; set; } = DefaultBoolean.Default;
+        public DefaultBoolean AllowSort { get; set; } = DefaultBoolean.Default;
+        public DevExpress.XtraGrid.ColumnSortMode SortMode { get; set; }
+    }
+
+    public class GridViewDataColumnHeaderFilterSettings
+    {
+        public GridHeaderFilterMode Mode { get; set; }
+    }
+
+    /// <summary>A total of the grid's footer: Sum or Count of FieldName over every row, shown in the column ShowInColumn
+    /// (else FieldName) with DisplayFormat ("N0", "Total: {0:N0}").</summary>
+    public class ASPxSummaryItem
+    {
+        public string FieldName { get; set; }
+        public string ShowInColumn { get; set; }
+        public DevExpress.Data.SummaryItemType SummaryType { get; set; }
+        public string DisplayFormat { get; set; }
+    }
+
+    public class ASPxSummaryItemCollection : Collection<ASPxSummaryItem> { }
+
+    public class ASPxGridViewSettings
+    {
+        /// <summary>Shows the footer row with the TotalSummary items.</summary>
+        public bool ShowFooter { get; set; }
+    }
+
+    /// <summary>A value of a column's header filter list.</summary>
+    public class FilterValue
+    {
+        public string DisplayText { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class ASPxGridViewHeaderFilterEventArgs : EventArgs
+    {
+        public ASPxGridViewHeaderFilterEventArgs(GridViewDataColumn column) { Column = column; Values = new List<FilterValue>(); }
+        public GridViewDataColumn Column { get; private set; }
+        public List<FilterValue> Values { get; private set; }
+        public void AddShowAll() { Values.Insert(0, new FilterValue { DisplayText = "(All)", Value = "" }); }
+    }
+
+    public delegate void ASPxGridViewHeaderFilterEventHandler(object sender, ASPxGridViewHeaderFilterEventArgs e);
 }

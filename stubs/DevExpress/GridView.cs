@@ -770,7 +770,8 @@ namespace DevExpress.Web
                         {
                             IDictionary<string, string> lookup;
                             lookups.TryGetValue(c, out lookup);
-                            writer.Write(HttpUtility.HtmlEncode(data.GetDisplayText(Dx.GetField(row, data.FieldName), lookup)));
+                            string text = data.GetDisplayText(Dx.GetField(row, data.FieldName), lookup);
+                            writer.Write(data.EncodeHtml ? HttpUtility.HtmlEncode(text) : text);
                         }
                     }
                     writer.Write("</td>");
@@ -785,6 +786,7 @@ namespace DevExpress.Web
                 }
             }
             if (EditMode == 1 && !editShown) RenderEditFormRow(writer, span);
+            if (settings.ShowFooter) RenderFooter(writer, list, visible, detailToggle);
             writer.Write("</table>");
             bool checkboxes = false;
             foreach (GridViewColumn c in visible) checkboxes |= c is GridViewCommandColumn && ((GridViewCommandColumn)c).ShowSelectCheckbox;
@@ -881,6 +883,52 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
+        }
+
+        readonly ASPxGridViewSettings settings = new ASPxGridViewSettings();
+        readonly ASPxSummaryItemCollection totalSummary = new ASPxSummaryItemCollection();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ASPxGridViewSettings Settings { get { return settings; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ASPxSummaryItemCollection TotalSummary { get { return totalSummary; } }
+
+        /// <summary>Raised when a column's header filter list is filled (there is no header filter list here).</summary>
+        public event ASPxGridViewHeaderFilterEventHandler HeaderFilterFillItems
+        {
+            add { Events.AddHandler(headerFilterFillItems, value); }
+            remove { Events.RemoveHandler(headerFilterFillItems, value); }
+        }
+
+        static readonly object headerFilterFillItems = new object();
+
+        /// <summary>The footer row: in each column the totals of the TotalSummary items shown there, over every row.</summary>
+        void RenderFooter(HtmlTextWriter writer, List<object> list, List<GridViewColumn> visible, bool detailToggle)
+        {
+            writer.Write("<tr class=\"dxgvFooter\">");
+            if (detailToggle) writer.Write("<td></td>");
+            foreach (GridViewColumn c in visible)
+            {
+                GridViewDataColumn data = c as GridViewDataColumn;
+                List<string> texts = new List<string>();
+                foreach (ASPxSummaryItem item in totalSummary)
+                {
+                    string column = string.IsNullOrEmpty(item.ShowInColumn) ? item.FieldName : item.ShowInColumn;
+                    if (data != null && column == data.FieldName) texts.Add(Dx.Format(SummaryValue(item, list), item.DisplayFormat));
+                }
+                writer.Write("<td>" + HttpUtility.HtmlEncode(string.Join(" ", texts.ToArray())) + "</td>");
+            }
+            writer.Write("</tr>");
+        }
+
+        static object SummaryValue(ASPxSummaryItem item, List<object> list)
+        {
+            if (item.SummaryType == DevExpress.Data.SummaryItemType.Count) return list.Count;
+            decimal sum = 0, value;
+            foreach (object row in list)
+                if (decimal.TryParse(Dx.Key(Dx.GetField(row, item.FieldName)), NumberStyles.Any, CultureInfo.InvariantCulture, out value)) sum += value;
+            return sum;
         }
     }
 }

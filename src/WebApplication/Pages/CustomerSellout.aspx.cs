@@ -544,6 +544,30 @@ namespace WebApplication.Pages
             catch { }
 
         }
+        private void bind()
+        {
+            if (cbMonth.SelectedIndex <= -1)
+            {
+                aspCallbackPanel.JSProperties["cpAlert"] = "Please select Month!.";
+                return;
+            }
+            List<TermInfo> listM = odsMonth.Select().Cast<TermInfo>().ToList();
+            int? Year = listM[cbMonth.SelectedIndex].Year;
+            int? Month = listM[cbMonth.SelectedIndex].Month;
+            string Region = Util.ToString(hdfKey.Get("gfk")) != "" ? Util.ToString(hdfKey.Get("gfk")) : null;
+            string Product = rdProduct.SelectedIndex > -1 ? Util.ToString(rdProduct.SelectedItem.Value) : null;
+            DataTable dt = new SaleOutBL().customer_getSellout(hdfKey.Get("userName").ToString(), Year, Month, null, null, null, Region, Product);
+            foreach (ASPxGridView gr in new[] { grDataQty, grData })
+            {
+                gr.Columns.Clear();
+                gr.TotalSummary.Clear();
+                gr.DataSource = dt;
+                gr.DataBind();
+            }
+            addColumnsQty(grDataQty, dt, Year, Month);
+            addColumnsAmt(grData, dt, Year, Month);
+            chart(Year, Month, Region, Product);
+        }
         protected void aspCallbackPanel_Callback(object sender, DevExpress.Web.CallbackEventArgsBase e)
         {
             aspCallbackPanel.JSProperties["cpAlert"] = "";

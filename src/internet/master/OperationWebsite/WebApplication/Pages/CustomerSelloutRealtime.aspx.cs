@@ -117,7 +117,7 @@ namespace WebApplication.Pages
                         }
                         else
                         {
-                            if (Convert.ToInt32(dt.Columns[k].ColumnName) <= DateTime.Now.Day)
+                            if (Convert.ToInt32(dt.Columns[k].ColumnName) <= txtDate.Date.Day)
                                 _result_amt += _resultQTY.ToString() + ",";
                         }
 
@@ -139,7 +139,7 @@ namespace WebApplication.Pages
                         }
                         else
                         {
-                            if (Convert.ToInt32(dt.Columns[k].ColumnName) <= DateTime.Now.Day)
+                            if (Convert.ToInt32(dt.Columns[k].ColumnName) <= txtDate.Date.Day)
                                 _result_qty += _resultQtymtd.ToString() + ",";
                         }
 
@@ -624,6 +624,28 @@ namespace WebApplication.Pages
                 }
             }
             catch { }
+        }
+        private void bind()
+        {
+            if (string.IsNullOrEmpty(txtDate.Text.Trim()))
+            {
+                aspCallbackPanel.JSProperties["cpAlert"] = "Please select Date!.";
+                return;
+            }
+            string Region = Util.ToString(hdfKey.Get("gfk")) != "" ? Util.ToString(hdfKey.Get("gfk")) : null;
+            string Product = rdProduct.SelectedIndex > -1 ? Util.ToString(rdProduct.SelectedItem.Value) : null;
+            DataTable dt = new SaleOutBL().customer_getSellout(QueryUserName(), txtDate.Date.Year, txtDate.Date.Month, new DateTime(txtDate.Date.Year, txtDate.Date.Month, 1), txtDate.Date,
+                cbArea.SelectedIndex > -1 ? cbArea.Value.ToString() : null, Region, Product);
+            foreach (ASPxGridView gr in new[] { grDataQty, grData })
+            {
+                gr.Columns.Clear();
+                gr.TotalSummary.Clear();
+                gr.DataSource = dt;
+                gr.DataBind();
+            }
+            addColumnsQty(grDataQty, dt, txtDate.Date.Year, txtDate.Date.Month);
+            addColumnsAmt(grData, dt, txtDate.Date.Year, txtDate.Date.Month);
+            chart(Product, Region);
         }
         protected void aspCallbackPanel_Callback(object sender, CallbackEventArgsBase e)
         {

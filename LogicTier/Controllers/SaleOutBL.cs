@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using LogicTier.Helper;
+
+namespace LogicTier.Controllers
+{
+    public class SaleOutBL
+    {
+        /// <summary>The sell-out of the customer reports, as CTEs: shop = the outlets of the account of employee @p0 (user name)
+        /// or @p11 (EmployeeId) with area @p1, region @p2, ShopId @p3 and dealer @p4 (null: all); sale = their sales of category
+        /// @p5 (null: all) from @p6 to @p7 (LastYear 0) and from @p8 to @p9 (LastYear 1), Qty and Amt = Qty x Price;
+        /// target = their ProductTarget of the month @p10 ("yyyy-MM") for category @p5.</summary>
+        internal const string Scope = @"WITH shop AS (
+                SELECT o.ShopId, o.ObjectId, o.ShopName, o.City, o.IsDelete, d.ObjectName
+                FROM Outlet o LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId
+                WHERE o.Deleted = 0 AND o.AccountId = (SELECT AccountId FROM Employee WHERE UserName = @p0 COLLATE NOCASE OR EmployeeId = @p11)
+                  AND (@p1 IS NULL OR o.Area = @p1) AND (@p2 IS NULL OR o.Region = @p2)
+                  AND (@p3 IS NULL OR o.ShopId = @p3) AND (@p4 IS NULL OR o.ObjectId = @p4)),
+            sale AS (
+                SELECT s.ShopId, date(s.SaleDate) AS Day, p.Product, p.RangeSellout AS Range,
+                    CASE WHEN date(s.SaleDate) BETWEEN @p6 AND @p7 THEN 0 ELSE 1 END AS LastYear,
+                    COALESCE(s.Quantity, 0) AS Qty, COALESCE(s.Quantity, 0) * COALESCE(s.Price, 0) AS Amt
+                FROM SaleOut s JOIN shop ON shop.ShopId = s.ShopId JOIN Products p ON p.ProductId = s.ProductId
+                WHERE s.Deleted = 0 AND (@p5 IS NULL OR p.Product = @p5)
+                  AND (date(s.SaleDate) BETWEEN @p6 AND @p7 OR date(s.SaleDate) BETWEEN @p8 AND @p9)),
+            target AS (
+                SELECT t.ShopId, t.RangeSellout AS Range, COALESCE(t.TargetQty, 0) AS Qty, COALESCE(t.TargetAmt, 0) AS Amt
+                FROM ProductTarget t JOIN shop ON shop.ShopId = t.ShopId LEFT JOIN ProductMaster pm ON pm.Id = t.ProductId
+                WHERE substr(t.ActiveDate, 1, 7) = @p10 AND (@p5 IS NULL OR COALESCE(pm.Product, t.ProductName) = @p5)),
+            ranges AS (
+                SELECT Range FROM sale UNION SELECT Range FROM target
+                UNION SELECT RangeSellout FROM Products WHERE Deleted = 0 AND (@p5 IS NULL OR Product = @p5)) ";
+
+        /// <summary>The period of a report: from (else the first day of the month year/month, else of from's or to's month,
+        /// else of this month) to to (else the last day of that month).</summary>
+        internal static void Period(int? year, int? month, DateTime? from, DateTime? to, out DateTime start, out DateTime end)
+        {
+            DateTime any = from ?? to ?? DateTime.Today;
+            DateTime first = year != null && month != null ? new DateTime(year.Value, month.Value, 1) : new DateTime(any.Year, any.Month, 1);
+            start = (from ?? first).Date;
+            end = (to ?? first.AddMonths(1).AddDays(-1)).Date;
+        }
+
+        /// <summary>The arguments @p0 ... @p11 of Scope.</summary>
+        internal static object[] Args(string userName, int? employeeId, int? year, int? month, DateTime? from, DateTime? to,
+            string area, string region, string product, int? objectId, int? shopId)
+        {
+            DateTime start, end;
+            Period(year, month, from, to, out start, out end);
+            DateTime first = year != null && month != null ? new DateTime(year.Value, month.Value, 1) : new DateTime(start.Year, start.Month, 1);
+            return new object[] { CodeHelper.Blank(userName), CodeHelper.Blank(area), CodeHelper.Blank(region), shopId, objectId,
+                CodeHelper.Blank(product), Day(start), Day(end), Day(start.AddYears(-1)), Day(end.AddYears(-1)),
+                CodeHelper.MonthKey(first.Year, first.Month), employeeId };
+        }
+
+        private static string Day(DateTime d)
+        {
+            return d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The daily chart of the customer's sell-out: [0] the rows Result_Amt, Result_Qty, Last_Year_Amt, Last_Year_Qty
+        /// (columnPivot, after Year, Month, DataGroup) with a column per day of the month ("1" ... "31") holding the running total
+        /// from the first day of the period (from, else day 1) to its last (to, else the month's end; later days are empty);
+        /// last year is the same dates a year before. [1] one row: Year, Month, TargetQty, TargetAmt (ProductTarget of the month, 0 when none).</summary>
+        public DataSet customer_getSellout_Summary_Chart(string userName, int? year, int? month, DateTime? from, DateTime? to,
+            string area, string region, string product, int? shopId)
+        {
+            object[] args = Args(userName, null, year, month, from, to, area, region, product, null, shopId);
+            DateTime start, end;
+            Period(year, month, from, to, out start, out end);
+            DataTable days = SqlHelper.Table(Scope + @", days(d) AS (SELECT @p6 UNION ALL SELECT date(d, '+1 day') FROM days WHERE d < @p7)
+                SELECT d AS Day,
+                    SUM(COALESCE(r.Qty, 0)) OVER w AS Result_Qty, CAST(ROUND(SUM(COALESCE(r.Amt, 0)) OVER w) AS INTEGER) AS Result_Amt,
+                    SUM(COALESCE(l.Qty, 0)) OVER w AS Last_Year_Qty, CAST(ROUND(SUM(COALESCE(l.Amt, 0)) OVER w) AS INTEGER) AS Last_Year_Amt
+                FROM days
+                LEFT JOIN (SELECT Day, SUM(Qty) AS Qty, SUM(Amt) AS Amt FROM sale WHERE LastYear = 0 GROUP BY Day) r ON r.Day = d
+                LEFT JOIN (SELECT date(Day, '+1 year') AS Day, SUM(Qty) AS Qty, SUM(Amt) AS Amt FROM sale WHERE LastYear = 1 GROUP BY Day) l ON l.Day = d
+                WINDOW w AS (ORDER BY d)
+                ORDER BY d", args);
+            DataTable target = SqlHelper.Table(Scope + @"SELECT @p12 AS Year, @p13 AS Month, COALESCE(SUM(Qty), 0) AS TargetQty,
+                    CAST(ROUND(COALESCE(SUM(Amt), 0)) AS INTEGER) AS TargetAmt FROM target",
+                Append(args, start.Year, start.Month));
+
+            List<string> dayNames = new List<string>();
+            for (int d = 1; d <= DateTime.DaysInMonth(start.Year, start.Month); d++)
+                dayNames.Add(d.ToString(CultureInfo.InvariantCulture));
+            DataTable chart = Pivot("Chart", dayNames);
+            foreach (string pivot in new[] { "Result_Amt", "Result_Qty", "Last_Year_Amt", "Last_Year_Qty" })
+            {
+                DataRow row = PivotRow(chart, start, pivot);
+                foreach (DataRow day in days.Rows)
+                {
+                    DateTime date = DateTime.ParseExact(Convert.ToString(day["Day"]), "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    if (date.Year == start.Year && date.Month == start.Month)
+                        row[date.Day.ToString(CultureInfo.InvariantCulture)] = day[pivot];
+                }
+                chart.Rows.Add(row);
+            }
+            target.TableName = "Target";
+            DataSet ds = new DataSet();
+            ds.Tables.Add(chart);
+            ds.Tables.Add(target);
+            return ds;
+        }
+
+        /// <summary>A pivot: Year, Month, DataGroup ("Qty"/"Amt"), columnPivot, then the value columns.</summary>
+        private static DataTable Pivot(string name, IEnumerable<string> columns)
+        {
+            DataTable dt = new DataTable(name);
+            dt.Columns.Add("Year", typeof(int));
+            dt.Columns.Add("Month", typeof(int));
+            dt.Columns.Add("DataGroup", typeof(string));
+            dt.Columns.Add("columnPivot", typeof(string));
+            foreach (string column in columns) dt.Columns.Add(column, typeof(object));
+            return dt;
+        }
+
+        /// <summary>A new row of a pivot for the month of start; its DataGroup is the end of its columnPivot.</summary>
+        private static DataRow PivotRow(DataTable dt, DateTime start, string pivot)
+        {
+            DataRow row = dt.NewRow();
+            row["Year"] = start.Year;
+            row["Month"] = start.Month;
+            row["DataGroup"] = pivot.Substring(pivot.Length - 3);
+            row["columnPivot"] = pivot;
+            return row;
+        }
+
+        private static object[] Append(object[] args, params object[] more)
+        {
+            object[] all = new object[args.Length + more.Length];
+            args.CopyTo(all, 0);
+            more.CopyTo(all, args.Length);
+            return all;
+        }
+
+        /// <summary>The figures of each range (RangeSellout) of the products and targets in scope, per shop:
+        /// ShopId, Province, Dealer, Shop, Range, Target/Result/Last_Qty and _Amt (null when none).</summary>
+        private static DataTable RangeFigures(object[] args)
+        {
+            return SqlHelper.Table(Scope + @"SELECT shop.ShopId, shop.City AS Province, shop.ObjectName AS Dealer, shop.ShopName AS Shop, r.Range,
+                    t.Qty AS Target_Qty, s.Qty AS Result_Qty, l.Qty AS Last_Qty,
+                    CAST(ROUND(t.Amt) AS INTEGER) AS Target_Amt, CAST(ROUND(s.Amt) AS INTEGER) AS Result_Amt, CAST(ROUND(l.Amt) AS INTEGER) AS Last_Amt
+                FROM shop CROSS JOIN ranges r
+                LEFT JOIN (SELECT ShopId, Range, SUM(Qty) AS Qty, SUM(Amt) AS Amt FROM target GROUP BY ShopId, Range) t ON t.ShopId = shop.ShopId AND t.Range = r.Range
+                LEFT JOIN (SELECT ShopId, Range, SUM(Qty) AS Qty, SUM(Amt) AS Amt FROM sale WHERE LastYear = 0 GROUP BY ShopId, Range) s ON s.ShopId = shop.ShopId AND s.Range = r.Range
+                LEFT JOIN (SELECT ShopId, Range, SUM(Qty) AS Qty, SUM(Amt) AS Amt FROM sale WHERE LastYear = 1 GROUP BY ShopId, Range) l ON l.ShopId = shop.ShopId AND l.Range = r.Range
+                WHERE COALESCE(r.Range, '') <> ''
+                ORDER BY shop.ObjectName, shop.ShopName, shop.ShopId, r.Range", args);
+        }
+
+        /// <summary>The ranges of RangeFigures, in order.</summary>
+        private static List<string> Ranges(DataTable figures)
+        {
+            List<string> ranges = new List<string>();
+            foreach (DataRow row in figures.Rows)
+            {
+                string range = Convert.ToString(row["Range"]);
+                if (!ranges.Contains(range)) ranges.Add(range);
+            }
+            ranges.Sort(StringComparer.Ordinal);
+            return ranges;
+        }
+
+        /// <summary>The by-range chart of the customer's sell-out: rows DataGroup Qty (columnPivot Target_Qty, Result_Qty, Last_Qty)
+        /// and Amt (Target_Amt, Result_Amt, Last_Amt), after Year and Month, with a column per range holding the sum over the shops.</summary>
+        public DataTable customer_getSellout_ByShop_Chart_Range(string userName, int? year, int? month, DateTime? from, DateTime? to,
+            string area, string region, string product, int? objectId, int? shopId)
+        {
+            object[] args = Args(userName, null, year, month, from, to, area, region, product, objectId, shopId);
+            DataTable figures = RangeFigures(args);
+            List<string> ranges = Ranges(figures);
+            DateTime start, end;
+            Period(year, month, from, to, out start, out end);
+            DataTable dt = Pivot("Range", ranges);
+            foreach (string pivot in new[] { "Target_Qty", "Result_Qty", "Last_Qty", "Target_Amt", "Result_Amt", "Last_Amt" })
+            {
+                DataRow row = PivotRow(dt, start, pivot);
+                foreach (DataRow f in figures.Rows)
+                {
+                    if (f[pivot] == DBNull.Value) continue;
+                    string range = Convert.ToString(f["Range"]);
+                    row[range] = (row[range] == DBNull.Value ? 0 : Convert.ToInt64(row[range])) + Convert.ToInt64(f[pivot]);
+                }
+                dt.Rows.Add(row);
+            }
+            return dt;
+        }
+
+        /// <summary>One shop's (or each shop's) sell-out by range: per shop the rows DataGroup Amt then Qty, each with Range
+        /// Target, Result and Lastyear, after Province, Dealer and Shop, with a column per range (empty when none).</summary>
+        public DataTable customer_getSellout_ByShop(string userName, int? year, int? month, DateTime? from, DateTime? to,
+            string area, string region, string product, int? objectId, int? shopId)
+        {
+            DataTable figures = RangeFigures(Args(userName, null, year, month, from, to, area, region, product, objectId, shopId));
+            List<string> ranges = Ranges(figures);
+            DataTable dt = new DataTable("ByShop");
+            foreach (string name in new[] { "DataGroup", "Province", "Dealer", "Shop", "Range" }) dt.Columns.Add(name, typeof(string));
+            foreach (string range in ranges) dt.Columns.Add(range, typeof(object));
+            List<string> shops = new List<string>();
+            foreach (DataRow f in figures.Rows)
+                if (!shops.Contains(Convert.ToString(f["ShopId"]))) shops.Add(Convert.ToString(f["ShopId"]));
+            foreach (string shop in shops)
+            {
+                DataRow[] rows = figures.Select("ShopId = '" + shop + "'");
+                foreach (string group in new[] { "Amt", "Qty" })
+                {
+                    string[][] lines = { new[] { "Target", "Target_" }, new[] { "Result", "Result_" }, new[] { "Lastyear", "Last_" } };
+                    foreach (string[] line in lines)
+                    {
+                        DataRow row = dt.NewRow();
+                        row["DataGroup"] = group;
+                        row["Province"] = rows[0]["Province"];
+                        row["Dealer"] = rows[0]["Dealer"];
+                        row["Shop"] = rows[0]["Shop"];
+                        row["Range"] = line[0];
+                        foreach (DataRow f in rows) row[Convert.ToString(f["Range"])] = f[line[1] + group];
+                        dt.Rows.Add(row);
+                    }
+                }
+            }
+            return dt;
+        }
+
+        /// <summary>The customer's sell-out per shop: ShopId, ObjectId, Dealer, Province, Shop, vDetail (link to the shop's detail),
+        /// Target/Result/Last_Year/AT/ALY _Qty and _Amt (AT = result / target x 100, ALY = result / last year x 100, empty when
+        /// that is 0) and, when to is given, Last_update (the day of the latest sale). Stopped shops are listed only with figures.</summary>
+        public DataTable customer_getSellout(string userName, int? year, int? month, DateTime? from, DateTime? to,
+            string area, string region, string product)
+        {
+            object[] args = Args(userName, null, year, month, from, to, area, region, product, null, null);
+            DateTime start, end;
+            Period(year, month, from, to, out start, out end);
+            string link = "CustomerSelloutByShop.aspx?p=" + Uri.EscapeDataString(CodeHelper.Blank(product) ?? "") + "&amp;sp=";
+            string when = "&amp;cm=" + start.Month + "&amp;cy=" + start.Year;
+            return SqlHelper.Table(Scope + @", f AS (
+                    SELECT shop.ShopId, shop.ObjectId, shop.ObjectName AS Dealer, shop.City AS Province, shop.ShopName AS Shop,
+                        '<a href=""' || @p12 || shop.ShopId || @p13 || '"">Detail</a>' AS vDetail,
+                        COALESCE((SELECT SUM(Qty) FROM target t WHERE t.ShopId = shop.ShopId), 0) AS Target_Qty,
+                        COALESCE((SELECT SUM(Qty) FROM sale s WHERE s.ShopId = shop.ShopId AND LastYear = 0), 0) AS Result_Qty,
+                        COALESCE((SELECT SUM(Qty) FROM sale s WHERE s.ShopId = shop.ShopId AND LastYear = 1), 0) AS Last_Year_Qty,
+                        CAST(ROUND(COALESCE((SELECT SUM(Amt) FROM target t WHERE t.ShopId = shop.ShopId), 0)) AS INTEGER) AS Target_Amt,
+                        CAST(ROUND(COALESCE((SELECT SUM(Amt) FROM sale s WHERE s.ShopId = shop.ShopId AND LastYear = 0), 0)) AS INTEGER) AS Result_Amt,
+                        CAST(ROUND(COALESCE((SELECT SUM(Amt) FROM sale s WHERE s.ShopId = shop.ShopId AND LastYear = 1), 0)) AS INTEGER) AS Last_Year_Amt,
+                        (SELECT MAX(Day) FROM sale s WHERE s.ShopId = shop.ShopId AND LastYear = 0) AS Last_update, shop.IsDelete
+                    FROM shop)
+                SELECT ShopId, ObjectId, Dealer, Province, Shop, vDetail,
+                    Target_Qty, Result_Qty, Last_Year_Qty,
+                    CASE WHEN Target_Qty <> 0 THEN ROUND(100.0 * Result_Qty / Target_Qty, 1) END AS AT_Qty,
+                    CASE WHEN Last_Year_Qty <> 0 THEN ROUND(100.0 * Result_Qty / Last_Year_Qty, 1) END AS ALY_Qty,
+                    Target_Amt, Result_Amt, Last_Year_Amt,
+                    CASE WHEN Target_Amt <> 0 THEN ROUND(100.0 * Result_Amt / Target_Amt, 1) END AS AT_Amt,
+                    CASE WHEN Last_Year_Amt <> 0 THEN ROUND(100.0 * Result_Amt / Last_Year_Amt, 1) END AS ALY_Amt"
+                + (to != null ? ", Last_update" : "") + @"
+                FROM f
+                WHERE COALESCE(IsDelete, 0) = 0 OR Target_Qty <> 0 OR Result_Qty <> 0 OR Last_Year_Qty <> 0 OR Target_Amt <> 0
+                ORDER BY Dealer, Shop, ShopId", Append(args, link, when));
+        }
+
+        /// <summary>The customer's sell-out per day from from to to (null: this month's first and last days): SaleDate, Quantity, Amount.
+        /// Only days with sales; none for an unknown user.</summary>
+        public DataTable customer_getSelloutChart(string userName, DateTime? from, DateTime? to)
+        {
+            return SqlHelper.Table(Scope + @"SELECT Day AS SaleDate, SUM(Qty) AS Quantity, CAST(ROUND(SUM(Amt)) AS INTEGER) AS Amount
+                FROM sale WHERE LastYear = 0 GROUP BY Day ORDER BY Day",
+                Args(userName, null, null, null, from, to, null, null, null, null, null));
+        }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="CustomerGetSellChartHandler.ashx.cs" Class="WebApplication.Handler.CustomerGetSellChartHandler" %>

@@ -1,0 +1,3 @@
+// Namespaces the pages import without naming any of their types.
+namespace WebApplication.Models { internal static class NamespaceMarker { } }
+namespace WebApplication.Models.ListDBSource { internal static class NamespaceMarker { } }

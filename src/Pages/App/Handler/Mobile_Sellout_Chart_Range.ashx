@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Mobile_Sellout_Chart_Range.ashx.cs" Class="WebApplication.Pages.App.Handler.Mobile_Sellout_Chart_Range" %>

@@ -1,0 +1,65 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="CustomerSelloutRealtime.aspx.cs" Inherits="WebApplication.Pages.CustomerSelloutRealtime" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" /><title>Sell-out realtime</title></head>
+<body>
+<form id="form1" runat="server">
+    <asp:ObjectDataSource ID="odsregion" runat="server" TypeName="LogicTier.Controllers.LocationBL" SelectMethod="getRegion" />
+    <asp:ObjectDataSource ID="odsProduct" runat="server" TypeName="LogicTier.Controllers.ProductsBL" SelectMethod="getProduct" />
+    <asp:ObjectDataSource ID="odsTerm" runat="server" TypeName="LogicTier.Controllers.TermInfoBL" SelectMethod="getTerm" />
+    <asp:ObjectDataSource ID="odsArea" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getArea" />
+    <asp:ObjectDataSource ID="odsAccount" runat="server" TypeName="LogicTier.Controllers.ObjectDataBL" SelectMethod="getList">
+        <SelectParameters><asp:Parameter Name="AccountId" Type="Int32" /></SelectParameters>
+    </asp:ObjectDataSource>
+    <h1>Sell-out realtime</h1>
+    <dx:ASPxCallbackPanel ID="aspCallbackPanel" runat="server" ClientInstanceName="aspCallbackPanel" OnCallback="aspCallbackPanel_Callback">
+        Date <dx:ASPxDateEdit ID="txtDate" runat="server" OnInit="txtDate_Init" />
+        Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" />
+        Product <dx:ASPxRadioButtonList ID="rdProduct" runat="server" DataSourceID="odsProduct" TextField="Product" ValueField="Product" RepeatDirection="Horizontal" />
+        Term <dx:ASPxComboBox ID="cbTerm" runat="server" DataSourceID="odsTerm" TextField="MonthName" ValueField="IdSelected" />
+        Area <dx:ASPxComboBox ID="cbArea" runat="server" DataSourceID="odsArea" TextField="Area" ValueField="Area" />
+        Dealer <dx:ASPxComboBox ID="cbAccount" runat="server" DataSourceID="odsAccount" TextField="ObjectName" ValueField="ObjectId" ValueType="System.Int32" />
+        <dx:ASPxButton ID="FilterButton" runat="server" Text="Filter" AutoPostBack="false" OnClientClick="aspCallbackPanel.PerformCallback('filter');" />
+        <dx:ASPxButton ID="ASPxButton1" runat="server" Text="Excel" AutoPostBack="false" />
+        <dx:ASPxCallbackPanel ID="ImageExcelCallbackPanel" runat="server" ClientInstanceName="ImageExcelCallbackPanel">
+            <dx:PanelContent ID="PanelContent3" runat="server"><asp:HyperLink ID="hplexcel" runat="server" Visible="false" /></dx:PanelContent>
+        </dx:ASPxCallbackPanel>
+        <dx:ASPxPageControl ID="ASPxPageControl1" runat="server">
+            <dx:TabPage runat="server" Text="Daily">
+                <p>Day: <asp:Label ID="LbDay" runat="server" /></p>
+                <p>Last year amount: <asp:Label ID="LbLast_Year_Amt" runat="server" /></p>
+                <p>Last year quantity: <asp:Label ID="LbLast_Year_Qty" runat="server" /></p>
+                <p>Result amount: <asp:Label ID="LbResult_Amt" runat="server" /></p>
+                <p>Result quantity: <asp:Label ID="LbResult_Qty" runat="server" /></p>
+                <p>Target quantity: <asp:Label ID="LbTargetQty" runat="server" /></p>
+                <p>Target amount: <asp:Label ID="LbTargetAmt" runat="server" /></p>
+                <p>AT quantity %: <asp:Label ID="LbQtyAT" runat="server" /></p>
+                <p>AT amount %: <asp:Label ID="LbAmtAT" runat="server" /></p>
+            </dx:TabPage>
+            <dx:TabPage runat="server" Text="Range">
+                <p>Range: <asp:Label ID="RLbRange" runat="server" /></p>
+                <p>Target quantity: <asp:Label ID="RTarget_Qty" runat="server" /></p>
+                <p>Result quantity: <asp:Label ID="RResult_Qty" runat="server" /></p>
+                <p>Last year quantity: <asp:Label ID="RLast_Qty" runat="server" /></p>
+                <p>Target amount: <asp:Label ID="RTarget_Amt" runat="server" /></p>
+                <p>Result amount: <asp:Label ID="RResult_Amt" runat="server" /></p>
+                <p>Last year amount: <asp:Label ID="RLast_Amt" runat="server" /></p>
+                <p>AT quantity %: <asp:Label ID="RAT_Qty" runat="server" /></p>
+                <p>ALY quantity %: <asp:Label ID="RALY_Qty" runat="server" /></p>
+                <p>AT amount %: <asp:Label ID="RAT_Amt" runat="server" /></p>
+                <p>ALY amount %: <asp:Label ID="RALY_Amt" runat="server" /></p>
+            </dx:TabPage>
+        </dx:ASPxPageControl>
+        <dx:ASPxPageControl ID="pageControl" runat="server">
+            <dx:TabPage runat="server" Text="Quantity">
+                <dx:ASPxGridView ID="grDataQty" runat="server" KeyFieldName="ShopId" SettingsPager-Mode="ShowAllRecords" />
+            </dx:TabPage>
+            <dx:TabPage runat="server" Text="Amount">
+                <dx:ASPxGridView ID="grData" runat="server" KeyFieldName="ShopId" OnLoad="grData_OnLoad" SettingsPager-Mode="ShowAllRecords" />
+            </dx:TabPage>
+        </dx:ASPxPageControl>
+    </dx:ASPxCallbackPanel>
+    <dx:ASPxHiddenField ID="hdfKey" runat="server" />
+</form>
+</body>
+</html>
