@@ -198,6 +198,7 @@ CREATE TABLE TimeShift (
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
 
+-- Sell-out: the sales of the PCs (SaleDate is the day's text 'yyyy-MM-dd'; BlockStatus the level that may still edit it).
 CREATE TABLE SaleOut (
     SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
     ProductId INTEGER,
