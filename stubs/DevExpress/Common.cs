@@ -220,13 +220,8 @@ namespace DevExpress.Utils
 namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
+namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.XtraPivotGrid { internal static class NamespaceMarker { } }
-
-namespace DevExpress.Data
-{
-    /// <summary>What a grid's footer summary computes.</summary>
-    public enum SummaryItemType { Sum, Count }
-}
 
 namespace DevExpress.XtraGrid
 {

@@ -79,9 +79,16 @@ namespace DevExpress.Web
         object IStateManager.SaveViewState() { return ((IStateManager)state).SaveViewState(); }
         void IStateManager.LoadViewState(object saved) { if (saved != null) ((IStateManager)state).LoadViewState(saved); }
 
+        readonly GridViewHeaderStyle headerStyle = new GridViewHeaderStyle();
+        readonly GridViewCellStyle cellStyle = new GridViewCellStyle();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewHeaderStyle HeaderStyle { get { return headerStyle; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewCellStyle CellStyle { get { return cellStyle; } }
+
         public GridViewColumnFixedStyle FixedStyle { get; set; }
-        public GridViewCellStyle HeaderStyle { get; } = new GridViewCellStyle();
-        public GridViewCellStyle CellStyle { get; } = new GridViewCellStyle();
     }
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
@@ -165,14 +172,12 @@ namespace DevExpress.Web
 
         public GridViewDataColumnSettings Settings { get; } = new GridViewDataColumnSettings();
         public GridViewDataColumnHeaderFilterSettings SettingsHeaderFilter { get; } = new GridViewDataColumnHeaderFilterSettings();
-
-        /// <summary>False: the cell's text is written as HTML (a link the page built).</summary>
-        internal virtual bool EncodeHtml { get { return true; } }
     }
 
     public class TextEditProperties
     {
         public string DisplayFormatString { get; set; }
+        /// <summary>False: the cell's text is written as HTML.</summary>
         public bool EncodeHtml { get; set; } = true;
     }
 
@@ -185,9 +190,8 @@ namespace DevExpress.Web
 
         internal override string DisplayFormat { get { return properties.DisplayFormatString; } }
 
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public TextEditProperties PropertiesEdit { get { return properties; } }
-
-        internal override bool EncodeHtml { get { return properties.EncodeHtml; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -469,17 +473,21 @@ namespace DevExpress.Web
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
 
-    public enum GridViewColumnFixedStyle { None, Left }
+    /// <summary>A row's command cell before it is rendered: hiding Cell leaves the cell empty.</summary>
+    public class ASPxGridViewTableCommandCellEventArgs : EventArgs
+    {
+        public ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn commandColumn, int visibleIndex, TableCell cell)
+        {
+            CommandColumn = commandColumn; VisibleIndex = visibleIndex; Cell = cell;
+        }
+        public GridViewCommandColumn CommandColumn { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public TableCell Cell { get; private set; }
+    }
+
+    public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
 
     public enum GridHeaderFilterMode { List, CheckedList }
-
-    /// <summary>The alignment of a column's header or cells (kept, not rendered: no styling here).</summary>
-    public class GridViewCellStyle
-    {
-        public HorizontalAlign HorizontalAlign { get; set; }
-        public VerticalAlign VerticalAlign { get; set; }
-        public DefaultBoolean Wrap { get; set; } = DefaultBoolean.Default;
-    }
 
     public class GridViewDataColumnSettings
     {
@@ -491,24 +499,6 @@ namespace DevExpress.Web
     public class GridViewDataColumnHeaderFilterSettings
     {
         public GridHeaderFilterMode Mode { get; set; }
-    }
-
-    /// <summary>A total of the grid's footer: Sum or Count of FieldName over every row, shown in the column ShowInColumn
-    /// (else FieldName) with DisplayFormat ("N0", "Total: {0:N0}").</summary>
-    public class ASPxSummaryItem
-    {
-        public string FieldName { get; set; }
-        public string ShowInColumn { get; set; }
-        public DevExpress.Data.SummaryItemType SummaryType { get; set; }
-        public string DisplayFormat { get; set; }
-    }
-
-    public class ASPxSummaryItemCollection : Collection<ASPxSummaryItem> { }
-
-    public class ASPxGridViewSettings
-    {
-        /// <summary>Shows the footer row with the TotalSummary items.</summary>
-        public bool ShowFooter { get; set; }
     }
 
     /// <summary>A value of a column's header filter list.</summary>

@@ -760,7 +760,7 @@ namespace DevExpress.Web
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
                         if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
-                        writer.Write(string.Join(" ", links.ToArray()));
+                        if (CommandCellShown(command, r)) writer.Write(string.Join(" ", links.ToArray()));
                     }
                     else if (data != null)
                     {
@@ -771,7 +771,7 @@ namespace DevExpress.Web
                             IDictionary<string, string> lookup;
                             lookups.TryGetValue(c, out lookup);
                             string text = data.GetDisplayText(Dx.GetField(row, data.FieldName), lookup);
-                            writer.Write(data.EncodeHtml ? HttpUtility.HtmlEncode(text) : text);
+                            writer.Write(data is GridViewDataTextColumn && !((GridViewDataTextColumn)data).PropertiesEdit.EncodeHtml ? text : HttpUtility.HtmlEncode(text));
                         }
                     }
                     writer.Write("</td>");
@@ -786,7 +786,7 @@ namespace DevExpress.Web
                 }
             }
             if (EditMode == 1 && !editShown) RenderEditFormRow(writer, span);
-            if (settings.ShowFooter) RenderFooter(writer, list, visible, detailToggle);
+            if (Settings.ShowFooter) RenderFooter(writer, list, visible, detailToggle);
             writer.Write("</table>");
             bool checkboxes = false;
             foreach (GridViewColumn c in visible) checkboxes |= c is GridViewCommandColumn && ((GridViewCommandColumn)c).ShowSelectCheckbox;
@@ -885,12 +885,24 @@ namespace DevExpress.Web
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
         }
 
+        public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
+
+        /// <summary>Raises HtmlCommandCellPrepared for a row's command cell; false when the code hid the cell.</summary>
+        bool CommandCellShown(GridViewCommandColumn command, int visibleIndex)
+        {
+            if (HtmlCommandCellPrepared == null) return true;
+            TableCell cell = new TableCell();
+            HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
+            return cell.Visible;
+        }
+
         readonly ASPxGridViewSettings settings = new ASPxGridViewSettings();
         readonly ASPxSummaryItemCollection totalSummary = new ASPxSummaryItemCollection();
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ASPxGridViewSettings Settings { get { return settings; } }
 
+        /// <summary>The totals of the footer (Settings.ShowFooter), each under the column ShowInColumn (or FieldName) names.</summary>
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ASPxSummaryItemCollection TotalSummary { get { return totalSummary; } }
 
@@ -903,7 +915,6 @@ namespace DevExpress.Web
 
         static readonly object headerFilterFillItems = new object();
 
-        /// <summary>The footer row: in each column the totals of the TotalSummary items shown there, over every row.</summary>
         void RenderFooter(HtmlTextWriter writer, List<object> list, List<GridViewColumn> visible, bool detailToggle)
         {
             writer.Write("<tr class=\"dxgvFooter\">");
@@ -915,20 +926,11 @@ namespace DevExpress.Web
                 foreach (ASPxSummaryItem item in totalSummary)
                 {
                     string column = string.IsNullOrEmpty(item.ShowInColumn) ? item.FieldName : item.ShowInColumn;
-                    if (data != null && column == data.FieldName) texts.Add(Dx.Format(SummaryValue(item, list), item.DisplayFormat));
+                    if (data != null && (column == data.FieldName || column == data.Name)) texts.Add(item.Compute(list));
                 }
                 writer.Write("<td>" + HttpUtility.HtmlEncode(string.Join(" ", texts.ToArray())) + "</td>");
             }
             writer.Write("</tr>");
-        }
-
-        static object SummaryValue(ASPxSummaryItem item, List<object> list)
-        {
-            if (item.SummaryType == DevExpress.Data.SummaryItemType.Count) return list.Count;
-            decimal sum = 0, value;
-            foreach (object row in list)
-                if (decimal.TryParse(Dx.Key(Dx.GetField(row, item.FieldName)), NumberStyles.Any, CultureInfo.InvariantCulture, out value)) sum += value;
-            return sum;
         }
     }
 }
