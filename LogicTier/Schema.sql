@@ -303,6 +303,29 @@ CREATE TABLE TaskAnswer (
 );
 
 ALTER TABLE Products ADD COLUMN GroupName TEXT;
+-- Articles: news, events, forum posts and notices (ArticleType); DatePost "yyyy-MM-dd HH:mm:ss".
+CREATE TABLE Articles (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleName TEXT,
+    ArticleType TEXT,
+    ArticleContent TEXT,
+    DatePost TEXT,
+    Position TEXT,
+    Region TEXT,
+    StatusId INTEGER,
+    StatusName TEXT,
+    ImagePath TEXT,
+    FilePath TEXT
+);
+
+-- The slides of an article, in the order of their Index; ImageName their caption.
+CREATE TABLE ArticlesGallery (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ArticleId INTEGER REFERENCES Articles(Id),
+    ImagePath TEXT,
+    "Index" INTEGER NOT NULL DEFAULT 0,
+    ImageName TEXT
+);
 
 -- Sell-out: the sales of the PCs (SaleDate is the day's text 'yyyy-MM-dd'; BlockStatus the level that may still edit it).
 CREATE TABLE SaleOut (
@@ -323,3 +346,197 @@ CREATE TABLE SaleOut (
     HashCode TEXT,
     autoDate DATETIME
 );
+
+-- Sell-out rows of an uploaded workbook, by codes, until they are confirmed into SaleOut.
+CREATE TABLE SaleOutTemp (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Model TEXT,
+    ShopCode TEXT,
+    EmployeeCode TEXT,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    BlockStatus INTEGER,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    UserId INTEGER
+);
+
+CREATE TABLE Log (
+    LogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    IPAddress TEXT,
+    CreatedOn DATETIME,
+    LogTypeID INTEGER,
+    Message TEXT,
+    Exception TEXT,
+    PageURL TEXT,
+    ReferrerURL TEXT,
+    user_name TEXT
+);
+
+-- Colours of the sale form; ObjType is the product they belong to (empty: every product).
+CREATE TABLE Color (
+    ColorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ColorName TEXT NOT NULL,
+    ObjType TEXT
+);
+INSERT INTO Color (ColorName, ObjType) VALUES ('Đen', NULL), ('Trắng', NULL), ('Bạc', NULL);
+
+-- Brands of the price survey and of the competitor records (PriceByBrand's brand ids).
+CREATE TABLE Brand (
+    BrandId INTEGER PRIMARY KEY,
+    BrandName TEXT NOT NULL
+);
+INSERT INTO Brand (BrandId, BrandName) VALUES
+    (1, 'Hitachi'), (2, 'LG'), (3, 'Toshiba'), (4, 'Panasonic'), (5, 'Samsung'),
+    (6, 'Aqua'), (7, 'Electrolux'), (8, 'Sharp'), (9, 'Mitsubishi'), (10, 'Beko');
+
+-- The models of every brand in the price survey, and the survey's prices (bulk-copy target; AccountId = the dealer's ObjectId).
+CREATE TABLE ProductByBrand (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    BrandId INTEGER,
+    BrandName TEXT,
+    Product TEXT,
+    Cat TEXT,
+    Range TEXT,
+    Model TEXT NOT NULL,
+    Cap TEXT
+);
+
+CREATE TABLE PriceByBrand (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ReportDate TEXT NOT NULL,
+    BrandId INTEGER,
+    AccountId INTEGER,
+    Model TEXT,
+    Price NUMERIC,
+    ProductId INTEGER
+);
+
+-- Prices found at the shops for the models (Products), with the promotion's dates.
+CREATE TABLE PriceReport (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL REFERENCES Outlet(ShopId),
+    ProductId INTEGER NOT NULL REFERENCES Products(ProductId),
+    EmployeeId INTEGER,
+    Price NUMERIC,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    ReportDate DATETIME NOT NULL
+);
+
+-- Price-activity documents (files under /UploadFiles/PriceActivity/); Active 0 = removed.
+CREATE TABLE PriceActivity (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ActivityName TEXT,
+    ActivityDate DATETIME,
+    FilePath TEXT,
+    FileType TEXT,
+    BrandId INTEGER,
+    BrandName TEXT,
+    DealerId INTEGER,
+    DealerName TEXT,
+    Active INTEGER NOT NULL DEFAULT 1,
+    CreateDate DATETIME
+);
+
+-- Competitor prices and displays recorded by the PCs at their outlets.
+CREATE TABLE Compertitor (
+    CompertitorId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER REFERENCES Employee(EmployeeId),
+    ShopId INTEGER REFERENCES Outlet(ShopId),
+    ReportDate DATETIME,
+    Brand TEXT,
+    Product TEXT,
+    Model TEXT,
+    Type TEXT,
+    Quantity INTEGER,
+    BlockStatus INTEGER NOT NULL DEFAULT -1,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    reporttype TEXT
+);
+
+-- Surveys (Task) and their questions (TaskBank); their answer choices are in TaskAnswer.
+CREATE TABLE Task (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    AccountId INTEGER,
+    AccountName TEXT,
+    Region TEXT,
+    Position TEXT,
+    Category TEXT,
+    TaskName TEXT,
+    TaskType TEXT,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    Active INTEGER NOT NULL DEFAULT 1
+);
+
+CREATE TABLE TaskBank (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL REFERENCES Task(Id),
+    BankContent TEXT,
+    BankType TEXT,
+    ControllType TEXT,
+    Required INTEGER NOT NULL DEFAULT 0,
+    BankIndex INTEGER,
+    BankPath TEXT
+);
+
+-- The answers of each employee; TaskReport: the answer counts of the finished surveys (ResultTime = times chosen).
+CREATE TABLE TaskResult (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    BankId INTEGER NOT NULL,
+    AnsId INTEGER,
+    AnsMark NUMERIC,
+    AnsText TEXT,
+    ResultTime INTEGER,
+    ResultDate DATETIME
+);
+
+CREATE TABLE TaskReport (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL,
+    BankId INTEGER NOT NULL,
+    AnsId INTEGER,
+    ResultTime INTEGER NOT NULL DEFAULT 1
+);
+
+-- Outlet issues: each report of an issue is a row (ParentID: the first report), IssueId its state (IssueState),
+-- statusid the reviewer's status; IssuedImage: the photos of a report.
+CREATE TABLE IssueState (
+    IssueId INTEGER PRIMARY KEY,
+    StateName TEXT NOT NULL
+);
+INSERT INTO IssueState (IssueId, StateName) VALUES (1, 'Báo hư'), (2, 'Báo hư lần 2'), (3, 'Chờ sửa'), (4, 'Hoàn thành');
+
+CREATE TABLE Issued (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ParentID INTEGER,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    Product TEXT,
+    IssueName TEXT,
+    IssueId INTEGER NOT NULL REFERENCES IssueState(IssueId),
+    statusid INTEGER,
+    Note TEXT
+);
+
+CREATE TABLE IssuedImage (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    IssueId INTEGER NOT NULL,
+    ImagePath TEXT
+);
+
+INSERT INTO Menu (MenuId, ParentId, MenuName, Url, Position, SortOrder) VALUES
+    (140, NULL, 'Khảo sát', '~/Pages/Employee/Tasks.aspx', 'PC', 1),
+    (141, NULL, 'Sự cố', '~/Pages/Employee/Issuedlist.aspx', 'PC', 2),
+    (142, 141, 'Báo sự cố', '~/Pages/Employee/Issue.aspx', 'PC', 1);

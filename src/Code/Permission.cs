@@ -130,6 +130,9 @@ namespace WebApplication.Code
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
+        /// <summary>The order of the product categories (then the channels) in the pivots' custom sort.</summary>
+        public System.Collections.Generic.List<string> l = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
+
         /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
         public static string UniqueId(int length)
         {
@@ -188,6 +191,26 @@ namespace WebApplication.Code
             range.Style.Fill.BackgroundColor.SetColor(System.Drawing.ColorTranslator.FromHtml(hexColor));
             range.Style.Font.Bold = bold;
             range.Style.HorizontalAlignment = align;
+        }
+
+        public decimal ConvertToDe(object value)
+        {
+            return ToDec(value);
+        }
+
+        public static void EnsureDirExist(string path)
+        {
+            if (!Directory.Exists(path))
+                Directory.CreateDirectory(path);
+        }
+
+        /// <summary>The client's address (the first one a proxy forwarded, else the remote address).</summary>
+        public string GetIPAddress()
+        {
+            string forwarded = Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+            if (!string.IsNullOrEmpty(forwarded))
+                return forwarded.Split(',')[0].Trim();
+            return Request.ServerVariables["REMOTE_ADDR"];
         }
     }
 }

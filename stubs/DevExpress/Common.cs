@@ -115,7 +115,7 @@ namespace DevExpress.Web
         public static List<object> ToList(IEnumerable data)
         {
             List<object> list = new List<object>();
-            if (data != null) foreach (object o in data) list.Add(o);
+            if (data != null) foreach (object o in data) if (o != null) list.Add(o);
             return list;
         }
 
@@ -221,7 +221,7 @@ namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
-namespace DevExpress.XtraPivotGrid { internal static class NamespaceMarker { } }
+namespace DevExpress.Security { internal static class NamespaceMarker { } }
 
 namespace DevExpress.XtraGrid
 {

@@ -274,6 +274,7 @@ namespace DevExpress.Web
                     {
                         file.InputStream.CopyTo(ms);
                         ContentBytes = ms.ToArray();
+                        uploadedFileName = Path.GetFileName(file.FileName.Replace('\\', '/'));
                     }
                 }
             }
@@ -299,13 +300,37 @@ namespace DevExpress.Web
                 writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" />");
             writer.Write("</span>");
         }
+
+        string uploadedFileName = "";
+
+        /// <summary>The name of the image file posted now; "" when none came with this post.</summary>
+        public string GetUploadedFileName() { return uploadedFileName; }
     }
 
     [ParseChildren(false), PersistChildren(true)]
     public class ASPxPanel : Panel { }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class ASPxFormLayout : Panel { }
+    public class ASPxFormLayout : Panel
+    {
+        /// <summary>The layout item of that Name inside the layout; null when none.</summary>
+        public LayoutItem FindItemOrGroupByName(string name)
+        {
+            return Find(this, name);
+        }
+
+        static LayoutItem Find(Control parent, string name)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                LayoutItem item = c as LayoutItem;
+                if (item != null && item.Name == name) return item;
+                LayoutItem found = Find(c, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+    }
 
     /// <summary>A captioned row of a form layout: the caption, then the controls written inside it.</summary>
     [ParseChildren(false), PersistChildren(true)]
@@ -318,6 +343,21 @@ namespace DevExpress.Web
             if (!string.IsNullOrEmpty(Caption))
                 writer.Write("<label class=\"dxflCaption\">" + HttpUtility.HtmlEncode(Caption) + "</label> ");
             base.RenderContents(writer);
+        }
+
+        public string Name { get; set; }
+
+        /// <summary>False: the item is rendered hidden (display:none).</summary>
+        public bool ClientVisible
+        {
+            get { object o = ViewState["ClientVisible"]; return o == null || (bool)o; }
+            set { ViewState["ClientVisible"] = value; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!ClientVisible) writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+            base.AddAttributesToRender(writer);
         }
     }
 

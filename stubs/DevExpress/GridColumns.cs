@@ -169,9 +169,6 @@ namespace DevExpress.Web
         }
 
         internal virtual IDxEditor CreateDefaultEditor() { return new ASPxTextBox(); }
-
-        public GridViewDataColumnSettings Settings { get; } = new GridViewDataColumnSettings();
-        public GridViewDataColumnHeaderFilterSettings SettingsHeaderFilter { get; } = new GridViewDataColumnHeaderFilterSettings();
     }
 
     public class TextEditProperties
@@ -192,6 +189,12 @@ namespace DevExpress.Web
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public TextEditProperties PropertiesEdit { get { return properties; } }
+
+        readonly GridViewDataColumnSettings settings = new GridViewDataColumnSettings();
+        readonly GridColumnHeaderFilterSettings settingsHeaderFilter = new GridColumnHeaderFilterSettings();
+
+        public GridViewDataColumnSettings Settings { get { return settings; } }
+        public GridColumnHeaderFilterSettings SettingsHeaderFilter { get { return settingsHeaderFilter; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -310,6 +313,12 @@ namespace DevExpress.Web
         public bool ShowSelectCheckbox { get { return Flag("ShowSelectCheckbox"); } set { ViewState["ShowSelectCheckbox"] = value; } }
 
         bool Flag(string key) { object o = ViewState[key]; return o != null && (bool)o; }
+
+        readonly GridViewCommandColumnCustomButtonCollection customButtons = new GridViewCommandColumnCustomButtonCollection();
+
+        /// <summary>Buttons of the page's own commands: a click raises the grid's CustomButtonCallback with the button's ID.</summary>
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewCommandColumnCustomButtonCollection CustomButtons { get { return customButtons; } }
     }
 
     /// <summary>The grid's templates: EditForm (two-way) replaces the default edit form, DetailRow is shown under an expanded row.</summary>
@@ -473,6 +482,22 @@ namespace DevExpress.Web
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
 
+    /// <summary>Column settings kept for the pages that set them; the plain grid has no header filter nor search panel.</summary>
+    public class GridViewDataColumnSettings
+    {
+        public DefaultBoolean AllowHeaderFilter { get; set; }
+        public DefaultBoolean AllowFilterBySearchPanel { get; set; }
+        public DefaultBoolean AllowSort { get; set; }
+        public DevExpress.XtraGrid.ColumnSortMode SortMode { get; set; }
+    }
+
+    public enum GridHeaderFilterMode { List, CheckedList }
+
+    public class GridColumnHeaderFilterSettings
+    {
+        public GridHeaderFilterMode Mode { get; set; }
+    }
+
     /// <summary>A row's command cell before it is rendered: hiding Cell leaves the cell empty.</summary>
     public class ASPxGridViewTableCommandCellEventArgs : EventArgs
     {
@@ -487,20 +512,6 @@ namespace DevExpress.Web
 
     public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
 
-    public enum GridHeaderFilterMode { List, CheckedList }
-
-    public class GridViewDataColumnSettings
-    {
-        public DefaultBoolean AllowHeaderFilter { get; set; } = DefaultBoolean.Default;
-        public DefaultBoolean AllowSort { get; set; } = DefaultBoolean.Default;
-        public DevExpress.XtraGrid.ColumnSortMode SortMode { get; set; }
-    }
-
-    public class GridViewDataColumnHeaderFilterSettings
-    {
-        public GridHeaderFilterMode Mode { get; set; }
-    }
-
     /// <summary>A value of a column's header filter list.</summary>
     public class FilterValue
     {
@@ -510,8 +521,8 @@ namespace DevExpress.Web
 
     public class ASPxGridViewHeaderFilterEventArgs : EventArgs
     {
-        public ASPxGridViewHeaderFilterEventArgs(GridViewDataColumn column) { Column = column; Values = new List<FilterValue>(); }
-        public GridViewDataColumn Column { get; private set; }
+        public ASPxGridViewHeaderFilterEventArgs(GridViewDataTextColumn column) { Column = column; Values = new List<FilterValue>(); }
+        public GridViewDataTextColumn Column { get; private set; }
         public List<FilterValue> Values { get; private set; }
         public void AddShowAll() { Values.Insert(0, new FilterValue { DisplayText = "(All)", Value = "" }); }
     }

@@ -188,6 +188,7 @@ namespace DevExpress.Web
                 IEnumerable data = Dx.Select(this, DataSourceID, DataSource);
                 rows = Dx.ToList(data);
                 itemType = ElementType(data, rows);
+                KeepRows();
                 if (preRendering) selectedInPreRender = true;
             }
             finally
@@ -207,7 +208,7 @@ namespace DevExpress.Web
 
         List<object> EnsureRows()
         {
-            if (rows == null && !selecting) DataBind();
+            if (rows == null && !selecting && !RestoreRows()) DataBind();
             return rows ?? new List<object>();
         }
 
@@ -558,6 +559,8 @@ namespace DevExpress.Web
             }
             itemHolder = new PlaceHolder { ID = "di", EnableViewState = false };
             Controls.Add(itemHolder);
+            builtFor = null;
+            if ((rows == null && RestoreRows()) || restored) FillItems();
             bindEditForm = bindDetailRow = false;
             ChildControlsCreated = true;
         }
@@ -609,6 +612,7 @@ namespace DevExpress.Web
                     case "SELECTALL": Selection.SelectAll(); break;
                     case "UNSELECTALL": Selection.UnselectAll(); break;
                     case "CUSTOMCALLBACK": RaiseCustomCallback(parameter); break;
+                    case "CUSTOMBUTTON": RaiseCustomButton(parameter); break;
                     default: RaiseCustomCallback(argument); break;
                 }
             }
@@ -643,7 +647,7 @@ namespace DevExpress.Web
         {
             preRendering = true;
             base.OnPreRender(e);
-            if (!selectedInPreRender) { rows = null; EnsureRows(); }
+            if (!selectedInPreRender && !restored) { rows = null; EnsureRows(); }
             int pages = PageCount;
             if (PageIndex >= pages) PageIndex = pages - 1;
             BuildItemTemplates();
@@ -653,6 +657,13 @@ namespace DevExpress.Web
         void BuildItemTemplates()
         {
             EnsureChildControls();
+            if (builtFor == null || builtFor != rows) FillItems();
+        }
+
+        /// <summary>The DataItemTemplate controls of the rows shown (built once for a row list, so they keep the values posted to them).</summary>
+        void FillItems()
+        {
+            builtFor = rows;
             itemHolder.Controls.Clear();
             itemContainers.Clear();
             int start, end;
@@ -740,15 +751,16 @@ namespace DevExpress.Web
             for (int r = start; r < end; r++)
             {
                 object row = list[r];
-                writer.Write("<tr class=\"dxgvDataRow\" data-visible-index=\"" + r + "\" data-key=\"" + HttpUtility.HtmlAttributeEncode(KeyText(KeyOf(row))) + "\">");
+                writer.Write("<tr class=\"dxgvDataRow\"" + PrepareRow(row) + " data-visible-index=\"" + r + "\" data-key=\"" + HttpUtility.HtmlAttributeEncode(KeyText(KeyOf(row))) + "\">");
                 if (detailToggle) writer.Write("<td>" + Link("DETAILROW|" + r, DetailIndex == r ? "-" : "+") + "</td>");
                 for (int i = 0; i < visible.Count; i++)
                 {
                     GridViewColumn c = visible[i];
-                    writer.Write("<td>");
+                    string cell = PrepareCell(c, r, row);
+                    writer.Write("<td" + cell + ">");
                     GridViewCommandColumn command = c as GridViewCommandColumn;
                     GridViewDataColumn data = c as GridViewDataColumn;
-                    if (command != null)
+                    if (command != null && cell != null)
                     {
                         List<string> links = new List<string>();
                         if (command.ShowSelectCheckbox)
@@ -760,7 +772,8 @@ namespace DevExpress.Web
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
                         if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
-                        if (CommandCellShown(command, r)) writer.Write(string.Join(" ", links.ToArray()));
+                        foreach (GridViewCommandColumnCustomButton b in command.CustomButtons) links.Add(Link("CUSTOMBUTTON|" + b.ID + "|" + r, b.Text ?? b.ID));
+                        writer.Write(string.Join(" ", links.ToArray()));
                     }
                     else if (data != null)
                     {
@@ -885,15 +898,61 @@ namespace DevExpress.Web
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
         }
 
+        public event ASPxGridViewCustomButtonCallbackEventHandler CustomButtonCallback;
         public event ASPxGridViewTableCommandCellEventHandler HtmlCommandCellPrepared;
+        public event ASPxGridViewTableRowEventHandler HtmlRowPrepared;
+        public event ASPxGridViewTableDataCellEventHandler HtmlDataCellPrepared;
+        /// <summary>Declared for the markup's wiring: the stand-in has no custom summaries, so it is never raised.</summary>
+        public event DevExpress.Data.CustomSummaryEventHandler CustomSummaryCalculate;
 
-        /// <summary>Raises HtmlCommandCellPrepared for a row's command cell; false when the code hid the cell.</summary>
-        bool CommandCellShown(GridViewCommandColumn command, int visibleIndex)
+        /// <summary>The visible index of the focused row: the row whose custom button was clicked last; -1 when none.</summary>
+        public int FocusedRowIndex
         {
-            if (HtmlCommandCellPrepared == null) return true;
+            get { object o = ViewState["FocusedRowIndex"]; return o == null ? -1 : (int)o; }
+            set { ViewState["FocusedRowIndex"] = value; }
+        }
+
+        /// <summary>"buttonId|visibleIndex": focuses the row and raises CustomButtonCallback.</summary>
+        void RaiseCustomButton(string parameter)
+        {
+            int bar = parameter.LastIndexOf('|');
+            int index = int.Parse(parameter.Substring(bar + 1), CultureInfo.InvariantCulture);
+            FocusedRowIndex = index;
+            if (CustomButtonCallback != null) CustomButtonCallback(this, new ASPxGridViewCustomButtonCallbackEventArgs(parameter.Substring(0, bar)));
+            rows = null;
+        }
+
+        static string Style(System.Drawing.Color fore, System.Drawing.Color back)
+        {
+            string style = (fore.IsEmpty ? "" : "color:" + System.Drawing.ColorTranslator.ToHtml(fore) + ";")
+                + (back.IsEmpty ? "" : "background-color:" + System.Drawing.ColorTranslator.ToHtml(back) + ";");
+            return style.Length == 0 ? "" : " style=\"" + style + "\"";
+        }
+
+        /// <summary>Raises HtmlRowPrepared for a data row; the style of the row it set.</summary>
+        string PrepareRow(object row)
+        {
+            if (HtmlRowPrepared == null) return "";
+            ASPxGridViewTableRowEventArgs args = new ASPxGridViewTableRowEventArgs(GridViewRowType.Data, row);
+            HtmlRowPrepared(this, args);
+            return Style(args.Row.ForeColor, args.Row.BackColor);
+        }
+
+        /// <summary>Raises HtmlCommandCellPrepared or HtmlDataCellPrepared for a cell; the style of the cell it set, or null when
+        /// a command cell was hidden (its commands are not rendered).</summary>
+        string PrepareCell(GridViewColumn column, int visibleIndex, object row)
+        {
             TableCell cell = new TableCell();
-            HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
-            return cell.Visible;
+            GridViewCommandColumn command = column as GridViewCommandColumn;
+            GridViewDataColumn data = column as GridViewDataColumn;
+            if (command != null && HtmlCommandCellPrepared != null)
+            {
+                HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
+                if (!cell.Visible) return null;
+            }
+            if (data != null && HtmlDataCellPrepared != null)
+                HtmlDataCellPrepared(this, new ASPxGridViewTableDataCellEventArgs(data, cell, row));
+            return Style(cell.ForeColor, cell.BackColor);
         }
 
         readonly ASPxGridViewSettings settings = new ASPxGridViewSettings();
@@ -931,6 +990,73 @@ namespace DevExpress.Web
                 writer.Write("<td>" + HttpUtility.HtmlEncode(string.Join(" ", texts.ToArray())) + "</td>");
             }
             writer.Write("</tr>");
+        }
+
+        List<object> builtFor;
+        bool restored;
+
+        /// <summary>The control of a DataItemTemplate cell (column, row at that visible index) by its ID; null when none.</summary>
+        public Control FindRowCellTemplateControl(int visibleIndex, GridViewDataColumn column, string id)
+        {
+            if (column == null) return null;
+            EnsureChildControls();
+            EnsureRows();
+            if (builtFor == null || builtFor != rows) FillItems();
+            GridViewDataItemTemplateContainer container;
+            return itemContainers.TryGetValue(columns.IndexOf(column) + "_" + visibleIndex, out container) ? container.FindControl(id) : null;
+        }
+
+        /// <summary>A grid bound in code (DataSource) keeps the simple values of its rows in ViewState, so that it shows them
+        /// again after a postback that does not bind it.</summary>
+        void KeepRows()
+        {
+            restored = false;
+            if (IsBoundUsingDataSourceID) return;
+            if (DataSource == null) { ViewState.Remove("Rows"); return; }
+            List<string> names = new List<string>();
+            List<PropertyDescriptor> props = new List<PropertyDescriptor>();
+            DataRowView first = rows.Count > 0 ? rows[0] as DataRowView : null;
+            if (first != null) foreach (DataColumn c in first.Row.Table.Columns) names.Add(c.ColumnName);
+            else if (rows.Count > 0 && rows[0] != null)
+                foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(rows[0]))
+                {
+                    Type t = Nullable.GetUnderlyingType(pd.PropertyType) ?? pd.PropertyType;
+                    if (t.IsPrimitive || t == typeof(string) || t == typeof(DateTime) || t == typeof(decimal)) { names.Add(pd.Name); props.Add(pd); }
+                }
+            object[] data = new object[rows.Count];
+            for (int r = 0; r < rows.Count; r++)
+            {
+                object[] values = new object[names.Count];
+                for (int i = 0; i < names.Count; i++) values[i] = first != null ? Dx.GetField(rows[r], names[i]) : (rows[r] == null ? null : props[i].GetValue(rows[r]));
+                data[r] = values;
+            }
+            ViewState["Rows"] = new object[] { names.ToArray(), data };
+        }
+
+        bool RestoreRows()
+        {
+            object[] saved = ViewState["Rows"] as object[];
+            if (IsBoundUsingDataSourceID || DataSource != null || saved == null) return false;
+            string[] names = (string[])saved[0];
+            object[] data = (object[])saved[1];
+            DataTable table = new DataTable();
+            for (int i = 0; i < names.Length; i++)
+            {
+                Type type = typeof(object);
+                foreach (object[] values in data) if (values[i] != null) { type = values[i].GetType(); break; }
+                table.Columns.Add(names[i], type);
+            }
+            foreach (object[] values in data)
+            {
+                object[] row = new object[values.Length];
+                for (int i = 0; i < values.Length; i++) row[i] = values[i] ?? DBNull.Value;
+                table.Rows.Add(row);
+            }
+            rows = new List<object>();
+            foreach (DataRowView view in table.DefaultView) rows.Add(view);
+            itemType = typeof(DataRowView);
+            restored = true;
+            return true;
         }
     }
 }
