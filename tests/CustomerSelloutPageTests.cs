@@ -17,13 +17,6 @@ namespace Tests
         static readonly DateTime LastMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
         static readonly string Month = LastMonth.ToString("yyyy-MM");
 
-        static Dictionary<string, string> D(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
         /// <summary>A customer (password secret1) whose account has Shop 1 (Dealer 1, Hà Nội, region North, area N) and Shop 2
         /// (Dealer 2, Cần Thơ, South, S) with sales last month: shop 1 REF Big 2 x 1000 on day 3 and Small 1 x 500 on day 5,
         /// shop 2 REF Big 3 x 1000 on day 5 and WM Front 4 x 200 on day 7; a year before: shop 1 Big 1 x 1000 on day 3, shop 2
@@ -95,18 +88,18 @@ namespace Tests
             return site;
         }
 
-        /// <summary>The texts of the cells of each row of a grid (header row first, footer row last when shown).</summary>
-        static List<string[]> Rows(Site site, string grid)
+        /// <summary>The texts of the cells of a grid's header (dxgvHeader) or footer (dxgvFooter) row.</summary>
+        static List<string> Line(Site site, string grid, string rowClass)
         {
-            string table = Regex.Match(site.Html, "id=\"" + grid + "\">\\s*<table.*?</table>", RegexOptions.Singleline).Value;
-            return Regex.Matches(table, "<tr.*?</tr>", RegexOptions.Singleline).Cast<Match>()
-                .Select(r => Regex.Matches(r.Value, "<t[dh][^>]*>(.*?)</t[dh]>", RegexOptions.Singleline).Cast<Match>()
-                    .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]+>", ""))).ToArray()).ToList();
+            string table = Regex.Match(site.Html, "<div id=\"" + grid + "\".*?</table>", RegexOptions.Singleline).Value;
+            string row = Regex.Match(table, "<tr class=\"" + rowClass + "\">(.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
+            return Regex.Matches(row, "<t[dh]>(.*?)</t[dh]>").Cast<Match>().Select(c => WebUtility.HtmlDecode(c.Groups[1].Value)).ToList();
         }
 
+        /// <summary>The cells of the grid's data row whose first cell starts with first.</summary>
         static string[] Row(Site site, string grid, string first)
         {
-            return Rows(site, grid).Single(r => r.Length > 0 && r[0].StartsWith(first));
+            return site.GridRows(grid).Single(r => r.Cells[0].StartsWith(first)).Cells;
         }
 
         static string Label(Site site, string id)
@@ -123,12 +116,12 @@ namespace Tests
             using (var site = SignIn(c, "/Pages/CustomerSellout.aspx"))
             {
                 Assert.Matches("<option value=\"" + Month + "\" selected=\"selected\"", site.Html);
-                Assert.Equal(new[] { "Dealer", "Province", "Shop", "Detail", "Target", "Result", "Last year", "AT", "ALY" }, Rows(site, "grDataQty")[0]);
+                Assert.Equal(new[] { "Dealer", "Province", "Shop", "Detail", "Target", "Result", "Last year", "AT", "ALY" }, Line(site, "grDataQty", "dxgvHeader"));
                 Assert.Equal(new[] { "Dealer 1", "Hà Nội", "Detail", "6", "3", "1", "50", "300" }, Row(site, "grDataQty", "Dealer 1").Where((v, i) => i != 2));
                 Assert.Equal(new[] { "3", "3", "2", "100", "150" }, Row(site, "grDataQty", "Dealer 2").Skip(4));
-                Assert.Equal(new[] { "", "", "Total: 2", "", "9", "6", "3", "", "" }, Rows(site, "grDataQty").Last());
+                Assert.Equal(new[] { "", "", "Total: 2", "", "9", "6", "3", "", "" }, Line(site, "grDataQty", "dxgvFooter"));
                 Assert.Equal(new[] { "5,000", "2,500", "1,000", "50", "250" }, Row(site, "grData", "Dealer 1").Skip(4));
-                Assert.Equal(new[] { "8,000", "5,500", "2,000" }, Rows(site, "grData").Last().Skip(4).Take(3));
+                Assert.Equal(new[] { "8,000", "5,500", "2,000" }, Line(site, "grData", "dxgvFooter").Skip(4).Take(3));
 
                 Assert.Equal(DateTime.DaysInMonth(LastMonth.Year, LastMonth.Month), Series(site, "LbDay").Length);
                 Assert.Equal(new[] { "0", "0", "2", "2", "6", "6" }, Series(site, "LbResult_Qty").Take(6));
@@ -147,14 +140,14 @@ namespace Tests
             var c = OnSite();
             using (var site = SignIn(c, "/Pages/CustomerSellout.aspx"))
             {
-                site.Post(D("cbMonth", LastMonth.AddYears(-1).ToString("yyyy-MM")), "aspCallbackPanel", "filter");
+                site.Post(Site.D("cbMonth", LastMonth.AddYears(-1).ToString("yyyy-MM")), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "0", "1", "0" }, Row(site, "grDataQty", "Dealer 1").Skip(4).Take(3));
                 Assert.Equal(new[] { "0", "2", "0" }, Row(site, "grDataQty", "Dealer 2").Skip(4).Take(3));
-                site.Post(D("cbMonth", Month, "rdProduct", "WM"), "aspCallbackPanel", "filter");
+                site.Post(Site.D("cbMonth", Month, "rdProduct", "WM"), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "0", "800", "0" }, Row(site, "grData", "Dealer 2").Skip(4).Take(3));
                 Assert.Equal("4", Series(site, "LbResult_Qty").Last());
                 Assert.Null(site.Message("cpAlert"));
-                site.Post(D("cbMonth", ""), "aspCallbackPanel", "filter");
+                site.Post(Site.D("cbMonth", ""), "aspCallbackPanel", "filter");
                 Assert.Equal("Please select Month!.", site.Message("cpAlert"));
             }
         }
@@ -169,7 +162,7 @@ namespace Tests
                 Assert.Equal("CustomerSelloutByShop.aspx?p=REF&sp=" + c.Shop1 + "&cm=" + LastMonth.Month + "&cy=" + LastMonth.Year, link);
                 site.Get("/Pages/" + link);
                 Assert.Equal("Dealer 1|Hà Nội|Shop 1", Label(site, "lbqdealer") + "|" + Label(site, "lbqprovince") + "|" + Label(site, "lbqshopname").Substring(0, 6));
-                var head = Rows(site, "grData")[0].ToList();
+                var head = Line(site, "grData", "dxgvHeader");
                 int big = head.IndexOf("Big"), small = head.IndexOf("Small");
                 Assert.Equal(new[] { "4,000", "1,000" }, new[] { Row(site, "grData", "Target")[big], Row(site, "grData", "Target")[small] });
                 Assert.Equal("50.0%", Row(site, "grData", "AT%")[big]);
@@ -180,7 +173,7 @@ namespace Tests
                 Assert.Equal("6", Series(site, "LbTargetQty")[0]);
 
                 site.Get("/Pages/CustomerSelloutByShop.aspx?p=WM&sp=" + c.Shop2 + "&cm=" + LastMonth.Month + "&cy=" + LastMonth.Year);
-                Assert.Equal("-", Row(site, "grDataQty", "AT%")[Rows(site, "grDataQty")[0].ToList().IndexOf("Front")]);
+                Assert.Equal("-", Row(site, "grDataQty", "AT%")[Line(site, "grDataQty", "dxgvHeader").IndexOf("Front")]);
                 site.Get("/Pages/CustomerSelloutByShop.aspx?sp=" + c.Shop1);
                 Assert.Contains("No data to display", site.Html);
                 Assert.Equal("", Label(site, "lbqshopname"));
@@ -194,15 +187,15 @@ namespace Tests
             using (var site = SignIn(c, "/Pages/CustomerSelloutRealtime.aspx"))
             {
                 Assert.Contains("value=\"" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "\" name=\"txtDate\"", site.Html);
-                Assert.Equal("Last update", Rows(site, "grData")[0].Last());
+                Assert.Equal("Last update", Line(site, "grData", "dxgvHeader").Last());
                 string day6 = LastMonth.AddDays(5).ToString("yyyy-MM-dd");
-                site.Post(D("txtDate", day6), "aspCallbackPanel", "filter");
+                site.Post(Site.D("txtDate", day6), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "0", "0", "2", "2", "6", "6" }, Series(site, "LbResult_Qty"));
                 Assert.Equal(new[] { "6", "3", "1", "50", "300", LastMonth.AddDays(4).ToString("yyyy-MM-dd") }, Row(site, "grDataQty", "Dealer 1").Skip(4));
-                Assert.Equal(2, Rows(site, "grDataQty").Count(r => r[0].StartsWith("Dealer ")));
-                site.Post(D("txtDate", day6, "cbArea", "S"), "aspCallbackPanel", "filter");
-                Assert.Equal(new[] { "Dealer 2" }, Rows(site, "grDataQty").Where(r => r[0].StartsWith("Dealer ")).Select(r => r[0]));
-                site.Post(D("txtDate", ""), "aspCallbackPanel", "filter");
+                Assert.Equal(2, site.GridRows("grDataQty").Count);
+                site.Post(Site.D("txtDate", day6, "cbArea", "S"), "aspCallbackPanel", "filter");
+                Assert.Equal(new[] { "Dealer 2" }, site.GridRows("grDataQty").Select(r => r.Cells[0]));
+                site.Post(Site.D("txtDate", ""), "aspCallbackPanel", "filter");
                 Assert.Equal("Please select Date!.", site.Message("cpAlert"));
             }
         }
