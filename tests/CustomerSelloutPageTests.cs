@@ -28,7 +28,7 @@ namespace Tests
 
             public Customer()
             {
-                string id = Guid.NewGuid().ToString("N").Substring(0, 8);
+                string id = Site.Uid();
                 long account = SqlHelper.Insert("INSERT INTO Account (AccountName) VALUES (@p0)", "Brand " + id);
                 UserName = "cus" + id;
                 EmployeeId = (int)SqlHelper.Insert("INSERT INTO Employee (EmployeeCode, EmployeeName, Position, UserName, AccountId) VALUES (@p0, 'Customer', 'CUSTOMER', @p0, @p1)", UserName, account);
