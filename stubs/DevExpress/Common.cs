@@ -222,3 +222,9 @@ namespace DevExpress.Web.Localization { internal static class NamespaceMarker { 
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.Security { internal static class NamespaceMarker { } }
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>How a column sorts (by value or by display text).</summary>
+    public enum ColumnSortMode { Default, Value }
+}
