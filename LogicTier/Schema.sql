@@ -197,3 +197,54 @@ CREATE TABLE TimeShift (
 );
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
+
+-- Training lessons (courses) of an account and their slides; "sort" is the order the sort popups set.
+INSERT INTO Account (AccountId, AccountName) VALUES (3, 'Draviria');
+
+CREATE TABLE Lessons (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseType TEXT,
+    AccountId INTEGER REFERENCES Account(AccountId),
+    AccountName TEXT,
+    CourseName TEXT NOT NULL,
+    ProductId INTEGER,
+    ProductName TEXT,
+    sort INTEGER NOT NULL DEFAULT 0
+);
+
+-- SlideContent is the address of the slide's image, video or (IsDocument) document.
+CREATE TABLE Lesson_bank (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    LessonId INTEGER NOT NULL,
+    SlideContent TEXT,
+    IsVideo INTEGER NOT NULL DEFAULT 0,
+    IsDocument INTEGER NOT NULL DEFAULT 0,
+    SlideIndex INTEGER NOT NULL DEFAULT 0,
+    status INTEGER,
+    sort INTEGER NOT NULL DEFAULT 0
+);
+
+-- The question bank of a course (CourseId = Lessons.Id); ansTrue names the right answer.
+CREATE TABLE TrainingQuestions (
+    QuestionId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseId INTEGER NOT NULL,
+    QuestionName TEXT NOT NULL,
+    KindOfType TEXT,
+    ansA TEXT,
+    ansB TEXT,
+    ansC TEXT,
+    ansD TEXT,
+    ansE TEXT,
+    ansF TEXT,
+    ansTrue TEXT,
+    numHeight INTEGER NOT NULL DEFAULT 0
+);
+
+-- Monthly quantities per dealer (ObjectId) and region (ActiveDate is the month's first day).
+CREATE TABLE OutletSumTemp (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    Region TEXT,
+    ObjectId INTEGER NOT NULL,
+    ActiveDate DATETIME NOT NULL,
+    qty INTEGER NOT NULL
+);

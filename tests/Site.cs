@@ -87,13 +87,19 @@ namespace Tests
         /// <summary>Posts the page back as multipart, with a file under the upload control's name.</summary>
         public HttpResponseMessage PostFile(string uploadName, string fileName, byte[] content, Dictionary<string, string> values = null, string eventTarget = "")
         {
+            return PostFiles(uploadName, new Dictionary<string, byte[]> { { fileName, content } }, values, eventTarget);
+        }
+
+        /// <summary>Posts the page back as multipart, with several files (name, content) under the upload control's name.</summary>
+        public HttpResponseMessage PostFiles(string uploadName, Dictionary<string, byte[]> files, Dictionary<string, string> values = null, string eventTarget = "")
+        {
             var fields = Fields();
             fields["__EVENTTARGET"] = eventTarget;
             fields["__EVENTARGUMENT"] = "";
             if (values != null) foreach (var kv in values) fields[kv.Key] = kv.Value;
             var form = new MultipartFormDataContent();
             foreach (var kv in fields) form.Add(new StringContent(kv.Value), kv.Key);
-            form.Add(new ByteArrayContent(content), uploadName, fileName);
+            foreach (var file in files) form.Add(new ByteArrayContent(file.Value), uploadName, file.Key);
             Read(client.PostAsync(Base + Url, form).Result);
             return Response;
         }
@@ -118,5 +124,21 @@ namespace Tests
         }
 
         public void Dispose() { client.Dispose(); }
+
+        /// <summary>Form values from name, value, name, value, ...</summary>
+        public static Dictionary<string, string> Values(params string[] nameValue)
+        {
+            var values = new Dictionary<string, string>();
+            for (int i = 0; i < nameValue.Length; i += 2) values[nameValue[i]] = nameValue[i + 1];
+            return values;
+        }
+
+        /// <summary>The data rows (their HTML) of the grids on the page.</summary>
+        public List<string> GridRows()
+        {
+            var rows = new List<string>();
+            foreach (Match m in Regex.Matches(Html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline)) rows.Add(m.Value);
+            return rows;
+        }
     }
 }

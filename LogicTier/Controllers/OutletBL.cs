@@ -172,5 +172,21 @@ namespace LogicTier.Controllers
                 WHERE o.Deleted = 0 AND (@p0 IS NULL OR o.AccountId = @p0)
                 ORDER BY o.Region, o.City, o.ShopCode", accountId);
         }
+
+        /// <summary>Removes the dealer quantities (OutletSumTemp) of a month.</summary>
+        public static int DeleteOuletSumTemp(int month, int year)
+        {
+            return SqlHelper.Execute("DELETE FROM OutletSumTemp WHERE substr(ActiveDate, 1, 7) = @p0", CodeHelper.MonthKey(year, month));
+        }
+
+        /// <summary>Adds the dealer quantities of the import; the number added.</summary>
+        public static int ImportTemp(List<OutletSumTemp> items)
+        {
+            int count = 0;
+            foreach (OutletSumTemp t in items)
+                count += SqlHelper.Execute("INSERT INTO OutletSumTemp (Region, ObjectId, ActiveDate, qty) VALUES (@p0, @p1, @p2, @p3)",
+                    t.Region, t.ObjectId, t.ActiveDate, t.qty);
+            return count;
+        }
     }
 }

@@ -129,5 +129,13 @@ namespace WebApplication.Code
             decimal result;
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
+
+        /// <summary>Fills the range with a named colour ("red", "yellow", "green", "aqua", ...).</summary>
+        public void FillBackgroundColor(ExcelWorksheet ws, int fromRow, int fromCol, int toRow, int toCol, string colorName)
+        {
+            var fill = ws.Cells[fromRow, fromCol, toRow, toCol].Style.Fill;
+            fill.PatternType = ExcelFillStyle.Solid;
+            fill.BackgroundColor.SetColor(System.Drawing.Color.FromName(colorName));
+        }
     }
 }

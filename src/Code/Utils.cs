@@ -13,5 +13,36 @@ namespace WebApplication.Code
                 return result;
             return null;
         }
+
+        public static System.Drawing.Image byteArrayToImage(byte[] data)
+        {
+            using (System.IO.MemoryStream ms = new System.IO.MemoryStream(data))
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(ms))
+                return new System.Drawing.Bitmap(image);
+        }
+
+        /// <summary>The image as a JPEG scaled to width, its height in proportion.</summary>
+        public static byte[] CreateThumbnail(byte[] data, string fileName, int width)
+        {
+            using (System.Drawing.Image image = byteArrayToImage(data))
+            {
+                int height = Math.Max(1, (int)Math.Round((double)image.Height * width / image.Width));
+                using (System.Drawing.Bitmap thumb = new System.Drawing.Bitmap(width, height))
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+                {
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(thumb))
+                        g.DrawImage(image, 0, 0, width, height);
+                    thumb.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    return ms.ToArray();
+                }
+            }
+        }
+
+        /// <summary>Writes the bytes to folderPath/fileName, creating the folder.</summary>
+        public static void WriteImage(byte[] data, string folderPath, string fileName)
+        {
+            System.IO.Directory.CreateDirectory(folderPath);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folderPath, fileName), data);
+        }
     }
 }

@@ -104,9 +104,10 @@ namespace DevExpress.Web
         public IEnumerator GetEnumerator() { return pages.GetEnumerator(); }
     }
 
-    /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).</summary>
+    /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).
+    /// A naming container, as DevExpress's is: the IDs of the controls on its pages are its own.</summary>
     [ParseChildren(false), PersistChildren(true)]
-    public class ASPxPageControl : Panel
+    public class ASPxPageControl : Panel, INamingContainer
     {
         public int ActiveTabIndex
         {
@@ -131,4 +132,7 @@ namespace DevExpress.Web
             get { TabPageCollection pages = TabPages; int i = ActiveTabIndex; return i >= 0 && i < pages.Count ? pages[i] : null; }
         }
     }
+
+    /// <summary>The content of a popup window (written directly inside it).</summary>
+    public class PopupControlContentControl : PlaceHolder { }
 }

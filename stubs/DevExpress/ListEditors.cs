@@ -412,9 +412,9 @@ namespace DevExpress.Web
 
         /// <summary>True: the items the client adds or removes (AddItem, RemoveItem) come back with the form
         /// (hidden input UniqueID$items) and replace Items on the postback.</summary>
-        public Utils.DefaultBoolean EnableSynchronization { get; set; } = Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean EnableSynchronization { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
 
-        bool Sync { get { return EnableSynchronization == Utils.DefaultBoolean.True; } }
+        bool Sync { get { return EnableSynchronization == DevExpress.Utils.DefaultBoolean.True; } }
 
         protected override void LoadPostedItems(string posted)
         {

@@ -91,16 +91,19 @@ namespace DevExpress.Web
         {
             base.OnLoad(e);
             if (Page == null || !Page.IsPostBack) return;
-            HttpPostedFile posted = Page.Request.Files[UniqueID];
-            if (posted == null || (posted.ContentLength == 0 && string.IsNullOrEmpty(posted.FileName))) return;
-            UploadedFile file = new UploadedFile(posted);
+            UploadedFiles = PostedFiles();
+            foreach (UploadedFile file in UploadedFiles) Complete(file);
+        }
+
+        void Complete(UploadedFile file)
+        {
             file.IsValid = IsAllowed(file);
             UploadedFile = file;
             FileUploadCompleteEventArgs args = new FileUploadCompleteEventArgs(file);
             if (!file.IsValid) args.ErrorText = "The file is not allowed.";
             if (FileUploadComplete != null) FileUploadComplete(this, args);
-            callbackData = args.CallbackData;
-            errorText = args.ErrorText;
+            callbackData = args.CallbackData ?? callbackData;
+            errorText = args.ErrorText ?? errorText;
         }
 
         bool IsAllowed(UploadedFile file)
@@ -128,6 +131,22 @@ namespace DevExpress.Web
             Dx.RenderValue(writer, "CallbackData", callbackData);
             Dx.RenderValue(writer, "ErrorText", errorText);
             Dx.RenderClientObject(writer, this, ClientInstanceName, "Upload:function(){var f=document.forms[0];if(f)f.submit();}");
+        }
+
+        /// <summary>Every file of the postback (several with the input's "multiple"); FileUploadComplete is raised for each.</summary>
+        public UploadedFile[] UploadedFiles { get; private set; } = new UploadedFile[0];
+
+        /// <summary>The files posted under the input's name, in order.</summary>
+        UploadedFile[] PostedFiles()
+        {
+            System.Collections.Generic.List<UploadedFile> files = new System.Collections.Generic.List<UploadedFile>();
+            HttpFileCollection posted = Page.Request.Files;
+            for (int i = 0; i < posted.Count; i++)
+            {
+                HttpPostedFile f = posted.Get(i);
+                if (posted.GetKey(i) == UniqueID && f != null && !(f.ContentLength == 0 && string.IsNullOrEmpty(f.FileName))) files.Add(new UploadedFile(f));
+            }
+            return files.ToArray();
         }
     }
 }

@@ -2,6 +2,7 @@
 // Compiled into WebApplication, where it wins over System.Data's type (warning CS0436 is suppressed):
 // WriteToServer inserts the DataTable's rows into the named table of the application's SQLite database.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
@@ -46,12 +47,14 @@ namespace System.Data.SqlClient
     public class SqlBulkCopy : IDisposable
     {
         private readonly string connectionString;
+        private readonly SqlBulkCopyOptions options;
 
         public SqlBulkCopy(string connectionString) : this(connectionString, SqlBulkCopyOptions.Default) { }
 
         public SqlBulkCopy(string connectionString, SqlBulkCopyOptions options)
         {
             this.connectionString = connectionString;
+            this.options = options;
             ColumnMappings = new SqlBulkCopyColumnMappingCollection();
         }
 
@@ -67,6 +70,11 @@ namespace System.Data.SqlClient
                 ? ColumnMappings.ToList()
                 : table.Columns.Cast<DataColumn>().Select(c => new SqlBulkCopyColumnMapping(c.ColumnName, c.ColumnName)).ToList();
             string name = DestinationTableName.Split('.').Last().Trim('[', ']', '"');
+            if ((options & SqlBulkCopyOptions.KeepIdentity) == 0)
+            {
+                string identity = IdentityColumn(name);
+                mappings = mappings.Where(m => !string.Equals(m.DestinationColumn, identity, StringComparison.OrdinalIgnoreCase)).ToList();
+            }
             string sql = string.Format("INSERT INTO \"{0}\" ({1}) VALUES ({2})", name,
                 string.Join(", ", mappings.Select(m => "\"" + m.DestinationColumn + "\"")),
                 string.Join(", ", mappings.Select((m, i) => "@p" + i)));
@@ -97,5 +105,22 @@ namespace System.Data.SqlClient
         public void Close() { }
 
         public void Dispose() { }
+
+        /// <summary>The table's identity column (its INTEGER PRIMARY KEY), whose values SQL Server leaves to the database
+        /// unless KeepIdentity is set; null when it has none.</summary>
+        private string IdentityColumn(string table)
+        {
+            var keys = new List<string[]>();
+            using (var con = SqlHelper.Open(connectionString))
+            using (var cmd = con.CreateCommand())
+            {
+                cmd.CommandText = "SELECT name, type FROM pragma_table_info(@p0) WHERE pk > 0";
+                cmd.Parameters.AddWithValue("@p0", table);
+                using (var reader = cmd.ExecuteReader())
+                    while (reader.Read()) keys.Add(new[] { reader.GetString(0), reader.GetString(1) });
+            }
+            if (keys.Count != 1 || !string.Equals(keys[0][1], "INTEGER", StringComparison.OrdinalIgnoreCase)) return null;
+            return keys[0][0];
+        }
     }
 }

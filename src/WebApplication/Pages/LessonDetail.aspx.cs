@@ -23,6 +23,21 @@ namespace WebApplication.Pages
                 load();
             }
         }
+        private void load()
+        {
+            int id = Convert.ToInt32(Request.QueryString["id"]);
+            var ls = new LessonsBL().getDynamic(id: id);
+            lbname.Text = ls.Count > 0 ? ls[0].CourseName : "Không tìm thấy dữ liệu";
+
+            var slides = new Lesson_bankBL().GetDynamic(id);
+            rptGallery.DataSource = slides;
+            rptGallery.DataBind();
+            rptGalleryDel.DataSource = slides;
+            rptGalleryDel.DataBind();
+
+            gvQuestion.DataSource = new TrainingQuestionBL().getAdmin(null, id);
+            gvQuestion.DataBind();
+        }
         protected void rptGallery_ItemDataBound(object sender, RepeaterItemEventArgs e)
         {
             if (e.Item.ItemType != ListItemType.Item && e.Item.ItemType != ListItemType.AlternatingItem) return;

@@ -63,7 +63,7 @@ namespace WebApplication.Pages
             string product = null;
             product = rdProduct.SelectedItem.Value.ToString();
 
-            List<Lessons> rs = new LessonsBL().getDynamic(null, userInfo.AccountId, product, "Other");
+            List<LogicTier.Models.Lessons> rs = new LessonsBL().getDynamic(null, userInfo.AccountId, product, "Other");
             if (rs != null)
             {
                 gvLessions.DataSource = rs;

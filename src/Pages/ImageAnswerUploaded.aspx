@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ImageAnswerUploaded.aspx.cs" Inherits="WebApplication.Pages.ImageAnswerUploaded" %>
