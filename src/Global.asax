@@ -1,10 +1,18 @@
 <%@ Application Language="C#" %>
 <%@ Import Namespace="System.Web.Routing" %>
+<%@ Import Namespace="WebApplication.Code" %>
 <script runat="server">
+    // Friendly URLs: each route's values reach the page it names as query string values.
     void Application_Start(object sender, EventArgs e)
     {
-        // a slide of a lesson: /online-training/view/{lesson}/{slide id}
-        RouteTable.Routes.Add(new Route("online-training/view/{lesson}/{id}", new LessonSlideRoute()));
+        RouteCollection routes = RouteTable.Routes;
+        // the links of the shift change mail (RegisterPlan): approve (/1) or reject (/0) the request of a key
+        routes.Add(new Route("chuyen-ca/{Key}/{Status}", new QueryStringRouteHandler("~/Pages/ConfirmWP.aspx")));
+        // the news and events links of CustomerMain's menu
+        routes.MapPageRoute("news", "news.html", "~/Pages/Community_News.aspx");
+        routes.MapPageRoute("community-events", "Community_Events.aspx", "~/Pages/Community_Events.aspx");
+        // a slide of a lesson (PC_OnlineTraining): /online-training/view/{lesson}/{slide id}
+        routes.Add(new Route("online-training/view/{lesson}/{id}", new LessonSlideRoute()));
     }
 
     /// <summary>Serves LessonOnline.aspx with Id = the lesson and Page = the slide's place in it.</summary>

@@ -15,7 +15,7 @@ namespace Tests
     /// <summary>Outlets.aspx on the started site (signed in as admin), then the rules its jobs rest on.</summary>
     public class OutletsPageTests
     {
-        const string Grid = "gvOutlet", Panel = "ASPxCallbackPanel1", Pcs = "gvOutlet$ef$gvEmployee";
+        const string Grid = "ASPxPageControl1$gvOutlet", Panel = "ASPxCallbackPanel1", Pcs = "ASPxPageControl1$gvOutlet$ef$gvEmployee";
         static readonly DateTime Now = DateTime.Now;
 
         static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
@@ -75,8 +75,8 @@ namespace Tests
         {
             string code = "OA" + Uid();
             var site = Open(code);
-            var values = D("gvOutlet$ec1$eShopCode", code, "gvOutlet$ec2$ed", "Shop " + code, "gvOutlet$ec4$cbRegion", "Miền Bắc",
-                "gvOutlet$ec5$cbCitedit", "Hà Nội", "gvOutlet$ec8$eLat", "21.5", "gvOutlet$ec11$cbStatus", "0", "gvOutlet$ec13$fDate", "2025-03-01");
+            var values = D("ASPxPageControl1$gvOutlet$ec1$eShopCode", code, "ASPxPageControl1$gvOutlet$ec2$ed", "Shop " + code, "ASPxPageControl1$gvOutlet$ec4$cbRegion", "Miền Bắc",
+                "ASPxPageControl1$gvOutlet$ec5$cbCitedit", "Hà Nội", "ASPxPageControl1$gvOutlet$ec8$eLat", "21.5", "ASPxPageControl1$gvOutlet$ec11$cbStatus", "0", "ASPxPageControl1$gvOutlet$ec13$fDate", "2025-03-01");
             site.Post(D(), Grid, "ADDNEW");
             site.Post(values, Grid, "UPDATE");
             Assert.Equal("Đang hoạt động", Scalar("SELECT StatusName FROM Outlet WHERE ShopCode = @p0 AND Latitude = 21.5 AND City = 'Hà Nội'", code));
@@ -96,7 +96,7 @@ namespace Tests
             var site = Open(code);
             Assert.Single(Regex.Matches(site.Html, "class=\"dxgvDataRow\""));
             site.Post(D(), Grid, "STARTEDIT|0");
-            site.Post(D("gvOutlet$ec7$eAddress", "99 Tràng Tiền", "gvOutlet$ec11$cbStatus", "1", "gvOutlet$ec14$tDate", "2025-06-30"), Grid, "UPDATE");
+            site.Post(D("ASPxPageControl1$gvOutlet$ec7$eAddress", "99 Tràng Tiền", "ASPxPageControl1$gvOutlet$ec11$cbStatus", "1", "ASPxPageControl1$gvOutlet$ec14$tDate", "2025-06-30"), Grid, "UPDATE");
             Assert.Equal("99 Tràng Tiền|1|Ngưng hoạt động", Scalar("SELECT Address || '|' || IsDelete || '|' || StatusName FROM Outlet WHERE ShopId = @p0", id));
 
             site.Post(D(), Grid, "DELETE|0");
@@ -114,7 +114,7 @@ namespace Tests
             site.Post(D(), Grid, "STARTEDIT|0");
             site.Post(D(), Pcs, "ADDNEW");
             Assert.Contains("<option value=\"" + pc + "\">P" + code + "</option>", site.Html);
-            site.Post(D("gvOutlet$ef$gvEmployee$ef$lbChoosen$items", pc + "\tP" + code + ";;2025-02-01"), Pcs, "UPDATE");
+            site.Post(D("ASPxPageControl1$gvOutlet$ef$gvEmployee$ef$lbChoosen$items", pc + "\tP" + code + ";;2025-02-01"), Pcs, "UPDATE");
             Assert.Equal("2025-02-01", Scalar("SELECT date(ActiveDate) FROM EmployeeByShop WHERE ShopId = @p0 AND EmployeeId = @p1", shop, pc));
             Assert.Contains("PC " + code, site.Html);
 
@@ -133,8 +133,8 @@ namespace Tests
             string month = Now.ToString("yyyy-MM");
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM OutletByMonth WHERE ShopId = @p0 AND substr(ActiveDate, 1, 7) = @p1", shop, month));
 
-            site.Post(D(), "ImageExcelCallbackPanel", "export");
-            string href = Regex.Match(site.Html, "id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
+            site.Post(D(), "ASPxPageControl1$ImageExcelCallbackPanel", "export");
+            string href = Regex.Match(site.Html, "id=\"ASPxPageControl1_hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
             site.Get(href);
             var ws = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
             Assert.Contains(Enumerable.Range(4, ws.Dimension.End.Row), r => Convert.ToString(ws.Cells[r, 2].Value) == code);
@@ -159,8 +159,8 @@ namespace Tests
             Assert.Equal("Import thành công", Upload(site, "ASPxUploadControl1", Book("Product", 5, good)));
 
             site.Post(D("ShopCode", code, "cbMonth", Now.ToString("yyyy-MM")), Panel, "filter");
-            Assert.Matches("<td>" + code + "</td>.*<td>7</td>", Table(site, "gvtargetshop"));
-            Assert.Matches("<td>" + code + "</td>.*<td>1500000</td>", Table(site, "gvtargetshopAmt"));
+            Assert.Matches("<td>" + code + "</td>.*<td>7</td>", Table(site, "ASPxPageControl1_gvtargetshop"));
+            Assert.Matches("<td>" + code + "</td>.*<td>1500000</td>", Table(site, "ASPxPageControl1_gvtargetshopAmt"));
 
             site.Post(D("cbMonthDelete", Now.ToString("yyyy-MM"), "cbDelete", "2"), Panel, "delete");
             Assert.Equal("Xóa thành công", site.Message("cpAlert"));

@@ -223,3 +223,4 @@ namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
 namespace DevExpress.Data.Filtering { internal static class NamespaceMarker { } }
 namespace DevExpress.Spreadsheet { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Utils { internal static class NamespaceMarker { } }
+namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }

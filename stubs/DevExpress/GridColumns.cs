@@ -78,6 +78,17 @@ namespace DevExpress.Web
         void IStateManager.TrackViewState() { tracking = true; ((IStateManager)state).TrackViewState(); }
         object IStateManager.SaveViewState() { return ((IStateManager)state).SaveViewState(); }
         void IStateManager.LoadViewState(object saved) { if (saved != null) ((IStateManager)state).LoadViewState(saved); }
+
+        readonly GridViewHeaderStyle headerStyle = new GridViewHeaderStyle();
+        readonly GridViewCellStyle cellStyle = new GridViewCellStyle();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewHeaderStyle HeaderStyle { get { return headerStyle; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public GridViewCellStyle CellStyle { get { return cellStyle; } }
+
+        public GridViewColumnFixedStyle FixedStyle { get; set; }
     }
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
@@ -163,6 +174,8 @@ namespace DevExpress.Web
     public class TextEditProperties
     {
         public string DisplayFormatString { get; set; }
+        /// <summary>False: the cell's text is written as HTML.</summary>
+        public bool EncodeHtml { get; set; } = true;
     }
 
     public class GridViewDataTextColumn : GridViewDataColumn
@@ -173,6 +186,9 @@ namespace DevExpress.Web
         public TextEditProperties PropertiesTextEdit { get { return properties; } }
 
         internal override string DisplayFormat { get { return properties.DisplayFormatString; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextEditProperties PropertiesEdit { get { return properties; } }
     }
 
     public class GridViewDataMemoColumn : GridViewDataColumn
@@ -453,4 +469,18 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewCustomCallbackEventHandler(object sender, ASPxGridViewCustomCallbackEventArgs e);
+
+    /// <summary>A row's command cell before it is rendered: hiding Cell leaves the cell empty.</summary>
+    public class ASPxGridViewTableCommandCellEventArgs : EventArgs
+    {
+        public ASPxGridViewTableCommandCellEventArgs(GridViewCommandColumn commandColumn, int visibleIndex, TableCell cell)
+        {
+            CommandColumn = commandColumn; VisibleIndex = visibleIndex; Cell = cell;
+        }
+        public GridViewCommandColumn CommandColumn { get; private set; }
+        public int VisibleIndex { get; private set; }
+        public TableCell Cell { get; private set; }
+    }
+
+    public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
 }
