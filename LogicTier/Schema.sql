@@ -354,3 +354,24 @@ CREATE TABLE TaskAnswer (
 );
 
 ALTER TABLE Products ADD COLUMN GroupName TEXT;
+
+-- Sell-out: the sales of the PCs (SaleDate is the day's text 'yyyy-MM-dd'; BlockStatus the level that may still edit it).
+CREATE TABLE SaleOut (
+    SaleId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ProductId INTEGER,
+    EmployeeId INTEGER,
+    ShopId INTEGER,
+    SaleDate TEXT,
+    Color TEXT,
+    Quantity INTEGER,
+    Price NUMERIC,
+    CusName TEXT,
+    CusPhone TEXT,
+    CussAdd TEXT,
+    CreatedDate DATETIME,
+    BlockStatus INTEGER NOT NULL DEFAULT 0,
+    Deleted INTEGER NOT NULL DEFAULT 0,
+    HashCode TEXT,
+    autoDate DATETIME
+);
+

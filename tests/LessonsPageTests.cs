@@ -20,7 +20,7 @@ namespace Tests
 
         internal static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
 
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
+        internal static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
 
         internal static Site Admin(string url)
         {
