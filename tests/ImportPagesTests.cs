@@ -21,7 +21,7 @@ namespace Tests
         [Fact]
         public void SellOutImportSavesTheGoodRowsAndReturnsTheWorkbookWithTheBadOnesMarked()
         {
-            string u = LessonsPageTests.Uid();
+            string u = Site.Uid();
             string employee = SignInTests.CreateUser("PC", "secret1").ToUpper(), shop = "WS" + u, model = "WM" + u;
             new OutletBL().Insert(new Outlet { ShopCode = shop, ShopName = "Shop " + u, AccountId = 1 });
             new ProductsBL().Insert(new Products { Product = "REF", Model = model });
@@ -41,10 +41,10 @@ namespace Tests
                 site.PostFile("upFile", "sale.xlsx", book);
                 string link = site.Message("CallbackData");
                 Assert.StartsWith("/File/tmp/", link);
-                Assert.Equal("2019-01-10:1:100,2019-03-15:2:90,2020-05-01:3:100", LessonsPageTests.Scalar(@"SELECT group_concat(d, ',') FROM (SELECT substr(s.SaleDate, 1, 10)
+                Assert.Equal("2019-01-10:1:100,2019-03-15:2:90,2020-05-01:3:100", Site.Scalar(@"SELECT group_concat(d, ',') FROM (SELECT substr(s.SaleDate, 1, 10)
                     || ':' || s.Quantity || ':' || s.Price AS d FROM SaleOut s JOIN Employee e ON e.EmployeeId = s.EmployeeId
                     WHERE e.EmployeeCode = @p0 ORDER BY s.SaleDate)", employee));
-                Assert.Equal(3L, LessonsPageTests.Scalar("SELECT COUNT(DISTINCT SaleId) FROM SaleOut s JOIN Products p ON p.ProductId = s.ProductId WHERE p.Model = @p0", model));
+                Assert.Equal(3L, Site.Scalar("SELECT COUNT(DISTINCT SaleId) FROM SaleOut s JOIN Products p ON p.ProductId = s.ProductId WHERE p.Model = @p0", model));
 
                 site.Get(link);
                 var marked = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
@@ -70,7 +70,7 @@ namespace Tests
         public void DealerQuantitiesOfAMonthAreImportedAndASecondImportReplacesThem()
         {
             int d1 = new Random().Next(100000, 900000), d2 = d1 + 1, month = 7, year = 2090;
-            Func<string> stored = () => Convert.ToString(LessonsPageTests.Scalar(@"SELECT group_concat(r, ',') FROM (SELECT ObjectId || ' ' || Region || ' ' || qty AS r
+            Func<string> stored = () => Convert.ToString(Site.Scalar(@"SELECT group_concat(r, ',') FROM (SELECT ObjectId || ' ' || Region || ' ' || qty AS r
                 FROM OutletSumTemp WHERE ActiveDate LIKE '2090-07-01%' ORDER BY ObjectId, Region)"));
             using (var site = LessonsPageTests.Admin("/Pages/ImportFile.aspx"))
             {
@@ -105,11 +105,11 @@ namespace Tests
         [Fact]
         public void UploadedAnswerImageComesBackAsAJpegOfTheAskedWidthAtMost()
         {
-            string u = LessonsPageTests.Uid();
+            string u = Site.Uid();
             using (var site = new Site())
             {
                 site.Get("/Pages/ShowAccountShowSalesImg.aspx");
-                site.PostFile("upFile", "a" + u + ".png", LessonsPageTests.Png, Site.Values("btnAdd", "Tải lên"));
+                site.PostFile("upFile", "a" + u + ".png", LessonsPageTests.Png, Site.D("btnAdd", "Tải lên"));
                 site.Get("/Pages/ImageAnswerUploaded.aspx?width=20&fileName=a" + u + ".jpg");
                 Assert.Equal("image/jpg", site.Response.Content.Headers.ContentType.MediaType);
                 Assert.Equal(20, JpegWidth(site.Response.Content.ReadAsByteArrayAsync().Result));

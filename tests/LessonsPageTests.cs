@@ -18,10 +18,6 @@ namespace Tests
         internal static readonly byte[] Png = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAACgAAAAeCAYAAABe3VzdAAAABGdBTUEAALGPC/xhBQAAAAFzUkdCAK7OHOkAAAAgY0hSTQAAeiYAAICEAAD6AAAAgOgAAHUwAADqYAAAOpgAABdwnLpRPAAAAEBJREFUWIXtzjEBgCAAAEEkHMHMZD+JwHCDDn8J7lr3844fm18HTgqqgqqgKqgKqoKqoCqoCqqCqqAqqAqqgmoDEQkCt851BzoAAAAASUVORK5CYII=");
 
-        internal static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
-
-        internal static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
-
         internal static Site Admin(string url)
         {
             var site = new Site();
@@ -34,7 +30,7 @@ namespace Tests
         static int Category(string name)
         {
             Site.UseSiteDatabase();
-            new ProductsBL().Insert(new Products { Product = name, Model = "M" + Uid() });
+            new ProductsBL().Insert(new Products { Product = name, Model = "M" + Site.Uid() });
             return Convert.ToInt32(SqlHelper.Scalar("SELECT Id FROM ProductMaster WHERE Product = @p0", name));
         }
 
@@ -54,48 +50,48 @@ namespace Tests
         [Fact]
         public void NewLessonIsListedEditLoadsItAndSaveUpdatesIt()
         {
-            string u = Uid(); int cat = Category("C" + u);
+            string u = Site.Uid(); int cat = Category("C" + u);
             using (var site = Admin("/Pages/Lessons.aspx"))
             {
-                site.Post(Site.Values(), Cp, "new;-1");
+                site.Post(Site.D(), Cp, "new;-1");
                 Assert.Contains("cp.PerformCallback('save;-1')", site.Html);
-                site.Post(Site.Values("txtnameedit", "", "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
+                site.Post(Site.D("txtnameedit", "", "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
                 Assert.Equal("Nhập tên bài học", site.Message("cpAlert"));
-                site.Post(Site.Values("txtnameedit", "Bai " + u, "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
+                site.Post(Site.D("txtnameedit", "Bai " + u, "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
                 Assert.Equal("Thành công", site.Message("cpAlert"));
-                site.Post(Site.Values(), "gvLessions", "PAGE|999");
+                site.Post(Site.D(), "gvLessions", "PAGE|999");
                 Assert.Contains("C" + u, Assert.Single(site.GridRows(), r => r.Contains("Bai " + u)));
-                int id = Convert.ToInt32(Scalar("SELECT Id FROM Lessons WHERE CourseName = @p0 AND AccountId = 1 AND CourseType = 'Other'", "Bai " + u));
+                int id = Convert.ToInt32(Site.Scalar("SELECT Id FROM Lessons WHERE CourseName = @p0 AND AccountId = 1 AND CourseType = 'Other'", "Bai " + u));
 
-                site.Post(Site.Values("txtnameedit", ""), Cp, "edit;" + id);
+                site.Post(Site.D("txtnameedit", ""), Cp, "edit;" + id);
                 Assert.Equal("Bai " + u, site.Fields()["txtnameedit"]);
                 Assert.Contains("<option value=\"" + cat + "\" selected=\"selected\">C" + u + "</option>", site.Html);
-                site.Post(Site.Values("txtnameedit", "Sua " + u, "cbCategoriesedit", cat.ToString()), Cp, "save;" + id);
+                site.Post(Site.D("txtnameedit", "Sua " + u, "cbCategoriesedit", cat.ToString()), Cp, "save;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
-                Assert.Equal("Sua " + u, Scalar("SELECT CourseName FROM Lessons WHERE Id = @p0", id));
+                Assert.Equal("Sua " + u, Site.Scalar("SELECT CourseName FROM Lessons WHERE Id = @p0", id));
             }
         }
 
         [Fact]
         public void DraviriaLessonGoesToAccount3AndDeleteRemovesALesson()
         {
-            string u = Uid(); int cat = Category("C" + u);
+            string u = Site.Uid(); int cat = Category("C" + u);
             int id = Lesson("Xoa " + u, cat, "/x.jpg");
             using (var site = Admin("/Pages/Lessons.aspx"))
             {
-                site.Post(Site.Values("ckDraviria", "on", "txtnameedit", "D" + u, "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
+                site.Post(Site.D("ckDraviria", "on", "txtnameedit", "D" + u, "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
                 Assert.Equal("Thành công", site.Message("cpAlert"));
-                Assert.Equal("3|Draviria", Scalar("SELECT AccountId || '|' || AccountName FROM Lessons WHERE CourseName = @p0", "D" + u));
+                Assert.Equal("3|Draviria", Site.Scalar("SELECT AccountId || '|' || AccountName FROM Lessons WHERE CourseName = @p0", "D" + u));
                 Assert.DoesNotContain(site.GridRows(), r => r.Contains("D" + u));
 
-                site.Post(Site.Values(), Cp, "delete;" + id);
+                site.Post(Site.D(), Cp, "delete;" + id);
                 Assert.Equal("Thành công", site.Message("cpAlert"));
-                Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM Lessons WHERE Id = @p0", id));
-                Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM Lesson_bank WHERE LessonId = @p0", id));
-                site.Post(Site.Values(), "ASPxCallbackPanel3", "filter");
-                site.Post(Site.Values(), "gvLessions", "PAGE|999");
+                Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Lessons WHERE Id = @p0", id));
+                Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Lesson_bank WHERE LessonId = @p0", id));
+                site.Post(Site.D(), "ASPxCallbackPanel3", "filter");
+                site.Post(Site.D(), "gvLessions", "PAGE|999");
                 Assert.DoesNotContain(site.GridRows(), r => r.Contains("Xoa " + u));
-                site.Post(Site.Values(), Cp, "delete;" + id);
+                site.Post(Site.D(), Cp, "delete;" + id);
                 Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
             }
         }
@@ -103,14 +99,14 @@ namespace Tests
         [Fact]
         public void SortPopupPutsTheLessonsInTheOrderGiven()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int a = Lesson("A" + u, null), b = Lesson("B" + u, null);
             using (var site = Admin("/Pages/Lessons.aspx"))
             {
                 Assert.Contains("<li data-id=\"" + a + "\">", site.Html);
-                site.Post(Site.Values(), "ASPxCallbackPanel2", "sort_" + b + "_" + a);
+                site.Post(Site.D(), "ASPxCallbackPanel2", "sort_" + b + "_" + a);
                 Assert.Equal("1", site.Message("cpAlert"));
-                site.Post(Site.Values(), "ASPxCallbackPanel3", "filter");
+                site.Post(Site.D(), "ASPxCallbackPanel3", "filter");
                 var rows = site.GridRows();
                 Assert.True(rows.FindIndex(r => r.Contains("B" + u)) < rows.FindIndex(r => r.Contains("A" + u)));
             }
@@ -119,7 +115,7 @@ namespace Tests
         [Fact]
         public void UploadedImagesAndVideoAreShownThenReorderedAndDeleted()
         {
-            string u = Uid(); int id = Lesson("Slides " + u, null);
+            string u = Site.Uid(); int id = Lesson("Slides " + u, null);
             using (var site = Admin("/Pages/LessonDetail.aspx?id=" + id))
             {
                 Assert.Contains("Slides " + u, site.Html);
@@ -127,7 +123,7 @@ namespace Tests
                 Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
                 site.PostFile("upImages", "clip.mp4", new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 });
                 Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
-                site.Post(Site.Values(), Cp, "filter");
+                site.Post(Site.D(), Cp, "filter");
                 string shown = Regex.Match(site.Html, "id=\"slidesDel\">.*?</div>\\s*<h3>", RegexOptions.Singleline).Value;
                 var srcs = Regex.Matches(shown, "src='([^']+)'").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
                 Assert.Equal(3, srcs.Count);
@@ -139,11 +135,11 @@ namespace Tests
                 site.Get("/Pages/LessonDetail.aspx?id=" + id);
 
                 var ids = SlideIds(id);
-                site.Post(Site.Values(), Cp, "sort_" + ids[2] + "_" + ids[0] + "_" + ids[1]);
+                site.Post(Site.D(), Cp, "sort_" + ids[2] + "_" + ids[0] + "_" + ids[1]);
                 Assert.Null(site.Message("error"));
                 Assert.Equal(new[] { ids[2], ids[0], ids[1] }, SlideIds(id));
                 Assert.Contains("icon_video.jpg", Regex.Match(site.Html, "class=\"slide\".*?</div>", RegexOptions.Singleline).Value);
-                site.Post(Site.Values(), Cp, "delSlide_" + ids[0]);
+                site.Post(Site.D(), Cp, "delSlide_" + ids[0]);
                 Assert.Equal("1", site.Message("cpAlert"));
                 Assert.Equal(new[] { ids[2], ids[1] }, SlideIds(id));
             }
@@ -168,7 +164,7 @@ namespace Tests
         [Fact]
         public void QuestionWorkbookAddsTheCompleteRowsOnlyAndAQuestionIsDeleted()
         {
-            string u = Uid(); int id = Lesson("Q" + u, null);
+            string u = Site.Uid(); int id = Lesson("Q" + u, null);
             using (var site = Admin("/Pages/LessonDetail.aspx?id=" + id))
             {
                 site.PostFile("upQuestion", "q.xls", Questions(u));
@@ -176,25 +172,25 @@ namespace Tests
                 site.PostFile("upQuestion", "q.xlsx", Questions(u));
                 Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
                 site.PostFile("upQuestion", "q.xlsx", Questions(u));
-                site.Post(Site.Values(), Cp, "filter");
+                site.Post(Site.D(), Cp, "filter");
                 var rows = site.GridRows();
                 Assert.Equal(4, rows.Count);
                 Assert.Contains("<td>Q5" + u + "</td><td>F</td><td>a</td><td>b</td><td>c</td><td>d</td><td>e</td><td>f</td>", rows[1]);
                 Assert.All(rows, r => Assert.Matches("Q[15]" + u, r));
                 // each row got its own QuestionId (the 0 of the workbook's rows is left to the database)
-                Assert.Equal(4L, Scalar("SELECT COUNT(DISTINCT QuestionId) FROM TrainingQuestions WHERE CourseId = @p0", id));
+                Assert.Equal(4L, Site.Scalar("SELECT COUNT(DISTINCT QuestionId) FROM TrainingQuestions WHERE CourseId = @p0", id));
 
-                object first = Scalar("SELECT MIN(QuestionId) FROM TrainingQuestions WHERE CourseId = @p0", id);
-                site.Post(Site.Values(), Cp, "delQuestion_" + first);
+                object first = Site.Scalar("SELECT MIN(QuestionId) FROM TrainingQuestions WHERE CourseId = @p0", id);
+                site.Post(Site.D(), Cp, "delQuestion_" + first);
                 Assert.Equal("1", site.Message("cpAlert"));
-                Assert.Equal(3L, Scalar("SELECT COUNT(*) FROM TrainingQuestions WHERE CourseId = @p0", id));
+                Assert.Equal(3L, Site.Scalar("SELECT COUNT(*) FROM TrainingQuestions WHERE CourseId = @p0", id));
             }
         }
 
         [Fact]
         public void PCOpensALessonOfItsListAndPagesThroughItsSlides()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int id = Lesson("PC " + u, null, "/s1" + u + ".jpg", "/s2" + u + ".jpg", "/s3" + u + ".mp4");
             string pc = SignInTests.CreateUser("PC", "secret1");
             using (var site = new Site())
@@ -205,11 +201,11 @@ namespace Tests
                 site.Get("/Pages/Employee/LessonOnline.aspx?Id=" + id);
                 Assert.Contains("src=\"/s1" + u + ".jpg\"", site.Html);
                 Assert.Contains("Trang: 1 / 3 trang", site.Html);
-                site.Post(Site.Values(), Cp, "Next");
-                site.Post(Site.Values(), Cp, "Next");
+                site.Post(Site.D(), Cp, "Next");
+                site.Post(Site.D(), Cp, "Next");
                 Assert.Contains("<video controls width=\"1140\" src=\"/s3" + u + ".mp4\">", site.Html);
                 Assert.Contains("Trang: 3 / 3 trang", site.Html);
-                site.Post(Site.Values(), Cp, "Prev");
+                site.Post(Site.D(), Cp, "Prev");
                 Assert.Contains("src=\"/s2" + u + ".jpg\"", site.Html);
                 Assert.Contains("Trang: 2 / 3 trang", site.Html);
                 site.Get("/Pages/Employee/LessonOnline.aspx?Id=-5");
@@ -220,7 +216,7 @@ namespace Tests
         [Fact]
         public void CustomerBrowsesTheLessonsOfACategoryAndOpensASlideByItsLink()
         {
-            string u = Uid();
+            string u = Site.Uid();
             int refCat = Category("REF"), other = Category("C" + u);
             int id = Lesson("REF " + u, refCat, "/r1" + u + ".jpg", "/r2" + u + ".mp4");
             var slides = SlideIds(id);
@@ -232,10 +228,10 @@ namespace Tests
                 Assert.Contains("value=\"" + refCat + "\" checked=\"checked\"", site.Html);
                 int index = site.GridRows().FindIndex(r => r.Contains("REF " + u));
                 Assert.True(index >= 0);
-                site.Post(Site.Values("rdProduct", other.ToString()), Cp, "filter;");
+                site.Post(Site.D("rdProduct", other.ToString()), Cp, "filter;");
                 Assert.Empty(site.GridRows());
-                site.Post(Site.Values("rdProduct", refCat.ToString()), Cp, "filter;");
-                site.Post(Site.Values(), "gvLessions", "DETAILROW|" + index);
+                site.Post(Site.D("rdProduct", refCat.ToString()), Cp, "filter;");
+                site.Post(Site.D(), "gvLessions", "DETAILROW|" + index);
                 Assert.Contains("href='/online-training/view/" + id + "/" + slides[0] + "'><img class=\"img-responsive\" src='/r1" + u + ".jpg'", site.Html);
                 Assert.Contains("href='/online-training/view/" + id + "/" + slides[1] + "'><img class=\"img-responsive\" src='../Content/Images/icon_video.jpg'", site.Html);
                 site.Get("/online-training/view/" + id + "/" + slides[1]);

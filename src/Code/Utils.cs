@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace WebApplication.Code
 {
@@ -38,11 +39,11 @@ namespace WebApplication.Code
             }
         }
 
-        /// <summary>Writes the bytes to folderPath/fileName, creating the folder.</summary>
-        public static void WriteImage(byte[] data, string folderPath, string fileName)
+        /// <summary>Writes the image's bytes as folder/fileName (replacing a file of that name).</summary>
+        public static void WriteImage(byte[] bytes, string folder, string fileName)
         {
-            System.IO.Directory.CreateDirectory(folderPath);
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folderPath, fileName), data);
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, fileName), bytes);
         }
     }
 }

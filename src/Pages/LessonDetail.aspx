@@ -54,7 +54,9 @@
     <dx:ASPxPopupControl ID="pcImport" runat="server" HeaderText="Thêm slide (ảnh, video mp4)" ClientInstanceName="pcImport">
         <dx:PopupControlContentControl ID="PopupControlContentControl3" runat="server">
             <dx:ASPxFormLayout ID="ASPxFormLayout2" runat="server">
-                <dx:ASPxUploadControl ID="upImages" runat="server" multiple="multiple" OnFileUploadComplete="upImages_FileUploadComplete" />
+                <dx:ASPxUploadControl ID="upImages" runat="server" OnFileUploadComplete="upImages_FileUploadComplete">
+                    <AdvancedModeSettings EnableMultiSelect="true" />
+                </dx:ASPxUploadControl>
                 <dx:ASPxButton ID="btOK" runat="server" Text="Lưu" />
                 <dx:ASPxButton ID="btCancel" runat="server" Text="Đóng" AutoPostBack="false" OnClientClick="pcImport.Hide();" />
             </dx:ASPxFormLayout>

@@ -224,3 +224,4 @@ namespace DevExpress.Data.Filtering { internal static class NamespaceMarker { } 
 namespace DevExpress.Spreadsheet { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Utils { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
+namespace DevExpress.Security { internal static class NamespaceMarker { } }

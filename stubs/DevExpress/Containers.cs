@@ -105,17 +105,16 @@ namespace DevExpress.Web
     }
 
     /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).
+    /// Its callbacks are those of the callback panel (PerformCallback, Callback, JSProperties).
     /// A naming container, as DevExpress's is: the IDs of the controls on its pages are its own.</summary>
     [ParseChildren(false), PersistChildren(true)]
-    public class ASPxPageControl : Panel, INamingContainer
+    public class ASPxPageControl : ASPxCallbackPanel, INamingContainer
     {
         public int ActiveTabIndex
         {
             get { object o = ViewState["ActiveTabIndex"]; return o == null ? 0 : (int)o; }
             set { ViewState["ActiveTabIndex"] = value; }
         }
-
-        public string ClientInstanceName { get; set; }
 
         public TabPageCollection TabPages
         {
@@ -133,6 +132,6 @@ namespace DevExpress.Web
         }
     }
 
-    /// <summary>The content of a popup window (written directly inside it).</summary>
+    /// <summary>The content of a popup (written directly inside the popup, without a ContentCollection wrapper).</summary>
     public class PopupControlContentControl : PlaceHolder { }
 }

@@ -79,6 +79,7 @@ namespace DevExpress.Web
     {
         readonly Paddings paddings = new Paddings();
         public Paddings Paddings { get { return paddings; } }
+        public new DefaultBoolean Wrap { get; set; }
     }
 }
 

@@ -67,7 +67,7 @@ namespace DevExpress.Web
     }
 
     /// <summary>An &lt;input type="file" name="UniqueID"&gt;. When a postback brings a file under that name, FileUploadComplete
-    /// is raised (in the control's Load, after the page's); the CallbackData the handler sets is rendered after it as
+    /// is raised (in the control's Load, after the page's; once per file when it brings several); the CallbackData the handler sets is rendered after it as
     /// &lt;span class="dxjs" data-key="CallbackData"&gt;text&lt;/span&gt; (ErrorText likewise). Makes the form multipart.</summary>
     [ParseChildren(true), PersistChildren(false)]
     public class ASPxUploadControl : FileUpload
@@ -91,19 +91,25 @@ namespace DevExpress.Web
         {
             base.OnLoad(e);
             if (Page == null || !Page.IsPostBack) return;
-            UploadedFiles = PostedFiles();
-            foreach (UploadedFile file in UploadedFiles) Complete(file);
-        }
-
-        void Complete(UploadedFile file)
-        {
-            file.IsValid = IsAllowed(file);
-            UploadedFile = file;
-            FileUploadCompleteEventArgs args = new FileUploadCompleteEventArgs(file);
-            if (!file.IsValid) args.ErrorText = "The file is not allowed.";
-            if (FileUploadComplete != null) FileUploadComplete(this, args);
-            callbackData = args.CallbackData ?? callbackData;
-            errorText = args.ErrorText ?? errorText;
+            HttpFileCollection posts = Page.Request.Files;
+            System.Collections.Generic.List<UploadedFile> files = new System.Collections.Generic.List<UploadedFile>();
+            for (int i = 0; i < posts.Count; i++)
+            {
+                HttpPostedFile posted = posts[i];
+                if (posts.AllKeys[i] != UniqueID || posted == null || (posted.ContentLength == 0 && string.IsNullOrEmpty(posted.FileName))) continue;
+                files.Add(new UploadedFile(posted));
+            }
+            UploadedFiles = files.ToArray();
+            foreach (UploadedFile file in UploadedFiles)
+            {
+                file.IsValid = IsAllowed(file);
+                UploadedFile = file;
+                FileUploadCompleteEventArgs args = new FileUploadCompleteEventArgs(file);
+                if (!file.IsValid) args.ErrorText = "The file is not allowed.";
+                if (FileUploadComplete != null) FileUploadComplete(this, args);
+                callbackData = args.CallbackData ?? callbackData;
+                errorText = args.ErrorText ?? errorText;
+            }
         }
 
         bool IsAllowed(UploadedFile file)
@@ -125,6 +131,7 @@ namespace DevExpress.Web
 
         protected override void Render(HtmlTextWriter writer)
         {
+            if (advancedModeSettings.EnableMultiSelect) Attributes["multiple"] = "multiple";
             base.Render(writer);
             if (ShowUploadButton)
                 writer.Write("<input type=\"submit\" value=\"" + HttpUtility.HtmlAttributeEncode(UploadButtonText ?? "Upload") + "\" />");
@@ -133,20 +140,18 @@ namespace DevExpress.Web
             Dx.RenderClientObject(writer, this, ClientInstanceName, "Upload:function(){var f=document.forms[0];if(f)f.submit();}");
         }
 
-        /// <summary>Every file of the postback (several with the input's "multiple"); FileUploadComplete is raised for each.</summary>
+        /// <summary>The files of the current post (several when AdvancedModeSettings.EnableMultiSelect lets the user pick several).</summary>
         public UploadedFile[] UploadedFiles { get; private set; } = new UploadedFile[0];
 
-        /// <summary>The files posted under the input's name, in order.</summary>
-        UploadedFile[] PostedFiles()
-        {
-            System.Collections.Generic.List<UploadedFile> files = new System.Collections.Generic.List<UploadedFile>();
-            HttpFileCollection posted = Page.Request.Files;
-            for (int i = 0; i < posted.Count; i++)
-            {
-                HttpPostedFile f = posted.Get(i);
-                if (posted.GetKey(i) == UniqueID && f != null && !(f.ContentLength == 0 && string.IsNullOrEmpty(f.FileName))) files.Add(new UploadedFile(f));
-            }
-            return files.ToArray();
-        }
+        readonly UploadAdvancedModeSettings advancedModeSettings = new UploadAdvancedModeSettings();
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public UploadAdvancedModeSettings AdvancedModeSettings { get { return advancedModeSettings; } }
+    }
+
+    public class UploadAdvancedModeSettings
+    {
+        /// <summary>Lets the file input take several files at once.</summary>
+        public bool EnableMultiSelect { get; set; }
     }
 }
