@@ -187,7 +187,6 @@ namespace DevExpress.Web
                 OnDataBinding(EventArgs.Empty);
                 IEnumerable data = Dx.Select(this, DataSourceID, DataSource);
                 rows = Dx.ToList(data);
-                CacheRows(data);
                 itemType = ElementType(data, rows);
                 KeepRows();
                 if (preRendering) selectedInPreRender = true;
@@ -897,54 +896,6 @@ namespace DevExpress.Web
         void RenderEditButtons(HtmlTextWriter writer)
         {
             writer.Write("<div class=\"dxgvEditButtons\">" + Link("UPDATE", "Update") + " " + Link("CANCEL", "Cancel") + "</div>");
-        }
-
-        // ---- rows cache ----
-
-        bool dataSourceSet;
-
-        /// <summary>The data the code binds (the rows are kept for the later postbacks, see CacheRows).</summary>
-        public override object DataSource
-        {
-            get { return base.DataSource; }
-            set { dataSourceSet = true; base.DataSource = value; }
-        }
-
-        /// <summary>As DevExpress's rows cache (EnableRowsCache): the key and column values of rows bound from a DataSource the code
-        /// set are kept in ViewState, and a postback on which the code binds nothing shows them again (a detail row opens, ...).</summary>
-        void CacheRows(IEnumerable data)
-        {
-            if (IsBoundUsingDataSourceID) return;
-            if (dataSourceSet)
-            {
-                List<string> fields = new List<string>();
-                foreach (string f in KeyFields) fields.Add(f.Trim());
-                foreach (GridViewColumn c in columns)
-                {
-                    GridViewDataColumn d = c as GridViewDataColumn;
-                    if (d != null && !string.IsNullOrEmpty(d.FieldName) && !fields.Contains(d.FieldName)) fields.Add(d.FieldName);
-                }
-                object[] cache = new object[rows.Count];
-                for (int r = 0; r < rows.Count; r++)
-                {
-                    object[] values = new object[fields.Count];
-                    for (int i = 0; i < fields.Count; i++)
-                    {
-                        object v = Dx.GetField(rows[r], fields[i]);
-                        values[i] = v == null || v is IConvertible ? v : Convert.ToString(v, CultureInfo.InvariantCulture);
-                    }
-                    cache[r] = values;
-                }
-                ViewState["RowFields"] = fields.ToArray();
-                ViewState["Rows"] = cache;
-            }
-            else if (data == null && ViewState["Rows"] != null)
-            {
-                DataTable table = new DataTable();
-                foreach (string f in (string[])ViewState["RowFields"]) table.Columns.Add(f, typeof(object));
-                foreach (object[] values in (object[])ViewState["Rows"]) table.Rows.Add(values);
-                foreach (DataRowView row in table.DefaultView) rows.Add(row);
-            }
         }
 
         public event ASPxGridViewCustomButtonCallbackEventHandler CustomButtonCallback;

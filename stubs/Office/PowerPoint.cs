@@ -14,10 +14,7 @@ namespace Microsoft.Office.Core
     public enum MsoTriState
     {
         msoTrue = -1,
-        msoFalse = 0,
-        msoCTrue = 1,
-        msoTriStateToggle = -3,
-        msoTriStateMixed = -2
+        msoFalse = 0
     }
 }
 
@@ -70,7 +67,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         private readonly List<Slide> slides;
         internal Slides(List<Slide> slides) { this.slides = slides; }
 
-        public int Count { get { return slides.Count; } }
         public Slide this[int index] { get { return slides[index - 1]; } }
     }
 
