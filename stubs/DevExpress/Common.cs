@@ -225,3 +225,9 @@ namespace DevExpress.Spreadsheet { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Utils { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.Security { internal static class NamespaceMarker { } }
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>How a column sorts (by value or by display text).</summary>
+    public enum ColumnSortMode { Default, Value }
+}
