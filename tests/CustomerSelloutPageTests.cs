@@ -91,7 +91,7 @@ namespace Tests
         /// <summary>The texts of the cells of a grid's header (dxgvHeader) or footer (dxgvFooter) row.</summary>
         static List<string> Line(Site site, string grid, string rowClass)
         {
-            string table = Regex.Match(site.Html, "<div id=\"" + grid + "\".*?</table>", RegexOptions.Singleline).Value;
+            string table = Regex.Match(site.Html, "<div id=\"(?:pageControl_)?" + grid + "\".*?</table>", RegexOptions.Singleline).Value;
             string row = Regex.Match(table, "<tr class=\"" + rowClass + "\">(.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
             return Regex.Matches(row, "<t[dh]>(.*?)</t[dh]>").Cast<Match>().Select(c => WebUtility.HtmlDecode(c.Groups[1].Value)).ToList();
         }
@@ -99,12 +99,14 @@ namespace Tests
         /// <summary>The cells of the grid's data row whose first cell starts with first.</summary>
         static string[] Row(Site site, string grid, string first)
         {
-            return site.GridRows(grid).Single(r => r.Cells[0].StartsWith(first)).Cells;
+            // the grids of CustomerSellout and CustomerSelloutRealtime are in the page control "pageControl"
+            string id = site.Html.Contains("id=\"pageControl_" + grid + "\"") ? "pageControl_" + grid : grid;
+            return site.GridRows(id).Single(r => r.Cells[0].StartsWith(first)).Cells;
         }
 
         static string Label(Site site, string id)
         {
-            return WebUtility.HtmlDecode(Regex.Match(site.Html, "<span id=\"" + id + "\">(.*?)</span>").Groups[1].Value);
+            return WebUtility.HtmlDecode(Regex.Match(site.Html, "<span id=\"(?:\\w+_)?" + id + "\">(.*?)</span>").Groups[1].Value);
         }
 
         static string[] Series(Site site, string id) { return Label(site, id).Split(','); }
@@ -192,9 +194,9 @@ namespace Tests
                 site.Post(Site.D("txtDate", day6), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "0", "0", "2", "2", "6", "6" }, Series(site, "LbResult_Qty"));
                 Assert.Equal(new[] { "6", "3", "1", "50", "300", LastMonth.AddDays(4).ToString("yyyy-MM-dd") }, Row(site, "grDataQty", "Dealer 1").Skip(4));
-                Assert.Equal(2, site.GridRows("grDataQty").Count);
+                Assert.Equal(2, site.GridRows("pageControl_grDataQty").Count);
                 site.Post(Site.D("txtDate", day6, "cbArea", "S"), "aspCallbackPanel", "filter");
-                Assert.Equal(new[] { "Dealer 2" }, site.GridRows("grDataQty").Select(r => r.Cells[0]));
+                Assert.Equal(new[] { "Dealer 2" }, site.GridRows("pageControl_grDataQty").Select(r => r.Cells[0]));
                 site.Post(Site.D("txtDate", ""), "aspCallbackPanel", "filter");
                 Assert.Equal("Please select Date!.", site.Message("cpAlert"));
             }
