@@ -17,5 +17,22 @@
         routes.MapPageRoute("market-information", "market-information.html", "~/Pages/CustomerPriceActivity.aspx");
         routes.MapPageRoute("market-information-atl", "market-information-atl.html", "~/Pages/CustomerMarketATL.aspx");
         routes.MapPageRoute("cus-price-control", "cus/price-control.html", "~/Pages/PriceControl.aspx");
+        // a slide of a lesson (PC_OnlineTraining): /online-training/view/{lesson}/{slide id}
+        routes.Add(new Route("online-training/view/{lesson}/{id}", new LessonSlideRoute()));
+    }
+
+    /// <summary>Serves LessonOnline.aspx with Id = the lesson and Page = the slide's place in it.</summary>
+    class LessonSlideRoute : IRouteHandler
+    {
+        public IHttpHandler GetHttpHandler(RequestContext requestContext)
+        {
+            string lesson = Convert.ToString(requestContext.RouteData.Values["lesson"]);
+            string id = Convert.ToString(requestContext.RouteData.Values["id"]);
+            var slides = new LogicTier.Controllers.Lesson_bankBL().GetDynamic(Convert.ToInt32(lesson));
+            int page = slides.FindIndex(s => Convert.ToString(s.Id) == id) + 1;
+            const string path = "~/Pages/Employee/LessonOnline.aspx";
+            requestContext.HttpContext.RewritePath(path, "", "Id=" + lesson + "&Page=" + page);
+            return (IHttpHandler)System.Web.Compilation.BuildManager.CreateInstanceFromVirtualPath(path, typeof(Page));
+        }
     }
 </script>

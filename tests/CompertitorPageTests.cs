@@ -15,7 +15,7 @@ namespace Tests
     /// <summary>The PC's competitor page and the competitor control page on the started site, then the rules they rest on.</summary>
     public class CompertitorPageTests
     {
-        const string Grid = "gvCompertitor", Panel = "ASPxCallbackPanel1";
+        const string Grid = "ASPxPageControl1$gvCompertitor", Panel = "ASPxCallbackPanel1";
         static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
 
 
@@ -57,7 +57,7 @@ namespace Tests
                 site.SignIn("pc" + u, "pw");
                 site.Get("/Pages/Employee/Compertitor.aspx");
                 Assert.Matches("<select name=\"cbxOutlets\"[^>]*>\\s*<option value=\"\"></option><option value=\"" + ids[1] + "\">Shop " + u + "</option>\\s*</select>", site.Html);
-                Assert.Contains("<option value=\"Samsung\">Samsung</option>", Regex.Match(site.Html, "<select name=\"cbCompetitorName2\".*?</select>", RegexOptions.Singleline).Value);
+                Assert.Contains("<option value=\"Samsung\">Samsung</option>", Regex.Match(site.Html, "<select name=\"ASPxPageControl1\\$cbCompetitorName2\".*?</select>", RegexOptions.Singleline).Value);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Tests
                 int wm = site.Html.IndexOf("<th>WM</th>"), rf = site.Html.IndexOf("<th>REF</th>");
                 Assert.True(wm > 0 && rf > wm, "the pivot's products in the order of l");
 
-                site.Post(D(), "ToolbarExport1", "Xlsx");
+                site.Post(D(), "ASPxPageControl1$ToolbarExport1", "Xlsx");
                 using (var book = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
                     Assert.Equal(2, book.Workbook.Worksheets[1].Dimension.End.Row - 1);
                 site.Get("/Pages/Compertitor.aspx");

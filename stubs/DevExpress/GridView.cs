@@ -474,8 +474,8 @@ namespace DevExpress.Web
 
         bool InEditForm(GridViewDataColumn column)
         {
-            if (column.EditFormSettings.Visible == Utils.DefaultBoolean.True) return true;
-            if (column.EditFormSettings.Visible == Utils.DefaultBoolean.False) return false;
+            if (column.EditFormSettings.Visible == DevExpress.Utils.DefaultBoolean.True) return true;
+            if (column.EditFormSettings.Visible == DevExpress.Utils.DefaultBoolean.False) return false;
             return column.Visible || column.EditItemTemplate != null;
         }
 
