@@ -212,5 +212,15 @@ namespace WebApplication.Code
                 return forwarded.Split(',')[0].Trim();
             return Request.ServerVariables["REMOTE_ADDR"];
         }
+
+        /// <summary>The culture of the dates the customer pages show (month names in English).</summary>
+        public CultureInfo culture = new CultureInfo("en-US");
+
+        /// <summary>The ordinal suffix of each day of the month (index 1..31).</summary>
+        public string[] dateArray = { "", "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th",
+            "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "st" };
+
+        /// <summary>The month names (index 1..12).</summary>
+        public string[] monthArray = { "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
     }
 }

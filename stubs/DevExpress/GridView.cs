@@ -188,6 +188,7 @@ namespace DevExpress.Web
                 IEnumerable data = Dx.Select(this, DataSourceID, DataSource);
                 rows = Dx.ToList(data);
                 itemType = ElementType(data, rows);
+                if (AutoGenerateColumns) JoinAutoColumns();
                 if (preRendering) selectedInPreRender = true;
             }
             finally
@@ -774,6 +775,8 @@ namespace DevExpress.Web
                             IDictionary<string, string> lookup;
                             lookups.TryGetValue(c, out lookup);
                             string text = data.GetDisplayText(Dx.GetField(row, data.FieldName), lookup);
+                            if (preparedText != null) writer.Write(preparedText);
+                            else
                             writer.Write(data is GridViewDataTextColumn && !((GridViewDataTextColumn)data).PropertiesEdit.EncodeHtml ? text : HttpUtility.HtmlEncode(text));
                         }
                     }
@@ -940,8 +943,10 @@ namespace DevExpress.Web
                 HtmlCommandCellPrepared(this, new ASPxGridViewTableCommandCellEventArgs(command, visibleIndex, cell));
                 if (!cell.Visible) return null;
             }
+            preparedText = null;
             if (data != null && HtmlDataCellPrepared != null)
                 HtmlDataCellPrepared(this, new ASPxGridViewTableDataCellEventArgs(data, cell, row));
+            if (cell.Text.Length > 0) preparedText = cell.Text;
             return Style(cell.ForeColor, cell.BackColor);
         }
 
@@ -971,6 +976,24 @@ namespace DevExpress.Web
                 writer.Write("<td>" + HttpUtility.HtmlEncode(string.Join(" ", texts.ToArray())) + "</td>");
             }
             writer.Write("</tr>");
+        }
+
+        readonly List<GridViewColumn> autoColumns = new List<GridViewColumn>();
+        string preparedText;
+
+        /// <summary>With AutoGenerateColumns and no declared columns: the bound rows' fields join Columns, in order
+        /// (VisibleIndex 0, 1, ...), replacing those of the previous binding.</summary>
+        void JoinAutoColumns()
+        {
+            foreach (GridViewColumn c in autoColumns) columns.Remove(c);
+            autoColumns.Clear();
+            if (columns.Count > 0) return;
+            foreach (GridViewColumn c in AutoColumns())
+            {
+                c.VisibleIndex = autoColumns.Count;
+                autoColumns.Add(c);
+                columns.Add(c);
+            }
         }
     }
 }

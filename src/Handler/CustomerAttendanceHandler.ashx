@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="CustomerAttendanceHandler.ashx.cs" Class="WebApplication.Handler.CustomerAttendanceHandler" %>

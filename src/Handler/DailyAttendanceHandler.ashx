@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="DailyAttendanceHandler.ashx.cs" Class="WebApplication.Handler.DailyAttendanceHandler" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="DailyMarketShareHandler.ashx.cs" Class="WebApplication.Handler.DailyMarketShareHandler" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="DailySaleHandler.ashx.cs" Class="WebApplication.Handler.DailySaleHandler" %>

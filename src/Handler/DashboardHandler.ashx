@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="DashboardHandler.ashx.cs" Class="WebApplication.Handler.DashboardHandler" %>

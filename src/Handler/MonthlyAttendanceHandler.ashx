@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="MonthlyAttendanceHandler.ashx.cs" Class="WebApplication.Handler.MonthlyAttendanceHandler" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="MonthlyMarketShareHandler.ashx.cs" Class="WebApplication.Handler.MonthlyMarketShareHandler" %>

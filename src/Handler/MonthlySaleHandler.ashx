@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="MonthlySaleHandler.ashx.cs" Class="WebApplication.Handler.MonthlySaleHandler" %>
