@@ -77,6 +77,15 @@ namespace Tests
             return ids;
         }
 
+        /// <summary>The page, signed in as the user of the account seeded as u.</summary>
+        static Site Open(string u, string page)
+        {
+            var site = new Site();
+            site.SignIn("u" + u, "pw");
+            site.Get(page);
+            return site;
+        }
+
         static string Label(Site site, string id) { return Regex.Match(site.Html, "<span id=\"" + id + "\">(.*?)</span>").Groups[1].Value; }
 
         static string Selected(Site site, string name)
@@ -92,10 +101,8 @@ namespace Tests
             UseSiteDatabase();
             string u = Uid().ToLower();
             SeedToday("Admin", u);
-            using (var site = new Site())
+            using (var site = Open(u, "/Pages/ReportDashboard.aspx"))
             {
-                site.SignIn("u" + u, "pw");
-                site.Get("/Pages/ReportDashboard.aspx");
                 Assert.Contains("250", Label(site, "lblValue"));
                 Assert.Equal("3", Label(site, "lblNumber"));
                 Assert.Equal("37.5%", Label(site, "lblmartket"));
@@ -115,10 +122,8 @@ namespace Tests
             UseSiteDatabase();
             string u = Uid().ToLower();
             Seed("Admin", u);
-            using (var site = new Site())
+            using (var site = Open(u, "/Pages/ReportDashboard.aspx"))
             {
-                site.SignIn("u" + u, "pw");
-                site.Get("/Pages/ReportDashboard.aspx");
                 Assert.Equal(new[] { "0", "0", "0%", "0", "0", "0" },
                     new[] { "lblValue", "lblNumber", "lblmartket", "lblPlan", "lblActual", "lblChange" }.Select(l => Label(site, l)));
             }
@@ -132,10 +137,8 @@ namespace Tests
             UseSiteDatabase();
             string u = Uid().ToLower();
             Seed("CUSTOMER", u);
-            using (var site = new Site())
+            using (var site = Open(u, "/Pages/CustomerMain.aspx"))
             {
-                site.SignIn("u" + u, "pw");
-                site.Get("/Pages/CustomerMain.aspx");
                 Assert.Equal(new[] { "Display", "Sell out", "Market", "PC management", "Local Sales", "Community" }, Tiles(site));
                 string suffix = new[] { 1, 21, 31 }.Contains(Today.Day) ? "st" : new[] { 2, 22 }.Contains(Today.Day) ? "nd" : new[] { 3, 23 }.Contains(Today.Day) ? "rd" : "th";
                 string date = Today.Day + suffix + " " + Today.ToString("MMMM yyyy", CultureInfo.InvariantCulture);
@@ -179,10 +182,8 @@ namespace Tests
             foreach (var a in new[] { Tuple.Create(ids[2], month), Tuple.Create(north2, month), Tuple.Create(ids[3], month),
                 Tuple.Create(ids[2], last), Tuple.Create(north2, last), Tuple.Create(north3, last) })
                 SqlHelper.Execute("INSERT INTO OutletActivity (ShopId, ActiveDate) VALUES (@p0, @p1)", a.Item1, Day(a.Item2));
-            using (var site = new Site())
+            using (var site = Open(u, "/Pages/CustomerDealerInfo.aspx"))
             {
-                site.SignIn("u" + u, "pw");
-                site.Get("/Pages/CustomerDealerInfo.aspx");
                 Assert.Equal("Dealer|North|South|Total", Headers(site, "gvALM"));
                 Assert.Equal(new[] { "Dealer " + u, "2", "1", "3" }, Cells(site, "gvMonth"));
                 Assert.Equal(new[] { "Dealer " + u, "3", "0", "3" }, Cells(site, "gvLastMonth"));

@@ -250,21 +250,21 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>The displayed quantity by brand from to to: Brand, Quantity (double).</summary>
-        private static DataTable DisplayByBrand(string userName, DateTime from, DateTime to)
+        private static DataTable DisplayByBrand(string userName, DateTime[] span)
         {
             DataTable dt = new DataTable("Display");
             dt.Columns.Add("Brand", typeof(string));
             dt.Columns.Add("Quantity", typeof(double));
-            foreach (var g in DisplayCounts(userName, Day(from), Day(to)).AsEnumerable().GroupBy(r => (string)r["Brand"]))
+            foreach (var g in DisplayCounts(userName, Day(span[0]), Day(span[1])).AsEnumerable().GroupBy(r => (string)r["Brand"]))
                 dt.Rows.Add(g.Key, g.Sum(r => Convert.ToDouble(r["Quantity"] == DBNull.Value ? 0 : r["Quantity"])));
             return dt;
         }
 
         /// <summary>Each brand's share (%) of the displayed quantity of each product category from to to: Brand, then one
         /// column per category.</summary>
-        private static DataTable MarketShareByBrand(string userName, DateTime from, DateTime to)
+        private static DataTable MarketShareByBrand(string userName, DateTime[] span)
         {
-            DataTable counts = DisplayCounts(userName, Day(from), Day(to));
+            DataTable counts = DisplayCounts(userName, Day(span[0]), Day(span[1]));
             DataTable share = new DataTable();
             share.Columns.Add("Brand", typeof(string));
             share.Columns.Add("Product", typeof(string));
@@ -279,50 +279,31 @@ namespace LogicTier.Controllers
             return Pivot(share, "Brand", "Product", "Share");
         }
 
-        public DataTable ChartDisplayDaily(string userName, int month, int year, int day)
+        /// <summary>The first and last day of a period: the day, else the week of the month (WeekOfMonth), else the month,
+        /// else the year.</summary>
+        private static DateTime[] Span(int year, int? month, int? day, int? week)
         {
-            DateTime date = new DateTime(year, month, day);
-            return DisplayByBrand(userName, date, date);
+            DateTime from = new DateTime(year, month ?? 1, day ?? 1), to;
+            if (day != null) to = from;
+            else if (week != null) WeekOfMonth(year, month.Value, week.Value, out from, out to);
+            else to = month != null ? from.AddMonths(1).AddDays(-1) : new DateTime(year, 12, 31);
+            return new[] { from, to };
         }
 
-        public DataTable ChartDisplayWeekly(string userName, int month, int year, int week)
-        {
-            DateTime from, to;
-            WeekOfMonth(year, month, week, out from, out to);
-            return DisplayByBrand(userName, from, to);
-        }
+        public DataTable ChartDisplayDaily(string userName, int month, int year, int day) { return DisplayByBrand(userName, Span(year, month, day, null)); }
 
-        public DataTable ChartDisplaymonth(string userName, int month, int year)
-        {
-            return DisplayByBrand(userName, new DateTime(year, month, 1), new DateTime(year, month, 1).AddMonths(1).AddDays(-1));
-        }
+        public DataTable ChartDisplayWeekly(string userName, int month, int year, int week) { return DisplayByBrand(userName, Span(year, month, null, week)); }
 
-        public DataTable ChartDisplayYear(string userName, int year)
-        {
-            return DisplayByBrand(userName, new DateTime(year, 1, 1), new DateTime(year, 12, 31));
-        }
+        public DataTable ChartDisplaymonth(string userName, int month, int year) { return DisplayByBrand(userName, Span(year, month, null, null)); }
 
-        public DataTable ChartMarketSharebyBrandDaily(string userName, int month, int year, int day)
-        {
-            DateTime date = new DateTime(year, month, day);
-            return MarketShareByBrand(userName, date, date);
-        }
+        public DataTable ChartDisplayYear(string userName, int year) { return DisplayByBrand(userName, Span(year, null, null, null)); }
 
-        public DataTable ChartMarketSharebyBrandWeekly(string userName, int month, int year, int week)
-        {
-            DateTime from, to;
-            WeekOfMonth(year, month, week, out from, out to);
-            return MarketShareByBrand(userName, from, to);
-        }
+        public DataTable ChartMarketSharebyBrandDaily(string userName, int month, int year, int day) { return MarketShareByBrand(userName, Span(year, month, day, null)); }
 
-        public DataTable ChartMarketSharebyBrandMonth(string userName, int month, int year)
-        {
-            return MarketShareByBrand(userName, new DateTime(year, month, 1), new DateTime(year, month, 1).AddMonths(1).AddDays(-1));
-        }
+        public DataTable ChartMarketSharebyBrandWeekly(string userName, int month, int year, int week) { return MarketShareByBrand(userName, Span(year, month, null, week)); }
 
-        public DataTable ChartMarketSharebyBrandYear(string userName, int year)
-        {
-            return MarketShareByBrand(userName, new DateTime(year, 1, 1), new DateTime(year, 12, 31));
-        }
+        public DataTable ChartMarketSharebyBrandMonth(string userName, int month, int year) { return MarketShareByBrand(userName, Span(year, month, null, null)); }
+
+        public DataTable ChartMarketSharebyBrandYear(string userName, int year) { return MarketShareByBrand(userName, Span(year, null, null, null)); }
     }
 }
