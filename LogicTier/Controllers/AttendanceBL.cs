@@ -30,7 +30,7 @@ namespace LogicTier.Controllers
         public System.Data.DataTable Customer_Attendance(string userName, string from, string to, string region, string area, string product, int? objectId)
         {
             return SqlHelper.Table("WITH RECURSIVE " + ReportBL.Shops(false) + @",
-                days(d) AS (SELECT date(@p1) UNION ALL SELECT date(d, '+1 day') FROM days WHERE d < date(@p2)),
+                days(d) AS (SELECT date(@p1) WHERE date(@p1) IS NOT NULL UNION ALL SELECT date(d, '+1 day') FROM days WHERE d < date(@p2)),
                 pc AS (SELECT EmployeeId FROM Employee WHERE Position = 'PC' AND (@p5 IS NULL
                     OR EmployeeId IN (SELECT EmployeeId FROM EmployeeByShop WHERE CatName = @p5))),
                 p AS (SELECT date(w.WorkingDate) AS Day, COUNT(DISTINCT w.EmployeeId) AS n FROM WorkingPlan w JOIN pc ON pc.EmployeeId = w.EmployeeId

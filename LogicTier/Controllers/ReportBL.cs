@@ -22,7 +22,7 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>The CTE days: each day from @p1 to @p2.</summary>
-        private const string Days = "days(d) AS (SELECT date(@p1) UNION ALL SELECT date(d, '+1 day') FROM days WHERE d < date(@p2)) ";
+        private const string Days = "days(d) AS (SELECT date(@p1) WHERE date(@p1) IS NOT NULL UNION ALL SELECT date(d, '+1 day') FROM days WHERE d < date(@p2)) ";
 
         private static string Day(DateTime d)
         {
