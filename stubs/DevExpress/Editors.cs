@@ -361,6 +361,8 @@ namespace DevExpress.Web
         }
     }
 
+    /// <summary>An editor whose list drops down from a text box (the region picks); the text box alone here.</summary>
+    public class ASPxDropDownEdit : ASPxTextBox { }
     /// <summary>A number editor: a text input whose Value is the decimal typed (null when empty or not a number).</summary>
     public class ASPxSpinEdit : ASPxTextBox
     {
