@@ -459,3 +459,9 @@ CREATE TABLE Compertitor (
     reporttype TEXT
 );
 
+
+-- The photos and comments of an attendance's check-in and check-out.
+ALTER TABLE Attendance ADD COLUMN ImgIn BLOB;
+ALTER TABLE Attendance ADD COLUMN CommentIn TEXT;
+ALTER TABLE Attendance ADD COLUMN ImgOut BLOB;
+ALTER TABLE Attendance ADD COLUMN CommentOut TEXT;

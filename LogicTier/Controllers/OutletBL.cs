@@ -238,5 +238,22 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Query<Outlet>("SELECT DISTINCT Area FROM Outlet WHERE Deleted = 0 AND COALESCE(Area, '') <> '' ORDER BY Area");
         }
+
+        /// <summary>The outlets an employee works at on a day (wkDate "yyyy-MM-dd"; null: today), as getByEmployee.</summary>
+        public List<Outlet> getByWorkingDate(int? empId, string wkDate)
+        {
+            return getByEmployee(empId, wkDate);
+        }
+
+        /// <summary>The outlets active in a month (their FromDate / ToDate, when set, around it) of a list of regions ("North,South";
+        /// null: all).</summary>
+        public List<Outlet> getByMonth(int? Year, int? Month, string Region)
+        {
+            string first = CodeHelper.MonthKey(Year ?? DateTime.Now.Year, Month ?? DateTime.Now.Month) + "-01";
+            return SqlHelper.Query<Outlet>(select + @"WHERE o.Deleted = 0 AND o.IsDelete = 0
+                  AND (o.FromDate IS NULL OR date(o.FromDate) <= date(@p0, '+1 month', '-1 day')) AND (o.ToDate IS NULL OR date(o.ToDate) >= @p0)
+                  AND (@p1 IS NULL OR instr(',' || @p1 || ',', ',' || o.Region || ',') > 0)
+                ORDER BY o.ShopName", first, CodeHelper.Blank(Region));
+        }
     }
 }

@@ -16,5 +16,13 @@ namespace LogicTier.Models
         public string ShiftType { get; set; }
         public DateTime? CheckIn { get; set; }
         public DateTime? CheckOut { get; set; }
+        public string CommentIn { get; set; }
+        public string CommentOut { get; set; }
+        /// <summary>A check of the day (getByReferences): "In" or "Out", with its photo.</summary>
+        public string aType { get; set; }
+        public byte[] BinaryImg { get; set; }
+
+        /// <summary>The time from check-in to check-out; null without both.</summary>
+        public TimeSpan? Duration { get { return CheckIn != null && CheckOut != null ? CheckOut - CheckIn : null; } }
     }
 }

@@ -212,5 +212,22 @@ namespace WebApplication.Code
                 return forwarded.Split(',')[0].Trim();
             return Request.ServerVariables["REMOTE_ADDR"];
         }
+
+        /// <summary>A duration as "hh:mm" (hours beyond a day included); "" for none.</summary>
+        public static string FormatTimeSpan(TimeSpan? duration)
+        {
+            if (duration == null) return "";
+            return string.Format("{0:00}:{1:00}", (int)duration.Value.TotalHours, Math.Abs(duration.Value.Minutes));
+        }
+
+        /// <summary>The date of a text in the site's format (yyyy-MM-dd) or another readable one; null when it is not a date.</summary>
+        public static DateTime? ToDateTime(string value)
+        {
+            DateTime date;
+            if (string.IsNullOrWhiteSpace(value)) return null;
+            if (DateTime.TryParseExact(value.Trim(), m_Dateformat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) || DateTime.TryParse(value, out date))
+                return date;
+            return null;
+        }
     }
 }
