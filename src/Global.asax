@@ -15,5 +15,8 @@
         routes.MapPageRoute("market-information", "market-information.html", "~/Pages/CustomerPriceActivity.aspx");
         routes.MapPageRoute("market-information-atl", "market-information-atl.html", "~/Pages/CustomerMarketATL.aspx");
         routes.MapPageRoute("cus-price-control", "cus/price-control.html", "~/Pages/PriceControl.aspx");
+        // a supervisor's start page after sign-in (Login) and CustomerMain's attendance link
+        routes.MapPageRoute("sup-attendance", "Pages/Suppervisor/Attendance.aspx", "~/Pages/Attendant.aspx");
+        routes.MapPageRoute("cus-pc-attendance", "cus/pc-attendance.html", "~/Pages/PC_Attendance.aspx");
     }
 </script>

@@ -24,9 +24,10 @@ namespace LogicTier.Controllers
                 to == null ? null : CodeHelper.DateKey(to), shopId, accountId);
         }
 
-        /// <summary>getList in the form of the timesheet grid's data source (odsAttendant).</summary>
+        /// <summary>getList in the form of the timesheet grid's data source (odsAttendant); no rows before the page names its user.</summary>
         public List<Attendance> getList(string username, int? empId, int? parentId, string from, string to)
         {
+            if (CodeHelper.Blank(username) == null) return new List<Attendance>();
             return getList(username, empId, parentId, from, to, null);
         }
 
@@ -55,7 +56,7 @@ namespace LogicTier.Controllers
 
         /// <summary>The checks of an employee on a day ("yyyy-MM-dd") at a shop (null: any): a row "In" per check-in and "Out"
         /// per check-out, with its time (CheckIn / CheckOut), comment and photo (BinaryImg); aType: only that kind (null: both).</summary>
-        public IEnumerable<Attendance> getByReferences(int employeeId, int? shopId, string date, string aType)
+        public IEnumerable<Attendance> getByReferences(int? employeeId, int? shopId, string date, string aType)
         {
             const string cols = "a.Id, a.EmployeeId, a.ShopId, a.AttendantDate, a.ShiftType, a.CheckIn, a.CheckOut, a.CommentIn, a.CommentOut, ";
             const string where = " FROM Attendance a WHERE a.EmployeeId = @p0 AND (@p1 IS NULL OR a.ShopId = @p1) AND date(a.AttendantDate) = date(@p2) AND ";
@@ -81,7 +82,7 @@ namespace LogicTier.Controllers
         /// <summary>An employee's attendance days from from to to (null: no limit), at a shop (null: any), with the hours of the
         /// shift of its name in the employee's account (accountId: that account's shifts instead), StatusIn "Late" / "On time"
         /// against its start and StatusOut "Early" / "On time" against its end.</summary>
-        public List<PCAttendanceInfo> getPCAttendance(int employeeId, int? shopId, int? accountId, string from, string to)
+        public List<PCAttendanceInfo> getPCAttendance(int? employeeId, int? shopId, int? accountId, string from, string to)
         {
             from = CodeHelper.Blank(from); to = CodeHelper.Blank(to);
             var rows = SqlHelper.Query<Attendance>(@"SELECT a.Id, a.AttendantDate, a.ShiftType, a.CheckIn, a.CheckOut, o.ShopName

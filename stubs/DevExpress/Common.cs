@@ -220,5 +220,8 @@ namespace DevExpress.Utils
 namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
+namespace DevExpress.Data.Filtering { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.Security { internal static class NamespaceMarker { } }
+namespace DevExpress.Data.Linq { internal static class NamespaceMarker { } }
+namespace DevExpress.Data.Linq.Helpers { internal static class NamespaceMarker { } }

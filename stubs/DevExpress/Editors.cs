@@ -250,7 +250,7 @@ namespace DevExpress.Web
 
         public byte[] ContentBytes
         {
-            get { return ViewState["Bytes"] as byte[]; }
+            get { return posted ?? ViewState["Bytes"] as byte[]; }
             set { if (value == null || value.Length == 0) ViewState.Remove("Bytes"); else ViewState["Bytes"] = value; }
         }
 
@@ -273,7 +273,7 @@ namespace DevExpress.Web
                     using (MemoryStream ms = new MemoryStream())
                     {
                         file.InputStream.CopyTo(ms);
-                        ContentBytes = ms.ToArray();
+                        ContentBytes = posted = ms.ToArray();
                         uploadedFileName = Path.GetFileName(file.FileName.Replace('\\', '/'));
                     }
                 }
@@ -297,7 +297,8 @@ namespace DevExpress.Web
                 writer.Write("<img src=\"data:" + mime + ";base64," + Convert.ToBase64String(bytes) + "\" alt=\"\" />");
             }
             if (AcceptsUpload)
-                writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" />");
+                writer.Write("<input type=\"file\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\""
+                    + (string.IsNullOrEmpty(clientSideEvents.ValueChanged) ? "" : " onchange=\"" + HttpUtility.HtmlAttributeEncode("(" + clientSideEvents.ValueChanged + ")(this, {});") + "\"") + " />");
             writer.Write("</span>");
         }
 
@@ -305,6 +306,20 @@ namespace DevExpress.Web
 
         /// <summary>The name of the image file posted now; "" when none came with this post.</summary>
         public string GetUploadedFileName() { return uploadedFileName; }
+
+        readonly BinaryImageClientSideEvents clientSideEvents = new BinaryImageClientSideEvents();
+
+        /// <summary>ValueChanged ("function (s, e) {...}") runs when a file is chosen in the upload input.</summary>
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public BinaryImageClientSideEvents ClientSideEvents { get { return clientSideEvents; } }
+
+        /// <summary>The file posted with this request: it wins over a value bound later in the request (a template rebound on load).</summary>
+        byte[] posted;
+    }
+
+    public class BinaryImageClientSideEvents
+    {
+        public string ValueChanged { get; set; }
     }
 
     [ParseChildren(false), PersistChildren(true)]
@@ -361,6 +376,8 @@ namespace DevExpress.Web
         }
     }
 
+    /// <summary>An editor whose list drops down from a text box (the region picks); the text box alone here.</summary>
+    public class ASPxDropDownEdit : ASPxTextBox { }
     /// <summary>A number editor: a text input whose Value is the decimal typed (null when empty or not a number).</summary>
     public class ASPxSpinEdit : ASPxTextBox
     {
@@ -373,5 +390,11 @@ namespace DevExpress.Web
             }
             set { base.Value = value; }
         }
+    }
+
+    /// <summary>A time editor: a date editor whose text is the time of day (HH:mm); the date of a posted time is today.</summary>
+    public class ASPxTimeEdit : ASPxDateEdit
+    {
+        public ASPxTimeEdit() { EditFormat = EditFormat.Time; EditFormatString = "HH:mm"; }
     }
 }

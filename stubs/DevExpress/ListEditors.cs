@@ -28,10 +28,13 @@ namespace DevExpress.Web
         public bool Selected
         {
             get { return Owner != null && Owner.Editor != null && Owner.Editor.IsItemSelected(this); }
-            set { if (Owner != null && Owner.Editor != null) Owner.Editor.SetItemSelected(this, value); }
+            set { if (Owner != null && Owner.Editor != null) Owner.Editor.SetItemSelected(this, value); else PendingSelected = value; }
         }
 
         public override string ToString() { return Text; }
+
+        /// <summary>A Selected set before the item joined a list: it holds once the item is added.</summary>
+        internal bool PendingSelected;
     }
 
     public class ListEditItemCollection : IList
@@ -50,6 +53,7 @@ namespace DevExpress.Web
             if (item.Owner != null && item.Owner != this) item = new ListEditItem(item.Text, item.Value);
             item.Owner = this;
             items.Add(item);
+            if (item.PendingSelected) { item.PendingSelected = false; item.Selected = true; }
             return item;
         }
 
