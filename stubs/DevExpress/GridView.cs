@@ -965,6 +965,15 @@ namespace DevExpress.Web
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ASPxSummaryItemCollection TotalSummary { get { return totalSummary; } }
 
+        /// <summary>Raised when a column's header filter list is filled (there is no header filter list here).</summary>
+        public event ASPxGridViewHeaderFilterEventHandler HeaderFilterFillItems
+        {
+            add { Events.AddHandler(headerFilterFillItems, value); }
+            remove { Events.RemoveHandler(headerFilterFillItems, value); }
+        }
+
+        static readonly object headerFilterFillItems = new object();
+
         void RenderFooter(HtmlTextWriter writer, List<object> list, List<GridViewColumn> visible, bool detailToggle)
         {
             writer.Write("<tr class=\"dxgvFooter\">");
