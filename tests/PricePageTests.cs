@@ -86,9 +86,9 @@ namespace Tests
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM ProductByBrand WHERE Model = @p0 AND BrandId = 5 AND Cap = '450L'", "S" + u));
 
             site.Post(D(), "aspCallbackPanel", "Filter|");
-            string row = Rows(site, "grHitachi").Single(r => r.Contains("H" + u));
+            string row = Rows(site, "pageControl_grHitachi").Single(r => r.Contains("H" + u));
             Assert.Contains("<td>1,500,000</td><td>1,400,000</td><td>1,400,000</td><td>1,500,000</td>", row);
-            Assert.Contains("S" + u, Assert.Single(Rows(site, "grSamsung")));
+            Assert.Contains("S" + u, Assert.Single(Rows(site, "pageControl_grSamsung")));
 
             site.Post(D(), "aspCallbackPanel", "Export|");
             Assert.Equal("Export Success", site.Message("cpAlert"));

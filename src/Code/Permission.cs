@@ -130,6 +130,14 @@ namespace WebApplication.Code
             return decimal.TryParse(ToString(value).Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
+        /// <summary>Fills the range with a named colour ("red", "yellow", "green", "aqua", ...).</summary>
+        public void FillBackgroundColor(ExcelWorksheet ws, int fromRow, int fromCol, int toRow, int toCol, string colorName)
+        {
+            var fill = ws.Cells[fromRow, fromCol, toRow, toCol].Style.Fill;
+            fill.PatternType = ExcelFillStyle.Solid;
+            fill.BackgroundColor.SetColor(System.Drawing.Color.FromName(colorName));
+        }
+
         /// <summary>The order of the product categories (then the channels) in the pivots' custom sort.</summary>
         public System.Collections.Generic.List<string> l = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
 
@@ -229,5 +237,15 @@ namespace WebApplication.Code
                 return date;
             return null;
         }
+
+        /// <summary>The culture of the dates the customer pages show (month names in English).</summary>
+        public CultureInfo culture = new CultureInfo("en-US");
+
+        /// <summary>The ordinal suffix of each day of the month (index 1..31).</summary>
+        public string[] dateArray = { "", "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th",
+            "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "st" };
+
+        /// <summary>The month names (index 1..12).</summary>
+        public string[] monthArray = { "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
     }
 }
