@@ -188,6 +188,7 @@ namespace Tests
             var c = NewCrew();
             using (var site = SignIn("c" + c.Code.ToLower(), "/Pages/CustomerMain.aspx"))
             {
+                Assert.Contains("href='/cus/pc-attendance.html'", site.Html);
                 site.Get("/cus/pc-attendance.html");
                 Assert.Equal(HttpStatusCode.OK, site.Response.StatusCode);
                 var rows = site.GridRows("grData");
@@ -295,6 +296,23 @@ namespace Tests
                 Assert.Contains(">N p1" + c.Code + "</option>", Select(site, "cbEmployee"));
                 Assert.True(Regex.Matches(Select(site, "cbEmployee"), "<option value=\"\\d+\"").Count > 2);
                 Assert.Null(site.Message("error"));
+            }
+        }
+
+        [Fact]
+        public void MonthlyAttendanceOnTheDashboardOffersTheYearsAndMonthsWithTheCurrentOnesSelected()
+        {
+            using (var site = new Site())
+            {
+                site.SignIn("admin", "Admin@123");
+                site.Get("/Pages/ReportDashboard.aspx");
+                string years = Select(site, "MonthlyAttendance$cbYear"), months = Select(site, "MonthlyAttendance$cbMonth");
+                var values = Regex.Matches(years, "<option value=\"(\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value));
+                Assert.Equal(Enumerable.Range(2017, DateTime.Today.Year - 2015), values);
+                Assert.Contains("<option value=\"" + DateTime.Today.Year + "\" selected=\"selected\">", years);
+                Assert.Equal(12, Regex.Matches(months, "<option value=\"\\d+\"").Count);
+                Assert.Contains("<option value=\"" + DateTime.Today.Month + "\" selected=\"selected\">", months);
+                Assert.Contains("/Handler/MonthlyAttendanceHandler.ashx", site.Html);
             }
         }
     }

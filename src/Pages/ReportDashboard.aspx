@@ -1,6 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ReportDashboard.aspx.cs" Inherits="WebApplication.Pages.ReportDashboard" %>
 <%@ Register Src="~/UserControls/MonthlySale.ascx" TagPrefix="uc" TagName="MonthlySale" %>
 <%@ Register Src="~/UserControls/MonthlyMarketShare.ascx" TagPrefix="uc" TagName="MonthlyMarketShare" %>
+<%@ Register Src="~/UserControls/MonthlyAttendance.ascx" TagPrefix="uc" TagName="MonthlyAttendance" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><meta charset="utf-8" /><title>Dashboard</title></head>
@@ -18,6 +19,8 @@
     <p>Shift changes: <asp:Label ID="lblChange" runat="server" /></p>
     <h3>Monthly sale</h3>
     <uc:MonthlySale ID="MonthlySale" runat="server" />
+    <h3>Monthly attendance</h3>
+    <uc:MonthlyAttendance ID="MonthlyAttendance" runat="server" />
     <h3>Monthly market share</h3>
     <uc:MonthlyMarketShare ID="MonthlyMarketShare" runat="server" />
 </form>
