@@ -459,3 +459,24 @@ CREATE TABLE Compertitor (
     reporttype TEXT
 );
 
+-- Outlet issues: each report of an issue is a row (ParentID: the first report), IssueId its state (IssueState),
+-- statusid the reviewer's status; IssuedImage: the photos of a report.
+CREATE TABLE IssueState (
+    IssueId INTEGER PRIMARY KEY,
+    StateName TEXT NOT NULL
+);
+INSERT INTO IssueState (IssueId, StateName) VALUES (1, 'Báo hư'), (2, 'Báo hư lần 2'), (3, 'Chờ sửa'), (4, 'Hoàn thành');
+
+CREATE TABLE Issued (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ParentID INTEGER,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    Product TEXT,
+    IssueName TEXT,
+    IssueId INTEGER NOT NULL REFERENCES IssueState(IssueId),
+    statusid INTEGER,
+    Note TEXT
+);
+

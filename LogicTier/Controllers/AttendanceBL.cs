@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using LogicTier.Helper;
 using LogicTier.Models;
 
@@ -22,6 +23,27 @@ namespace LogicTier.Controllers
                 ORDER BY a.AttendantDate DESC, e.EmployeeName, a.CheckIn",
                 CodeHelper.Blank(userName), empId, parentId, from == null ? null : CodeHelper.DateKey(from),
                 to == null ? null : CodeHelper.DateKey(to), shopId, accountId);
+        }
+
+        /// <summary>The current employees who checked in during the month (an Attendance card that month) and those who did not:
+        /// two rows of a label and a count.</summary>
+        public DataTable GetSummaryLoginSystem(int month, int year)
+        {
+            return SqlHelper.Table(@"SELECT 'Có chấm công' AS Label, COUNT(*) AS Total FROM Employee e
+                WHERE e.Deleted = 0 AND EXISTS (SELECT 1 FROM Attendance a WHERE a.EmployeeId = e.EmployeeId AND substr(a.AttendantDate, 1, 7) = @p0)
+                UNION ALL
+                SELECT 'Không chấm công', COUNT(*) FROM Employee e
+                WHERE e.Deleted = 0 AND NOT EXISTS (SELECT 1 FROM Attendance a WHERE a.EmployeeId = e.EmployeeId AND substr(a.AttendantDate, 1, 7) = @p0)",
+                CodeHelper.MonthKey(year, month));
+        }
+
+        /// <summary>A row per employee who checked in during the month: EmployeeCode, EmployeeName, Position, the days checked in.</summary>
+        public DataTable GetDetailLoginSystem(int month, int year)
+        {
+            return SqlHelper.Table(@"SELECT e.EmployeeCode, e.EmployeeName, e.Position, COUNT(DISTINCT date(a.AttendantDate)) AS Days
+                FROM Employee e JOIN Attendance a ON a.EmployeeId = e.EmployeeId
+                WHERE e.Deleted = 0 AND substr(a.AttendantDate, 1, 7) = @p0
+                GROUP BY e.EmployeeId ORDER BY e.EmployeeCode", CodeHelper.MonthKey(year, month));
         }
     }
 }

@@ -268,5 +268,44 @@ namespace LogicTier.Controllers
                 WHERE EXISTS (SELECT 1 FROM Outlet o WHERE o.ObjectId = d.ObjectId AND o.Deleted = 0)
                 ORDER BY d.ObjectName");
         }
+
+        /// <summary>The raw sell-out rows of the summary export with the model's listed price of the sale's month; each null
+        /// argument is no filter. block: the viewer's Permission.GetBlock (PC -1 ... Admin 2): the rows up to the level he
+        /// confirms (block + 1). Duplicate: 0 the rows without a duplicate of the day, 1 those with one.</summary>
+        public List<SaleOut> dataRaw(int? ObjectId, string Region, int? ShopId, int? ParentId, int? EmployeeId, string area, string city,
+            string FromDate, string ToDate, int? productId, string product, string range, string capacity, string type, string model,
+            string color, string cusPhone, int? Duplicate, int? block, string userName)
+        {
+            return SqlHelper.Query<SaleOut>(EmployeeBL.ScopeCte("NULL", "@p19") + @"SELECT x.*,
+                    (SELECT lp.Price FROM ListedPrice lp WHERE lp.ProductId = x.ProductId AND substr(lp.ActiveDate, 1, 7) = substr(x.SaleDate, 1, 7)
+                        ORDER BY lp.ListedPriceId DESC LIMIT 1) AS ListedPrice
+                FROM (" + Sales("0") + @"AND (@p0 IS NULL OR o.ObjectId = @p0) AND (@p1 IS NULL OR o.Region = @p1) AND (@p2 IS NULL OR s.ShopId = @p2)
+                  AND (@p3 IS NULL OR e.ParentId = @p3) AND (@p4 IS NULL OR s.EmployeeId = @p4)
+                  AND (@p5 IS NULL OR o.Area = @p5) AND (@p6 IS NULL OR o.City = @p6)
+                  AND (@p7 IS NULL OR date(s.SaleDate) >= date(@p7)) AND (@p8 IS NULL OR date(s.SaleDate) <= date(@p8))
+                  AND (@p9 IS NULL OR s.ProductId = @p9) AND (@p10 IS NULL OR pr.Product = @p10) AND (@p11 IS NULL OR pr.Range = @p11)
+                  AND (@p12 IS NULL OR pr.Capacity = @p12) AND (@p13 IS NULL OR pr.Type = @p13) AND (@p14 IS NULL OR pr.Model = @p14)
+                  AND (@p15 IS NULL OR s.Color = @p15) AND (@p16 IS NULL OR s.CusPhone = @p16)
+                  AND (@p18 IS NULL OR s.BlockStatus <= @p18 + 1)
+                  AND " + EmployeeBL.ScopeWhere("e", "NULL", "@p19") + @") x
+                WHERE @p17 IS NULL OR x.Duplicate = @p17
+                ORDER BY x.Region, x.ShopName, x.SaleDate, x.SaleId",
+                ObjectId, CodeHelper.Blank(Region), ShopId, ParentId, EmployeeId, CodeHelper.Blank(area), CodeHelper.Blank(city),
+                CodeHelper.Blank(FromDate), CodeHelper.Blank(ToDate), productId, CodeHelper.Blank(product), CodeHelper.Blank(range),
+                CodeHelper.Blank(capacity), CodeHelper.Blank(type), CodeHelper.Blank(model), CodeHelper.Blank(color), CodeHelper.Blank(cusPhone),
+                Duplicate, block, CodeHelper.Blank(userName));
+        }
+
+        /// <summary>The sales of the summary pivot (those of getSaleOut), each with its Month ("Jan" ... "Dec"). No user: none.</summary>
+        public List<SaleOut> getSummarySale(string Region, int? ObjectId, int? ShopId, string city, string FromDate, string ToDate,
+            int? ParentId, int? EmployeeId, int? BlockStatus, string userName)
+        {
+            if (CodeHelper.Blank(userName) == null) return new List<SaleOut>();
+            var list = getSaleOut(Region, ObjectId, ShopId, city, FromDate, ToDate, ParentId, EmployeeId, null, null, null, null, null,
+                BlockStatus, userName, -1, false);
+            foreach (var s in list)
+                s.Month = DateTime.ParseExact(s.SaleDate, "yyyy-MM-dd", CultureInfo.InvariantCulture).ToString("MMM", CultureInfo.InvariantCulture);
+            return list;
+        }
     }
 }

@@ -42,5 +42,9 @@ namespace LogicTier.Models
         public string Account { get; set; }
         public int? UserId { get; set; }
         public long? RowNum { get; set; }
+        /// <summary>The listed price of the model in the sale's month.</summary>
+        public decimal? ListedPrice { get; set; }
+        /// <summary>The sale's month for the summary pivot: "Jan" ... "Dec".</summary>
+        public string Month { get; set; }
     }
 }

@@ -212,5 +212,54 @@ namespace WebApplication.Code
                 return forwarded.Split(',')[0].Trim();
             return Request.ServerVariables["REMOTE_ADDR"];
         }
+
+        public const string m_Numberformat = "#,##0";
+        public const string m_PerCentformat = "0.00%";
+
+        /// <summary>Thin borders on every cell from one address to another ("A5", "R20").</summary>
+        public void BorderAll(ExcelWorksheet ws, string fromAddress, string toAddress)
+        {
+            var from = new ExcelAddress(fromAddress);
+            var to = new ExcelAddress(toAddress);
+            Border(ws, from.Start.Row, from.Start.Column, to.End.Row, to.End.Column);
+        }
+
+        /// <summary>Fills the range with a colour ("#rrggbb"), bold or not.</summary>
+        public static void FormatCell(ExcelRange range, string hexColor, bool bold)
+        {
+            range.Style.Fill.PatternType = ExcelFillStyle.Solid;
+            range.Style.Fill.BackgroundColor.SetColor(System.Drawing.ColorTranslator.FromHtml(hexColor));
+            range.Style.Font.Bold = bold;
+        }
+
+        public DateTime GetFormatdate(int year, int month, int day)
+        {
+            return new DateTime(year, month, day);
+        }
+
+        /// <summary>Colours a day of the working plan by its shift: a day off grey, each shift its own colour, no shift none.</summary>
+        public void setColorWorkingPlan(ExcelWorksheet ws, string value, int row, int col)
+        {
+            if (string.IsNullOrEmpty(value))
+                return;
+            string[] colors = { "#c6efce", "#ffeb9c", "#bdd7ee", "#f8cbad", "#e4dfec" };
+            int index = 0;
+            foreach (char c in value.ToLower())
+                index = (index + c) % colors.Length;
+            FormatCell(ws.Cells[row, col], value.ToLower() == "off" ? "#d9d9d9" : colors[index], false);
+        }
+
+        /// <summary>Writes the day's worked value (a number) and colours it: worked green, planned but not worked red.</summary>
+        public void setColorActualWorkingPlan(ExcelWorksheet ws, string value, int row, int col)
+        {
+            if (string.IsNullOrEmpty(value))
+                return;
+            decimal worked = ToDec(value);
+            ws.Cells[row, col].Value = worked;
+            FormatCell(ws.Cells[row, col], worked > 0 ? "#c6efce" : "#ffc7ce", false);
+        }
+
+        /// <summary>The month values of the sell-out pivot (SaleOut.Month), in calendar order.</summary>
+        public System.Collections.Generic.List<string> milestoneMonths = new System.Collections.Generic.List<string> { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
     }
 }

@@ -593,7 +593,7 @@ namespace WebApplication.Pages
                 ws.Cells[row, 2].Value = item.Region;
                 ws.Cells[row, 3].Value = item.ShopName;
                 ws.Cells[row, 4].Value = item.Product;
-                ws.Cells[row, 5].Value = item.SaleDate.Value.ToString("dd/MM/yyyy"); ;
+                ws.Cells[row, 5].Value = Convert.ToDateTime(item.SaleDate).ToString("dd/MM/yyyy"); ;
                 ws.Cells[row, 6].Value = item.CusName;
                 ws.Cells[row, 7].Value = item.CussAdd;
                 ws.Cells[row, 8].Value = item.CusPhone;
@@ -608,7 +608,7 @@ namespace WebApplication.Pages
                 ws.Cells[row, 15].Style.Numberformat.Format = m_Numberformat;
                 ws.Cells[row, 16].Value = item.ListedPrice;
                 ws.Cells[row, 16].Style.Numberformat.Format = m_Numberformat;
-                ws.Cells[row, 17].Value = (float?)item.Quantity * item.Price;
+                ws.Cells[row, 17].Value = (decimal?)item.Quantity * item.Price;
                 ws.Cells[row, 17].Style.Numberformat.Format = m_Numberformat;
                 row++;
             }
@@ -665,8 +665,8 @@ namespace WebApplication.Pages
             int rowIndex = 15;  // tu dong thu 2 phan ew ngan cach boi ti log
             int columIndex = 7;
             int countColumn = dt.Columns.Count;
-            int year = 2018;
-            int month = 1;
+            int year = fFromDate.Date.Year;
+            int month = fFromDate.Date.Month;
             if (dt.Rows.Count == 0) return;
             var modelList = new PriceTargetForOutletBL().getList(year, month);
             foreach (var it in modelList)
