@@ -80,6 +80,7 @@ namespace DevExpress.Web
         public ListEditItem FindByValue(object value)
         {
             if (value == null) return null;
+            if (Editor != null) Editor.BindItemsForLookup();
             int i = IndexOfValue(value);
             return i < 0 ? null : items[i];
         }
@@ -318,6 +319,15 @@ namespace DevExpress.Web
 
         bool inCallback, inInit;
 
+        /// <summary>An editor bound to a data source control gets its items when the code first looks one up (before its PreRender).</summary>
+        internal void BindItemsForLookup()
+        {
+            if (!IsBoundUsingDataSourceID || ViewState["Bound"] != null || Page == null || inInit || inCallback) return;
+            inInit = true;
+            try { DataBind(); }
+            finally { inInit = false; }
+        }
+
         /// <summary>Likewise a DataBind() in an Init handler (the items of an editor in an edit form) binds the items alone:
         /// the Bind("...") expressions are evaluated when the form itself is bound.</summary>
         protected override void OnInit(EventArgs e)
@@ -540,6 +550,39 @@ namespace DevExpress.Web
         {
             base.Render(writer);
             Dx.RenderClientObject(writer, this, ClientInstanceName, null);
+        }
+    }
+
+    /// <summary>A list box shown as check boxes named UniqueID, one per item and valued by the item's value.</summary>
+    public class ASPxCheckBoxList : ASPxListBox
+    {
+        public ASPxCheckBoxList() { SelectionMode = ListEditSelectionMode.CheckColumn; }
+
+        public RepeatDirection RepeatDirection { get; set; }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null) Page.RegisterRequiresPostBack(this); // no box checked posts nothing
+        }
+
+        protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Span; } }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            for (int i = 0; i < Items.Count; i++)
+            {
+                string id = ClientID + "_" + i;
+                writer.Write("<input type=\"checkbox\" id=\"" + id + "\" name=\"" + Encode(UniqueID) + "\" value=\"" + Encode(Dx.Key(Items[i].Value)) + "\""
+                    + (Items[i].Selected ? " checked=\"checked\"" : "") + (ReadOnly || !Enabled ? " disabled=\"disabled\"" : "") + " />"
+                    + "<label for=\"" + id + "\">" + HttpUtility.HtmlEncode(Items[i].Text ?? "") + "</label>"
+                    + (RepeatDirection == RepeatDirection.Vertical ? "<br />" : " "));
+            }
         }
     }
 }
