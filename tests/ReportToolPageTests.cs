@@ -14,12 +14,6 @@ namespace Tests
     /// <summary>ReportTool's login report on the started site, then the login counts on a fresh database.</summary>
     public class ReportToolPageTests
     {
-        static string Selected(Site site, string combo)
-        {
-            string select = Regex.Match(site.Html, "<select name=\"" + combo + "\".*?</select>", RegexOptions.Singleline).Value;
-            return Regex.Match(select, "<option value=\"([^\"]*)\" selected").Groups[1].Value;
-        }
-
         [Fact]
         public void ExportsTheMonthsLoginCountsAndAnEmployeeRowFromRowNine()
         {
@@ -32,9 +26,9 @@ namespace Tests
             {
                 site.SignIn("admin", "Admin@123");
                 site.Get("/Pages/ReportTool.aspx");
-                Assert.Equal((DateTime.Now.Month - 1).ToString(), Selected(site, "cbMonth"));
-                Assert.Equal(DateTime.Now.Year.ToString(), Selected(site, "cbYear"));
-                Assert.Equal("LoginReport", Selected(site, "cbReport"));
+                Assert.Equal((DateTime.Now.Month - 1).ToString(), site.Options("cbMonth", true).Single());
+                Assert.Equal(DateTime.Now.Year.ToString(), site.Options("cbYear", true).Single());
+                Assert.Equal("LoginReport", site.Options("cbReport", true).Single());
 
                 site.PostBack("aspxExport", "Export;LoginReport;5;" + year);
                 string href = Regex.Match(site.Html, "<a id=\"hpl\" href=\"([^\"]+)\">Download</a>").Groups[1].Value;

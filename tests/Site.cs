@@ -190,6 +190,14 @@ namespace Tests
 
         /// <summary>A value read from the started site's database.</summary>
         public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
+
+        /// <summary>The option values of the drop-down list named combo (selected: only the selected one).</summary>
+        public List<string> Options(string combo, bool selected = false)
+        {
+            string select = Regex.Match(Html, "<select name=\"" + Regex.Escape(combo) + "\".*?</select>", RegexOptions.Singleline).Value;
+            return Regex.Matches(select, "<option value=\"([^\"]+)\"" + (selected ? " selected" : "")).Cast<Match>()
+                .Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+        }
     }
 
     /// <summary>A data row of a grid: its key, whether it is shown red, its cells' text and its html.</summary>

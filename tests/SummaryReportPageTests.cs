@@ -20,7 +20,7 @@ namespace Tests
         const string Url = "/Pages/SummaryReport.aspx";
 
         /// <summary>The seeded data: region, cities, the Sup and his PCs, the year (its February is the month).</summary>
-        class Data { public string Region, City1, City2, Range; public int Year, Sup, Pc1, Pc2; public string Feb(int day) { return Year + "-02-" + day.ToString("00"); } }
+        class Data { public string Region, City1, City2, Range; public int Year, Sup, Pc1, Pc2, S1, S2; public string Feb(int day) { return Year + "-02-" + day.ToString("00"); } }
 
         static int Insert(string sql, params object[] args) { return (int)SqlHelper.Insert(sql, args); }
 
@@ -28,15 +28,18 @@ namespace Tests
         /// ranges with targets; sales in January, February and March; displays of brands A and B; issues; a plan and a check-in.</summary>
         static Data Seed(bool site)
         {
-            if (site) UseSiteDatabase();
+            if (site) UseSiteDatabase(); else LogicTierBaseTests.FreshDatabase();
             string u = Uid();
             var d = new Data { Region = "R" + u, City1 = "C1" + u, City2 = "C2" + u, Range = "Rg" + u, Year = site ? 2100 + new Random().Next(7000) : 2030 };
             int dealer = Insert("INSERT INTO ObjectData (ObjectName, AccountId) VALUES (@p0, 1)", "D" + u);
             int s1 = Insert("INSERT INTO Outlet (ShopCode, ShopName, AccountId, ObjectId, Region, City) VALUES (@p0, @p1, 1, @p2, @p3, @p4)", "A" + u, "Shop A" + u, dealer, d.Region, d.City1);
             int s2 = Insert("INSERT INTO Outlet (ShopCode, ShopName, AccountId, ObjectId, Region, City) VALUES (@p0, @p1, 1, @p2, @p3, @p4)", "B" + u, "Shop B" + u, dealer, d.Region, d.City2);
-            d.Sup = NewUser("Sup", "sup" + u, 1);
-            d.Pc1 = NewUser("PC", "pca" + u, d.Sup);
-            d.Pc2 = NewUser("PC", "pcb" + u, d.Sup);
+            Func<string, string, int, int> user = (position, name, parent) => site ? NewUser(position, name, parent)
+                : Insert("INSERT INTO Employee (EmployeeCode, EmployeeName, Position, ParentId, UserName, AccountId) VALUES (@p0, @p0, @p1, @p2, @p0, 1)", name, position, parent);
+            d.Sup = user("Sup", "sup" + u, 1);
+            d.Pc1 = user("PC", "pca" + u, d.Sup);
+            d.Pc2 = user("PC", "pcb" + u, d.Sup);
+            d.S1 = s1; d.S2 = s2;
             SqlHelper.Execute("UPDATE Employee SET ShopId = @p1 WHERE EmployeeId = @p0; UPDATE Employee SET ShopId = @p2 WHERE EmployeeId = @p3", d.Pc1, s1, s2, d.Pc2);
             SqlHelper.Execute("INSERT OR IGNORE INTO ProductMaster (Product) VALUES ('REF')");
             int pm = Convert.ToInt32(SqlHelper.Scalar("SELECT Id FROM ProductMaster WHERE Product = 'REF'"));
@@ -68,12 +71,6 @@ namespace Tests
             return site;
         }
 
-        static List<string> Options(Site site, string combo)
-        {
-            string select = Regex.Match(site.Html, "<select name=\"" + combo + "\".*?</select>", RegexOptions.Singleline).Value;
-            return Regex.Matches(select, "<option value=\"([^\"]+)\"").Cast<Match>().Select(m => System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
-        }
-
         /// <summary>The pivot's header texts and rows (cell texts).</summary>
         static List<string[]> Pivot(Site site)
         {
@@ -96,7 +93,7 @@ namespace Tests
                 Assert.Equal(DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"), site.Fields()["fFromDate"]);
                 Assert.Equal(new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd"), site.Fields()["fToDate"]);
                 Assert.DoesNotMatch("<select name=\"cbLearder\"[^>]*disabled", site.Html);
-                Assert.Contains(d.Sup.ToString(), Options(site, "cbLearder"));
+                Assert.Contains(d.Sup.ToString(), site.Options("cbLearder"));
             }
             using (var site = Open("sup" + d.Region.Substring(1), "pw"))
                 Assert.Matches("<select name=\"cbLearder\"[^>]*disabled", site.Html);
@@ -109,18 +106,18 @@ namespace Tests
             using (var site = Open())
             {
                 site.PostBack("cbEmployee", d.Sup.ToString());
-                Assert.Equal(new[] { d.Pc1, d.Pc2 }.Select(i => i.ToString()), Options(site, "cbEmployee"));
+                Assert.Equal(new[] { d.Pc1, d.Pc2 }.Select(i => i.ToString()), site.Options("cbEmployee"));
                 site.PostBack("cbCity", d.Region);
-                Assert.Equal(new[] { d.City1, d.City2 }, Options(site, "cbCity"));
+                Assert.Equal(new[] { d.City1, d.City2 }, site.Options("cbCity"));
                 site.PostBack("cbRange", "REF");
-                Assert.Contains(d.Range, Options(site, "cbRange"));
+                Assert.Contains(d.Range, site.Options("cbRange"));
                 site.PostBack("cbCapacity", d.Range);
                 string cap = "Cap" + d.Region.Substring(1);
-                Assert.Equal(new[] { cap }, Options(site, "cbCapacity"));
+                Assert.Equal(new[] { cap }, site.Options("cbCapacity"));
                 site.PostBack("cbType", cap);
-                Assert.Equal(new[] { "Ty" + d.Region.Substring(1) }, Options(site, "cbType"));
+                Assert.Equal(new[] { "Ty" + d.Region.Substring(1) }, site.Options("cbType"));
                 site.PostBack("cbModel", "REF;" + d.Range + ";" + cap + ";null");
-                Assert.Equal(new[] { "M1", "M2" }.Select(m => m + d.Region.Substring(1)), Options(site, "cbModel"));
+                Assert.Equal(new[] { "M1", "M2" }.Select(m => m + d.Region.Substring(1)), site.Options("cbModel"));
             }
         }
 
@@ -210,6 +207,84 @@ namespace Tests
                     Assert.Equal("SUM(E10:AI10)", worked.Cells[10, 36].Formula);
                 }
             }
+        }
+
+        static object[][] Rows(DataTable t) { return t.Rows.Cast<DataRow>().Select(r => r.ItemArray.Select(v => v is long || v is int || v is double ? Convert.ToDecimal(v) : v).ToArray()).ToArray(); }
+
+        static readonly ReportBL report = new ReportBL();
+
+        [Fact]
+        public void ActualSaleSumsEachOutletsRangesOfTheFromMonthsTargets()
+        {
+            var d = Seed(false);
+            string u = d.Region.Substring(1);
+            Assert.Equal(new[] { "REF RS1" + u + " 1300", "REF RS2" + u + " 500" }, new PriceTargetForOutletBL().getList(2030, 2).Select(t => t.Product + " " + t.Range + " " + t.targetamount));
+            Assert.Empty(new PriceTargetForOutletBL().getList(2030, 1));
+            var feb = report.ActualSale("admin", null, null, null, null, null, null, null, null, d.Feb(1), d.Feb(28));
+            Assert.Equal(new[] { "Region", "ShopName", "Category", "NumberofPG", "TotalQTY", "RS1" + u, "RS2" + u, "targetamount" }, feb.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new[] { new object[] { d.Region, "Shop A" + u, "REF", 1m, 3m, 200m, 50m, 1500m }, new object[] { d.Region, "Shop B" + u, "REF", 1m, 3m, 300m, 0m, 300m } }, Rows(feb));
+            var quarter = report.ActualSale("admin", null, null, null, null, null, null, null, null, "2030-01-01", "2030-03-31");
+            Assert.Equal(new object[] { d.Region, "Shop A" + u, "REF", 1m, 7m, DBNull.Value }, Rows(quarter)[0]);
+            Assert.Single(Rows(report.ActualSale("pcb" + u, null, null, null, null, null, null, null, null, d.Feb(1), d.Feb(28))));
+            Assert.Empty(report.ActualSale("admin", d.Region, d.S1, null, "WM", null, null, null, null, d.Feb(1), d.Feb(28)).Rows);
+            Assert.Single(Rows(report.ActualSale("admin", d.Region, d.S1, null, "REF", d.Range, null, null, "M1" + u, d.Feb(1), d.Feb(28))));
+        }
+
+        [Fact]
+        public void BrokenCountsTheOutletsIssuesByCategoryAndOutletZeroIsAll()
+        {
+            var d = Seed(false);
+            Func<string, int, string, object[][]> broken = (region, shop, to) => Rows(report.Report_Broken(region, null, shop, null, null, null, d.Feb(1), to, null, "admin"));
+            Assert.Equal(new object[] { d.City1, "D" + d.Region.Substring(1), "Shop A" + d.Region.Substring(1), 3m, 2m, 1m, 0m, 0m, 0m, 0m }, broken(d.Region, 0, d.Feb(28))[0]);
+            Assert.Equal(2, broken(d.Region, 0, d.Feb(28)).Length);
+            Assert.Single(broken(null, d.S2, d.Feb(28)));
+            Assert.Equal(2m, broken(d.Region, d.S2, "2030-03-31")[0][3]);
+            Assert.Empty(broken("elsewhere", 0, d.Feb(28)));
+            Assert.Empty(Rows(report.Report_Broken(d.Region, null, 0, null, null, null, d.Feb(1), d.Feb(28), null, "pcb" + d.Region.Substring(1))));
+        }
+
+        [Fact]
+        public void CompetitorReportsShareEachCategoryAndOutletByBrand()
+        {
+            var d = Seed(false);
+            string u = d.Region.Substring(1);
+            Assert.Equal(new[] { new object[] { "REF", "A", 10m, 10m / 12 }, new object[] { "REF", "B", 2m, 2m / 12 }, new object[] { "REF", "Total", 12m, 1m } },
+                Rows(report.Report_Compertitordata(d.Region, null, 0, null, null, null, d.Feb(1), d.Feb(28), "admin", "Display")));
+            Assert.Equal(new object[] { "REF", "B", 99m, 1m }, Rows(report.Report_Compertitordata(d.Region, null, d.S2, null, null, null, d.Feb(1), d.Feb(28), "admin", "Price"))[0]);
+            var product = report.Report_CompertitorProduct(d.Region, null, 0, null, null, null, d.Feb(1), d.Feb(28), "REF", "admin", "Display");
+            Assert.Equal(new[] { "Region", "ObjectName", "ShopName", "ShopCode", "City", "A", "B", "Total" }, product.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new object[] { d.Region, "D" + u, "Shop B" + u, "B" + u, d.City2, 4m, 0m, 4m }, Rows(product)[1]);
+            Assert.Single(report.Report_CompertitorProduct(null, null, d.S2, null, null, null, null, null, "REF", "admin", "Display").Rows);
+            Assert.Empty(report.Report_CompertitorProduct(d.Region, null, 0, null, null, null, d.Feb(1), d.Feb(28), "WM", "admin", "Display").Rows);
+        }
+
+        [Fact]
+        public void WorkingPlanShowsThePlannedShiftsAndTheActualOneTheCheckIns()
+        {
+            var d = Seed(false);
+            var plan = Rows(report.WorkingPlan("admin", null, null, 2, 2030));
+            Assert.Equal(new object[] { d.Region, "pca" + d.Region.Substring(1), "PC", "Ca sáng", "Off", "Ca chiều", DBNull.Value }, plan.Single().Take(7));
+            Assert.Equal(34, plan[0].Length);
+            Assert.Equal(new object[] { 1m, DBNull.Value, 0m, DBNull.Value }, Rows(report.ActualWorkingPlan("admin", null, null, 2, 2030, "PC")).Single().Skip(3).Take(4));
+            Assert.Empty(report.ActualWorkingPlan("admin", null, null, 2, 2030, "Sup").Rows);
+            Assert.Empty(report.WorkingPlan("pcb" + d.Region.Substring(1), null, null, 2, 2030).Rows);
+            Assert.Empty(report.WorkingPlan("admin", null, null, 3, 2030).Rows);
+        }
+
+        [Fact]
+        public void RawSellOutHasTheMonthsListedPriceUpToTheViewersLevelAndThePivotItsMonths()
+        {
+            var d = Seed(false);
+            var bl = new SaleOutBL();
+            Func<int, string, SaleOut[]> raw = (block, city) => bl.dataRaw(null, d.Region, null, null, null, null, city, d.Feb(1), d.Feb(28),
+                null, null, null, null, null, null, null, null, null, block, "admin").ToArray();
+            Assert.Equal(new decimal?[] { 120, null, 120 }, raw(2, null).Select(s => s.ListedPrice));
+            Assert.Single(raw(2, d.City2));
+            SqlHelper.Execute("UPDATE SaleOut SET BlockStatus = 2 WHERE ShopId = @p0", d.S2);
+            Assert.Equal(2, raw(0, null).Length);
+            Assert.Equal(3, raw(1, null).Length);
+            Assert.Equal(new[] { "Mar", "Feb", "Feb", "Feb", "Jan" }, bl.getSummarySale(d.Region, null, null, null, null, null, null, null, 3, "admin").Select(s => s.Month));
+            Assert.Empty(bl.getSummarySale(d.Region, null, null, null, null, null, null, null, 3, null));
         }
     }
 }
