@@ -13,7 +13,7 @@ namespace Tests
     /// <summary>Employees.aspx on the started site (signed in as admin), then the rules its jobs rest on.</summary>
     public class EmployeesPageTests
     {
-        const string Grid = "gvEmployee", E = "gvEmployee$", Panel = "ASPxCallbackPanel1", Act = E + "ef$gvActivity", Shop = E + "ef$gvEmpShop";
+        const string Grid = "gvEmployee", E = "gvEmployee$", Panel = "ASPxCallbackPanel1", Act = E + "ef$ASPxPageControl1$gvActivity", Shop = E + "ef$ASPxPageControl1$gvEmpShop";
 
         static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
 
@@ -98,10 +98,10 @@ namespace Tests
                 Do(site, Grid, "STARTEDIT|" + Row(site, id));
                 Do(site, Panel, "CreateUser");
                 Assert.Equal("Có lỗi xảy ra, hãy kiểm tra lại.", site.Message("cpAlert"));
-                site.Post(D(E + "ef$eUserName", user, E + "ef$ePassword", "pw-1"), Panel, "CreateUser");
+                site.Post(D(E + "ef$ASPxPageControl1$eUserName", user, E + "ef$ASPxPageControl1$ePassword", "pw-1"), Panel, "CreateUser");
                 Assert.Equal("Tạo tài khoản thành công.", site.Message("cpAlert"));
                 using (var other = new Site()) other.SignIn(user, "pw-1");
-                site.Post(D(E + "ef$eUserName", user, E + "ef$ePassword", "pw-2"), Panel, "CreateUser");
+                site.Post(D(E + "ef$ASPxPageControl1$eUserName", user, E + "ef$ASPxPageControl1$ePassword", "pw-2"), Panel, "CreateUser");
                 Assert.Equal("Cập nhật Tài khoản thành công.", site.Message("cpAlert"));
                 using (var other = new Site()) other.SignIn(user, "pw-2");
             }

@@ -220,5 +220,14 @@ namespace DevExpress.Utils
 namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
+namespace DevExpress.Data.Filtering { internal static class NamespaceMarker { } }
+namespace DevExpress.Spreadsheet { internal static class NamespaceMarker { } }
+namespace DevExpress.Web.Utils { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.Security { internal static class NamespaceMarker { } }
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>How a column sorts (by value or by display text).</summary>
+    public enum ColumnSortMode { Default, Value }
+}

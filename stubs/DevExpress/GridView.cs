@@ -474,8 +474,8 @@ namespace DevExpress.Web
 
         bool InEditForm(GridViewDataColumn column)
         {
-            if (column.EditFormSettings.Visible == Utils.DefaultBoolean.True) return true;
-            if (column.EditFormSettings.Visible == Utils.DefaultBoolean.False) return false;
+            if (column.EditFormSettings.Visible == DevExpress.Utils.DefaultBoolean.True) return true;
+            if (column.EditFormSettings.Visible == DevExpress.Utils.DefaultBoolean.False) return false;
             return column.Visible || column.EditItemTemplate != null;
         }
 
@@ -964,6 +964,15 @@ namespace DevExpress.Web
         /// <summary>The totals of the footer (Settings.ShowFooter), each under the column ShowInColumn (or FieldName) names.</summary>
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ASPxSummaryItemCollection TotalSummary { get { return totalSummary; } }
+
+        /// <summary>Raised when a column's header filter list is filled (there is no header filter list here).</summary>
+        public event ASPxGridViewHeaderFilterEventHandler HeaderFilterFillItems
+        {
+            add { Events.AddHandler(headerFilterFillItems, value); }
+            remove { Events.RemoveHandler(headerFilterFillItems, value); }
+        }
+
+        static readonly object headerFilterFillItems = new object();
 
         void RenderFooter(HtmlTextWriter writer, List<object> list, List<GridViewColumn> visible, bool detailToggle)
         {
