@@ -591,3 +591,9 @@ INSERT INTO Menu (MenuId, ParentId, MenuName, Url, Position, SortOrder) VALUES
     (140, NULL, 'Khảo sát', '~/Pages/Employee/Tasks.aspx', 'PC', 1),
     (141, NULL, 'Sự cố', '~/Pages/Employee/Issuedlist.aspx', 'PC', 2),
     (142, 141, 'Báo sự cố', '~/Pages/Employee/Issue.aspx', 'PC', 1);
+
+-- The photos and comments of an attendance's check-in and check-out.
+ALTER TABLE Attendance ADD COLUMN ImgIn BLOB;
+ALTER TABLE Attendance ADD COLUMN CommentIn TEXT;
+ALTER TABLE Attendance ADD COLUMN ImgOut BLOB;
+ALTER TABLE Attendance ADD COLUMN CommentOut TEXT;

@@ -22,9 +22,8 @@ namespace Tests
             SqlHelper.Execute(@"INSERT INTO Attendance (EmployeeId, AttendantDate) VALUES (@p0, @p2 || '-05-02'), (@p0, @p2 || '-05-03'), (@p0, @p2 || '-05-03'),
                 (@p1, @p2 || '-05-20'), (@p1, @p2 || '-06-01')", a, b, year.ToString());
             int employees = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Employee WHERE Deleted = 0"));
-            using (var site = new Site())
+            using (var site = As("admin", "Admin@123"))
             {
-                site.SignIn("admin", "Admin@123");
                 site.Get("/Pages/ReportTool.aspx");
                 Assert.Equal((DateTime.Now.Month - 1).ToString(), site.Options("cbMonth", true).Single());
                 Assert.Equal(DateTime.Now.Year.ToString(), site.Options("cbYear", true).Single());

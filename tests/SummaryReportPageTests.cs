@@ -65,8 +65,7 @@ namespace Tests
 
         static Site Open(string user = "admin", string password = "Admin@123")
         {
-            var site = new Site();
-            site.SignIn(user, password);
+            var site = As(user, password);
             site.Get(Url);
             return site;
         }

@@ -269,5 +269,32 @@ namespace WebApplication.Code
 
         /// <summary>The month values of the sell-out pivot (SaleOut.Month), in calendar order.</summary>
         public System.Collections.Generic.List<string> milestoneMonths = new System.Collections.Generic.List<string> { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
+
+        /// <summary>A duration as "hh:mm" (hours beyond a day included); "" for none.</summary>
+        public static string FormatTimeSpan(TimeSpan? duration)
+        {
+            if (duration == null) return "";
+            return string.Format("{0:00}:{1:00}", (int)duration.Value.TotalHours, Math.Abs(duration.Value.Minutes));
+        }
+
+        /// <summary>The date of a text in the site's format (yyyy-MM-dd) or another readable one; null when it is not a date.</summary>
+        public static DateTime? ToDateTime(string value)
+        {
+            DateTime date;
+            if (string.IsNullOrWhiteSpace(value)) return null;
+            if (DateTime.TryParseExact(value.Trim(), m_Dateformat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) || DateTime.TryParse(value, out date))
+                return date;
+            return null;
+        }
+
+        /// <summary>The culture of the dates the customer pages show (month names in English).</summary>
+        public CultureInfo culture = new CultureInfo("en-US");
+
+        /// <summary>The ordinal suffix of each day of the month (index 1..31).</summary>
+        public string[] dateArray = { "", "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th",
+            "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "st" };
+
+        /// <summary>The month names (index 1..12).</summary>
+        public string[] monthArray = { "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
     }
 }
