@@ -21,11 +21,11 @@ namespace LogicTier.Controllers
               scope(Id) AS (SELECT Id FROM viewer UNION SELECT c.EmployeeId FROM Employee c JOIN scope s ON c.ParentId = s.Id) ";
         }
 
-        /// <summary>The employees a viewer sees: admin and PM their whole account, the others themselves and those under them.</summary>
+        /// <summary>The employees a viewer sees: admin, PM and customer their whole account, the others themselves and those under them.</summary>
         internal static string ScopeWhere(string alias, string idParam, string nameParam)
         {
             return "((" + idParam + " IS NULL AND " + nameParam + " IS NULL) OR " + alias + ".EmployeeId IN (SELECT Id FROM scope)"
-                + " OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm') AND (v.AccountId IS NULL OR v.AccountId = " + alias + ".AccountId)))";
+                + " OR EXISTS (SELECT 1 FROM viewer v WHERE lower(v.Position) IN ('admin', 'pm', 'customer') AND (v.AccountId IS NULL OR v.AccountId = " + alias + ".AccountId)))";
         }
 
         public Employee getByUserName(string userName)

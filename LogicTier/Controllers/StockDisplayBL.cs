@@ -52,14 +52,14 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>CTE "rows": the display rows of a year the user sees, with their week (Wk), city, dealer and shop.</summary>
-        private static string Rows(string year, string userName)
+        private static string Rows(string year, string userName, string more = "")
         {
             return EmployeeBL.ScopeCte("NULL", userName) + @", rows AS (
                 SELECT sd.ShopId, sd.Product, sd.Model, sd.Display, " + week + @" AS Wk, COALESCE(o.City, '') AS City,
                     o.ObjectId, COALESCE(d.ObjectName, '') AS Dealer, o.ShopName
                 FROM StockDisplay sd JOIN Outlet o ON o.ShopId = sd.ShopId LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId
                 LEFT JOIN Employee e ON e.EmployeeId = sd.EmployeeId
-                WHERE sd.Deleted = 0 AND strftime('%Y', sd.ReportDate) = " + year + " AND " + EmployeeBL.ScopeWhere("e", "NULL", userName) + ") ";
+                WHERE sd.Deleted = 0 AND strftime('%Y', sd.ReportDate) = " + year + " AND " + EmployeeBL.ScopeWhere("e", "NULL", userName) + more + ") ";
         }
 
         private static string Name(string text)
@@ -97,12 +97,19 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>Per shop of a product category: "City", "Dealer", "ShopName", the display of each model in week
-        /// ("week|model"), a column "t1|", each model in week - 4, a column "t2|", then the totals of the four weeks up to week ("w|Total").</summary>
-        public DataTable DisplayWeekreport(int year, int week, string product, string userName)
+        /// ("week|model"), a column "t1|", each model in week - 4, a column "t2|", then the totals of the four weeks up to week ("w|Total").
+        /// Only the shops of area (null: all) and the rows from from to to (null: no bound); no year and week: those of to (else today).</summary>
+        public DataTable DisplayWeekreport(int? year, int? week, string product, string userName, string area = null, DateTime? from = null, DateTime? to = null)
         {
-            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week - 4, week };
+            Week(ref year, ref week, to);
+            return WeekReport(year.Value, week.Value, product, userName, area, Day(from), Day(to));
+        }
+
+        private DataTable WeekReport(int year, int week, string product, string userName, string area, string from, string to)
+        {
+            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week - 4, week, CodeHelper.Blank(area), from, to };
             var models = Models(year, product, userName);
-            string sql = Rows("@p0", "@p2") + "SELECT City AS \"City\", Dealer AS \"Dealer\", ShopName AS \"ShopName\"";
+            string sql = Rows("@p0", "@p2", Range) + "SELECT City AS \"City\", Dealer AS \"Dealer\", ShopName AS \"ShopName\"";
             foreach (int w in new[] { week, week - 4 })
             {
                 foreach (string m in models)
@@ -123,11 +130,18 @@ namespace LogicTier.Controllers
                 GROUP BY ShopId ORDER BY City, Dealer, ShopName", args.ToArray());
         }
 
-        /// <summary>Per shop of a product category: "City", "Dealer", "ShopName", then the display of week of each model (columns named by the model).</summary>
-        public DataTable DisplayRawWeekreport(int year, int week, string product, string userName)
+        /// <summary>Per shop of a product category: "City", "Dealer", "ShopName", then the display of week of each model (columns named by the model).
+        /// Rows from from to to only (null: no bound); no year and week: those of to (else today).</summary>
+        public DataTable DisplayRawWeekreport(int? year, int? week, string product, string userName, DateTime? from = null, DateTime? to = null)
         {
-            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week };
-            string sql = Rows("@p0", "@p2") + "SELECT City AS \"City\", Dealer AS \"Dealer\", ShopName AS \"ShopName\"";
+            Week(ref year, ref week, to);
+            return RawWeekReport(year.Value, week.Value, product, userName, Day(from), Day(to));
+        }
+
+        private DataTable RawWeekReport(int year, int week, string product, string userName, string from, string to)
+        {
+            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week, null, null, from, to };
+            string sql = Rows("@p0", "@p2", Range) + "SELECT City AS \"City\", Dealer AS \"Dealer\", ShopName AS \"ShopName\"";
             foreach (string m in Models(year, product, userName))
             {
                 sql += ", SUM(CASE WHEN Model = @p" + args.Count + " THEN Display END) AS " + Name(m);
@@ -137,12 +151,19 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>Per model (with rows in week or week - 4): "Product", "Model", then for each dealer its display in week - 4 and in
-        /// week, columns named "W&lt;week&gt;|&lt;ObjectId&gt;".</summary>
-        public DataTable DisplaySummaryAll(int year, int week, string userName)
+        /// week, columns named "W&lt;week&gt;|&lt;ObjectId&gt;".
+        /// Rows from from to to only (null: no bound); no year and week: those of to (else today).</summary>
+        public DataTable DisplaySummaryAll(int? year, int? week, string userName, DateTime? from = null, DateTime? to = null)
         {
-            var args = new List<object> { Year(year), CodeHelper.Blank(userName), week - 4, week };
-            string sql = Rows("@p0", "@p1") + "SELECT Product AS \"Product\", Model AS \"Model\"";
-            var dealers = SqlHelper.Table(Rows("@p0", "@p1") + "SELECT DISTINCT ObjectId FROM rows WHERE ObjectId IS NOT NULL AND Wk IN (@p2, @p3) ORDER BY ObjectId",
+            Week(ref year, ref week, to);
+            return SummaryAll(year.Value, week.Value, userName, Day(from), Day(to));
+        }
+
+        private DataTable SummaryAll(int year, int week, string userName, string from, string to)
+        {
+            var args = new List<object> { Year(year), CodeHelper.Blank(userName), week - 4, week, null, null, from, to };
+            string sql = Rows("@p0", "@p1", Range) + "SELECT Product AS \"Product\", Model AS \"Model\"";
+            var dealers = SqlHelper.Table(Rows("@p0", "@p1", Range) + "SELECT DISTINCT ObjectId FROM rows WHERE ObjectId IS NOT NULL AND Wk IN (@p2, @p3) ORDER BY ObjectId",
                 args.ToArray());
             foreach (DataRow d in dealers.Rows)
             {
@@ -156,6 +177,22 @@ namespace LogicTier.Controllers
                 }
             }
             return SqlHelper.Table(sql + " FROM rows WHERE Wk IN (@p2, @p3) GROUP BY Product, Model ORDER BY Product, Model", args.ToArray());
+        }
+
+        /// <summary>The bounds of the weekly reports: @p5 the shops' area, @p6 / @p7 the first and last day (each null: none).</summary>
+        private const string Range = " AND (@p5 IS NULL OR o.Area = @p5) AND (@p6 IS NULL OR sd.ReportDate >= @p6) AND (@p7 IS NULL OR sd.ReportDate <= @p7)";
+
+        private static string Day(DateTime? day)
+        {
+            return day == null ? null : day.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A missing year or week becomes that of the day (else today), the week counted as strftime's %W.</summary>
+        private static void Week(ref int? year, ref int? week, DateTime? day)
+        {
+            DateTime d = day ?? DateTime.Now;
+            if (year == null) year = d.Year;
+            if (week == null) week = (d.DayOfYear - 1 + 7 - ((int)d.DayOfWeek + 6) % 7) / 7;
         }
     }
 }

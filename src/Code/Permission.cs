@@ -189,5 +189,12 @@ namespace WebApplication.Code
             range.Style.Font.Bold = bold;
             range.Style.HorizontalAlignment = align;
         }
+    
+
+        /// <summary>Copies ~/Content/template/{name} to ~/Uploads/{EmployeeId}/{name} and returns the copy's path (as GetFileExcel).</summary>
+        public string GetFilePttx(string templateName)
+        {
+            return GetFileExcel(templateName).FullName;
+        }
     }
 }

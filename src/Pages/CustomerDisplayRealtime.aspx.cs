@@ -595,7 +595,7 @@ namespace WebApplication.Pages
         }
         private void WriteExcelRaw(ExcelWorksheet ws, DataTable raw)
         {
-            List<Products> _product = new ProductsBL().getList(null, null, null, null, null, null, false);
+            List<LogicTier.Models.Products> _product = new ProductsBL().getList(null, null, null, null, null, null, false);
             int start = 4;
             int startModel = 4;
             string tmpCity = "";
@@ -648,5 +648,35 @@ namespace WebApplication.Pages
             ws.Cells[2, 1, 3, raw.Columns.Count].Style.WrapText = true;
         }
         
+    
+
+        /// <summary>The grids of txtDate's week and the chosen product: the shops' displays from the Monday of the week before to
+        /// the date (grData, as the export) and the dealers' last weeks (grDisplayWeek).</summary>
+        private void bind()
+        {
+            if (string.IsNullOrEmpty(txtDate.Text.Trim()) || txtDate.Date == DateTime.MinValue) return;
+            DateTime date = txtDate.Date;
+            string product = rdProduct.SelectedIndex > -1 ? rdProduct.Items[rdProduct.SelectedIndex].Text : "REF";
+            string username = Convert.ToString(hdfKey.Get("userName"));
+            // the week of the weekly reports (Monday first, as the week list counts it)
+            TermInfo term = new TermInfoBL().getWeek().FirstOrDefault(w => w.FromDate <= date.Date && date.Date <= w.ToDate);
+            int Week = term != null ? term.WeekByYear.Value : GetWeekNumber(date);
+            DateTime? from = date.Date.AddDays(-(((int)date.DayOfWeek + 6) % 7) - 7);
+            DateTime? to = date.Date;
+
+            DataTable dt = getDisplayWeekreport(product, from, to, username);
+            grData.Columns.Clear();
+            grData.TotalSummary.Clear();
+            grData.DataSource = dt;
+            addColumns(grData, dt, product);
+            grData.DataBind();
+
+            DataTable summary = getSummaryDisplayReport(product, Week, date.Year, username);
+            grDisplayWeek.Columns.Clear();
+            grDisplayWeek.TotalSummary.Clear();
+            grDisplayWeek.DataSource = summary;
+            addColumnsWeek(grDisplayWeek, summary, "W" + Week);
+            grDisplayWeek.DataBind();
+        }
     }
 }

@@ -221,3 +221,10 @@ namespace DevExpress.Printing { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Localization { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Rendering { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
+namespace DevExpress.Web.Internal { internal static class NamespaceMarker { } }
+
+namespace DevExpress.XtraGrid
+{
+    /// <summary>How a column sorts (by value or by display text).</summary>
+    public enum ColumnSortMode { Default, Value }
+}

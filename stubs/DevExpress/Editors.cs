@@ -334,4 +334,23 @@ namespace DevExpress.Web
             set { base.Value = value; }
         }
     }
+
+    /// <summary>An editor whose list drops down from a text box (the region picks); the text box alone here.</summary>
+    public class ASPxDropDownEdit : ASPxTextBox { }
+
+    /// <summary>A link; ClientVisible false keeps it in the page, hidden (display:none).</summary>
+    public class ASPxHyperLink : HyperLink
+    {
+        public bool ClientVisible
+        {
+            get { object o = ViewState["ClientVisible"]; return o == null || (bool)o; }
+            set { ViewState["ClientVisible"] = value; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!ClientVisible) writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+            base.AddAttributesToRender(writer);
+        }
+    }
 }

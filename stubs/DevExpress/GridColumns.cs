@@ -169,6 +169,9 @@ namespace DevExpress.Web
         }
 
         internal virtual IDxEditor CreateDefaultEditor() { return new ASPxTextBox(); }
+
+        public GridViewDataColumnSettings Settings { get; } = new GridViewDataColumnSettings();
+        public GridViewDataColumnHeaderFilterSettings SettingsHeaderFilter { get; } = new GridViewDataColumnHeaderFilterSettings();
     }
 
     public class TextEditProperties
@@ -483,4 +486,18 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
+
+    public enum GridHeaderFilterMode { List, CheckedList }
+
+    public class GridViewDataColumnSettings
+    {
+        public DefaultBoolean AllowHeaderFilter { get; set; } = DefaultBoolean.Default;
+        public DefaultBoolean AllowSort { get; set; } = DefaultBoolean.Default;
+        public DevExpress.XtraGrid.ColumnSortMode SortMode { get; set; }
+    }
+
+    public class GridViewDataColumnHeaderFilterSettings
+    {
+        public GridHeaderFilterMode Mode { get; set; }
+    }
 }

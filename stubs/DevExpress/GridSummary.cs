@@ -3,8 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using DevExpress.Data;
 using DevExpress.Utils;
@@ -56,8 +58,14 @@ namespace DevExpress.Web
 
     public class ASPxSummaryItemCollection : Collection<ASPxSummaryItem> { }
 
-    /// <summary>A column grouping other columns under one header.</summary>
-    public class GridViewBandColumn : GridViewColumn { }
+    /// <summary>A column grouping other columns under one header; the grid shows its columns in its place.</summary>
+    public class GridViewBandColumn : GridViewColumn
+    {
+        readonly GridViewColumnCollection bandColumns = new GridViewColumnCollection(null);
+
+        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), MergableProperty(false)]
+        public GridViewColumnCollection Columns { get { return bandColumns; } }
+    }
 
     public enum GridViewColumnFixedStyle { None, Left }
 
@@ -79,6 +87,7 @@ namespace DevExpress.Web
     {
         readonly Paddings paddings = new Paddings();
         public Paddings Paddings { get { return paddings; } }
+        public new DefaultBoolean Wrap { get; set; }
     }
 }
 

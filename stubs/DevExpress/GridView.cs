@@ -688,7 +688,7 @@ namespace DevExpress.Web
             get
             {
                 List<GridViewColumn> list = new List<GridViewColumn>();
-                foreach (GridViewColumn c in columns) if (c.Visible) list.Add(c);
+                foreach (GridViewColumn c in columns) if (c.Visible && !(c is GridViewBandColumn)) list.Add(c); else if (c.Visible) foreach (GridViewColumn b in ((GridViewBandColumn)c).Columns) if (b.Visible) list.Add(b);
                 if (list.Count == 0 && columns.Count == 0 && AutoGenerateColumns) list.AddRange(AutoColumns());
                 return list;
             }

@@ -47,8 +47,9 @@ namespace DevExpress.Web
         }
     }
 
-    /// <summary>Key/value pairs kept across postbacks.</summary>
-    public class ASPxHiddenField : Control
+    /// <summary>Key/value pairs kept across postbacks; they round-trip through one hidden input (JSON), so the values the
+    /// client object (ClientInstanceName: Set(key, value), Get(key)) sets reach the server as text.</summary>
+    public class ASPxHiddenField : Control, IPostBackDataHandler
     {
         private Dictionary<string, object> Values
         {
@@ -65,5 +66,31 @@ namespace DevExpress.Web
         public bool Contains(string key) { return Values.ContainsKey(key); }
         public object this[string key] { get { return Get(key); } set { Set(key, value); } }
         public void Clear() { Values.Clear(); }
+
+        public string ClientInstanceName { get; set; }
+
+        bool IPostBackDataHandler.LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            string posted = postCollection[postDataKey];
+            if (string.IsNullOrEmpty(posted)) return false;
+            var values = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<Dictionary<string, object>>(posted);
+            if (values != null) foreach (var pair in values) Values[pair.Key] = pair.Value == null ? null : System.Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture);
+            return false;
+        }
+
+        void IPostBackDataHandler.RaisePostDataChangedEvent() { }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            var texts = new Dictionary<string, string>();
+            foreach (var pair in Values) texts[pair.Key] = pair.Value == null ? null : System.Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture);
+            writer.Write("<input type=\"hidden\" id=\"" + ClientID + "\" name=\"" + HttpUtility.HtmlAttributeEncode(UniqueID) + "\" value=\""
+                + HttpUtility.HtmlAttributeEncode(new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(texts)) + "\" />");
+            if (string.IsNullOrEmpty(ClientInstanceName)) return;
+            string input = "document.getElementById(" + HttpUtility.JavaScriptStringEncode(ClientID, true) + ")";
+            writer.Write("<script type=\"text/javascript\">window[" + HttpUtility.JavaScriptStringEncode(ClientInstanceName, true) + "]={"
+                + "Get:function(k){var v=JSON.parse(" + input + ".value||'{}');return v[k];},"
+                + "Set:function(k,x){var e=" + input + ",v=JSON.parse(e.value||'{}');v[k]=x==null?null:String(x);e.value=JSON.stringify(v);}};</script>");
+        }
     }
 }

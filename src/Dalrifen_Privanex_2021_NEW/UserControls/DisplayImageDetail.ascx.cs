@@ -159,7 +159,7 @@ namespace WebApplication.UserControls
             var lstImgQUARIZA = new ImageDisplayBL().dataRaw(null, null, null, ShopId, null, null, null, lastMonth.ToString("yyyy-MM-dd"), lastDayOfMonth.ToString("yyyy-MM-dd"), null, null, null, null, empPosition, userInfo.UserName, true);
 
             var imgQuarizaList = new List<imgQuariza>();
-            var fileName = HttpContext.Current.Server.MapPath(@"\Content\Images\image_not_available.jpg");
+            var fileName = HttpContext.Current.Server.MapPath("/Content/Images/image_not_available.jpg");
             var imageNotAvailable = System.IO.File.ReadAllBytes(fileName);
             if (lstImgGPL != null && lstImgGPL.Count > 0)
             {

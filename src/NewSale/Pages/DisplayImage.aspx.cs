@@ -261,14 +261,14 @@ namespace WebApplication.Pages
             return slidePart.Slide
                     .Descendants<CommonSlideData>().FirstOrDefault()
                     .Descendants<ShapeTree>().FirstOrDefault()
-                    .Descendants<GraphicFrame>().ElementAt((int)tableIndex)
+                    .Descendants<DocumentFormat.OpenXml.Presentation.GraphicFrame>().ElementAt((int)tableIndex)
                     .Descendants<Graphic>().FirstOrDefault()
                     .Descendants<GraphicData>().FirstOrDefault()
                     .Descendants<DocumentFormat.OpenXml.Drawing.Table>().FirstOrDefault();
         }
         void SwapPlaceholderText(SlidePart slidePart, string placeholder, string value)
         {
-            var texts = slidePart.Slide.Descendants<Text>().Where(t => t.Text.Equals(placeholder)).ToList();
+            var texts = slidePart.Slide.Descendants<DocumentFormat.OpenXml.Drawing.Text>().Where(t => t.Text.Equals(placeholder)).ToList();
 
             foreach (var txt in texts)
             {
@@ -278,7 +278,7 @@ namespace WebApplication.Pages
         public void SetContent(DocumentFormat.OpenXml.Drawing.Table table, int row, int column, string value)
         {
 
-            var t = table.Descendants<TableRow>().ElementAt((int)row).Descendants<TableCell>().ElementAt((int)column).Descendants<DocumentFormat.OpenXml.Drawing.TextBody>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Paragraph>().FirstOrDefault().Descendants<Run>().FirstOrDefault().Descendants<Text>().FirstOrDefault();
+            var t = table.Descendants<TableRow>().ElementAt((int)row).Descendants<TableCell>().ElementAt((int)column).Descendants<DocumentFormat.OpenXml.Drawing.TextBody>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Paragraph>().FirstOrDefault().Descendants<Run>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Text>().FirstOrDefault();
 
             t.Text = value;
         }
@@ -542,8 +542,8 @@ namespace WebApplication.Pages
                         this.SwapPhoto(imgSlide, imgId);
 
                         // Get data STockDisplayReport
-                        this.WriteDisplay(this.GetTable(imgSlide, 1), stockDisplaycontroller.getByShopId((int)displayImg.ShopId, 2017, 12), lastmonth, currentmonth);
-                        this.WriteNewDisplay(this.GetTable(imgSlide, 0), stockDisplaycontroller.getNewDisplayByShopId((int)displayImg.ShopId, 2017, 12), lastmonth, currentmonth);
+                        this.WriteDisplay(this.GetTable(imgSlide, 1), stockDisplaycontroller.getByShopId((int)displayImg.ShopId, currenDate.Year, currenDate.Month), lastmonth, currentmonth);
+                        this.WriteNewDisplay(this.GetTable(imgSlide, 0), stockDisplaycontroller.getNewDisplayByShopId((int)displayImg.ShopId, currenDate.Year, currenDate.Month), lastmonth, currentmonth);
 
                         pos++;
                         // 4: ghep ảnh vào Power point
@@ -726,7 +726,7 @@ namespace WebApplication.Pages
                         DataTable dtDisplayTable = new StockDisplayReportBL().StockDisplaySummary(FromDate, ToDate, startDate.ToString(m_Dateformat), endDate.ToString(m_Dateformat));
                         DataTable dtDisplayNewTable = new StockDisplayReportBL().StockDisplaySummaryNewDisplay(FromDate, ToDate, startDate.ToString(m_Dateformat), endDate.ToString(m_Dateformat));
 
-                        Byte[] noimgDflt = System.IO.File.ReadAllBytes(System.Web.HttpContext.Current.Server.MapPath(@"\Content\Images\image_not_available.jpg"));
+                        Byte[] noimgDflt = System.IO.File.ReadAllBytes(System.Web.HttpContext.Current.Server.MapPath("/Content/Images/image_not_available.jpg"));
 
                         List<DisplayResult> mastersendPresent = new List<DisplayResult>();
                         for (int i = 0; i < lstMaster.Count; i++)
@@ -811,10 +811,10 @@ namespace WebApplication.Pages
                         }
                         if (mastersendPresent != null && mastersendPresent.Count > 0)
                         {
-                            string noImageUrl = string.Format(@"{0}Content\Images\image_not_available.jpg", Server.MapPath("~"));
+                            string noImageUrl = string.Format("{0}Content/Images/image_not_available.jpg", Server.MapPath("~"));
                             string file_Name = string.Format("{0}_{1}.pptx", DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
-                            string rootFilePath = string.Format(@"{0}Pages\Uploads\{1}", Server.MapPath("~"), file_Name);
-                            string templateFilePath = string.Format(@"{0}Content\template\displayTemplate.pptx", Server.MapPath("~"));
+                            string rootFilePath = string.Format("{0}Pages/Uploads/{1}", Server.MapPath("~"), file_Name);
+                            string templateFilePath = string.Format("{0}Content/template/displayTemplate.pptx", Server.MapPath("~"));
 
                             if (!WebApplication.Code.Presentation.FileInUse(templateFilePath))
                                 File.Copy(templateFilePath, rootFilePath, true);
@@ -946,7 +946,7 @@ namespace WebApplication.Pages
                                 FileInfo fi = new FileInfo(rootFilePath);
                                 if (fi.Exists)
                                 {
-                                    string folderRoot = string.Format(@"{0}Pages\Uploads\", Server.MapPath("~"));
+                                    string folderRoot = string.Format("{0}Pages/Uploads/", Server.MapPath("~"));
                                     if (Directory.Exists(folderRoot))
                                     {
                                         foreach (string filenName in Directory.GetFiles(folderRoot))

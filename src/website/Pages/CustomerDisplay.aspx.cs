@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using DevExpress.Data;
 using System.Linq;
+using System.IO;
 using DevExpress.Export;
 using System.Drawing;
 using DevExpress.Web.Internal;
@@ -436,7 +437,7 @@ namespace WebApplication.Pages
 
         private void WriteExcelRaw(ExcelWorksheet ws, DataTable raw)
         {
-            List<Products> prod = new ProductsBL().getList(null, null, null, null, null, null, false);
+            List<LogicTier.Models.Products> prod = new ProductsBL().getList(null, null, null, null, null, null, false);
             int rowseq = 4;
             int colseq = 4;
             string formerCity = "";
@@ -448,7 +449,7 @@ namespace WebApplication.Pages
                     ws.Cells[i + 4, j + 1].Value = raw.Rows[i][j];
                     if (j >= 3 && i == 0)
                     {
-                        Products p = prod.AsEnumerable().Where(x => x.Model.ToLower() == raw.Columns[j].ColumnName.ToLower()).FirstOrDefault();
+                        LogicTier.Models.Products p = prod.AsEnumerable().Where(x => x.Model.ToLower() == raw.Columns[j].ColumnName.ToLower()).FirstOrDefault();
                         if (p != null)
                         {
                             ws.Cells[2, j + 1].Value = p.GroupName;
@@ -493,6 +494,120 @@ namespace WebApplication.Pages
 
             FormatCell(ws.Cells[2, 1, 3, raw.Columns.Count], "#dce6f1", true, ExcelHorizontalAlignment.Center);
             ws.Cells[2, 1, 3, raw.Columns.Count].Style.WrapText = true;
+        }
+    
+
+        /// <summary>The week of cbWeek (else the first of the list).</summary>
+        private TermInfo selectedWeek()
+        {
+            List<TermInfo> weeks = odsWeek.Select().Cast<TermInfo>().ToList();
+            if (weeks.Count == 0) return null;
+            return cbWeek.SelectedIndex > -1 && cbWeek.SelectedIndex < weeks.Count ? weeks[cbWeek.SelectedIndex] : weeks[0];
+        }
+
+        private string selectedProduct()
+        {
+            return rdProduct.SelectedIndex > -1 ? rdProduct.Items[rdProduct.SelectedIndex].Text : "REF";
+        }
+
+        /// <summary>The grids of the chosen week and product: the shops' displays (grData) and the dealers' last weeks (grDisplayWeek).</summary>
+        private void bind()
+        {
+            TermInfo week = selectedWeek();
+            if (week == null) return;
+            string product = selectedProduct();
+            string username = Convert.ToString(hdfKey.Get("userName"));
+
+            DataTable dt = getDisplayWeekreport(product, week.WeekByYear.Value, week.Year.Value, username);
+            grData.Columns.Clear();
+            grData.TotalSummary.Clear();
+            grData.DataSource = dt;
+            addColumns(grData, dt, product);
+            grData.DataBind();
+
+            DataTable summary = getSummaryDisplayReport(product, week.WeekByYear.Value, week.Year.Value, username);
+            grDisplayWeek.Columns.Clear();
+            grDisplayWeek.TotalSummary.Clear();
+            grDisplayWeek.DataSource = summary;
+            addColumns5week(grDisplayWeek, summary);
+            grDisplayWeek.DataBind();
+        }
+
+        /// <summary>The weekly display workbook of the chosen week: a sheet and a RAW sheet per product, and the gap per dealer.</summary>
+        protected void ImageExcelCallbackPanel_Callback(object sender, CallbackEventArgsBase e)
+        {
+            hplexcel.Visible = false;
+            ImageExcelCallbackPanel.JSProperties["cpAlert"] = "";
+            TermInfo week = selectedWeek();
+            if (week == null)
+            {
+                ImageExcelCallbackPanel.JSProperties["cpAlert"] = "Please select Week!.";
+                return;
+            }
+            int Week = week.WeekByYear.Value;
+            int year = week.Year.Value;
+            string username = Convert.ToString(hdfKey.Get("userName"));
+            FileInfo templateExcelFile = GetFileExcel("template_weeklydisplay.xlsx");
+            using (ExcelPackage ep = new ExcelPackage(templateExcelFile))
+            {
+                ExcelWorksheet tmp = ep.Workbook.Worksheets["tmp"];
+                ExcelWorksheet tmpraw = ep.Workbook.Worksheets["tmpraw"];
+                ExcelWorksheet gap = ep.Workbook.Worksheets["Gap vs last Month"];
+                string[] products = { "REF", "WM", "VC", "RC", "RAC", "AP" };
+                if (tmp != null)
+                {
+                    foreach (string product in products)
+                    {
+                        ep.Workbook.Worksheets.Add(product, tmp);
+                        WriteExcel(ep.Workbook.Worksheets[product], Week, getSummaryDisplayReport(product, Week, year, username),
+                            getSummaryDisplayReport(product, Week - 4, year, username), getDisplayWeekreport(product, Week, year, username));
+                    }
+                }
+                if (tmpraw != null)
+                {
+                    foreach (string product in products)
+                    {
+                        ep.Workbook.Worksheets.Add(product + " RAW", tmpraw);
+                        WriteExcelRaw(ep.Workbook.Worksheets[product + " RAW"], DisplayRawWeekreport(product, Week, year, username));
+                    }
+                }
+                if (gap != null)
+                {
+                    DataTable summaryAll = DisplaySummaryAll(Week, year, username);
+                    if (summaryAll != null && summaryAll.Rows.Count > 0)
+                    {
+                        gap.Cells[5, 1].LoadFromDataTable(summaryAll, false);
+                        List<ObjectData> accounts = new ObjectDataBL().getlist(null, "Account") ?? new List<ObjectData>();
+                        int startAccount = 3;
+                        string tmpAccount = "";
+                        for (int j = 2; j < summaryAll.Columns.Count; j++)
+                        {
+                            string[] colArray = summaryAll.Columns[j].ColumnName.Split('|');
+                            ObjectData account = accounts.Where(p => p.ObjectId == Convert.ToInt32(colArray[1])).FirstOrDefault();
+                            if (account == null) continue;
+                            gap.Cells[3, j + 1].Value = account.ObjectName;
+                            gap.Cells[4, j + 1].Value = colArray[0];
+                            if (j > 2 && colArray[1] != tmpAccount)
+                            {
+                                gap.Cells[3, startAccount, 3, j].Merge = true;
+                                startAccount = j + 1;
+                            }
+                            if (j > 2 && j == summaryAll.Columns.Count - 1)
+                                gap.Cells[3, startAccount, 3, j + 1].Merge = true;
+                            tmpAccount = colArray[1];
+                        }
+                        Border(gap, 3, 1, 4, summaryAll.Columns.Count, "#3390be");
+                        Border(gap, 3, 1, summaryAll.Rows.Count + 4, summaryAll.Columns.Count);
+                    }
+                }
+                if (tmp != null) ep.Workbook.Worksheets.Delete(tmp);
+                if (tmpraw != null) ep.Workbook.Worksheets.Delete(tmpraw);
+                ep.Save();
+            }
+            hplexcel.NavigateUrl = string.Format("~/Uploads/{0}/{1}", userInfo.EmployeeId, templateExcelFile.Name);
+            hplexcel.Text = "Download";
+            hplexcel.Visible = true;
+            ImageExcelCallbackPanel.JSProperties["cpAlert"] = "Export success!.";
         }
     }
 }

@@ -479,8 +479,8 @@ namespace WebApplication.Pages
                         count++;
 
                         SwapPhoto(slideinfo, temInformation);
-                        WriteDisplay(GetTable(slideinfo, 1), stock.getByShopId(item.ShopId.Value, 2017, 12), lastMonth, currentmonth);
-                        WriteNewDisplay(GetTable(slideinfo, 0), stock.getNewDisplayByShopId(item.ShopId.Value, 2017, 12), lastMonth, currentmonth);
+                        WriteDisplay(GetTable(slideinfo, 1), stock.getByShopId(item.ShopId.Value, now.Year, now.Month), lastMonth, currentmonth);
+                        WriteNewDisplay(GetTable(slideinfo, 0), stock.getNewDisplayByShopId(item.ShopId.Value, now.Year, now.Month), lastMonth, currentmonth);
                         pos++;
                         #region imagedisplay
 
@@ -590,7 +590,7 @@ namespace WebApplication.Pages
                     var getStock = stockReport.StockDisplaySummaryNew(Region, yearCheck, monthCheck, null, null);
                     var getStockNewDisplay = stockReport.StockDisplaySummaryNewDisplayNew(Region, yearCheck, monthCheck, null, null);
 
-                    string ImgUrlDefault = System.Web.HttpContext.Current.Server.MapPath("\\Content\\Images\\image_not_available.jpg");
+                    string ImgUrlDefault = System.Web.HttpContext.Current.Server.MapPath("/Content/Images/image_not_available.jpg");
                     List<DisplayResult> rs = new List<DisplayResult>();
                     for (int m = 0; m < lstMaster.Count; m++)
                     {
@@ -668,11 +668,11 @@ namespace WebApplication.Pages
                     }
                     if (rs != null && rs.Count > 0)
                     {
-                        string qImage = string.Format("{0}Content\\Images\\image_not_available.jpg", Server.MapPath("~"));
+                        string qImage = string.Format("{0}Content/Images/image_not_available.jpg", Server.MapPath("~"));
 
                         string pptx_filename = string.Format("{0}_{1}.pptx", DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
-                        string template_filename = string.Format("{0}Pages\\Uploads\\{1}", Server.MapPath("~"), pptx_filename);
-                        string template_path = string.Format("{0}Content\\template\\displayTemplate.pptx", Server.MapPath("~"));
+                        string template_filename = string.Format("{0}Pages/Uploads/{1}", Server.MapPath("~"), pptx_filename);
+                        string template_path = string.Format("{0}Content/template/displayTemplate.pptx", Server.MapPath("~"));
                         if (!Code.Presentation.FileInUse(template_path))
                             File.Copy(template_path, template_filename, true);
                         else
@@ -773,7 +773,7 @@ namespace WebApplication.Pages
                             FileInfo info = new FileInfo(template_filename);
                             if (info.Exists)
                             {
-                                string dir = string.Format("{0}Pages\\Uploads\\", Server.MapPath("~"));
+                                string dir = string.Format("{0}Pages/Uploads/", Server.MapPath("~"));
                                 if (System.IO.Directory.Exists(dir))
                                 {
                                     foreach (string filename in System.IO.Directory.GetFiles(dir))

@@ -1,0 +1,13 @@
+namespace WebApplication.UserControls
+{
+    public partial class DisplayImageDetailNew
+    {
+        protected global::DevExpress.Web.ASPxCallbackPanel aspxCallbackLoadImage;
+        protected global::System.Web.UI.WebControls.Repeater rptREF;
+        protected global::System.Web.UI.WebControls.Repeater rptWM;
+        protected global::System.Web.UI.WebControls.Repeater rptRAC;
+        protected global::System.Web.UI.WebControls.Repeater rptVC;
+        protected global::System.Web.UI.WebControls.Repeater rptAP;
+        protected global::System.Web.UI.WebControls.Repeater rptRC;
+    }
+}
