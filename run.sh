@@ -16,7 +16,7 @@ stop() {
 start() {
     dotnet build "$root/src/WebApplication.csproj" -nologo -v q
     # the servers must not keep fd 3 (the lock of "flock /tmp/build.lock ./run.sh") open
-    mkdir -p "$run/tmp" "$root/src/App_Data/Mail" "$root/src/Uploads" "$root/src/Content/Export"
+    mkdir -p "$run/tmp" "$root/src/App_Data/Mail" "$root/src/Uploads" "$root/src/Content/Export" "$root/src/Pages/Uploads"
     stop
     MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$root/src" /socket=tcp:127.0.0.1:9000 \
         /logfile="$run/mono.log" /loglevels=Standard > "$run/mono.out" 2>&1 3>&- &
