@@ -37,5 +37,17 @@ namespace LogicTier.Controllers
         {
             return getMonth().FindAll(t => new DateTime(t.Year.Value, t.Month.Value, 1) > DateTime.Today.AddMonths(-12) && new DateTime(t.Year.Value, t.Month.Value, 1) <= DateTime.Today);
         }
+    
+
+        /// <summary>The terms (months) from the current one back to 24 months ago, current first.</summary>
+        public List<TermInfo> getTerm()
+        {
+            return SqlHelper.Query<TermInfo>(@"WITH RECURSIVE m(d) AS (
+                    SELECT date(@p0, 'start of month')
+                    UNION ALL SELECT date(d, '-1 month') FROM m WHERE d > date(@p0, 'start of month', '-24 months'))
+                SELECT CAST(strftime('%m', d) AS INTEGER) AS Month, CAST(strftime('%Y', d) AS INTEGER) AS Year,
+                    strftime('%Y-%m', d) AS IdSelected, strftime('%m/%Y', d) AS MonthName, d AS FromDate, date(d, '+1 month', '-1 day') AS ToDate
+                FROM m ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+        }
     }
 }

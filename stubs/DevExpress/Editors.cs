@@ -159,6 +159,18 @@ namespace DevExpress.Web
             if (ReadOnly) InputAttributes["onclick"] = "return false;";
             base.Render(writer);
         }
+        /// <summary>A box created again while the page loads (a repeater bound again in a Load handler) takes its posted state:
+        /// the post data went to the box it replaces. Boxes made after the page's Load keep what the code gives them.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!Page.IsPostBack || Context.Items["dx.loadComplete"] != null) return;
+            Page.LoadComplete -= PageLoadComplete;
+            Page.LoadComplete += PageLoadComplete;
+            if (!string.IsNullOrEmpty(Page.Request.Form[UniqueID])) Checked = true;
+        }
+
+        static void PageLoadComplete(object sender, EventArgs e) { System.Web.HttpContext.Current.Items["dx.loadComplete"] = true; }
     }
 
     public enum EditFormat { Date, DateTime, Time, Custom }

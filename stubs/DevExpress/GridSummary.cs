@@ -52,7 +52,7 @@ namespace DevExpress.Web
                 default: total = null; break;
             }
             if (total == null) return "";
-            return string.IsNullOrEmpty(DisplayFormat) ? Convert.ToString(total, CultureInfo.CurrentCulture) : string.Format(CultureInfo.CurrentCulture, DisplayFormat, total);
+            return Dx.Format(total, DisplayFormat);
         }
     }
 

@@ -746,7 +746,7 @@ namespace WebApplication.Pages
                                 master.Pic = noimgDflt;
                             }
                             master.Account = lstMaster[i].Account;
-                            master.ReportDate = Convert.ToDateTime(lstMaster[i].ReportDate).ToString("dd/MM/yyyy");
+                            master.ReportDate = Convert.ToDateTime(lstMaster[i].ReportDate).ToString(m_Dateformat);
                             master.EmployeeName = lstMaster[i].EmployeeName;
                             master.dtDisplay = (childDisplay != null && childDisplay.Count > 0) ? childDisplay.CopyToDataTable() : new DataTable();
                             master.dtnewDisplay = (childNewDisplay != null && childNewDisplay.Count > 0) ? childNewDisplay.CopyToDataTable() : new DataTable();

@@ -602,7 +602,7 @@ namespace WebApplication.Pages
                         n.ShopName = lstMaster[m].ShopName;
                         n.PathPic = lstshop.Where(s => s.ShopId == lstMaster[m].ShopId).Select(s => s.PathPic).FirstOrDefault() ?? ImgUrlDefault;
                         n.Account = lstMaster[m].Account;
-                        n.ReportDate = Convert.ToDateTime(lstMaster[m].ReportDate).ToString("dd/MM/yyyy");
+                        n.ReportDate = Convert.ToDateTime(lstMaster[m].ReportDate).ToString(m_Dateformat);
                         n.EmployeeName = lstMaster[m].EmployeeName;
                         n.dtDisplay = (getStockbyRetailShop != null && getStockbyRetailShop.Count > 0) ? getStockbyRetailShop.CopyToDataTable() : new DataTable();
                         n.dtnewDisplay = (getNewDisplaybyRetailShop != null && getNewDisplaybyRetailShop.Count > 0) ? getNewDisplaybyRetailShop.CopyToDataTable() : new DataTable();

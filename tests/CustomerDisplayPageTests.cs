@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using LogicTier.Controllers;
+using LogicTier.Helper;
+using OfficeOpenXml;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The customer's display pages (DisplayImageControlNew, CustomerDisplay, CustomerDisplayRealtime) on the started site,
+    /// each with the photos and display counts of an account of its own (PhotoData), then the weekly report rules.</summary>
+    public class CustomerDisplayPageTests
+    {
+        /// <summary>The captions of a grid's header.</summary>
+        static string[] Header(Site site, string grid)
+        {
+            string header = Regex.Match(site.Html, "<div id=\"" + grid + "\".*?<tr class=\"dxgvHeader\">(.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
+            return Regex.Matches(header, "<th>(.*?)</th>").Cast<Match>().Select(m => System.Net.WebUtility.HtmlDecode(Regex.Replace(m.Groups[1].Value, "<[^>]*>", ""))).ToArray();
+        }
+
+        /// <summary>The texts of a grid's footer cells.</summary>
+        static string[] Footer(Site site, string grid)
+        {
+            string footer = Regex.Match(site.Html, "<div id=\"" + grid + "\".*?<tr class=\"dxgvFooter\">(.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
+            return Regex.Matches(footer, "<td>(.*?)</td>").Cast<Match>().Select(m => System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        }
+
+        static ExcelPackage Book(string link)
+        {
+            var bytes = new System.Net.Http.HttpClient().GetByteArrayAsync(Site.Base + link).Result;
+            return new ExcelPackage(new MemoryStream(bytes));
+        }
+
+        static int Week(DateTime day) { return Convert.ToInt32(Site.Scalar("SELECT CAST(strftime('%W', @p0) AS INTEGER)", PhotoData.Day(day))); }
+
+        [Fact]
+        public void ShopPhotosShowTheMonthSummaryWithSumsTheShopsAndTheirPhotos()
+        {
+            var d = new PhotoData(true);
+            var site = d.Open(d.Cus, "/Pages/DisplayImageControlNew.aspx");
+            Assert.Equal(new[] { "Dealer", "No. of shop", "REF", "WM", "RAC", "VC", "RC", "AP", "Total" }, Header(site, "grSummary"));
+            Assert.Equal(new[] { "Dealer " + d.U, "1", "2", "1", "0", "0", "0", "0", "3" }, site.GridRows("grSummary").Single().Cells);
+            Assert.Equal(new[] { "", "1", "2", "1", "0", "0", "0", "0", "3" }, Footer(site, "grSummary"));
+            site.PostBack("ASPxCallbackPanel1", "filter");
+            Assert.Equal(new[] { "S" + d.U, "Shop " + d.U, "Dealer " + d.U, PhotoData.Day(d.Today), d.PcUser }, site.GridRows("gvSale").Single().Cells.Skip(1));
+            site.PostBack("gvSale", "DETAILROW|0");
+            Assert.Contains(">" + d.Wm1 + "</span>", Regex.Match(site.Html, "WM:(.*?)RAC:", RegexOptions.Singleline).Value);
+            Assert.Contains(">" + d.Ref2 + "</span>", Regex.Match(site.Html, "REF:(.*?)WM:", RegexOptions.Singleline).Value);
+
+            site.PostBack("btnDownload", "");
+            string link = PhotoData.Link(site, "hpExport");
+            Assert.Matches("^\\.\\./Pages/Uploads/\\d{8}_\\d+\\.pptx$", link);
+            var slides = PhotoData.Slides(site, "/Pages/" + link);
+            Assert.Equal(4, slides.Count);
+            Assert.StartsWith("SHOP CHECKING REPORT - " + d.Cus + "|Date Report: ", slides[0]);
+            Assert.StartsWith("Shop " + d.U + "|Product|Last|" + d.Today.ToString("MMM", new System.Globalization.CultureInfo("en")) + "|", slides[1]);
+            Assert.Contains("|REF|R1" + d.U + "|5|", slides[1]);
+            Assert.StartsWith("Shop " + d.U + " - Product: REF|" + d.Today.ToString("dd MMM", new System.Globalization.CultureInfo("en")), slides[2]);
+            Assert.StartsWith("Shop " + d.U + " - Product: WM|", slides[3]);
+
+            site.PostBack("ASPxCallbackPanel1", "filter", "cbMonth", "");
+            Assert.Equal("Please select Month!.", site.Message("cpAlert"));
+        }
+
+        [Fact]
+        public void DisplayShowsTheWeekOfAProductWithTotalsAndExportsItsWorkbook()
+        {
+            var d = new PhotoData(true);
+            var site = d.Open(d.Cus, "/Pages/CustomerDisplay.aspx");
+            var weeks = new TermInfoBL().getWeek();
+            Assert.Equal("W" + weeks[0].WeekByYear, Header(site, "grDisplayWeek").Last());
+            var row = site.GridRows("grData").Single();
+            Assert.Contains("Shop " + d.U, row.Cells);
+            Assert.Contains("5", row.Cells);
+            Assert.Contains("Total: 1", Footer(site, "grData"));
+            Assert.Contains("R1" + d.U, Header(site, "grData"));
+
+            site.PostBack("aspCallbackPanel", "week", "cbWeek", weeks[1].IdSelected);
+            Assert.Equal("W" + weeks[1].WeekByYear, Header(site, "grDisplayWeek").Last());
+            Assert.DoesNotContain("5", site.GridRows("grData").SelectMany(r => r.Cells));
+
+            site.PostBack("aspCallbackPanel", "product", "cbWeek", weeks[0].IdSelected, "rdProduct", "WM");
+            Assert.Contains("W1" + d.U, Header(site, "grData"));
+            Assert.Contains("2", site.GridRows("grData").Single().Cells);
+            site.PostBack("aspCallbackPanel", "area", "cbArea", "A" + d.U);
+            Assert.Single(site.GridRows("grData"));
+
+            site.PostBack("ImageExcelCallbackPanel", "excel");
+            Assert.Equal("Export success!.", site.Message("cpAlert"));
+            string link = Regex.Match(site.Html, "<a id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value;
+            Assert.Equal("../Uploads/" + d.Customer + "/template_weeklydisplay.xlsx", link);
+            using (var book = Book("/Pages/" + link))
+            {
+                var names = book.Workbook.Worksheets.Select(w => w.Name).ToList();
+                Assert.Equal(new[] { "Gap vs last Month", "REF", "WM", "VC", "RC", "RAC", "AP", "REF RAW", "WM RAW", "VC RAW", "RC RAW", "RAC RAW", "AP RAW" }, names);
+                var refs = book.Workbook.Worksheets["REF"];
+                Assert.Contains(refs.Cells.Where(c => c.Value != null), c => Convert.ToString(c.Value) == "Shop " + d.U);
+                Assert.Contains(book.Workbook.Worksheets["WM RAW"].Cells.Where(c => c.Value != null), c => Convert.ToString(c.Value) == "Shop " + d.U);
+            }
+        }
+
+        [Fact]
+        public void RealtimeShowsYesterdaysWeekAndExportsTheGapOfTheDealers()
+        {
+            var d = new PhotoData(true);
+            var site = d.Open(d.Cus, "/Pages/CustomerDisplayRealtime.aspx");
+            Assert.Contains(PhotoData.Day(d.Today.AddDays(-1)), Regex.Match(site.Html, "<input[^>]*name=\"txtDate\"[^>]*>").Value);
+            var row = site.GridRows("grData").Single();
+            Assert.Contains("Shop " + d.U, row.Cells);
+            Assert.Contains("1", row.Cells);
+            Assert.Equal("W" + Week(d.Today.AddDays(-1)), Header(site, "grDisplayWeek").Last());
+
+            site.PostBack("ImageExcelCallbackPanel", "excel");
+            Assert.Equal("Export succsess!.", site.Message("cpAlert"));
+            string link = Regex.Match(site.Html, "<a id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
+            using (var book = Book(link))
+            {
+                var gap = book.Workbook.Worksheets["Gap vs last Month"];
+                Assert.Equal("Dealer " + d.U, gap.Cells[3, 3].Value);
+                Assert.Equal("R2" + d.U, gap.Cells[5, 2].Value);
+                Assert.Null(book.Workbook.Worksheets["tmp"]);
+            }
+
+            site.PostBack("ImageExcelCallbackPanel", "excel", "txtDate", "");
+            Assert.Equal("Please select Date!.", site.Message("cpAlert"));
+        }
+
+        // ---- rules ----
+
+        [Fact]
+        public void WeeklyReportsKeepTheAreaAndTheDaysAsked()
+        {
+            var d = new PhotoData(true);
+            var bl = new StockDisplayBL();
+            int week = Week(d.Today);
+            var all = bl.DisplayWeekreport(d.Today.Year, week, "REF", d.Cus);
+            Assert.Equal("5", Convert.ToString(all.Rows[0][week + "|R1" + d.U]));
+            Assert.Empty(bl.DisplayWeekreport(d.Today.Year, week, "REF", d.Cus, "elsewhere", null, null).Rows);
+            var yesterday = bl.DisplayWeekreport(null, null, "REF", d.Cus, "A" + d.U, d.Today.AddDays(-1), d.Today.AddDays(-1));
+            Assert.Equal("", Convert.ToString(yesterday.Rows[0][Week(d.Today.AddDays(-1)) + "|R1" + d.U]));
+            Assert.Equal("1", Convert.ToString(yesterday.Rows[0][Week(d.Today.AddDays(-1)) + "|R2" + d.U]));
+            var raw = bl.DisplayRawWeekreport(null, null, "REF", d.Cus, d.Today, d.Today);
+            Assert.Equal("5", Convert.ToString(raw.Rows[0]["R1" + d.U]));
+            var gap = bl.DisplaySummaryAll(null, null, d.Cus, d.Today, d.Today);
+            Assert.Equal(new[] { "Product", "Model", "W" + (week - 4) + "|" + d.Dealer, "W" + week + "|" + d.Dealer }, gap.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
+            Assert.Empty(new StockDisplayBL().DisplayWeekreport(d.Today.Year, week, "REF", new PhotoData(true).Cus).Rows.Cast<System.Data.DataRow>()
+                .Where(r => Convert.ToString(r["ShopName"]) == "Shop " + d.U));
+        }
+    }
+}
