@@ -44,7 +44,10 @@ namespace Tests
             Assert.Equal(new[] { "Dealer", "No. of shop", "REF", "WM", "RAC", "VC", "RC", "AP", "Total" }, Header(site, "grSummary"));
             Assert.Equal(new[] { "Dealer " + d.U, "1", "2", "1", "0", "0", "0", "0", "3" }, site.GridRows("grSummary").Single().Cells);
             Assert.Equal(new[] { "", "1", "2", "1", "0", "0", "0", "0", "3" }, Footer(site, "grSummary"));
-            site.PostBack("ASPxCallbackPanel1", "filter");
+            // the region the page's script writes into hdfKey
+            site.PostBack("ASPxCallbackPanel1", "filter", "hdfKey", "{\"userName\":\"" + d.Cus + "\",\"gfk\":\"elsewhere\",\"shopid\":\"\",\"account\":\"\"}");
+            Assert.Empty(site.GridRows("gvSale"));
+            site.PostBack("ASPxCallbackPanel1", "filter", "hdfKey", "{\"userName\":\"" + d.Cus + "\",\"gfk\":\"R" + d.U + "\",\"shopid\":\"" + d.Shop + "\",\"account\":\"\"}");
             Assert.Equal(new[] { "S" + d.U, "Shop " + d.U, "Dealer " + d.U, PhotoData.Day(d.Today), d.PcUser }, site.GridRows("gvSale").Single().Cells.Skip(1));
             site.PostBack("gvSale", "DETAILROW|0");
             Assert.Contains(">" + d.Wm1 + "</span>", Regex.Match(site.Html, "WM:(.*?)RAC:", RegexOptions.Singleline).Value);

@@ -133,6 +133,13 @@ namespace Tests
             return name;
         }
 
+        /// <summary>The option values of a combo.</summary>
+        static string[] Options(Site site, string name)
+        {
+            string select = Regex.Match(site.Html, "<select name=\"" + name + "\".*?</select>", RegexOptions.Singleline).Value;
+            return Regex.Matches(select, "<option value=\"([^\"]*)\"").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        }
+
         static string Inline(string url) { return "data:image/jpeg;base64," + Convert.ToBase64String(PhotoData.Bytes(url)); }
 
         static object Photo(long id, string field) { return Site.Scalar("SELECT " + field + " FROM ImageDisplay WHERE Id = @p0", id); }
@@ -141,7 +148,14 @@ namespace Tests
         public void FilterListsEachDateOfTheShopAndTheDetailShowsItsPhotosAndTheSlidePairs()
         {
             var d = new PhotoData();
-            var site = Filter(d);
+            var site = d.Open("admin", Page);
+            site.PostBack("cbCity", "R" + d.U);
+            Assert.Equal(new[] { "", "Huế" }, Options(site, "cbCity"));
+            site.PostBack("cbOutlet", "R" + d.U + ";Huế;" + d.Dealer);
+            Assert.Equal(new[] { "", d.Shop.ToString() }, Options(site, "cbOutlet"));
+            site.PostBack("cbEmployee", d.Sup.ToString());
+            Assert.Equal(new[] { "", d.Pc.ToString() }, Options(site, "cbEmployee"));
+            site = Filter(d);
             Assert.Equal(new[] { d.Shop + "|" + PhotoData.Day(d.Today) + " 00:00:00|Shop " + d.U, d.Shop + "|" + PhotoData.Day(d.LastMonth) + " 00:00:00|Shop " + d.U },
                 site.GridRows("gvSale").Select(r => r.Key));
             Assert.Equal(new[] { "S" + d.U, "Shop " + d.U, "Dealer " + d.U, PhotoData.Day(d.Today), "PC" + d.U }, site.GridRows("gvSale")[0].Cells.Skip(1));
