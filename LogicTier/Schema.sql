@@ -198,6 +198,57 @@ CREATE TABLE TimeShift (
 INSERT INTO TimeShift (ShiftName, FromTime, ToTime, AccountId) VALUES
     ('Ca sáng', '08:00', '14:00', 1), ('Ca chiều', '14:00', '22:00', 1), ('Cả ngày', '08:00', '22:00', 1);
 
+-- Training lessons (courses) of an account and their slides; "sort" is the order the sort popups set.
+INSERT INTO Account (AccountId, AccountName) VALUES (3, 'Draviria');
+
+CREATE TABLE Lessons (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseType TEXT,
+    AccountId INTEGER REFERENCES Account(AccountId),
+    AccountName TEXT,
+    CourseName TEXT NOT NULL,
+    ProductId INTEGER,
+    ProductName TEXT,
+    sort INTEGER NOT NULL DEFAULT 0
+);
+
+-- SlideContent is the address of the slide's image, video or (IsDocument) document.
+CREATE TABLE Lesson_bank (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    LessonId INTEGER NOT NULL,
+    SlideContent TEXT,
+    IsVideo INTEGER NOT NULL DEFAULT 0,
+    IsDocument INTEGER NOT NULL DEFAULT 0,
+    SlideIndex INTEGER NOT NULL DEFAULT 0,
+    status INTEGER,
+    sort INTEGER NOT NULL DEFAULT 0
+);
+
+-- The question bank of a course (CourseId = Lessons.Id); ansTrue names the right answer.
+CREATE TABLE TrainingQuestions (
+    QuestionId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseId INTEGER NOT NULL,
+    QuestionName TEXT NOT NULL,
+    KindOfType TEXT,
+    ansA TEXT,
+    ansB TEXT,
+    ansC TEXT,
+    ansD TEXT,
+    ansE TEXT,
+    ansF TEXT,
+    ansTrue TEXT,
+    numHeight INTEGER NOT NULL DEFAULT 0
+);
+
+-- Monthly quantities per dealer (ObjectId) and region (ActiveDate is the month's first day).
+CREATE TABLE OutletSumTemp (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    Region TEXT,
+    ObjectId INTEGER NOT NULL,
+    ActiveDate DATETIME NOT NULL,
+    qty INTEGER NOT NULL
+);
+
 -- Working plan: the shift of an employee on a day (WorkingDate 'yyyy-MM-dd'; ShiftType the shift's name, "Off" a day off).
 CREATE TABLE WorkingPlan (
     EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
@@ -459,3 +510,84 @@ CREATE TABLE Compertitor (
     reporttype TEXT
 );
 
+-- Surveys (Task) and their questions (TaskBank); their answer choices are in TaskAnswer.
+CREATE TABLE Task (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    AccountId INTEGER,
+    AccountName TEXT,
+    Region TEXT,
+    Position TEXT,
+    Category TEXT,
+    TaskName TEXT,
+    TaskType TEXT,
+    FromDate DATETIME,
+    ToDate DATETIME,
+    Active INTEGER NOT NULL DEFAULT 1
+);
+
+CREATE TABLE TaskBank (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL REFERENCES Task(Id),
+    BankContent TEXT,
+    BankType TEXT,
+    ControllType TEXT,
+    Required INTEGER NOT NULL DEFAULT 0,
+    BankIndex INTEGER,
+    BankPath TEXT
+);
+
+-- The answers of each employee; TaskReport: the answer counts of the finished surveys (ResultTime = times chosen).
+CREATE TABLE TaskResult (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    BankId INTEGER NOT NULL,
+    AnsId INTEGER,
+    AnsMark NUMERIC,
+    AnsText TEXT,
+    ResultTime INTEGER,
+    ResultDate DATETIME
+);
+
+CREATE TABLE TaskReport (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    TaskId INTEGER NOT NULL,
+    BankId INTEGER NOT NULL,
+    AnsId INTEGER,
+    ResultTime INTEGER NOT NULL DEFAULT 1
+);
+
+-- Outlet issues: each report of an issue is a row (ParentID: the first report), IssueId its state (IssueState),
+-- statusid the reviewer's status; IssuedImage: the photos of a report.
+CREATE TABLE IssueState (
+    IssueId INTEGER PRIMARY KEY,
+    StateName TEXT NOT NULL
+);
+INSERT INTO IssueState (IssueId, StateName) VALUES (1, 'Báo hư'), (2, 'Báo hư lần 2'), (3, 'Chờ sửa'), (4, 'Hoàn thành');
+
+CREATE TABLE Issued (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ParentID INTEGER,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    Product TEXT,
+    IssueName TEXT,
+    IssueId INTEGER NOT NULL REFERENCES IssueState(IssueId),
+    statusid INTEGER,
+    Note TEXT
+);
+
+CREATE TABLE IssuedImage (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ShopId INTEGER NOT NULL,
+    EmployeeId INTEGER NOT NULL,
+    ReportDate DATETIME NOT NULL,
+    IssueId INTEGER NOT NULL,
+    ImagePath TEXT
+);
+
+INSERT INTO Menu (MenuId, ParentId, MenuName, Url, Position, SortOrder) VALUES
+    (140, NULL, 'Khảo sát', '~/Pages/Employee/Tasks.aspx', 'PC', 1),
+    (141, NULL, 'Sự cố', '~/Pages/Employee/Issuedlist.aspx', 'PC', 2),
+    (142, 141, 'Báo sự cố', '~/Pages/Employee/Issue.aspx', 'PC', 1);

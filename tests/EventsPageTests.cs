@@ -82,9 +82,9 @@ namespace Tests
             int id = NewArticle("Events", NewName("Slide"), DateTime.Today);
             using (var site = Admin("/Pages/EventsSlide.aspx?Id=" + id))
             {
-                site.PostFile("upImages", "notes.txt", Encoding.ASCII.GetBytes("text"));
+                site.PostFile("pageControl$upImages", "notes.txt", Encoding.ASCII.GetBytes("text"));
                 Assert.Null(site.Message("CallbackData"));
-                site.PostFiles("upImages", new Dictionary<string, byte[]> { { "a.png", Png }, { "b.png", Png } });
+                site.PostFiles("pageControl$upImages", new Dictionary<string, byte[]> { { "a.png", Png }, { "b.png", Png } });
                 Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
                 var slides = ArticlesBL.GetGalleries(null, id);
                 Assert.Equal(new[] { "a.png", "b.png" }.Select(n => "/UploadFiles/Events/Slide/" + id + "/" + n), slides.Select(g => g.ImagePath));

@@ -159,6 +159,7 @@ namespace DevExpress.Web
             if (ReadOnly) InputAttributes["onclick"] = "return false;";
             base.Render(writer);
         }
+
         /// <summary>A box created again while the page loads (a repeater bound again in a Load handler) takes its posted state:
         /// the post data went to the box it replaces. Boxes made after the page's Load keep what the code gives them.</summary>
         protected override void OnLoad(EventArgs e)
@@ -373,6 +374,8 @@ namespace DevExpress.Web
         }
     }
 
+    /// <summary>An editor whose list drops down from a text box (the region picks); the text box alone here.</summary>
+    public class ASPxDropDownEdit : ASPxTextBox { }
     /// <summary>A number editor: a text input whose Value is the decimal typed (null when empty or not a number).</summary>
     public class ASPxSpinEdit : ASPxTextBox
     {
@@ -386,9 +389,6 @@ namespace DevExpress.Web
             set { base.Value = value; }
         }
     }
-
-    /// <summary>An editor whose list drops down from a text box (the region picks); the text box alone here.</summary>
-    public class ASPxDropDownEdit : ASPxTextBox { }
 
     /// <summary>A link; ClientVisible false keeps it in the page, hidden (display:none).</summary>
     public class ASPxHyperLink : HyperLink

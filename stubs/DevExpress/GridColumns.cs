@@ -511,4 +511,21 @@ namespace DevExpress.Web
     }
 
     public delegate void ASPxGridViewTableCommandCellEventHandler(object sender, ASPxGridViewTableCommandCellEventArgs e);
+
+    /// <summary>A value of a column's header filter list.</summary>
+    public class FilterValue
+    {
+        public string DisplayText { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class ASPxGridViewHeaderFilterEventArgs : EventArgs
+    {
+        public ASPxGridViewHeaderFilterEventArgs(GridViewDataTextColumn column) { Column = column; Values = new List<FilterValue>(); }
+        public GridViewDataTextColumn Column { get; private set; }
+        public List<FilterValue> Values { get; private set; }
+        public void AddShowAll() { Values.Insert(0, new FilterValue { DisplayText = "(All)", Value = "" }); }
+    }
+
+    public delegate void ASPxGridViewHeaderFilterEventHandler(object sender, ASPxGridViewHeaderFilterEventArgs e);
 }
