@@ -42,7 +42,6 @@ namespace LogicTier.Controllers
             return SqlHelper.Query<ImageDisplay>(select + "WHERE i.Deleted = 0 AND i.EmployeeId = @p0 AND i.ReportDate = @p1 ORDER BY o.ShopName, i.Product, i.Id",
                 user.EmployeeId, DateTime.Now.ToString("yyyy-MM-dd"));
         }
-    
 
         /// <summary>The photo filters of the lists: @p0 area, @p1 region, @p2 dealer (ObjectId), @p3 ShopId, @p4 year, @p5 month, @p6 from,
         /// @p7 to, @p8 user name (only what that user sees), @p9 product, @p10 isExport (each null: no filter).</summary>

@@ -254,7 +254,6 @@ namespace LogicTier.Controllers
         {
             return SqlHelper.Query<Outlet>("SELECT DISTINCT Area FROM Outlet WHERE Deleted = 0 AND COALESCE(Area, '') <> '' ORDER BY Area");
         }
-    
 
         /// <summary>The outlet of that id (null if none).</summary>
         public Outlet GetById(int id)

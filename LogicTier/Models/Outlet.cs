@@ -28,7 +28,6 @@ namespace LogicTier.Models
         public DateTime? FromDate { get; set; }
         public DateTime? ToDate { get; set; }
         public DateTime? UpdateDate { get; set; }
-    
         /// <summary>The file of the shop's picture (nothing writes it: the pages fall back to a default picture).</summary>
         public string PathPic { get; set; }
     }

@@ -648,7 +648,6 @@ namespace WebApplication.Pages
             ws.Cells[2, 1, 3, raw.Columns.Count].Style.WrapText = true;
         }
         
-    
 
         /// <summary>The grids of txtDate's week and the chosen product: the shops' displays from the Monday of the week before to
         /// the date (grData, as the export) and the dealers' last weeks (grDisplayWeek).</summary>

@@ -495,7 +495,6 @@ namespace WebApplication.Pages
             FormatCell(ws.Cells[2, 1, 3, raw.Columns.Count], "#dce6f1", true, ExcelHorizontalAlignment.Center);
             ws.Cells[2, 1, 3, raw.Columns.Count].Style.WrapText = true;
         }
-    
 
         /// <summary>The week of cbWeek (else the first of the list).</summary>
         private TermInfo selectedWeek()
@@ -539,11 +538,7 @@ namespace WebApplication.Pages
             hplexcel.Visible = false;
             ImageExcelCallbackPanel.JSProperties["cpAlert"] = "";
             TermInfo week = selectedWeek();
-            if (week == null)
-            {
-                ImageExcelCallbackPanel.JSProperties["cpAlert"] = "Please select Week!.";
-                return;
-            }
+            if (week == null) return;
             int Week = week.WeekByYear.Value;
             int year = week.Year.Value;
             string username = Convert.ToString(hdfKey.Get("userName"));
