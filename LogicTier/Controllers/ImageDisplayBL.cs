@@ -152,14 +152,5 @@ namespace LogicTier.Controllers
             if (list == "") return 0;
             return SqlHelper.Execute("UPDATE ImageDisplay SET Deleted = 1 WHERE Id IN (" + list + ")");
         }
-
-        /// <summary>The shops having photos in a month and a region (null: all), for the shop picks.</summary>
-        public List<Outlet> getShop(int? Year, int? Month, string Region)
-        {
-            return SqlHelper.Query<Outlet>(@"SELECT DISTINCT o.ShopId, o.ShopCode, o.ShopName FROM ImageDisplay i JOIN Outlet o ON o.ShopId = i.ShopId
-                WHERE i.Deleted = 0 AND (@p0 IS NULL OR CAST(strftime('%Y', i.ReportDate) AS INTEGER) = @p0)
-                  AND (@p1 IS NULL OR CAST(strftime('%m', i.ReportDate) AS INTEGER) = @p1) AND (@p2 IS NULL OR o.Region = @p2)
-                ORDER BY o.ShopName", Year, Month, CodeHelper.Blank(Region));
-        }
     }
 }

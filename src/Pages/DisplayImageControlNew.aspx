@@ -12,7 +12,7 @@
     <asp:ObjectDataSource ID="odsAccount" runat="server" TypeName="LogicTier.Controllers.ObjectDataBL" SelectMethod="getList">
         <SelectParameters><asp:Parameter Name="AccountId" Type="Int32" /></SelectParameters>
     </asp:ObjectDataSource>
-    <asp:ObjectDataSource ID="odsShop" runat="server" TypeName="LogicTier.Controllers.ImageDisplayBL" SelectMethod="getShop">
+    <asp:ObjectDataSource ID="odsShop" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getByMonth">
         <SelectParameters><asp:Parameter Name="Year" Type="Int32" /><asp:Parameter Name="Month" Type="Int32" /><asp:Parameter Name="Region" /></SelectParameters>
     </asp:ObjectDataSource>
     <asp:ObjectDataSource ID="odsSale" runat="server" TypeName="LogicTier.Controllers.ImageDisplayBL" SelectMethod="getMasterMonth">
