@@ -296,5 +296,11 @@ namespace WebApplication.Code
 
         /// <summary>The month names (index 1..12).</summary>
         public string[] monthArray = { "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
+
+        /// <summary>Copies ~/Content/template/{name} to ~/Uploads/{EmployeeId}/{name} and returns the copy's path (as GetFileExcel).</summary>
+        public string GetFilePttx(string templateName)
+        {
+            return GetFileExcel(templateName).FullName;
+        }
     }
 }

@@ -227,6 +227,7 @@ namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.Security { internal static class NamespaceMarker { } }
 namespace DevExpress.Data.Linq { internal static class NamespaceMarker { } }
 namespace DevExpress.Data.Linq.Helpers { internal static class NamespaceMarker { } }
+namespace DevExpress.Web.Internal { internal static class NamespaceMarker { } }
 
 namespace DevExpress.XtraGrid
 {
