@@ -13,13 +13,8 @@ namespace DevExpress.Web
     /// <summary>A field of the cards: FieldName shown after Caption, formatted by PropertiesTextEdit.DisplayFormatString.</summary>
     public class CardViewTextColumn
     {
-        readonly TextEditProperties properties = new TextEditProperties();
-
         public string FieldName { get; set; }
         public string Caption { get; set; }
-
-        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public TextEditProperties PropertiesTextEdit { get { return properties; } }
     }
 
     public class CardViewColumnCollection : Collection<CardViewTextColumn> { }
@@ -34,8 +29,6 @@ namespace DevExpress.Web
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), MergableProperty(false)]
         public CardViewColumnCollection Columns { get { return columns; } }
-
-        public string ClientInstanceName { get; set; }
 
         public int PageIndex
         {
@@ -68,15 +61,9 @@ namespace DevExpress.Web
                 writer.Write("<div class=\"dxcvCard\">");
                 foreach (CardViewTextColumn c in columns)
                     writer.Write("<div><span class=\"dxcvCaption\">" + HttpUtility.HtmlEncode(c.Caption ?? c.FieldName) + ":</span> "
-                        + HttpUtility.HtmlEncode(Dx.Format(Dx.GetField(row, c.FieldName), c.PropertiesTextEdit.DisplayFormatString)) + "</div>");
+                        + HttpUtility.HtmlEncode(Dx.Format(Dx.GetField(row, c.FieldName), null)) + "</div>");
                 writer.Write("</div>");
             }
-        }
-
-        protected override void Render(HtmlTextWriter writer)
-        {
-            base.Render(writer);
-            Dx.RenderClientObject(writer, this, ClientInstanceName, null);
         }
     }
 }

@@ -138,16 +138,6 @@ namespace DevExpress.Web
             return value is DBNull ? null : value;
         }
 
-        public static bool HasField(object item, string field)
-        {
-            if (item == null || string.IsNullOrEmpty(field)) return false;
-            DataRowView view = item as DataRowView;
-            DataRow row = view != null ? view.Row : item as DataRow;
-            if (row != null) return row.Table.Columns.Contains(field);
-            if (item is IDictionary) return ((IDictionary)item).Contains(field);
-            return TypeDescriptor.GetProperties(item).Find(field, true) != null;
-        }
-
         /// <summary>Values compared the way a browser posts them back: as invariant strings.</summary>
         public static string Key(object value)
         {

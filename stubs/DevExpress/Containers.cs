@@ -62,8 +62,6 @@ namespace DevExpress.Web
     {
         public string HeaderText { get; set; }
         public string ClientInstanceName { get; set; }
-        public bool ShowOnPageLoad { get; set; }
-        public bool Modal { get; set; }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
@@ -94,14 +92,12 @@ namespace DevExpress.Web
         }
     }
 
-    public class TabPageCollection : IEnumerable
+    public class TabPageCollection
     {
         readonly List<TabPage> pages;
         internal TabPageCollection(List<TabPage> pages) { this.pages = pages; }
         public int Count { get { return pages.Count; } }
         public TabPage this[int index] { get { return pages[index]; } }
-        public TabPage FindByName(string name) { return pages.Find(p => p.Name == name || p.ID == name); }
-        public IEnumerator GetEnumerator() { return pages.GetEnumerator(); }
     }
 
     /// <summary>A tab control: every TabPage is rendered one after the other (no client-side tab switching).
@@ -110,12 +106,6 @@ namespace DevExpress.Web
     [ParseChildren(false), PersistChildren(true)]
     public class ASPxPageControl : ASPxCallbackPanel, INamingContainer
     {
-        public int ActiveTabIndex
-        {
-            get { object o = ViewState["ActiveTabIndex"]; return o == null ? 0 : (int)o; }
-            set { ViewState["ActiveTabIndex"] = value; }
-        }
-
         public TabPageCollection TabPages
         {
             get
@@ -124,11 +114,6 @@ namespace DevExpress.Web
                 foreach (Control c in Controls) if (c is TabPage) pages.Add((TabPage)c);
                 return new TabPageCollection(pages);
             }
-        }
-
-        public TabPage ActiveTabPage
-        {
-            get { TabPageCollection pages = TabPages; int i = ActiveTabIndex; return i >= 0 && i < pages.Count ? pages[i] : null; }
         }
     }
 

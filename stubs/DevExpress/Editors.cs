@@ -14,10 +14,7 @@ namespace DevExpress.Web
     {
         public bool IsValid { get; set; }
         public string ErrorText { get; set; }
-        public object Value { get; set; }
     }
-
-    public delegate void ValidationEventHandler(object sender, ValidationEventArgs e);
 
     /// <summary>A text editor that takes part in the page's validation through its Validation event.</summary>
     public class ASPxTextBox : TextBox, IValidator, IDxEditor
@@ -25,7 +22,6 @@ namespace DevExpress.Web
         public event EventHandler<ValidationEventArgs> Validation;
         public string ErrorMessage { get; set; }
         public bool IsValid { get; set; } = true;
-        public string ClientInstanceName { get; set; }
         public string NullText { get; set; }
 
         public virtual object Value
@@ -43,7 +39,7 @@ namespace DevExpress.Web
         public void Validate()
         {
             if (Validation == null) return;
-            var args = new ValidationEventArgs { IsValid = true, Value = Value };
+            var args = new ValidationEventArgs { IsValid = true };
             Validation(this, args);
             IsValid = args.IsValid;
             ErrorMessage = args.ErrorText;
@@ -174,7 +170,7 @@ namespace DevExpress.Web
         static void PageLoadComplete(object sender, EventArgs e) { System.Web.HttpContext.Current.Items["dx.loadComplete"] = true; }
     }
 
-    public enum EditFormat { Date, DateTime, Time, Custom }
+    public enum EditFormat { Date, Time, Custom }
 
     /// <summary>A date editor: a text input holding the date as yyyy-MM-dd (or EditFormatString), parsed back on postback.</summary>
     public class ASPxDateEdit : TextBox, IDxEditor
@@ -184,7 +180,6 @@ namespace DevExpress.Web
         public string DisplayFormatString { get; set; }
         public string EditFormatString { get; set; }
         public EditFormat EditFormat { get; set; }
-        public string ClientInstanceName { get; set; }
 
         /// <summary>The date, or DateTime.MinValue when empty.</summary>
         public DateTime Date
@@ -209,7 +204,7 @@ namespace DevExpress.Web
             get
             {
                 string f = !string.IsNullOrEmpty(EditFormatString) ? EditFormatString : DisplayFormatString;
-                if (string.IsNullOrEmpty(f)) return EditFormat == EditFormat.DateTime ? "yyyy-MM-dd HH:mm" : "yyyy-MM-dd";
+                if (string.IsNullOrEmpty(f)) return "yyyy-MM-dd";
                 int start = f.IndexOf("{0:", StringComparison.Ordinal);
                 if (start >= 0) f = f.Substring(start + 3).TrimEnd('}');
                 return f;

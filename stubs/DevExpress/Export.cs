@@ -190,14 +190,13 @@ namespace DevExpress.Web
     {
         readonly object row;
 
-        internal ASPxGridViewExportRenderingEventArgs(GridViewDataColumn column, GridViewRowType rowType, int visibleIndex, object row, object value, string text)
+        internal ASPxGridViewExportRenderingEventArgs(GridViewDataColumn column, GridViewRowType rowType, object row, object value, string text)
         {
-            Column = column; RowType = rowType; VisibleIndex = visibleIndex; this.row = row; Value = value; Text = text;
+            Column = column; RowType = rowType; this.row = row; Value = value; Text = text;
         }
 
         public GridViewDataColumn Column { get; private set; }
         public GridViewRowType RowType { get; private set; }
-        public int VisibleIndex { get; private set; }
         public object Value { get; private set; }
         public string Text { get; set; }
         public object GetValue(string fieldName) { return Dx.GetField(row, fieldName); }
@@ -255,7 +254,7 @@ namespace DevExpress.Web
                     cells[i] = lookup != null || columns[i].DisplayFormat != null ? text : value;
                     if (RenderBrick != null)
                     {
-                        ASPxGridViewExportRenderingEventArgs args = new ASPxGridViewExportRenderingEventArgs(columns[i], GridViewRowType.Data, r, rows[r], value, text);
+                        ASPxGridViewExportRenderingEventArgs args = new ASPxGridViewExportRenderingEventArgs(columns[i], GridViewRowType.Data, rows[r], value, text);
                         RenderBrick(this, args);
                         if (args.Text != text) cells[i] = args.Text;
                     }

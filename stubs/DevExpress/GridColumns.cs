@@ -56,7 +56,6 @@ namespace DevExpress.Web
         readonly StateBag state = new StateBag();
         bool tracking;
 
-        internal ASPxGridView Grid { get; set; }
         protected StateBag ViewState { get { return state; } }
 
         public string Name { get { return state["Name"] as string; } set { state["Name"] = value; } }
@@ -69,8 +68,6 @@ namespace DevExpress.Web
             get { object o = state["Visible"]; return o == null || (bool)o; }
             set { state["Visible"] = value; }
         }
-
-        public int Index { get { return Grid == null ? -1 : Grid.Columns.IndexOf(this); } }
 
         internal virtual string HeaderText { get { return Caption ?? Name ?? ""; } }
 
@@ -93,10 +90,9 @@ namespace DevExpress.Web
 
     public class GridViewColumnCollection : Collection<GridViewColumn>
     {
-        readonly ASPxGridView grid;
         bool tracking;
 
-        internal GridViewColumnCollection(ASPxGridView grid) { this.grid = grid; }
+        internal GridViewColumnCollection() { }
 
         /// <summary>The column of that Name, else FieldName, else Caption.</summary>
         public GridViewColumn this[string name]
@@ -112,7 +108,6 @@ namespace DevExpress.Web
 
         protected override void InsertItem(int index, GridViewColumn item)
         {
-            item.Grid = grid;
             if (tracking) ((IStateManager)item).TrackViewState();
             base.InsertItem(index, item);
         }
@@ -196,13 +191,6 @@ namespace DevExpress.Web
         public GridViewDataColumnSettings Settings { get { return settings; } }
         public GridColumnHeaderFilterSettings SettingsHeaderFilter { get { return settingsHeaderFilter; } }
     }
-
-    public class GridViewDataMemoColumn : GridViewDataColumn
-    {
-        internal override IDxEditor CreateDefaultEditor() { return new ASPxMemo(); }
-    }
-
-    public class GridViewDataSpinEditColumn : GridViewDataTextColumn { }
 
     public class DateEditProperties
     {
@@ -306,7 +294,6 @@ namespace DevExpress.Web
     public class GridViewCommandColumn : GridViewColumn
     {
         public bool ShowEditButton { get { return Flag("ShowEditButton"); } set { ViewState["ShowEditButton"] = value; } }
-        public bool ShowNewButton { get { return Flag("ShowNewButton"); } set { ViewState["ShowNewButton"] = value; } }
         public bool ShowNewButtonInHeader { get { return Flag("ShowNewButtonInHeader"); } set { ViewState["ShowNewButtonInHeader"] = value; } }
         public bool ShowDeleteButton { get { return Flag("ShowDeleteButton"); } set { ViewState["ShowDeleteButton"] = value; } }
         /// <summary>A check box per row (posted as UniqueID$sel = the row's key) that selects the row.</summary>
@@ -339,13 +326,6 @@ namespace DevExpress.Web
     {
         public int PageSize { get; set; } = 10;
         public GridViewPagerMode Mode { get; set; }
-    }
-
-    public enum GridViewEditingMode { EditForm, EditFormAndDisplayRow, Inline, PopupEditForm, Batch }
-
-    public class ASPxGridViewEditingSettings
-    {
-        public GridViewEditingMode Mode { get; set; }
     }
 
     public class ASPxGridViewDetailSettings
@@ -430,15 +410,12 @@ namespace DevExpress.Web
 
     public class ASPxGridViewEditorEventArgs : EventArgs
     {
-        internal ASPxGridViewEditorEventArgs(GridViewDataColumn column, int visibleIndex, IDxEditor editor, object keyValue, object value)
+        internal ASPxGridViewEditorEventArgs(GridViewDataColumn column, IDxEditor editor)
         {
-            Column = column; VisibleIndex = visibleIndex; Editor = editor; KeyValue = keyValue; Value = value;
+            Column = column; Editor = editor;
         }
         public GridViewDataColumn Column { get; private set; }
-        public int VisibleIndex { get; private set; }
         public IDxEditor Editor { get; private set; }
-        public object KeyValue { get; private set; }
-        public object Value { get; private set; }
     }
 
     public delegate void ASPxGridViewEditorEventHandler(object sender, ASPxGridViewEditorEventArgs e);
@@ -455,13 +432,8 @@ namespace DevExpress.Web
         readonly ASPxGridView grid;
         internal GridViewSelection(ASPxGridView grid) { this.grid = grid; }
 
-        public int Count { get { return grid.SelectedKeys.Count; } }
-        public bool IsRowSelected(int visibleIndex) { return grid.SelectedKeys.Contains(grid.KeyTextAt(visibleIndex)); }
-        public bool IsRowSelectedByKey(object keyValue) { return grid.SelectedKeys.Contains(ASPxGridView.KeyText(keyValue)); }
         public void SelectRow(int visibleIndex) { SetSelection(visibleIndex, true); }
         public void UnselectRow(int visibleIndex) { SetSelection(visibleIndex, false); }
-        public void SelectRowByKey(object keyValue) { SetSelectionByKey(keyValue, true); }
-        public void UnselectRowByKey(object keyValue) { SetSelectionByKey(keyValue, false); }
         public void SelectAll() { for (int i = 0; i < grid.VisibleRowCount; i++) SetSelection(i, true); }
         public void UnselectAll() { grid.SelectedKeys.Clear(); grid.SaveSelection(); }
 
@@ -470,8 +442,6 @@ namespace DevExpress.Web
             if (visibleIndex < 0 || visibleIndex >= grid.VisibleRowCount) return;
             Set(grid.KeyTextAt(visibleIndex), selected);
         }
-
-        public void SetSelectionByKey(object keyValue, bool selected) { Set(ASPxGridView.KeyText(keyValue), selected); }
 
         void Set(string key, bool selected)
         {

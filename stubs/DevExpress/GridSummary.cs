@@ -13,7 +13,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.Data
 {
-    public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
+    public enum SummaryItemType { Sum, Count }
 }
 
 namespace DevExpress.Web
@@ -45,9 +45,6 @@ namespace DevExpress.Web
             switch (SummaryType)
             {
                 case SummaryItemType.Count: total = rows.Count; break;
-                case SummaryItemType.Min: total = values.Count == 0 ? (object)null : values.Min(); break;
-                case SummaryItemType.Max: total = values.Count == 0 ? (object)null : values.Max(); break;
-                case SummaryItemType.Average: total = values.Count == 0 ? (object)null : values.Sum() / values.Count; break;
                 case SummaryItemType.Sum: total = values.Sum(); break;
                 default: total = null; break;
             }
@@ -61,7 +58,7 @@ namespace DevExpress.Web
     /// <summary>A column grouping other columns under one header; the grid shows its columns in its place.</summary>
     public class GridViewBandColumn : GridViewColumn
     {
-        readonly GridViewColumnCollection bandColumns = new GridViewColumnCollection(null);
+        readonly GridViewColumnCollection bandColumns = new GridViewColumnCollection();
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content), MergableProperty(false)]
         public GridViewColumnCollection Columns { get { return bandColumns; } }
@@ -78,9 +75,6 @@ namespace DevExpress.Web
     public class Paddings
     {
         public Unit PaddingLeft { get; set; }
-        public Unit PaddingRight { get; set; }
-        public Unit PaddingTop { get; set; }
-        public Unit PaddingBottom { get; set; }
     }
 
     public class GridViewCellStyle : TableItemStyle
@@ -90,6 +84,3 @@ namespace DevExpress.Web
         public new DefaultBoolean Wrap { get; set; }
     }
 }
-
-// Namespaces the pages import without naming any of their types.
-namespace DevExpress.Web.ASPxTreeList { internal static class NamespaceMarker { } }

@@ -39,7 +39,6 @@ namespace DevExpress.Web
         readonly GridViewColumnCollection columns;
         readonly GridViewTemplates templates = new GridViewTemplates();
         readonly ASPxGridViewPagerSettings settingsPager = new ASPxGridViewPagerSettings();
-        readonly ASPxGridViewEditingSettings settingsEditing = new ASPxGridViewEditingSettings();
         readonly ASPxGridViewDetailSettings settingsDetail = new ASPxGridViewDetailSettings();
         readonly Dictionary<string, object> jsProperties = new Dictionary<string, object>();
         readonly SortedDictionary<int, GridViewEditItemTemplateContainer> editContainers = new SortedDictionary<int, GridViewEditItemTemplateContainer>();
@@ -54,7 +53,7 @@ namespace DevExpress.Web
 
         HashSet<string> selectedKeys;
 
-        public ASPxGridView() { columns = new GridViewColumnCollection(this); Selection = new GridViewSelection(this); }
+        public ASPxGridView() { columns = new GridViewColumnCollection(); Selection = new GridViewSelection(this); }
 
         public GridViewSelection Selection { get; private set; }
 
@@ -109,9 +108,6 @@ namespace DevExpress.Web
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ASPxGridViewPagerSettings SettingsPager { get { return settingsPager; } }
-
-        [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public ASPxGridViewEditingSettings SettingsEditing { get { return settingsEditing; } }
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ASPxGridViewDetailSettings SettingsDetail { get { return settingsDetail; } }
@@ -267,20 +263,6 @@ namespace DevExpress.Web
         public object GetRowValues(int visibleIndex, params string[] fieldNames)
         {
             return ValuesFor(GetRow(visibleIndex), fieldNames);
-        }
-
-        public object GetRowValuesByKeyValue(object keyValue, params string[] fieldNames)
-        {
-            int i = FindVisibleIndexByKeyValue(keyValue);
-            return i < 0 ? null : GetRowValues(i, fieldNames);
-        }
-
-        public int FindVisibleIndexByKeyValue(object keyValue)
-        {
-            List<object> list = EnsureRows();
-            string wanted = KeyText(keyValue);
-            for (int i = 0; i < list.Count; i++) if (KeyText(KeyOf(list[i])) == wanted) return i;
-            return -1;
         }
 
         static object ValuesFor(object row, string[] fieldNames)
@@ -537,7 +519,7 @@ namespace DevExpress.Web
                         if (editor != null) editor.Value = Dx.GetField(item, column.FieldName);
                     }
                     if (editor != null && CellEditorInitialize != null)
-                        CellEditorInitialize(this, new ASPxGridViewEditorEventArgs(column, index, editor, key, editor.Value));
+                        CellEditorInitialize(this, new ASPxGridViewEditorEventArgs(column, editor));
                 }
                 if (templates.EditForm != null)
                 {
@@ -771,7 +753,6 @@ namespace DevExpress.Web
                                 + HttpUtility.HtmlAttributeEncode(key) + "\"" + (SelectedKeys.Contains(key) ? " checked=\"checked\"" : "") + " />");
                         }
                         if (command.ShowEditButton) links.Add(Link("STARTEDIT|" + r, "Edit"));
-                        if (command.ShowNewButton) links.Add(Link("ADDNEW", "New"));
                         if (command.ShowDeleteButton) links.Add(Link("DELETE|" + r, "Delete"));
                         foreach (GridViewCommandColumnCustomButton b in command.CustomButtons) links.Add(Link("CUSTOMBUTTON|" + b.ID + "|" + r, b.Text ?? b.ID));
                         writer.Write(string.Join(" ", links.ToArray()));

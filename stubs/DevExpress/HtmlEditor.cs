@@ -10,8 +10,6 @@ namespace DevExpress.Web.ASPxHtmlEditor
     /// <summary>A &lt;textarea name="UniqueID"&gt; holding the HTML source; Html is what was posted, kept in ViewState.</summary>
     public class ASPxHtmlEditor : WebControl, IPostBackDataHandler
     {
-        public string ClientInstanceName { get; set; }
-
         public string Html
         {
             get { return ViewState["Html"] as string ?? ""; }

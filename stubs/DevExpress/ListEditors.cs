@@ -17,7 +17,6 @@ namespace DevExpress.Web
         internal bool MultiSelected;
 
         public ListEditItem() { }
-        public ListEditItem(string text) : this(text, text) { }
         public ListEditItem(string text, object value) { Text = text; Value = value; }
 
         public string Text { get; set; }
@@ -58,7 +57,6 @@ namespace DevExpress.Web
         }
 
         public ListEditItem Add(string text, object value) { return Add(new ListEditItem(text, value)); }
-        public ListEditItem Add(string text) { return Add(new ListEditItem(text, text)); }
 
         public void Insert(int index, ListEditItem item) { item.Owner = this; items.Insert(index, item); }
         public void Remove(ListEditItem item) { items.Remove(item); }
@@ -124,7 +122,6 @@ namespace DevExpress.Web
         protected ASPxListEdit() { items = new ListEditItemCollection(this); }
 
         public event CallbackEventHandlerBase Callback;
-        public event EventHandler SelectedIndexChanged;
         public event EventHandler ValueChanged;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
@@ -317,7 +314,6 @@ namespace DevExpress.Web
 
         void IPostBackDataHandler.RaisePostDataChangedEvent()
         {
-            if (SelectedIndexChanged != null) SelectedIndexChanged(this, EventArgs.Empty);
             if (ValueChanged != null) ValueChanged(this, EventArgs.Empty);
         }
 
@@ -426,7 +422,6 @@ namespace DevExpress.Web
     public class ASPxListBox : ASPxListEdit
     {
         public ListEditSelectionMode SelectionMode { get; set; }
-        public int Rows { get; set; }
 
         bool Multi { get { return SelectionMode != ListEditSelectionMode.Single; } }
 
@@ -454,24 +449,6 @@ namespace DevExpress.Web
             if (Sync && Page != null) Page.RegisterRequiresPostBack(this);
         }
 
-        public List<ListEditItem> SelectedItems
-        {
-            get
-            {
-                List<ListEditItem> list = new List<ListEditItem>();
-                foreach (ListEditItem item in Items) if (IsItemSelected(item)) list.Add(item);
-                return list;
-            }
-        }
-
-        public List<object> SelectedValues
-        {
-            get { return SelectedItems.ConvertAll(i => i.Value); }
-        }
-
-        public void SelectAll() { foreach (ListEditItem item in Items) SetItemSelected(item, true); }
-        public void UnselectAll() { foreach (ListEditItem item in Items) SetItemSelected(item, false); }
-
         internal override bool IsItemSelected(ListEditItem item) { return Multi ? item.MultiSelected : base.IsItemSelected(item); }
 
         internal override void SetItemSelected(ListEditItem item, bool selected)
@@ -497,7 +474,7 @@ namespace DevExpress.Web
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
-            writer.AddAttribute(HtmlTextWriterAttribute.Size, (Rows > 0 ? Rows : Math.Max(4, Math.Min(Items.Count, 12))).ToString());
+            writer.AddAttribute(HtmlTextWriterAttribute.Size, Math.Max(4, Math.Min(Items.Count, 12)).ToString());
             if (Multi) writer.AddAttribute(HtmlTextWriterAttribute.Multiple, "multiple");
             if (ReadOnly || !Enabled) writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
             if (OnChangeScript != null) writer.AddAttribute("onchange", OnChangeScript);

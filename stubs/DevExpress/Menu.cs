@@ -63,9 +63,7 @@ namespace DevExpress.Web
 
         public void Set(string key, object value) { Values[key] = value; }
         public object Get(string key) { object v; return Values.TryGetValue(key, out v) ? v : null; }
-        public bool Contains(string key) { return Values.ContainsKey(key); }
         public object this[string key] { get { return Get(key); } set { Set(key, value); } }
-        public void Clear() { Values.Clear(); }
 
         public string ClientInstanceName { get; set; }
 

@@ -15,36 +15,24 @@ using DevExpress.XtraPrinting;
 namespace DevExpress.Web.ASPxPivotGrid
 {
     public enum PivotArea { RowArea, ColumnArea, FilterArea, DataArea }
-    public enum PivotSummaryType { Sum, Count, Average, Max, Min }
-    public enum PivotSortMode { Default, Value, DisplayText, Custom, None }
-    public enum PivotSortOrder { Ascending, Descending }
+    public enum PivotSummaryType { Sum }
+    public enum PivotSortMode { Default, Custom }
 
     /// <summary>A field: FieldName placed in Area (rows, columns, data; the filter area is ignored) at AreaIndex.</summary>
     public class PivotGridField
     {
-        public PivotGridField() { Visible = true; }
         public string ID { get; set; }
-        public string Name { get; set; }
         public string FieldName { get; set; }
         public string Caption { get; set; }
         public PivotArea Area { get; set; }
         public int AreaIndex { get; set; }
-        public bool Visible { get; set; }
         public PivotSummaryType SummaryType { get; set; }
         public PivotSortMode SortMode { get; set; }
-        public PivotSortOrder SortOrder { get; set; }
-        public string CellFormat { get; set; }
 
         internal string Title { get { return Caption ?? FieldName ?? ""; } }
     }
 
-    public class PivotGridFieldCollection : Collection<PivotGridField>
-    {
-        public PivotGridField this[string name]
-        {
-            get { return this.FirstOrDefault(f => f.ID == name || f.Name == name) ?? this.FirstOrDefault(f => f.FieldName == name); }
-        }
-    }
+    public class PivotGridFieldCollection : Collection<PivotGridField> { }
 
     public class PivotGridCustomFieldSortEventArgs : EventArgs
     {
@@ -60,7 +48,6 @@ namespace DevExpress.Web.ASPxPivotGrid
         public int ListSourceRowIndex2 { get; private set; }
         public object Value1 { get; private set; }
         public object Value2 { get; private set; }
-        public PivotSortOrder SortOrder { get { return Field.SortOrder; } }
         public int Result { get; set; }
         public bool Handled { get; set; }
 
@@ -97,7 +84,6 @@ namespace DevExpress.Web.ASPxPivotGrid
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public PivotGridOptionsView OptionsView { get { return optionsView; } }
 
-        public string ClientInstanceName { get; set; }
 
         protected override IDataSource GetDataSource()
         {
@@ -141,7 +127,7 @@ namespace DevExpress.Web.ASPxPivotGrid
 
         List<PivotGridField> InArea(PivotArea area)
         {
-            return fields.Where(f => f.Visible && f.Area == area).OrderBy(f => f.AreaIndex).ToList();
+            return fields.Where(f => f.Area == area).OrderBy(f => f.AreaIndex).ToList();
         }
 
         sealed class KeyComparer : IComparer<object[]>
@@ -235,15 +221,8 @@ namespace DevExpress.Web.ASPxPivotGrid
                 try { values.Add(Convert.ToDecimal(v, CultureInfo.InvariantCulture)); } catch (Exception) { texts.Add(Convert.ToString(v, CultureInfo.CurrentCulture)); }
             }
             // a text data field (a shift's name, ...) shows its texts
-            if (texts.Count > 0 && field.SummaryType != PivotSummaryType.Count) return string.Join(", ", texts.Distinct().ToArray());
-            switch (field.SummaryType)
-            {
-                case PivotSummaryType.Count: return (decimal)list.Count;
-                case PivotSummaryType.Average: return values.Count == 0 ? (object)null : values.Average();
-                case PivotSummaryType.Max: return values.Count == 0 ? (object)null : values.Max();
-                case PivotSummaryType.Min: return values.Count == 0 ? (object)null : values.Min();
-                default: return values.Sum();
-            }
+            if (texts.Count > 0) return string.Join(", ", texts.Distinct().ToArray());
+            return values.Sum();
         }
 
         List<object[]> Sort(IEnumerable<object[]> keys, List<PivotGridField> areaFields, string prefix, Dictionary<object, int> firstRow, List<object> data)
@@ -253,7 +232,6 @@ namespace DevExpress.Web.ASPxPivotGrid
             {
                 PivotGridField field = areaFields[i];
                 int result;
-                if (field.SortMode == PivotSortMode.None) return 0;
                 if (field.SortMode == PivotSortMode.Custom && CustomFieldSort != null)
                 {
                     int ra = firstRow[prefix + i + ":" + Dx.Key(a)], rb = firstRow[prefix + i + ":" + Dx.Key(b)];
@@ -264,7 +242,7 @@ namespace DevExpress.Web.ASPxPivotGrid
                 if (a == null || b == null) result = a == null ? (b == null ? 0 : -1) : 1;
                 else if (a is IComparable && a.GetType() == b.GetType()) result = ((IComparable)a).CompareTo(b);
                 else result = string.Compare(Dx.Format(a, null), Dx.Format(b, null), StringComparison.CurrentCulture);
-                return field.SortOrder == PivotSortOrder.Descending ? -result : result;
+                return result;
             };
             List<object[]> list = keys.ToList();
             // A stable sort, so that equal keys keep the order of the data.
@@ -293,7 +271,6 @@ namespace DevExpress.Web.ASPxPivotGrid
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
-            Dx.RenderClientObject(writer, this, ClientInstanceName, null);
             Dx.RenderJSProperties(writer, jsProperties);
         }
 
@@ -363,8 +340,6 @@ namespace DevExpress.Web.ASPxPivotGrid
             ExportTable.Send(Page.Response, FindPivot().BuildTable().ToXlsx(), fileName + ".xlsx",
                 "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", saveAsFile);
         }
-
-        public void ExportXlsxToResponse(string fileName, bool saveAsFile) { ExportXlsxToResponse(fileName, null, saveAsFile); }
     }
 }
 

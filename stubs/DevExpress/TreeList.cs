@@ -3,7 +3,7 @@
 // The rows come from DataSourceID (or DataSource); KeyFieldName and ParentFieldName make the tree. Before each node's
 // command cell is written, the custom buttons get back their declared Text and Visibility and CommandColumnButtonInitialize
 // is raised for that node, so a handler's change holds for that node alone. A button is a link posting back
-// __EVENTTARGET = the tree's UniqueID, __EVENTARGUMENT = "buttonId|nodeKey", which raises CustomCallback with that argument.
+// __EVENTTARGET = the tree's UniqueID, __EVENTARGUMENT = "buttonId|nodeKey", which raises CustomCallback.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ using System.Web.UI.WebControls;
 
 namespace DevExpress.Web.ASPxTreeList
 {
-    public enum TreeListCustomButtonVisibility { Hidden = 0, BrowsableNode, EditableNode, AllNodes }
+    public enum TreeListCustomButtonVisibility { Hidden = 0, AllNodes }
 
     public class TreeListCommandColumnCustomButton
     {
@@ -29,18 +29,12 @@ namespace DevExpress.Web.ASPxTreeList
     public abstract class TreeListColumn
     {
         public string Caption { get; set; }
-        public bool Visible { get; set; } = true;
     }
 
     public class TreeListDataColumn : TreeListColumn
     {
         public string FieldName { get; set; }
-        public string DisplayFormat { get; set; }
     }
-
-    public class TreeListTextColumn : TreeListDataColumn { }
-
-    public class TreeListDateTimeColumn : TreeListDataColumn { }
 
     public class TreeListCommandColumn : TreeListColumn
     {
@@ -61,26 +55,20 @@ namespace DevExpress.Web.ASPxTreeList
         public int Level { get; private set; }
     }
 
-    public enum TreeListCommandColumnButtonType { Edit, New, Delete, Update, Cancel, Custom }
-
     public class TreeListCommandColumnButtonEventArgs : EventArgs
     {
-        internal TreeListCommandColumnButtonEventArgs(TreeListCommandColumn column, string nodeKey, int customButtonIndex)
+        internal TreeListCommandColumnButtonEventArgs(TreeListCommandColumn column, string nodeKey)
         {
-            CommandColumn = column; NodeKey = nodeKey; CustomButtonIndex = customButtonIndex; ButtonType = TreeListCommandColumnButtonType.Custom;
+            CommandColumn = column; NodeKey = nodeKey;
         }
         public TreeListCommandColumn CommandColumn { get; private set; }
         public string NodeKey { get; private set; }
-        public int CustomButtonIndex { get; private set; }
-        public TreeListCommandColumnButtonType ButtonType { get; private set; }
     }
 
     public delegate void TreeListCommandColumnButtonEventHandler(object sender, TreeListCommandColumnButtonEventArgs e);
 
     public class TreeListCustomCallbackEventArgs : EventArgs
     {
-        public TreeListCustomCallbackEventArgs(string argument) { Argument = argument; }
-        public string Argument { get; private set; }
     }
 
     public delegate void TreeListCustomCallbackEventHandler(object sender, TreeListCustomCallbackEventArgs e);
@@ -101,14 +89,8 @@ namespace DevExpress.Web.ASPxTreeList
         public string ParentFieldName { get; set; }
         public string ClientInstanceName { get; set; }
 
-        /// <summary>The level down to which the nodes are expanded (every node is written; kept for the page).</summary>
-        public int ExpandedLevel
-        {
-            get { object o = ViewState["ExpandedLevel"]; return o == null ? -1 : (int)o; }
-            private set { ViewState["ExpandedLevel"] = value; }
-        }
-
-        public void ExpandToLevel(int level) { ExpandedLevel = level; }
+        /// <summary>Every node is written, so there is nothing to expand.</summary>
+        public void ExpandToLevel(int level) { }
 
         protected override IDataSource GetDataSource()
         {
@@ -166,7 +148,7 @@ namespace DevExpress.Web.ASPxTreeList
 
         void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
         {
-            if (CustomCallback != null) CustomCallback(this, new TreeListCustomCallbackEventArgs(eventArgument ?? ""));
+            if (CustomCallback != null) CustomCallback(this, new TreeListCustomCallbackEventArgs());
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -180,8 +162,7 @@ namespace DevExpress.Web.ASPxTreeList
         protected override void RenderContents(HtmlTextWriter writer)
         {
             List<TreeListNode> list = EnsureNodes();
-            List<TreeListColumn> visible = new List<TreeListColumn>();
-            foreach (TreeListColumn c in columns) if (c.Visible) visible.Add(c);
+            List<TreeListColumn> visible = new List<TreeListColumn>(columns);
             writer.Write("<table class=\"dxtlTable\" border=\"1\" cellspacing=\"0\" cellpadding=\"3\"><tr class=\"dxtlHeader\">");
             foreach (TreeListColumn c in visible)
             {
@@ -201,7 +182,7 @@ namespace DevExpress.Web.ASPxTreeList
                     if (d != null)
                     {
                         if (first) writer.Write(new string('-', node.Level * 2) + (node.Level > 0 ? " " : ""));
-                        writer.Write(HttpUtility.HtmlEncode(Dx.Format(Dx.GetField(node.DataItem, d.FieldName), d.DisplayFormat)));
+                        writer.Write(HttpUtility.HtmlEncode(Dx.Format(Dx.GetField(node.DataItem, d.FieldName), null)));
                         first = false;
                     }
                     else RenderButtons(writer, (TreeListCommandColumn)c, node);
@@ -220,7 +201,7 @@ namespace DevExpress.Web.ASPxTreeList
             for (int i = 0; i < buttons.Count; i++) { texts[i] = buttons[i].Text; visibilities[i] = buttons[i].Visibility; }
             for (int i = 0; i < buttons.Count; i++)
             {
-                if (CommandColumnButtonInitialize != null) CommandColumnButtonInitialize(this, new TreeListCommandColumnButtonEventArgs(column, node.Key, i));
+                if (CommandColumnButtonInitialize != null) CommandColumnButtonInitialize(this, new TreeListCommandColumnButtonEventArgs(column, node.Key));
                 if (buttons[i].Visibility != TreeListCustomButtonVisibility.Hidden)
                     writer.Write("<a class=\"dxtlButton\" href=\"" + HttpUtility.HtmlAttributeEncode(Page.ClientScript.GetPostBackClientHyperlink(this,
                         (buttons[i].ID ?? "") + "|" + node.Key)) + "\">" + HttpUtility.HtmlEncode(buttons[i].Text ?? "") + "</a> ");

@@ -19,7 +19,6 @@ namespace DevExpress.Web
         public string FileName { get { return Path.GetFileName((file.FileName ?? "").Replace('\\', '/')); } }
         public Stream FileContent { get { return file.InputStream; } }
         public long ContentLength { get { return file.ContentLength; } }
-        public string ContentType { get { return file.ContentType; } }
         public bool IsValid { get; internal set; }
 
         public byte[] FileBytes

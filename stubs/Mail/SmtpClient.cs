@@ -15,12 +15,8 @@ namespace System.Net.Mail
     {
         public SmtpClient(string host, int port)
         {
-            Host = host;
-            Port = port;
         }
 
-        public string Host { get; set; }
-        public int Port { get; set; }
         public ICredentialsByHost Credentials { get; set; }
         public bool EnableSsl { get; set; }
 

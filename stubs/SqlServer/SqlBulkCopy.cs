@@ -15,11 +15,7 @@ namespace System.Data.SqlClient
     {
         Default = 0,
         KeepIdentity = 1,
-        CheckConstraints = 2,
-        TableLock = 4,
-        KeepNulls = 8,
-        FireTriggers = 16,
-        UseInternalTransaction = 32
+        FireTriggers = 16
     }
 
     public class SqlBulkCopyColumnMapping
@@ -48,8 +44,6 @@ namespace System.Data.SqlClient
     {
         private readonly string connectionString;
         private readonly SqlBulkCopyOptions options;
-
-        public SqlBulkCopy(string connectionString) : this(connectionString, SqlBulkCopyOptions.Default) { }
 
         public SqlBulkCopy(string connectionString, SqlBulkCopyOptions options)
         {
