@@ -19,9 +19,7 @@ namespace Tests
         static readonly string Today = DateTime.Now.ToString("yyyy-MM-dd");
 
 
-        static List<string> Rows(Site site) { return Regex.Matches(site.Html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToList(); }
-
-        static string Row(Site site, int id) { return Rows(site).Single(r => r.Contains("data-key=\"" + id + "\"")); }
+        static string Row(Site site, int id) { return site.GridRows().Single(r => r.Contains("data-key=\"" + id + "\"")); }
 
         static string Index(Site site, int id) { return Regex.Match(Row(site, id), "data-visible-index=\"(\\d+)\"").Groups[1].Value; }
 
@@ -72,9 +70,9 @@ namespace Tests
                 site.SignIn("admin", "Admin@123");
                 site.Get("/Pages/Compertitor.aspx");
                 Filter(site, ids[0], "Price");
-                Assert.Contains("<td>LG-1</td><td>Retail</td><td>990</td>", Assert.Single(Rows(site)));
+                Assert.Contains("<td>LG-1</td><td>Retail</td><td>990</td>", Assert.Single(site.GridRows()));
                 Filter(site, ids[0], "Display");
-                Assert.Equal(2, Rows(site).Count);
+                Assert.Equal(2, site.GridRows().Count);
                 Assert.DoesNotContain("<th>Model</th>", site.Html);
                 Assert.Contains(">Edit</a>", Row(site, done));
                 Assert.DoesNotContain(">Edit</a>", Row(site, open));
@@ -83,7 +81,7 @@ namespace Tests
                 Assert.True(wm > 0 && rf > wm, "the pivot's products in the order of l");
 
                 site.Post(D(), "ASPxPageControl1$ToolbarExport1", "Xlsx");
-                using (var book = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
+                using (var book = site.Excel())
                     Assert.Equal(2, book.Workbook.Worksheets[1].Dimension.End.Row - 1);
                 site.Get("/Pages/Compertitor.aspx");
                 Filter(site, ids[0], "Display");

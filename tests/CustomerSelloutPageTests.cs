@@ -82,10 +82,7 @@ namespace Tests
 
         static Site SignIn(Customer c, string page)
         {
-            var site = new Site();
-            site.SignIn(c.UserName, "secret1");
-            site.Get(page);
-            return site;
+            return Site.Open(page, c.UserName, "secret1");
         }
 
         /// <summary>The texts of the cells of a grid's header (dxgvHeader) or footer (dxgvFooter) row.</summary>

@@ -7,6 +7,7 @@ using LogicTier.Helper;
 using LogicTier.Models;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -14,15 +15,6 @@ namespace Tests
     public class EmployeesPageTests
     {
         const string Grid = "gvEmployee", E = "gvEmployee$", Panel = "ASPxCallbackPanel1", Act = E + "ef$ASPxPageControl1$gvActivity", Shop = E + "ef$ASPxPageControl1$gvEmpShop";
-
-        static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
-
-        static Dictionary<string, string> D(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
 
         static void Do(Site site, string target, string argument) => site.Post(D(), target, argument);
 
@@ -34,9 +26,7 @@ namespace Tests
 
         static Site Open(string code)
         {
-            var site = new Site();
-            site.SignIn("admin", "Admin@123");
-            site.Get("/Pages/Employees.aspx");
+            var site = Site.Open("/Pages/Employees.aspx");
             site.Post(D("fEmployeeCode", code), Panel, "filter");
             return site;
         }
@@ -46,10 +36,8 @@ namespace Tests
         static string Options(Site site, string name) =>
             Regex.Match(site.Html, "<select name=\"" + Regex.Escape(name) + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value;
 
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
-
         static ExcelWorksheet Sheet(Site site) =>
-            new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
+            site.Excel().Workbook.Worksheets[1];
 
         [Fact]
         public void FilterAddAndDuplicateCodeOrIdNumber()

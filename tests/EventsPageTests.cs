@@ -21,14 +21,6 @@ namespace Tests
 
         internal static string NewName(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
-        internal static Site Admin(string url)
-        {
-            var site = new Site();
-            site.SignIn("admin", "Admin@123");
-            site.Get(url);
-            return site;
-        }
-
         /// <summary>An article written straight into the site's database.</summary>
         internal static int NewArticle(string type, string name, DateTime datePost, string imagePath = null)
         {
@@ -44,7 +36,7 @@ namespace Tests
         public void EventsCreateSavesTheEventAndItsCoverThenItsAttachmentAndEditsIt()
         {
             string title = NewName("Ev");
-            using (var site = Admin("/Pages/EventsCreate.aspx"))
+            using (var site = Site.Open("/Pages/EventsCreate.aspx"))
             {
                 site.Post(Site.D("txtEventsName", ""), "FormCallback", "save;");
                 Assert.Equal("Nhập tiêu đề sự kiện", site.Message("cpAlert"));
@@ -80,7 +72,7 @@ namespace Tests
         public void EventsSlideUploadsSeveralImagesSortsAndDeletesThem()
         {
             int id = NewArticle("Events", NewName("Slide"), DateTime.Today);
-            using (var site = Admin("/Pages/EventsSlide.aspx?Id=" + id))
+            using (var site = Site.Open("/Pages/EventsSlide.aspx?Id=" + id))
             {
                 site.PostFile("pageControl$upImages", "notes.txt", Encoding.ASCII.GetBytes("text"));
                 Assert.Null(site.Message("CallbackData"));
@@ -110,7 +102,7 @@ namespace Tests
             int id = NewArticle("Events", recent, DateTime.Today);
             NewArticle("Events", old, DateTime.Today.AddDays(-40));
             NewArticle("News", recent + "News", DateTime.Today);
-            using (var site = Admin("/Pages/Events.aspx"))
+            using (var site = Site.Open("/Pages/Events.aspx"))
             {
                 var row = Assert.Single(site.GridRows(), r => r.Contains(recent));
                 Assert.Contains("href='EventsCreate.aspx?Id=" + id + "'", row);

@@ -36,7 +36,7 @@ namespace Tests
                     Sale(shop, employee, "abc", model, 1) });
                 book = package.GetAsByteArray();
             }
-            using (var site = LessonsPageTests.Admin("/Pages/WebForm1.aspx"))
+            using (var site = Site.Open("/Pages/WebForm1.aspx"))
             {
                 site.PostFile("upFile", "sale.xlsx", book);
                 string link = site.Message("CallbackData");
@@ -47,7 +47,7 @@ namespace Tests
                 Assert.Equal(3L, Site.Scalar("SELECT COUNT(DISTINCT SaleId) FROM SaleOut s JOIN Products p ON p.ProductId = s.ProductId WHERE p.Model = @p0", model));
 
                 site.Get(link);
-                var marked = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
+                var marked = site.Excel().Workbook.Worksheets[1];
                 var colors = Enumerable.Range(3, 7).Select(r => marked.Cells[r, 1].Style.Fill.BackgroundColor.Rgb ?? "").ToArray();
                 Assert.Equal(new[] { "", "", "", "FFFF0000", "FFFFFF00", "FF008000", "FF00FFFF" }, colors);
                 Assert.Equal("FFFF0000", marked.Cells[6, 16].Style.Fill.BackgroundColor.Rgb);
@@ -72,7 +72,7 @@ namespace Tests
             int d1 = new Random().Next(100000, 900000), d2 = d1 + 1, month = 7, year = 2090;
             Func<string> stored = () => Convert.ToString(Site.Scalar(@"SELECT group_concat(r, ',') FROM (SELECT ObjectId || ' ' || Region || ' ' || qty AS r
                 FROM OutletSumTemp WHERE ActiveDate LIKE '2090-07-01%' ORDER BY ObjectId, Region)"));
-            using (var site = LessonsPageTests.Admin("/Pages/ImportFile.aspx"))
+            using (var site = Site.Open("/Pages/ImportFile.aspx"))
             {
                 site.PostFile("upFile", "q.xlsx", Quantities(month, year, new object[] { d1, null, 5, 0 }, new object[] { d2, null, null, 7 }));
                 Assert.Equal("Lưu thành công.", site.Message("CallbackData"));

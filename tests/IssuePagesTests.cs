@@ -166,7 +166,7 @@ namespace Tests
                 Assert.Contains(Cells(site, "gvSale"), r => r.EndsWith("|Chờ sửa|Đã gọi thợ"));
 
                 site.Post(Site.D(), "ToolbarExport1", "Xlsx");
-                using (var p = new ExcelPackage(new System.IO.MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
+                using (var p = site.Excel())
                     Assert.Equal("Kệ gãy", p.Workbook.Worksheets[1].Cells[2, 5].Text);
 
                 site.Get("/Pages/IssuedControl.aspx");

@@ -18,14 +18,6 @@ namespace Tests
         internal static readonly byte[] Png = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAACgAAAAeCAYAAABe3VzdAAAABGdBTUEAALGPC/xhBQAAAAFzUkdCAK7OHOkAAAAgY0hSTQAAeiYAAICEAAD6AAAAgOgAAHUwAADqYAAAOpgAABdwnLpRPAAAAEBJREFUWIXtzjEBgCAAAEEkHMHMZD+JwHCDDn8J7lr3844fm18HTgqqgqqgKqgKqoKqoCqoCqqCqqAqqAqqgmoDEQkCt851BzoAAAAASUVORK5CYII=");
 
-        internal static Site Admin(string url)
-        {
-            var site = new Site();
-            site.SignIn("admin", "Admin@123");
-            site.Get(url);
-            return site;
-        }
-
         /// <summary>The id of a product category (added with one model when missing).</summary>
         static int Category(string name)
         {
@@ -51,7 +43,7 @@ namespace Tests
         public void NewLessonIsListedEditLoadsItAndSaveUpdatesIt()
         {
             string u = Site.Uid(); int cat = Category("C" + u);
-            using (var site = Admin("/Pages/Lessons.aspx"))
+            using (var site = Site.Open("/Pages/Lessons.aspx"))
             {
                 site.Post(Site.D(), Cp, "new;-1");
                 Assert.Contains("cp.PerformCallback('save;-1')", site.Html);
@@ -77,7 +69,7 @@ namespace Tests
         {
             string u = Site.Uid(); int cat = Category("C" + u);
             int id = Lesson("Xoa " + u, cat, "/x.jpg");
-            using (var site = Admin("/Pages/Lessons.aspx"))
+            using (var site = Site.Open("/Pages/Lessons.aspx"))
             {
                 site.Post(Site.D("ckDraviria", "on", "txtnameedit", "D" + u, "cbCategoriesedit", cat.ToString()), Cp, "save;-1");
                 Assert.Equal("Thành công", site.Message("cpAlert"));
@@ -101,7 +93,7 @@ namespace Tests
         {
             string u = Site.Uid();
             int a = Lesson("A" + u, null), b = Lesson("B" + u, null);
-            using (var site = Admin("/Pages/Lessons.aspx"))
+            using (var site = Site.Open("/Pages/Lessons.aspx"))
             {
                 Assert.Contains("<li data-id=\"" + a + "\">", site.Html);
                 site.Post(Site.D(), "ASPxCallbackPanel2", "sort_" + b + "_" + a);
@@ -116,7 +108,7 @@ namespace Tests
         public void UploadedImagesAndVideoAreShownThenReorderedAndDeleted()
         {
             string u = Site.Uid(); int id = Lesson("Slides " + u, null);
-            using (var site = Admin("/Pages/LessonDetail.aspx?id=" + id))
+            using (var site = Site.Open("/Pages/LessonDetail.aspx?id=" + id))
             {
                 Assert.Contains("Slides " + u, site.Html);
                 site.PostFiles("upImages", new Dictionary<string, byte[]> { { "a.png", Png }, { "b.png", Png } });
@@ -165,7 +157,7 @@ namespace Tests
         public void QuestionWorkbookAddsTheCompleteRowsOnlyAndAQuestionIsDeleted()
         {
             string u = Site.Uid(); int id = Lesson("Q" + u, null);
-            using (var site = Admin("/Pages/LessonDetail.aspx?id=" + id))
+            using (var site = Site.Open("/Pages/LessonDetail.aspx?id=" + id))
             {
                 site.PostFile("upQuestion", "q.xls", Questions(u));
                 Assert.Equal("Định dạng file phải là .xlsx", site.Message("CallbackData"));

@@ -18,7 +18,7 @@ namespace Tests
         public void AnArticleIsSavedWithItsFilesListedEditedAndDeleted(string create, string title, string list, string type, string saved)
         {
             string name = NewName(type);
-            using (var site = Admin("/Pages/" + create + ".aspx"))
+            using (var site = Site.Open("/Pages/" + create + ".aspx"))
             {
                 site.Post(Site.D(title, ""), "FormCallback", "save;");
                 Assert.Equal("Nhập tiêu đề tin tức", site.Message("cpAlert"));
@@ -55,7 +55,7 @@ namespace Tests
         public void NewsRefusesAnAttachmentOfAnotherKind()
         {
             int id = NewArticle("News", NewName("Doc"), DateTime.Today);
-            using (var site = Admin("/Pages/NewsCreate.aspx?Id=" + id))
+            using (var site = Site.Open("/Pages/NewsCreate.aspx?Id=" + id))
             {
                 site.PostFile("UploadControl", "run.sh", Encoding.ASCII.GetBytes("#!"));
                 Assert.Equal("NoUpload_" + id, site.Message("CallbackData"));

@@ -9,6 +9,7 @@ using LogicTier.Helper;
 using LogicTier.Models;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -17,17 +18,6 @@ namespace Tests
     {
         const string Grid = "ASPxPageControl1$gvOutlet", Panel = "ASPxCallbackPanel1", Pcs = "ASPxPageControl1$gvOutlet$ef$gvEmployee";
         static readonly DateTime Now = DateTime.Now;
-
-        static string Uid() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
-
-        static Dictionary<string, string> D(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
 
         static string Table(Site site, string id) { return Regex.Match(site.Html, "id=\"" + id + "\">(.*?)</table>", RegexOptions.Singleline).Groups[1].Value; }
 
@@ -43,31 +33,9 @@ namespace Tests
         /// <summary>Signs in as admin and filters the shops by the code.</summary>
         static Site Open(string code)
         {
-            var site = new Site();
-            site.SignIn("admin", "Admin@123");
-            site.Get("/Pages/Outlets.aspx");
+            var site = Site.Open("/Pages/Outlets.aspx");
             site.Post(D("ShopCode", code), Panel, "filter");
             return site;
-        }
-
-        /// <summary>A workbook whose sheet has the month in C1, the year in C2 and the rows from firstRow (column 1 on).</summary>
-        static byte[] Book(string sheet, int firstRow, params object[][] rows)
-        {
-            using (var p = new ExcelPackage())
-            {
-                var ws = p.Workbook.Worksheets.Add(sheet);
-                ws.Cells["C1"].Value = Now.Month;
-                ws.Cells["C2"].Value = Now.Year;
-                for (int r = 0; r < rows.Length; r++)
-                    for (int c = 0; c < rows[r].Length; c++) ws.Cells[firstRow + r, c + 1].Value = rows[r][c];
-                return p.GetAsByteArray();
-            }
-        }
-
-        static string Upload(Site site, string control, byte[] book)
-        {
-            site.PostFile(control, "import.xlsx", book);
-            return site.Message("CallbackData");
         }
 
         [Fact]
@@ -128,15 +96,15 @@ namespace Tests
             string code = "OM" + Uid();
             int shop = NewShop(code);
             var site = Open(code);
-            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2", Upload(site, "UploadControl", Book("Shop", 5, new object[] { 1, code }, new object[] { 2, "NO" + code })));
-            Assert.Equal("Lưu thành công", Upload(site, "UploadControl", Book("Shop", 5, new object[] { 1, code })));
+            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code }, new object[] { 2, "NO" + code })));
+            Assert.Equal("Lưu thành công", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code })));
             string month = Now.ToString("yyyy-MM");
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM OutletByMonth WHERE ShopId = @p0 AND substr(ActiveDate, 1, 7) = @p1", shop, month));
 
             site.Post(D(), "ASPxPageControl1$ImageExcelCallbackPanel", "export");
             string href = Regex.Match(site.Html, "id=\"ASPxPageControl1_hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
             site.Get(href);
-            var ws = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
+            var ws = site.Excel().Workbook.Worksheets[1];
             Assert.Contains(Enumerable.Range(4, ws.Dimension.End.Row), r => Convert.ToString(ws.Cells[r, 2].Value) == code);
 
             site.Get("/Pages/Outlets.aspx");
@@ -155,8 +123,8 @@ namespace Tests
             new ProductsBL().Insert(new Products { Product = product, Model = "M" + code, RangeSellout = "R" + code });
             var site = Open(code);
             object[] good = { 1, code, "", product, "R" + code, 7, "1,500,000" };
-            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 4", Upload(site, "ASPxUploadControl1", Book("Product", 5, good, new object[] { 2, code, "", "NO" + code, "R" + code, 1, "1" })));
-            Assert.Equal("Import thành công", Upload(site, "ASPxUploadControl1", Book("Product", 5, good)));
+            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 4", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good, new object[] { 2, code, "", "NO" + code, "R" + code, 1, "1" })));
+            Assert.Equal("Import thành công", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good)));
 
             site.Post(D("ShopCode", code, "cbMonth", Now.ToString("yyyy-MM")), Panel, "filter");
             Assert.Matches("<td>" + code + "</td>.*<td>7</td>", Table(site, "ASPxPageControl1_gvtargetshop"));
@@ -175,13 +143,13 @@ namespace Tests
             var site = Open(code);
             object[] update = { "Miền Nam", 1, "", "Cần Thơ", "Ninh Kiều", code, "N" + code, "", "", "", 0, "", "2025-05-31" };
             object[] add = { "Miền Bắc", 1, "", "Hà Nội", "", fresh, "N" + fresh, "", 21.0, 105.8, 1, "2025-05-01" };
-            Assert.StartsWith("Vui lòng kiểm tra dòng 12 cột 12", Upload(site, "ASPxUploadControl2", Book("Outlet", 11, update, add.Take(11).ToArray())));
-            Assert.Equal("Import thành công 2 Shop", Upload(site, "ASPxUploadControl2", Book("Outlet", 11, update, add)));
+            Assert.StartsWith("Vui lòng kiểm tra dòng 12 cột 12", site.Upload("ASPxUploadControl2", "import.xlsx", Book("Outlet", Now.Month, Now.Year, 11, update, add.Take(11).ToArray())));
+            Assert.Equal("Import thành công 2 Shop", site.Upload("ASPxUploadControl2", "import.xlsx", Book("Outlet", Now.Month, Now.Year, 11, update, add)));
             Assert.Equal("Cần Thơ|1|Ngừng hoạt động|2025-05-31", Scalar("SELECT City || '|' || IsDelete || '|' || StatusName || '|' || date(ToDate) FROM Outlet WHERE ShopId = @p0", shop));
             Assert.Equal("Đang hoạt động", Scalar("SELECT StatusName FROM Outlet WHERE ShopCode = @p0 AND Region = 'Miền Bắc'", fresh));
 
-            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2. Shop Code NO" + code + " không tồn tại", Upload(site, "UploadDealer", Book("Import", 5, new object[] { 1, code }, new object[] { 2, "NO" + code })));
-            Assert.Equal("Import thành công", Upload(site, "UploadDealer", Book("Import", 5, new object[] { 1, code })));
+            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2. Shop Code NO" + code + " không tồn tại", site.Upload("UploadDealer", "import.xlsx", Book("Import", Now.Month, Now.Year, 5, new object[] { 1, code }, new object[] { 2, "NO" + code })));
+            Assert.Equal("Import thành công", site.Upload("UploadDealer", "import.xlsx", Book("Import", Now.Month, Now.Year, 5, new object[] { 1, code })));
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM OutletActivity WHERE ShopId = @p0 AND substr(ActiveDate, 1, 7) = @p1", shop, Now.ToString("yyyy-MM")));
         }
 

@@ -27,19 +27,11 @@ namespace Tests
             return Regex.Matches(html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToList();
         }
 
-        static Site Open(string url, string user = "admin", string password = "Admin@123")
-        {
-            var site = new Site();
-            site.SignIn(user, password);
-            site.Get(url);
-            return site;
-        }
-
         static ExcelPackage Download(Site site)
         {
             string href = Regex.Match(site.Html, "id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
             site.Get(href);
-            return new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result));
+            return site.Excel();
         }
 
         static int Dealer(string name) { return (int)SqlHelper.Insert("INSERT INTO ObjectData (ObjectName, AccountId) VALUES (@p0, 1)", name); }
@@ -59,12 +51,6 @@ namespace Tests
             }
         }
 
-        static string Import(Site site, byte[] book)
-        {
-            site.PostFile("UploadControl", "price.xlsx", book);
-            return site.Message("CallbackData");
-        }
-
         [Fact]
         public void PriceByBrandImportsFiltersAndExports()
         {
@@ -76,9 +62,9 @@ namespace Tests
             Assert.Contains("<option value=\"" + Term.ToString("yyyy-MM") + "\" selected=\"selected\">", Regex.Match(site.Html, "<select name=\"cbMonth\".*?</select>", RegexOptions.Singleline).Value);
             Assert.Matches("checked=\"checked\"[^>]*value=\"REF\"|value=\"REF\"[^>]*checked=\"checked\"", site.Html);
 
-            Assert.Equal("Nhập ngày báo cáo Cột B1", Import(site, PriceBook(null, new[] { d1 }, new object[] { "LG", "REF", "C", "R", "OLD" + u, "300L", 100 })));
-            Assert.Equal("Lưu thành công", Import(site, PriceBook(date, new[] { d1 }, new object[] { "LG", "REF", "C", "R", "OLD" + u, "300L", 100 })));
-            Assert.Equal("Lưu thành công", Import(site, PriceBook(date, new[] { d1, d2 },
+            Assert.Equal("Nhập ngày báo cáo Cột B1", site.Upload("UploadControl", "price.xlsx", PriceBook(null, new[] { d1 }, new object[] { "LG", "REF", "C", "R", "OLD" + u, "300L", 100 })));
+            Assert.Equal("Lưu thành công", site.Upload("UploadControl", "price.xlsx", PriceBook(date, new[] { d1 }, new object[] { "LG", "REF", "C", "R", "OLD" + u, "300L", 100 })));
+            Assert.Equal("Lưu thành công", site.Upload("UploadControl", "price.xlsx", PriceBook(date, new[] { d1, d2 },
                 new object[] { "Hitachi", "REF", "C", "R", "H" + u, "400L", 1500000, 1400000 },
                 new object[] { "Hitachi", "REF", "C", "R", "K" + u, "500L", 2000000, 2100000 },
                 new object[] { "Samsung", "REF", "C", "R", "S" + u, "450L", 1700000 })));
@@ -110,8 +96,8 @@ namespace Tests
             int d = Dealer("D" + u);
             string date = Term.ToString("yyyy-MM-") + "11";
             var site = Open("/Pages/PriceByBrand.aspx");
-            Assert.Equal("Vui lòng kiểm tra dòng 5 cột 2. Brand không tồn tại", Import(site, PriceBook(date, new[] { d }, new object[] { "Acme", "REF", "C", "R", "A" + u, "1L", 1 })));
-            Assert.Equal("Vui lòng kiểm tra dòng 5 cột 4. Cat không bỏ trống", Import(site, PriceBook(date, new[] { d }, new object[] { "LG", "REF", null, "R", "A" + u, "1L", 1 })));
+            Assert.Equal("Vui lòng kiểm tra dòng 5 cột 2. Brand không tồn tại", site.Upload("UploadControl", "price.xlsx", PriceBook(date, new[] { d }, new object[] { "Acme", "REF", "C", "R", "A" + u, "1L", 1 })));
+            Assert.Equal("Vui lòng kiểm tra dòng 5 cột 4. Cat không bỏ trống", site.Upload("UploadControl", "price.xlsx", PriceBook(date, new[] { d }, new object[] { "LG", "REF", null, "R", "A" + u, "1L", 1 })));
             Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM ProductByBrand WHERE Model = @p0", "A" + u));
         }
 
@@ -215,12 +201,6 @@ namespace Tests
             Assert.Equal("DAX,DBX", string.Join(",", new SaleOutBL().getAccountGroup().Select(a => a.Account)));
         }
 
-        static string Upload(Site site, string control, string name, Dictionary<string, string> values)
-        {
-            site.PostFile(control, name, new byte[] { 37, 80, 68, 70 }, values);
-            return site.Message("CallbackData");
-        }
-
         [Fact]
         public void PriceActivityUploadsListsAndDeletes()
         {
@@ -228,8 +208,8 @@ namespace Tests
             Site.UseSiteDatabase();
             int dealer = Dealer("DP" + u);
             var site = Open("/Pages/PriceActivity.aspx");
-            Assert.Equal("Lưu thành công!", Upload(site, "upImages", "promo.pdf", D("cbBrand", "2", "cbAccount", dealer.ToString(), "deDatePost", "2025-07-09", "txtnamenew", "Doc" + u)));
-            Assert.Equal("Lưu thành công!", Upload(site, "upImages", "plain.pdf", D("cbBrand", "", "cbAccount", "", "deDatePost", "2025-07-09", "txtnamenew", "Plain" + u)));
+            Assert.Equal("Lưu thành công!", site.Upload("upImages", "promo.pdf", new byte[] { 37, 80, 68, 70 }, D("cbBrand", "2", "cbAccount", dealer.ToString(), "deDatePost", "2025-07-09", "txtnamenew", "Doc" + u)));
+            Assert.Equal("Lưu thành công!", site.Upload("upImages", "plain.pdf", new byte[] { 37, 80, 68, 70 }, D("cbBrand", "", "cbAccount", "", "deDatePost", "2025-07-09", "txtnamenew", "Plain" + u)));
             Assert.Equal("LG|DP" + u + "|pdf", Scalar("SELECT BrandName || '|' || DealerName || '|' || FileType FROM PriceActivity WHERE ActivityName = @p0", "Doc" + u));
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM PriceActivity WHERE ActivityName = @p0 AND BrandId IS NULL AND DealerId IS NULL", "Plain" + u));
 

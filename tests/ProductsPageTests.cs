@@ -7,6 +7,7 @@ using LogicTier.Controllers;
 using LogicTier.Helper;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 using Product = LogicTier.Models.Products;
 
 namespace Tests
@@ -14,15 +15,7 @@ namespace Tests
     /// <summary>Products and DownTemp on the started site; the ProductsBL rules.</summary>
     public class ProductsPageTests
     {
-        static string NewCode() { return Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper(); }
         static readonly Dictionary<string, string> None = new Dictionary<string, string>();
-
-        static Dictionary<string, string> V(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
 
         static Product Model(string cat, string model, string range = "R1", string capacity = "C1", string type = "T1", bool deleted = false)
         {
@@ -31,35 +24,31 @@ namespace Tests
 
         static Site Open(string cat)
         {
-            var site = new Site();
-            site.SignIn("admin", "Admin@123");
-            site.Get("/Pages/Products.aspx");
-            site.Post(V("cbProduct", cat), "ASPxCallbackPanel1", "filter");
+            var site = Site.Open("/Pages/Products.aspx");
+            site.Post(D("cbProduct", cat), "ASPxCallbackPanel1", "filter");
             return site;
         }
 
         static List<string> Rows(Site site) { return Regex.Matches(site.Html, "<tr class=\"dxgvDataRow\".*?</tr>").Cast<Match>().Select(m => m.Value).ToList(); }
 
-        static byte[] Bytes(Site site) { return site.Response.Content.ReadAsByteArrayAsync().Result; }
-
         [Fact]
         public void FilterCascadesFromProductToRangeCapacityAndType()
         {
-            string cat = "Cat" + NewCode();
+            string cat = "Cat" + Uid();
             Site.UseSiteDatabase();
             new ProductsBL().Insert(Model(cat, "A" + cat, "LED", "55", "Smart"));
             new ProductsBL().Insert(Model(cat, "B" + cat, "OLED", "65", "Basic"));
             using (var site = Open(cat))
             {
                 Assert.Equal(2, Rows(site).Count);
-                site.Post(V("cbProduct", cat), "cbRange", cat);
+                site.Post(D("cbProduct", cat), "cbRange", cat);
                 Assert.Matches("<select name=\"cbRange\".*?>\\s*<option value=\"\"></option><option value=\"LED\">LED</option><option value=\"OLED\">OLED</option>\\s*</select>", site.Html);
-                site.Post(V("cbProduct", cat, "cbRange", "OLED"), "cbCapacity", "OLED");
+                site.Post(D("cbProduct", cat, "cbRange", "OLED"), "cbCapacity", "OLED");
                 Assert.Contains("<option value=\"65\">65</option>", site.Html);
                 Assert.DoesNotContain("<option value=\"55\">", site.Html);
-                site.Post(V("cbProduct", cat, "cbRange", "OLED", "cbCapacity", "65"), "cbType", "65");
+                site.Post(D("cbProduct", cat, "cbRange", "OLED", "cbCapacity", "65"), "cbType", "65");
                 Assert.Contains("<option value=\"Basic\">Basic</option>", site.Html);
-                site.Post(V("cbProduct", cat, "cbRange", "OLED", "cbCapacity", "65", "cbType", "Basic"), "ASPxCallbackPanel1", "filter");
+                site.Post(D("cbProduct", cat, "cbRange", "OLED", "cbCapacity", "65", "cbType", "Basic"), "ASPxCallbackPanel1", "filter");
                 Assert.Contains("B" + cat, Assert.Single(Rows(site)));
             }
         }
@@ -67,8 +56,8 @@ namespace Tests
         [Fact]
         public void AddSavesTheModelAndRefusesAnExistingOne()
         {
-            string cat = "Cat" + NewCode();
-            var form = V("gvProduct$ec1$cbProductedit", cat, "gvProduct$ec2$txtModel", " M" + cat + " ", "gvProduct$ec3$cbRangeedit", "LED",
+            string cat = "Cat" + Uid();
+            var form = D("gvProduct$ec1$cbProductedit", cat, "gvProduct$ec2$txtModel", " M" + cat + " ", "gvProduct$ec3$cbRangeedit", "LED",
                 "gvProduct$ec4$cboCapacityedit", "55", "gvProduct$ec5$cbtypeedit", "Smart", "gvProduct$ec8$chkIsNew", "on",
                 "gvProduct$ec9$txtRangeSellout", "TV55", "gvProduct$ec10$txtRangeDisplay", "D55", "gvProduct$ec11$txtGroupRange", "G1");
             using (var site = Open(cat))
@@ -91,7 +80,7 @@ namespace Tests
         [Fact]
         public void EditChangesTheFieldsAndDeleteRemovesTheModelWithItsPrices()
         {
-            string cat = "Cat" + NewCode();
+            string cat = "Cat" + Uid();
             Site.UseSiteDatabase();
             int id = new ProductsBL().Insert(Model(cat, "E" + cat));
             SqlHelper.Execute("INSERT INTO ListedPrice (ProductId, ActiveDate, Price) VALUES (@p0, '2030-01-01', 10)", id);
@@ -101,7 +90,7 @@ namespace Tests
                 Assert.Contains("value=\"E" + cat + "\"", site.Html);
                 site.Post(None, "gvProduct$ec3$cbRangeedit", cat);
                 Assert.Matches("name=\"gvProduct\\$ec3\\$cbRangeedit\" type=\"text\" value=\"R1\".*?<datalist [^>]*><option value=\"R1\">R1</option></datalist>", site.Html);
-                site.Post(V("gvProduct$ec4$cboCapacityedit", "75", "gvProduct$ec8$chkIsNew", "on"), "gvProduct", "UPDATE");
+                site.Post(D("gvProduct$ec4$cboCapacityedit", "75", "gvProduct$ec8$chkIsNew", "on"), "gvProduct", "UPDATE");
                 Site.UseSiteDatabase();
                 var p = new ProductsBL().getList(cat, null, null, null, null, null).Single();
                 Assert.True(p.Capacity == "75" && p.IsNew && p.Range == "R1" && p.Model == "E" + cat);
@@ -115,14 +104,14 @@ namespace Tests
         [Fact]
         public void ExportGivesTheFilteredRows()
         {
-            string cat = "Cat" + NewCode();
+            string cat = "Cat" + Uid();
             Site.UseSiteDatabase();
             new ProductsBL().Insert(Model(cat, "X" + cat));
             using (var site = Open(cat))
             {
                 site.Post(None, "ToolbarExport1", "Xlsx");
                 Assert.Contains("Product_", site.Response.Content.Headers.ContentDisposition.FileName);
-                using (var p = new ExcelPackage(new MemoryStream(Bytes(site))))
+                using (var p = site.Excel())
                 {
                     var ws = p.Workbook.Worksheets[1];
                     Assert.Equal(2, ws.Dimension.End.Row);
@@ -146,7 +135,7 @@ namespace Tests
         [Fact]
         public void ImportListPriceChecksMonthYearModelAndPriceThenReplacesTheMonth()
         {
-            string cat = "Cat" + NewCode();
+            string cat = "Cat" + Uid();
             Site.UseSiteDatabase();
             int id = new ProductsBL().Insert(Model(cat, "P" + cat));
             int year = 2090 + new Random().Next(9), month = 3;
@@ -174,7 +163,7 @@ namespace Tests
         {
             site.Get("/Pages/DownTemp.aspx?type=" + type);
             Assert.Equal("attachment", site.Response.Content.Headers.ContentDisposition.DispositionType);
-            return new ExcelPackage(new MemoryStream(Bytes(site)));
+            return site.Excel();
         }
 
         /// <summary>The cells of the first row from fromRow whose column col is value, joined with '|'.</summary>
@@ -187,7 +176,7 @@ namespace Tests
         [Fact]
         public void DownTempGivesEachWorkbookWithTheAccountsData()
         {
-            string code = "S" + NewCode(), model = "L" + NewCode();
+            string code = "S" + Uid(), model = "L" + Uid();
             Site.UseSiteDatabase();
             long shop = SqlHelper.Insert("INSERT INTO Outlet (ShopCode, ShopName, AccountId, Region, City, IsDelete, FromDate) VALUES (@p0, 'Shop', 1, 'Miền Bắc', 'Hà Nội', 0, '2025-01-01')", code);
             SqlHelper.Execute("INSERT INTO OutletByMonth (ShopId, ActiveDate) VALUES (@p0, @p1)", shop, DateTime.Now.ToString("yyyy-MM-01"));

@@ -80,10 +80,7 @@ namespace Tests
         /// <summary>The page, signed in as the user of the account seeded as u.</summary>
         static Site Open(string u, string page)
         {
-            var site = new Site();
-            site.SignIn("u" + u, "pw");
-            site.Get(page);
-            return site;
+            return Site.Open(page, "u" + u, "pw");
         }
 
         static string Label(Site site, string id) { return Regex.Match(site.Html, "<span id=\"" + id + "\">(.*?)</span>").Groups[1].Value; }

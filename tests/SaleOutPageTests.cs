@@ -7,6 +7,7 @@ using LogicTier.Helper;
 using LogicTier.Models;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -49,41 +50,11 @@ namespace Tests
                 Price = price, CusPhone = phone, BlockStatus = blockStatus });
         }
 
-        static Site Open(string user, string page)
-        {
-            var site = new Site();
-            site.SignIn(user, "pw");
-            site.Get(page);
-            return site;
-        }
-
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
-
-        /// <summary>A workbook with C1, C2 (null: empty) and the rows from firstRow, column 1 on.</summary>
-        static byte[] Book(object c1, object c2, int firstRow, params object[][] rows)
-        {
-            using (var p = new ExcelPackage())
-            {
-                var ws = p.Workbook.Worksheets.Add("Sheet1");
-                ws.Cells["C1"].Value = c1;
-                ws.Cells["C2"].Value = c2;
-                for (int r = 0; r < rows.Length; r++)
-                    for (int c = 0; c < rows[r].Length; c++) ws.Cells[firstRow + r, c + 1].Value = rows[r][c];
-                return p.GetAsByteArray();
-            }
-        }
-
-        static string Upload(Site site, byte[] book)
-        {
-            site.PostFile("UploadControl", "sale.xlsx", book);
-            return site.Message("CallbackData");
-        }
-
         [Fact]
         public void SaleOutPcSavesEditsAndDeletesTheDaysSales()
         {
             var t = NewTeam();
-            using (var site = Open("p" + t.Code, "/Pages/Employee/SaleOut.aspx"))
+            using (var site = Open("/Pages/Employee/SaleOut.aspx", "p" + t.Code, "pw"))
             {
                 Assert.Empty(site.GridRows(Grid));
                 site.PostBack(Panel, "save", "cbxOutlets", t.Shop.ToString(), "cbModel", "", "txQuantity", "2", "txPrice", "1000");
@@ -125,11 +96,11 @@ namespace Tests
             object[] row = { 1, t.PcCode, t.ShopCode, null, Today, "M1" + t.Code, "Bình", "HN", "0911", "Đen", "1", "500" };
             object[] copy = (object[])row.Clone();
             copy[9] = "Trắng";
-            using (var site = Open("s" + t.Code, "/Pages/SaleOutControl.aspx"))
+            using (var site = Open("/Pages/SaleOutControl.aspx", "s" + t.Code, "pw"))
             {
-                Assert.Equal("Nhập tháng Cột C1", Upload(site, Book(null, DateTime.Today.Year, 5, row)));
+                Assert.Equal("Nhập tháng Cột C1", site.Upload("UploadControl", "sale.xlsx", Book("Sheet1", null, DateTime.Today.Year, 5, row)));
                 long old = Sale(t, Today, 9, 9, 0);
-                Assert.Equal("Import thành công", Upload(site, Book(DateTime.Today.Month, DateTime.Today.Year, 5, row, copy)));
+                Assert.Equal("Import thành công", site.Upload("UploadControl", "sale.xlsx", Book("Sheet1", DateTime.Today.Month, DateTime.Today.Year, 5, row, copy)));
                 Assert.Null(Scalar("SELECT SaleId FROM SaleOut WHERE SaleId = @p0", old));
                 long pcSale = Sale(t, Today, 4, 4);
 
@@ -162,7 +133,7 @@ namespace Tests
         {
             var t = NewTeam();
             Sale(t, Today, 2, 100, 0);
-            using (var site = Open("s" + t.Code, "/Pages/SaleOutControl.aspx"))
+            using (var site = Open("/Pages/SaleOutControl.aspx", "s" + t.Code, "pw"))
             {
                 site.PostBack(Panel, "filter", "fFromDate", Today, "fToDate", Today);
                 var key = site.GridRows(Grid).Single().Key.Split('|');
@@ -193,12 +164,12 @@ namespace Tests
         public void SaleOutImportControlSupUploadsChecksAndConfirms()
         {
             var t = NewTeam();
-            using (var site = Open("s" + t.Code, "/Pages/SaleOutImportControl.aspx"))
+            using (var site = Open("/Pages/SaleOutImportControl.aspx", "s" + t.Code, "pw"))
             {
-                var book = Book(null, null, 4, new object[] { "M1" + t.Code, t.ShopCode, t.PcCode, Today, "Đen", "2", "150.5", "Chi", "0912", "HN" },
+                var book = Book("Sheet1", null, null, 4, new object[] { "M1" + t.Code, t.ShopCode, t.PcCode, Today, "Đen", "2", "150.5", "Chi", "0912", "HN" },
                     new object[] { "NoSuchModel", t.ShopCode, t.PcCode, Today, "Đen", "1", "1", "Em", "0913", "HN" });
-                Upload(site, book);
-                Assert.Equal("Lưu thành công.", Upload(site, book));
+                site.Upload("UploadControl", "sale.xlsx", book);
+                Assert.Equal("Lưu thành công.", site.Upload("UploadControl", "sale.xlsx", book));
                 site.PostBack(Panel, "filter");
                 var rows = site.GridRows(Grid);
                 Assert.Equal(new[] { "OK", "Error: Model không tồn tại" }, rows.Select(r => r.Cells[15]));
@@ -249,7 +220,7 @@ namespace Tests
             Sale(t, first, 1, 10);
             Sale(t, first, 2, 20);
             Sale(t, second, 3, 30);
-            using (var site = Open("p" + t.Code, "/Pages/Employee/DailySale.aspx"))
+            using (var site = Open("/Pages/Employee/DailySale.aspx", "p" + t.Code, "pw"))
             {
                 site.PostBack(Panel, "filter");
                 var cards = Regex.Matches(site.Html, "<div class=\"dxcvCard\">(.*?)</div></div>").Cast<Match>()
@@ -265,7 +236,7 @@ namespace Tests
         {
             var t = NewTeam();
             Sale(t, DateTime.Today.ToString("yyyy-MM-01"), 2, 50);
-            using (var site = Open("p" + t.Code, "/Pages/PCDesktop/PCSaleOut.aspx"))
+            using (var site = Open("/Pages/PCDesktop/PCSaleOut.aspx", "p" + t.Code, "pw"))
             {
                 const string grid = "ctl00_Content_gvSale", excel = "ctl00$Content$ImageExcelCallbackPanel";
                 Assert.Equal(new[] { "1", "Shop " + t.Code, DateTime.Today.ToString("yyyy-MM-01"), "M1" + t.Code, "2", "50", "100" },
@@ -275,7 +246,7 @@ namespace Tests
                 Assert.Equal("Export succsess!.", site.Message("cpAlert"));
                 string link = Regex.Match(site.Html, "href=\"([^\"]*PCSaleOut_template.xlsx)\"").Groups[1].Value.Replace('\\', '/');
                 site.Get(link);
-                using (var p = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
+                using (var p = site.Excel())
                     Assert.Equal("1|Shop " + t.Code + "|M1" + t.Code + "|100", string.Join("|", new[] { 1, 2, 4, 7 }.Select(c => p.Workbook.Worksheets[1].Cells[4, c].Text)));
 
                 site.Get("/Pages/PCDesktop/PCSaleOut.aspx");

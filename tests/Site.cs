@@ -190,6 +190,41 @@ namespace Tests
 
         /// <summary>A value read from the started site's database.</summary>
         public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
+
+        /// <summary>Posts the page back with a file under the upload control's name; returns the page's CallbackData message.</summary>
+        public string Upload(string uploadName, string fileName, byte[] content, Dictionary<string, string> values = null)
+        {
+            PostFile(uploadName, fileName, content, values);
+            return Message("CallbackData");
+        }
+
+        /// <summary>A new session signed in as that user, on the page at url.</summary>
+        public static Site Open(string url, string user = "admin", string password = "Admin@123")
+        {
+            var site = As(user, password);
+            site.Get(url);
+            return site;
+        }
+
+        /// <summary>A workbook whose sheet has c1 in C1, c2 in C2 (null: empty) and the rows from firstRow, column 1 on.</summary>
+        public static byte[] Book(string sheet, object c1, object c2, int firstRow, params object[][] rows)
+        {
+            using (var p = new OfficeOpenXml.ExcelPackage())
+            {
+                var ws = p.Workbook.Worksheets.Add(sheet);
+                ws.Cells["C1"].Value = c1;
+                ws.Cells["C2"].Value = c2;
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0; c < rows[r].Length; c++) ws.Cells[firstRow + r, c + 1].Value = rows[r][c];
+                return p.GetAsByteArray();
+            }
+        }
+
+        /// <summary>The Excel file the last response carries.</summary>
+        public OfficeOpenXml.ExcelPackage Excel()
+        {
+            return new OfficeOpenXml.ExcelPackage(new MemoryStream(Response.Content.ReadAsByteArrayAsync().Result));
+        }
     }
 
     /// <summary>A data row of a grid: its key, whether it is shown red, its cells' text and its html.</summary>

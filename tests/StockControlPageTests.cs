@@ -7,6 +7,7 @@ using LogicTier.Controllers;
 using LogicTier.Helper;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -71,30 +72,10 @@ namespace Tests
             Answer = Id("INSERT INTO TaskAnswer (BankId, AnsContent, AnsPath) VALUES (1, 'A', @p0)", "/UploadFiles/Answer/Images/old" + U + ".jpg");
         }
 
-        public static Dictionary<string, string> D(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
-        public static Site Open(string user, string page)
-        {
-            var site = new Site();
-            site.SignIn(user, "Admin@123");
-            site.Get(page);
-            return site;
-        }
-
         /// <summary>The data-key of each grid row (in order).</summary>
         public static List<string> Keys(Site site)
         {
             return Regex.Matches(site.Html, "class=\"dxgvDataRow\" data-visible-index=\"\\d+\" data-key=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
-        }
-
-        public static ExcelPackage Book(Site site)
-        {
-            return new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result));
         }
     }
 
@@ -105,8 +86,6 @@ namespace Tests
 
         static StockData Data() { Site.UseSiteDatabase(); return new StockData(); }
 
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
-
         static string Key(StockData d, long id)
         {
             return Convert.ToString(SqlHelper.Scalar("SELECT StockId || '|' || EmployeeId || '|' || StockDate || ' 00:00:00|' || BlockStatus || '|' || ShopId || '|' || ProductId FROM Stock WHERE StockId = @p0", id));
@@ -116,15 +95,15 @@ namespace Tests
         public void StockShowsTodaysRowsOfThePickedShopAndProductAndSavesNothing()
         {
             var d = Data();
-            var site = StockData.Open("PC1" + d.U, "/Pages/Employee/Stock.aspx");
+            var site = Site.Open("/Pages/Employee/Stock.aspx", "PC1" + d.U);
             Assert.Contains("<option value=\"" + d.Shop2 + "\">Shop2 " + d.U + "</option>", site.Html);
             Assert.DoesNotContain("Shop3 " + d.U, site.Html);
             Assert.Contains(d.R1, site.Html);
             Assert.Contains(d.W1, site.Html);
-            site.Post(StockData.D("cbxOutlets", d.Shop1.ToString(), "cbProduct", "REF"));
+            site.Post(D("cbxOutlets", d.Shop1.ToString(), "cbProduct", "REF"));
             Assert.Matches("<td>Shop1 " + d.U + "</td><td>" + d.R1 + "</td><td>5</td>", site.Html);
             Assert.DoesNotContain(d.W1, site.Html);
-            site.Post(StockData.D(), Panel, "save");
+            site.Post(D(), Panel, "save");
             Assert.Equal(4L, Scalar("SELECT COUNT(*) FROM Stock WHERE EmployeeId IN (@p0, @p1) AND Deleted = 0", d.Pc1, d.Pc2));
         }
 
@@ -132,17 +111,17 @@ namespace Tests
         public void StockDisplayShowsRowsAndPhotosWithTheFooterSaveOnlyInTheOwnShop()
         {
             var d = Data();
-            var site = StockData.Open("PC1" + d.U, "/Pages/Employee/StockDisplay.aspx");
-            site.Post(StockData.D("cbxOutlets", d.Shop1.ToString(), "cbProduct", "REF"));
+            var site = Site.Open("/Pages/Employee/StockDisplay.aspx", "PC1" + d.U);
+            site.Post(D("cbxOutlets", d.Shop1.ToString(), "cbProduct", "REF"));
             Assert.Contains("<td>" + d.R1 + "</td><td>4</td>", site.Html);
             Assert.Contains("<td>" + d.R2 + "</td><td>2</td>", site.Html);
             Assert.DoesNotContain("<td>" + d.W1, site.Html);
             Assert.Contains("<img src=\"/UploadFiles/Display/c" + d.U + ".jpg\"", site.Html);
             Assert.Matches("rptDisplayImg\\$ctl\\d+\\$btnSave", site.Html);
-            site.Post(StockData.D(), Panel, "save");
+            site.Post(D(), Panel, "save");
             Assert.Equal(3L, Scalar("SELECT COUNT(*) FROM StockDisplay WHERE EmployeeId = @p0 AND ReportDate = @p1", d.Pc1, d.Today));
 
-            var other = StockData.Open("PC2" + d.U, "/Pages/Employee/StockDisplay.aspx");
+            var other = Site.Open("/Pages/Employee/StockDisplay.aspx", "PC2" + d.U);
             Assert.DoesNotContain("$btnSave", other.Html);
             Assert.Contains("<ul id=\"photos\"></ul>", other.Html);
         }
@@ -151,25 +130,25 @@ namespace Tests
         public void StockControlFiltersConfirmsTheSelectedRowsAndExports()
         {
             var d = Data();
-            var site = StockData.Open("admin", "/Pages/StockControl.aspx");
-            site.Post(StockData.D(), "cbEmployee", d.Sup.ToString());
+            var site = Site.Open("/Pages/StockControl.aspx", "admin");
+            site.Post(D(), "cbEmployee", d.Sup.ToString());
             Assert.Equal(new[] { d.Pc1, d.Pc2 }.Select(i => i.ToString()), Regex.Matches(site.Html, "<option value=\"(\\d+)\">Name PC").Cast<Match>().Select(m => m.Groups[1].Value));
-            site.Post(StockData.D(), "cbOutlet", "Miền Nam;null;" + d.Dealer2);
+            site.Post(D(), "cbOutlet", "Miền Nam;null;" + d.Dealer2);
             string outlets = Regex.Match(site.Html, "<select name=\"cbOutlet\".*?</select>", RegexOptions.Singleline).Value;
             Assert.Contains("<option value=\"" + d.Shop2 + "\">Shop2 " + d.U, outlets);
             Assert.DoesNotContain("Shop1 " + d.U, outlets);
-            site.Post(StockData.D("fFromDate", "", "fToDate", "", "cbOutlet", d.Shop2.ToString()), Panel, "filter");
+            site.Post(D("fFromDate", "", "fToDate", "", "cbOutlet", d.Shop2.ToString()), Panel, "filter");
             var keys = StockData.Keys(site);
             Assert.Equal(new[] { Key(d, d.Stock3), Key(d, d.Stock2), Key(d, d.Stock4) }.OrderBy(k => k), keys.OrderBy(k => k));
-            site.Post(StockData.D(Grid + "$sel", Key(d, d.Stock3)), Panel, "confirm");
+            site.Post(D(Grid + "$sel", Key(d, d.Stock3)), Panel, "confirm");
             Assert.Equal("Confirm data is DONE.", site.Message("cpAlert"));
             Assert.Equal(3L, Scalar("SELECT BlockStatus FROM Stock WHERE StockId = @p0", d.Stock3));
             Assert.Equal(-1L, Scalar("SELECT BlockStatus FROM Stock WHERE StockId = @p0", d.Stock2));
 
-            site.Post(StockData.D("fFromDate", d.Today, "fToDate", d.Today, "cbOutlet", d.Shop2.ToString()), Panel, "filter");
+            site.Post(D("fFromDate", d.Today, "fToDate", d.Today, "cbOutlet", d.Shop2.ToString()), Panel, "filter");
             Assert.Equal(2, StockData.Keys(site).Count);
-            site.Post(StockData.D(), "ToolbarExport1", "Xlsx");
-            var ws = StockData.Book(site).Workbook.Worksheets[1];
+            site.Post(D(), "ToolbarExport1", "Xlsx");
+            var ws = site.Excel().Workbook.Worksheets[1];
             var cells = ws.Cells[1, 1, ws.Dimension.End.Row, ws.Dimension.End.Column].Select(c => Convert.ToString(c.Value)).ToList();
             Assert.Contains("Shop2 " + d.U, cells);
             Assert.Contains(d.R2, cells);
@@ -179,17 +158,17 @@ namespace Tests
         public void StockControlDeletesARowAndItsEditFormShowsTheOutletAndDate()
         {
             var d = Data();
-            var site = StockData.Open("admin", "/Pages/StockControl.aspx");
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString()), Panel, "filter");
+            var site = Site.Open("/Pages/StockControl.aspx", "admin");
+            site.Post(D("cbOutlet", d.Shop1.ToString()), Panel, "filter");
             Assert.Equal(new[] { Key(d, d.Stock1) }, StockData.Keys(site));
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString()), Grid, "STARTEDIT|0");
+            site.Post(D("cbOutlet", d.Shop1.ToString()), Grid, "STARTEDIT|0");
             Assert.Contains("<option value=\"" + d.Shop1 + "\" selected=\"selected\">Shop1 " + d.U + "</option>", site.Html);
             Assert.Matches("value=\"" + d.Today + "\" name=\"gvStock\\$ef\\$txStockDate\"", site.Html);
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString(), "gvStock$ec10$ed", "99"), Grid, "UPDATE");
+            site.Post(D("cbOutlet", d.Shop1.ToString(), "gvStock$ec10$ed", "99"), Grid, "UPDATE");
             Assert.Equal(5L, Scalar("SELECT Quantity FROM Stock WHERE StockId = @p0", d.Stock1));
             Assert.DoesNotContain("dxgvEditFormRow", site.Html);
 
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString()), Grid, "DELETE|0");
+            site.Post(D("cbOutlet", d.Shop1.ToString()), Grid, "DELETE|0");
             Assert.Equal(1L, Scalar("SELECT Deleted FROM Stock WHERE StockId = @p0", d.Stock1));
             Assert.Empty(StockData.Keys(site));
         }
@@ -198,15 +177,15 @@ namespace Tests
         public void SupervisorGetsCommandsOnHisOwnLevelAndLeaderMayNotConfirm()
         {
             var d = Data();
-            var site = StockData.Open("SUP" + d.U, "/Pages/StockControl.aspx");
-            site.Post(StockData.D("cbOutlet", d.Shop2.ToString()), Panel, "filter");
+            var site = Site.Open("/Pages/StockControl.aspx", "SUP" + d.U);
+            site.Post(D("cbOutlet", d.Shop2.ToString()), Panel, "filter");
             var rows = Regex.Matches(site.Html, "data-key=\"([^\"]*)\">(.*?)</tr>").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value.Contains("DELETE|"));
             Assert.True(rows[Key(d, d.Stock3)]);
             Assert.False(rows[Key(d, d.Stock2)]);
             Assert.False(rows.ContainsKey(Key(d, d.Stock4)));
 
-            var leader = StockData.Open("LD" + d.U, "/Pages/StockControl.aspx");
-            leader.Post(StockData.D(), Panel, "confirm");
+            var leader = Site.Open("/Pages/StockControl.aspx", "LD" + d.U);
+            leader.Post(D(), Panel, "confirm");
             Assert.Equal("Your Permission is not allowed.", leader.Message("cpAlert"));
         }
 

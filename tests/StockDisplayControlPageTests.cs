@@ -8,6 +8,7 @@ using LogicTier.Helper;
 using LogicTier.Models;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -19,15 +20,13 @@ namespace Tests
 
         static StockData Data() { Site.UseSiteDatabase(); return new StockData(); }
 
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
-
         static int WeekOf(string day) { return Convert.ToInt32(SqlHelper.Scalar("SELECT CAST(strftime('%W', @p0) AS INTEGER)", day)); }
 
         /// <summary>Signs in as admin and filters the display rows of a shop (every date).</summary>
         static Site Filter(int shop)
         {
-            var site = StockData.Open("admin", Page);
-            site.Post(StockData.D("fFromDate", "", "fToDate", "", "cbOutlet", shop.ToString()), Panel, "filter");
+            var site = Site.Open(Page, "admin");
+            site.Post(D("fFromDate", "", "fToDate", "", "cbOutlet", shop.ToString()), Panel, "filter");
             return site;
         }
 
@@ -51,8 +50,8 @@ namespace Tests
             Assert.Contains("<tr class=\"dxpgRow\"><td>Dealer1 " + d.U + "</td><td>Shop1 " + d.U + "</td><td>8</td><td>10</td><td>18</td></tr>", site.Html);
             var ids = SqlHelper.Table("SELECT Id FROM StockDisplay WHERE ShopId = @p0", d.Shop1).Rows.Cast<DataRow>().Select(r => r[0].ToString());
             Assert.Equal(ids.OrderBy(i => i), StockData.Keys(site).OrderBy(i => i));
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString()), "ToolbarExport", "Xlsx");
-            var ws = StockData.Book(site).Workbook.Worksheets[1];
+            site.Post(D("cbOutlet", d.Shop1.ToString()), "ToolbarExport", "Xlsx");
+            var ws = site.Excel().Workbook.Worksheets[1];
             Assert.Equal(6, ws.Dimension.End.Row);
             Assert.Equal("Shop1 " + d.U, ws.Cells[2, 3].Value);
         }
@@ -62,10 +61,10 @@ namespace Tests
         {
             var d = Data();
             var site = Filter(d.Shop1);
-            var shop = StockData.D("cbOutlet", d.Shop1.ToString());
+            var shop = D("cbOutlet", d.Shop1.ToString());
             site.Post(shop, Grid, "ADDNEW");
             Assert.Contains("<option value=\"" + d.Shop2 + "\">Shop2 " + d.U + "</option>", site.Html);
-            var row = StockData.D("cbOutlet", d.Shop1.ToString(), Grid + "$ec0$txtReportDate", "2025-08-01", Grid + "$ec2$eCbxOutlets", "",
+            var row = D("cbOutlet", d.Shop1.ToString(), Grid + "$ec0$txtReportDate", "2025-08-01", Grid + "$ec2$eCbxOutlets", "",
                 Grid + "$ec3$cbeditEmployee", d.Pc1.ToString(), Grid + "$ec4$cbeProduct", "REF", Grid + "$ec5$cbeModel", d.R1, Grid + "$ec6$txeDisplay", "9");
             site.Post(row, Grid, "UPDATE");
             Assert.Contains("'ShopId' to be null", site.Message("error"));
@@ -80,7 +79,7 @@ namespace Tests
             site.Post(shop, Grid, "STARTEDIT|" + StockData.Keys(site).IndexOf(old.ToString()));
             Assert.Contains("<option value=\"" + d.Shop1 + "\" selected=\"selected\">Shop1 " + d.U + "</option>", site.Html);
             Assert.Contains("<option value=\"" + d.R2 + "\" selected=\"selected\">", site.Html);
-            site.Post(StockData.D("cbOutlet", d.Shop1.ToString(), Grid + "$ec2$eCbxOutlets", d.Shop1.ToString(), Grid + "$ec3$cbeditEmployee", d.Pc1.ToString(),
+            site.Post(D("cbOutlet", d.Shop1.ToString(), Grid + "$ec2$eCbxOutlets", d.Shop1.ToString(), Grid + "$ec3$cbeditEmployee", d.Pc1.ToString(),
                 Grid + "$ec4$cbeProduct", "REF", Grid + "$ec5$cbeModel", d.R2, Grid + "$ec6$txeDisplay", "11"), Grid, "UPDATE");
             Assert.Equal(d.Today + "|" + d.Pc1, Scalar("SELECT ReportDate || '|' || EmployeeId FROM StockDisplay WHERE ShopId = @p0 AND Model = @p1 AND Display = 11", d.Shop1, d.R2));
             Assert.Equal(2L, Scalar("SELECT Display FROM StockDisplay WHERE Id = @p0", old));
@@ -94,8 +93,8 @@ namespace Tests
         public void ImportNamesTheFirstBadRowOrAddsTheRows()
         {
             var d = Data();
-            var site = StockData.Open("admin", Page);
-            Func<byte[], string> upload = book => { site.PostFile("UploadControl", "display.xlsx", book); return site.Message("CallbackData"); };
+            var site = Site.Open(Page, "admin");
+            Func<byte[], string> upload = book => site.Upload("UploadControl", "display.xlsx", book);
             object[] good = { "S1" + d.U, "PC1" + d.U, "2025-07-01", d.R1, 7 };
             Assert.Equal("Dòng 4: không có shop NO" + d.U + ".", upload(Import(good, new object[] { "NO" + d.U, "PC1" + d.U, "2025-07-01", d.R1, 7 })));
             Assert.Equal("Dòng 3: không có nhân viên X.", upload(Import(new object[] { "S1" + d.U, "X", "2025-07-01", d.R1, 7 })));
@@ -114,11 +113,11 @@ namespace Tests
         {
             var d = Data();
             int week = WeekOf(d.Week);
-            var site = StockData.Open("admin", Page);
-            site.Post(StockData.D("ddlYear", d.Year.ToString(), "ddlWeek", week.ToString()), "ImageExcelCallbackPanel", "excel");
+            var site = Site.Open(Page, "admin");
+            site.Post(D("ddlYear", d.Year.ToString(), "ddlWeek", week.ToString()), "ImageExcelCallbackPanel", "excel");
             string href = Regex.Match(site.Html, "id=\"hplexcel\" href=\"([^\"]+)\">Download<").Groups[1].Value.Replace('\\', '/');
             site.Get(href);
-            var book = StockData.Book(site).Workbook;
+            var book = site.Excel().Workbook;
             Assert.Equal(new[] { "Gap vs last Month", "REF", "WM", "VC", "RC", "RAC", "AP", "REF RAW", "WM RAW", "RAC RAW", "VC RAW", "RC RAW", "AP RAW" },
                 book.Worksheets.Select(w => w.Name));
             var re = book.Worksheets["REF"];
@@ -138,10 +137,10 @@ namespace Tests
         {
             Site.UseSiteDatabase();
             string name = "Checking " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var site = StockData.Open("admin", "/Pages/ShopChecking.aspx");
-            site.PostFile("upImages", "Kiem tra.pdf", new byte[] { 37, 80, 68, 70 }, StockData.D("cbyear", "2025", "txtnamenew", name));
+            var site = Site.Open("/Pages/ShopChecking.aspx", "admin");
+            site.PostFile("upImages", "Kiem tra.pdf", new byte[] { 37, 80, 68, 70 }, D("cbyear", "2025", "txtnamenew", name));
             Assert.Equal("Chọn tháng", site.Message("CallbackData"));
-            site.PostFile("upImages", "Kiem tra.pdf", new byte[] { 37, 80, 68, 70 }, StockData.D("cbmonth", "11", "cbyear", "2025", "txtnamenew", name));
+            site.PostFile("upImages", "Kiem tra.pdf", new byte[] { 37, 80, 68, 70 }, D("cbmonth", "11", "cbyear", "2025", "txtnamenew", name));
             Assert.Equal("Lưu thành công!", site.Message("CallbackData"));
             var file = SqlHelper.Query<ShopCheckingInfo>("SELECT * FROM ShopChecking WHERE FileName = @p0", name).Single();
             Assert.Equal(new object[] { 1, 11, 2025, "pdf", 1 }, new object[] { file.AccountId, file.Month, file.Year, file.FileType, file.Active });
@@ -151,9 +150,9 @@ namespace Tests
 
             site.Get("/Pages/ShopChecking.aspx");
             Assert.Contains(name, site.Html);
-            site.Post(StockData.D(), Panel, "delete;" + file.Id);
+            site.Post(D(), Panel, "delete;" + file.Id);
             Assert.Equal("Xóa thành công", site.Message("cpAlert"));
-            site.Post(StockData.D(), Panel, "filter;1");
+            site.Post(D(), Panel, "filter;1");
             Assert.DoesNotContain(name, site.Html);
         }
 
@@ -161,7 +160,7 @@ namespace Tests
         public void SliderListsThePhotosOfAShopProductAndDay()
         {
             var d = Data();
-            var site = StockData.Open("admin", "/Pages/SilderImageFile.aspx?product=REF&shopId=" + d.Shop1 + "&rpDate=" + d.Today);
+            var site = Site.Open("/Pages/SilderImageFile.aspx?product=REF&shopId=" + d.Shop1 + "&rpDate=" + d.Today, "admin");
             Assert.Contains("<ul id=\"sliders\"><li><img src=\"/UploadFiles/Display/a" + d.U + ".jpg\" /></li><li><img src=\"/UploadFiles/Display/b" + d.U + ".jpg\" /></li></ul>", site.Html);
             site.Get("/Pages/SilderImageFile.aspx?product=REF&rpDate=" + d.Today);
             Assert.Contains("<ul id=\"sliders\"></ul>", site.Html);
@@ -174,9 +173,9 @@ namespace Tests
             var site = new Site();
             site.Get("/Pages/ShowAccountShowSalesImg.aspx?Id=" + d.Answer);
             Assert.Contains("src=\"/UploadFiles/Answer/Images/old" + d.U + ".jpg\"", site.Html);
-            site.Post(StockData.D("btnAdd", "Tải lên"));
+            site.Post(D("btnAdd", "Tải lên"));
             Assert.Equal("/UploadFiles/Answer/Images/old" + d.U + ".jpg", Scalar("SELECT AnsPath FROM TaskAnswer WHERE Id = @p0", d.Answer));
-            site.PostFile("upFile", "new" + d.U + ".png", new byte[] { 137, 80, 78, 71 }, StockData.D("btnAdd", "Tải lên"));
+            site.PostFile("upFile", "new" + d.U + ".png", new byte[] { 137, 80, 78, 71 }, D("btnAdd", "Tải lên"));
             Assert.Equal("/UploadFiles/Answer/Images/new" + d.U + ".png", Scalar("SELECT AnsPath FROM TaskAnswer WHERE Id = @p0", d.Answer));
             Assert.Contains("src=\"ImageAnswerUploaded.aspx?width=250&amp;fileName=new" + d.U + ".png\"", site.Html);
         }

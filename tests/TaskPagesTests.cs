@@ -40,9 +40,8 @@ namespace Tests
         static string Import(Site site, string name, byte[] book = null, string file = "survey.xlsx")
         {
             site.Get("/Pages/Task.aspx");
-            site.PostFile("upQuestion", file, book ?? Book(name, Header(name),
+            return site.Upload("upQuestion", file, book ?? Book(name, Header(name),
                 new[] { "1", "1", "Màu nào?", "Đỏ", "Xanh", "Vàng" }, new[] { "2", "0", "Món nào?", "Phở", "Bún" }));
-            return site.Message("CallbackData");
         }
 
         static Site Admin() { return Site.As("admin", "Admin@123"); }

@@ -9,21 +9,13 @@ using LogicTier.Helper;
 using LogicTier.Models;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
     /// <summary>The timesheet, the working plan with its change requests and approvals, and the customer's PC list on the started site.</summary>
     public class WorkingPlanPageTests
     {
-        static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
-
-        static Dictionary<string, string> D(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
         static string Day(int offset) => DateTime.Today.AddDays(offset).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         /// <summary>An employee of the site's database with a sign-in (user name = code in lower case, password "pw").</summary>
@@ -41,16 +33,8 @@ namespace Tests
 
         static Site Open(string code, string page)
         {
-            var site = new Site();
-            site.SignIn(code.ToLower(), "pw");
-            site.Get(page);
-            return site;
+            return Site.Open(page, code.ToLower(), "pw");
         }
-
-        static string[] Rows(Site site) =>
-            Regex.Matches(site.Html, "<tr class=\"dxgvDataRow\".*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).ToArray();
-
-        static object Scalar(string sql, params object[] args) { Site.UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
 
         static string Mail(string text) =>
             Directory.GetFiles(Path.Combine(Site.Root, "src", "App_Data", "Mail"), "*.eml").Select(File.ReadAllText).Single(m => m.Contains(text));
@@ -85,9 +69,9 @@ namespace Tests
             using (var site = Open("P" + u, "/Pages/Employee/RegisterPlan.aspx"))
             {
                 site.Post(D("txFromDate", Day(0), "txToDate", Day(7)), "ASPxCallbackPanel1", "filter");
-                Assert.Equal(2, Rows(site).Length);
-                Assert.Contains("Ca chiều", Rows(site)[1]);
-                string edit = Regex.Match(Rows(site)[0], "cp2.PerformCallback\\('(edit;[^']*)'\\)").Groups[1].Value;
+                Assert.Equal(2, site.GridRows().Count);
+                Assert.Contains("Ca chiều", site.GridRows()[1]);
+                string edit = Regex.Match(site.GridRows()[0], "cp2.PerformCallback\\('(edit;[^']*)'\\)").Groups[1].Value;
                 site.Post(D(), "ASPxCallbackPanel2", edit);
                 string shifts = Regex.Match(site.Html, "<select name=\"cbShift\".*?</select>", RegexOptions.Singleline).Value;
                 Assert.Contains(">Off<", shifts);
@@ -113,7 +97,7 @@ namespace Tests
                 Assert.Equal("Bạn chưa chọn ca đổi!", site.Message("cpAlert"));
                 site.Post(D(), "gvTimeSheet", "STARTEDIT|1");
                 site.Post(D("gvTimeSheet$ec7$cbNewShift", "Off", "gvTimeSheet$ec7$txComments", "Ốm " + u), "gvTimeSheet", "UPDATE");
-                Assert.Contains(">Off<", Rows(site)[1]);
+                Assert.Contains(">Off<", site.GridRows()[1]);
                 Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM EditWorkPlan WHERE EmployeeId = @p0 AND ShiftType = 'Off' AND BlockStatus IS NULL", pc));
                 Assert.Contains("To: hr.two@company.example, hr.three@company.example", Mail("Ốm " + u));
             }
@@ -159,19 +143,19 @@ namespace Tests
                 site.Post(D("fFromDate", "2025/06/40"), "ASPxCallbackPanel1", "filter");
                 Assert.Equal("Ngày không đúng định dạng! [vd: 2017-01-01].", site.Message("cpAlert"));
                 site.Post(D("fFromDate", "2025-06-01", "fToDate", "2025-06-30"), "ASPxCallbackPanel1", "filter");
-                string[] rows = Rows(site);
-                Assert.Equal(3, rows.Length);
+                var rows = site.GridRows();
+                Assert.Equal(3, rows.Count);
                 Assert.Contains("data-key=\"" + pc + "|2025-06-02 00:00:00|Ca chiều\"", rows[2]);
                 site.Post(D(), "ASPxCallbackPanel1", "2");
                 Assert.Equal("Ca chiều", Scalar("SELECT ShiftType FROM WorkingPlan WHERE EmployeeId = @p0 AND WorkingDate = '2025-06-02'", pc));
-                Assert.Matches(">NV S" + u + "<.*>Confirm<", Rows(site)[2]);
-                Assert.Contains("<td></td><td>Confirm</td>", Rows(site)[0]);
+                Assert.Matches(">NV S" + u + "<.*>Confirm<", site.GridRows()[2]);
+                Assert.Contains("<td></td><td>Confirm</td>", site.GridRows()[0]);
                 site.Post(D(), "gvEditWPlan", "DELETE|1");
-                Assert.Equal(2, Rows(site).Length);
+                Assert.Equal(2, site.GridRows().Count);
                 Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM EditWorkPlan WHERE EmployeeId = @p0 AND WorkingDate = '2025-06-03'", pc));
 
                 site.Post(D(), "ToolbarExport1", "Xlsx");
-                var ws = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)).Workbook.Worksheets[1];
+                var ws = site.Excel().Workbook.Worksheets[1];
                 Assert.Equal("NV S" + u + "|Confirm", ws.Cells[3, 7].Text + "|" + ws.Cells[3, 8].Text);
                 site.Post(D(), "ToolbarExport1", "Csv");
                 Assert.Contains("Ca chiều,c,NV S" + u + ",Confirm", site.Html);
@@ -193,19 +177,19 @@ namespace Tests
             using (var site = Open("U" + u, "/Pages/PC_PCList.aspx"))
             {
                 Assert.Contains("selected=\"selected\">" + week.IdSelected + "<", site.Html);
-                string row = Rows(site).Single(r => r.Contains(">NV P" + u + "<"));
+                string row = site.GridRows().Single(r => r.Contains(">NV P" + u + "<"));
                 Assert.Matches("<td>NV P" + u + "</td><td>1</td><td>0</td>(<td>0</td>){5}<td>1</td><td>1</td><td>0</td>", row);
                 Assert.Contains("class=\"dxgvFooter\"", site.Html);
                 string pivot = System.Net.WebUtility.HtmlDecode(Regex.Match(site.Html, "<tr class=\"dxpgRow\"><td>NV P" + u + "</td>.*?</tr>").Value);
                 Assert.StartsWith("<tr class=\"dxpgRow\"><td>NV P" + u + "</td><td>Ca sáng</td><td style=\"background-color:Red;color:White;\">off</td>", pivot);
                 site.Post(D("cbArea", "A" + u), "aspCallbackPanel", "filter");
-                Assert.Single(Rows(site));
+                Assert.Single(site.GridRows());
 
                 site.Post(D("cbArea", "A" + u), "aspCallbackPanel", "Export|");
                 Assert.Equal("Export succsess!.", site.Message("cpAlert"));
                 string link = Regex.Match(site.Html, "id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
                 site.Get(link);
-                using (var package = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
+                using (var package = site.Excel())
                 {
                     var list = package.Workbook.Worksheets[1];
                     Assert.Equal("P" + u + "|C" + u + "|1", list.Cells[8, 1].Text + "|" + list.Cells[8, 4].Text + "|" + list.Cells[8, 7].Text);
