@@ -15,6 +15,9 @@
         routes.MapPageRoute("market-information", "market-information.html", "~/Pages/CustomerPriceActivity.aspx");
         routes.MapPageRoute("market-information-atl", "market-information-atl.html", "~/Pages/CustomerMarketATL.aspx");
         routes.MapPageRoute("cus-price-control", "cus/price-control.html", "~/Pages/PriceControl.aspx");
+        // a supervisor's start page after sign-in (Login) and CustomerMain's attendance link
+        routes.MapPageRoute("sup-attendance", "Pages/Suppervisor/Attendance.aspx", "~/Pages/Attendant.aspx");
+        routes.MapPageRoute("cus-pc-attendance", "cus/pc-attendance.html", "~/Pages/PC_Attendance.aspx");
         // a slide of a lesson (PC_OnlineTraining): /online-training/view/{lesson}/{slide id}
         routes.Add(new Route("online-training/view/{lesson}/{id}", new LessonSlideRoute()));
     }

@@ -225,6 +225,8 @@ namespace DevExpress.Spreadsheet { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.Utils { internal static class NamespaceMarker { } }
 namespace DevExpress.Printing.Core { internal static class NamespaceMarker { } }
 namespace DevExpress.Security { internal static class NamespaceMarker { } }
+namespace DevExpress.Data.Linq { internal static class NamespaceMarker { } }
+namespace DevExpress.Data.Linq.Helpers { internal static class NamespaceMarker { } }
 
 namespace DevExpress.XtraGrid
 {
