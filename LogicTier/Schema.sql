@@ -282,6 +282,45 @@ CREATE TABLE Attendance (
     CheckOut DATETIME
 );
 
+-- Exams of a testing course (CourseId = Lessons.Id): open from FromDate to ToDate, NoQuestion questions drawn from the
+-- course's bank, Timer minutes to answer them.
+CREATE TABLE TrainingExam (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseId INTEGER NOT NULL,
+    FromDate DATETIME NOT NULL,
+    ToDate DATETIME NOT NULL,
+    NoQuestion INTEGER NOT NULL,
+    Timer INTEGER NOT NULL
+);
+
+-- An employee's place in an exam: Finish the attempt last finished, NoCorrect and Percent its result; the Knowledge and
+-- Manner scores of his supervisor's assessment, with who gave them.
+CREATE TABLE TrainingCourses (
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
+    ExamId INTEGER NOT NULL REFERENCES TrainingExam(Id),
+    EmployeeId INTEGER NOT NULL REFERENCES Employee(EmployeeId),
+    Finish INTEGER NOT NULL DEFAULT 0,
+    NoCorrect INTEGER,
+    Percent DOUBLE,
+    FinishDate DATETIME,
+    Knowledge INTEGER,
+    KnowledgeBy INTEGER,
+    Manner INTEGER,
+    MannerBy INTEGER,
+    UNIQUE (ExamId, EmployeeId)
+);
+
+-- The questions of an employee's attempt (Finish) at a course: AnsChoose the answer given, AnsKey the right one.
+CREATE TABLE TrainingLog (
+    LogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId INTEGER NOT NULL,
+    CourseId INTEGER NOT NULL,
+    Finish INTEGER NOT NULL,
+    QuestionId INTEGER NOT NULL,
+    AnsChoose TEXT,
+    AnsKey TEXT,
+    CreatedDate DATETIME
+);
 -- Stock counts of the PCs (BlockStatus: the level that may still edit the row, see Permission.GetBlock; Confirm raises it).
 CREATE TABLE Stock (
     StockId INTEGER PRIMARY KEY AUTOINCREMENT,
