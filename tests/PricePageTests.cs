@@ -19,8 +19,6 @@ namespace Tests
         static readonly DateTime Term = DateTime.Now.Day >= 16 ? DateTime.Now : DateTime.Now.AddMonths(-1);
 
 
-        static int Insert(string sql, params object[] args) { Site.UseSiteDatabase(); return (int)SqlHelper.Insert(sql, args); }
-
         static List<string> Rows(Site site, string grid)
         {
             string html = Regex.Match(site.Html, "<div id=\"" + grid + "\">(.*?)</table>", RegexOptions.Singleline).Groups[1].Value;

@@ -191,6 +191,9 @@ namespace Tests
         /// <summary>A value read from the started site's database.</summary>
         public static object Scalar(string sql, params object[] args) { UseSiteDatabase(); return SqlHelper.Scalar(sql, args); }
 
+        /// <summary>The id of a row inserted into the started site's database.</summary>
+        public static int Insert(string sql, params object[] args) { UseSiteDatabase(); return (int)SqlHelper.Insert(sql, args); }
+
         /// <summary>Posts the page back with a file under the upload control's name; returns the page's CallbackData message.</summary>
         public string Upload(string uploadName, string fileName, byte[] content, Dictionary<string, string> values = null)
         {

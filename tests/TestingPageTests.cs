@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using LogicTier.Helper;
 using OfficeOpenXml;
 using Xunit;
+using static Tests.Site;
 
 namespace Tests
 {
@@ -14,15 +15,6 @@ namespace Tests
     /// customers' reports on the started site.</summary>
     public class TestingPageTests
     {
-        static Site Open(string code, string page)
-        {
-            var site = Site.As(code.ToLower(), "pw");
-            site.Get(page);
-            return site;
-        }
-
-        static int Insert(string sql, params object[] args) { Site.UseSiteDatabase(); return (int)SqlHelper.Insert(sql, args); }
-
         /// <summary>A "Manner" course of account 3 with questions whose right answers are the letters given.</summary>
         internal static int Course(string name, string rightAnswers = "")
         {
@@ -46,7 +38,7 @@ namespace Tests
         {
             string u = Site.Uid();
             WorkingPlanPageTests.Employee("A" + u, "Admin", null, 3);
-            using (var site = Open("A" + u, "/Pages/Testing.aspx"))
+            using (var site = WorkingPlanPageTests.Open("A" + u, "/Pages/Testing.aspx"))
             {
                 site.Post(Site.D(), "ASPxCallbackPanel1", "new;-1");
                 Assert.Contains("cp.PerformCallback('save;-1')", site.Html);
@@ -92,7 +84,7 @@ namespace Tests
             string u = Site.Uid();
             int course = Course("Q " + u);
             WorkingPlanPageTests.Employee("A" + u, "Admin", null, 3);
-            using (var site = Open("A" + u, "/Pages/TestingDetail.aspx?id=" + course))
+            using (var site = WorkingPlanPageTests.Open("A" + u, "/Pages/TestingDetail.aspx?id=" + course))
             {
                 Assert.Contains("<span id=\"lbname\">Không tìm thấy dữ liệu</span>", site.Html);
                 byte[] book = Workbook(new[] { "Câu 1?", "B", "a1", "b1", "c1" }, new[] { "Thiếu B", "A", "a2", "" }, new[] { "Câu 3?", "A", "a3", "b3" });
@@ -113,7 +105,7 @@ namespace Tests
             int course = Course("E " + u);
             Exam(course, -1, 1, 3, 10); Exam(course, -10, -5, 5, 15);
             WorkingPlanPageTests.Employee("A" + u, "Admin", null, 3);
-            using (var site = Open("A" + u, "/Pages/TestingCourse.aspx?Id=" + course))
+            using (var site = WorkingPlanPageTests.Open("A" + u, "/Pages/TestingCourse.aspx?Id=" + course))
             {
                 foreach (string page in new[] { "/Pages/TestingCourse.aspx?Id=", "/Pages/LessonCourse.aspx?Id=" })
                 {
@@ -140,7 +132,7 @@ namespace Tests
                 done = Exam(Course("Done " + u), -1, 1);
             foreach (int exam in new[] { open, past, future }) Place(exam, pc);
             Place(done, pc, 2);
-            using (var site = Open("P" + u, "/Pages/Employee/TestingList.aspx"))
+            using (var site = WorkingPlanPageTests.Open("P" + u, "/Pages/Employee/TestingList.aspx"))
             {
                 var cards = Cards(site);
                 Assert.Equal(4, cards.Count);
@@ -161,7 +153,7 @@ namespace Tests
             int pc = WorkingPlanPageTests.Employee("P" + u, "PC", null, 3);
             int course = Course("T " + u, "ABCA"), exam = Exam(course, -1, 1, 3, 10);
             Place(exam, pc);
-            using (var site = Open("P" + u, "/Pages/Employee/TestingList.aspx"))
+            using (var site = WorkingPlanPageTests.Open("P" + u, "/Pages/Employee/TestingList.aspx"))
             {
                 site.Get("/pg/online-testing/" + exam + "/" + course + ".html");
                 var logs = Regex.Matches(site.Html, "data-log=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToList();
@@ -193,7 +185,7 @@ namespace Tests
             int pc1 = WorkingPlanPageTests.Employee("P" + u, "PC", sup, 3), pc2 = WorkingPlanPageTests.Employee("Q" + u, "PC", sup, 3);
             int course = Course("A " + u), first = Exam(course, -1, 1), second = Exam(course, -3, -2);
             Place(first, pc1, 3); Place(first, pc2); Place(second, pc1);
-            using (var site = Open("S" + u, "/Pages/Suppervisor/PGAssesment.aspx"))
+            using (var site = WorkingPlanPageTests.Open("S" + u, "/Pages/Suppervisor/PGAssesment.aspx"))
             {
                 var ids = Regex.Matches(site.Html, "class=\"place\" data-id=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
                 Assert.Equal(3, ids.Count);
@@ -231,7 +223,7 @@ namespace Tests
         public void PC_OnlinetestListsAndExportsTheResultsOfTheMonth()
         {
             string u = Site.Uid(), month = CustomerWithResults(u);
-            using (var site = Open("C" + u, "/Pages/PC_Onlinetest.aspx"))
+            using (var site = WorkingPlanPageTests.Open("C" + u, "/Pages/PC_Onlinetest.aspx"))
             {
                 string last = DateTime.Today.AddMonths(-1).ToString("yyyy-MM", CultureInfo.InvariantCulture);
                 Assert.Contains("<option value=\"" + last + "\" selected=\"selected\">", site.Html);
@@ -243,7 +235,7 @@ namespace Tests
                 Assert.Equal("Export succsess!.", site.Message("cpAlert"));
                 string link = Regex.Match(site.Html, "href=\"([^\"]*)\">Download</a>").Groups[1].Value.Replace('\\', '/');
                 site.Get(link);
-                using (var package = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
+                using (var package = site.Excel())
                 {
                     var ws = package.Workbook.Worksheets[1];
                     Assert.Equal("EmployeeCode|P" + u + "|Q" + u, ws.Cells[7, 1].Text + "|" + ws.Cells[8, 1].Text + "|" + ws.Cells[9, 1].Text);
@@ -259,7 +251,7 @@ namespace Tests
         public void PC_EvaluationShowsARowPerPCAndItsDetail()
         {
             string u = Site.Uid(), month = CustomerWithResults(u);
-            using (var site = Open("C" + u, "/Pages/PC_Evaluation.aspx"))
+            using (var site = WorkingPlanPageTests.Open("C" + u, "/Pages/PC_Evaluation.aspx"))
             {
                 site.Post(Site.D("cbMonth", month), "aspCallbackPanel", "filter");
                 Assert.Equal(2, site.GridRows().Count);

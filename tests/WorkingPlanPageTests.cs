@@ -31,7 +31,7 @@ namespace Tests
         static void Plan(int employeeId, string day, string shift) =>
             SqlHelper.Execute("INSERT INTO WorkingPlan (EmployeeId, WorkingDate, ShiftType) VALUES (@p0, @p1, @p2)", employeeId, day, shift);
 
-        static Site Open(string code, string page)
+        internal static Site Open(string code, string page)
         {
             return Site.Open(page, code.ToLower(), "pw");
         }
