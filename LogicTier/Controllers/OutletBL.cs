@@ -271,5 +271,11 @@ namespace LogicTier.Controllers
                   AND (@p1 IS NULL OR instr(',' || @p1 || ',', ',' || o.Region || ',') > 0)
                 ORDER BY o.ShopName", first, CodeHelper.Blank(Region));
         }
+
+        /// <summary>The outlet of that id (null if none).</summary>
+        public Outlet GetById(int id)
+        {
+            return SqlHelper.First<Outlet>(select + "WHERE o.ShopId = @p0", id);
+        }
     }
 }
