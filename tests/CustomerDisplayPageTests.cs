@@ -40,7 +40,7 @@ namespace Tests
         public void ShopPhotosShowTheMonthSummaryWithSumsTheShopsAndTheirPhotos()
         {
             var d = new PhotoData(true);
-            var site = d.Open(d.Cus, "/Pages/DisplayImageControlNew.aspx");
+            var site = Site.Open("/Pages/DisplayImageControlNew.aspx", d.Cus);
             Assert.Equal(new[] { "Dealer", "No. of shop", "REF", "WM", "RAC", "VC", "RC", "AP", "Total" }, Header(site, "grSummary"));
             Assert.Equal(new[] { "Dealer " + d.U, "1", "2", "1", "0", "0", "0", "0", "3" }, site.GridRows("grSummary").Single().Cells);
             Assert.Equal(new[] { "", "1", "2", "1", "0", "0", "0", "0", "3" }, Footer(site, "grSummary"));
@@ -72,7 +72,7 @@ namespace Tests
         public void DisplayShowsTheWeekOfAProductWithTotalsAndExportsItsWorkbook()
         {
             var d = new PhotoData(true);
-            var site = d.Open(d.Cus, "/Pages/CustomerDisplay.aspx");
+            var site = Site.Open("/Pages/CustomerDisplay.aspx", d.Cus);
             var weeks = new TermInfoBL().getWeek();
             Assert.Equal("W" + weeks[0].WeekByYear, Header(site, "grDisplayWeek").Last());
             var row = site.GridRows("grData").Single();
@@ -109,7 +109,7 @@ namespace Tests
         public void RealtimeShowsYesterdaysWeekAndExportsTheGapOfTheDealers()
         {
             var d = new PhotoData(true);
-            var site = d.Open(d.Cus, "/Pages/CustomerDisplayRealtime.aspx");
+            var site = Site.Open("/Pages/CustomerDisplayRealtime.aspx", d.Cus);
             Assert.Contains(PhotoData.Day(d.Today.AddDays(-1)), Regex.Match(site.Html, "<input[^>]*name=\"txtDate\"[^>]*>").Value);
             var row = site.GridRows("grData").Single();
             Assert.Contains("Shop " + d.U, row.Cells);

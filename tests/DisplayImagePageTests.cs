@@ -73,14 +73,6 @@ namespace Tests
             SqlHelper.Execute(display, Pc, Shop, Day(Today), "WM", "W1" + U, 2);
         }
 
-        public Site Open(string user, string page)
-        {
-            var site = new Site();
-            site.SignIn(user, "Admin@123");
-            site.Get(page);
-            return site;
-        }
-
         /// <summary>The slides' texts (in the presentation's order) of the .pptx a link names.</summary>
         public static List<string> Slides(Site site, string link)
         {
@@ -113,7 +105,7 @@ namespace Tests
         /// <summary>Admin filters the shop from the first day of last month to today.</summary>
         static Site Filter(PhotoData d)
         {
-            var site = d.Open("admin", Page);
+            var site = Site.Open(Page, "admin");
             site.Post(Site.D("fFromDate", PhotoData.Day(d.LastMonth.AddDays(1 - d.LastMonth.Day)), "fToDate", PhotoData.Day(d.Today), "cbOutlet", d.Shop.ToString()), Panel, "filter");
             return site;
         }
@@ -148,7 +140,7 @@ namespace Tests
         public void FilterListsEachDateOfTheShopAndTheDetailShowsItsPhotosAndTheSlidePairs()
         {
             var d = new PhotoData();
-            var site = d.Open("admin", Page);
+            var site = Site.Open(Page, "admin");
             site.PostBack("cbCity", "R" + d.U);
             Assert.Equal(new[] { "", "Huế" }, Options(site, "cbCity"));
             site.PostBack("cbOutlet", "R" + d.U + ";Huế;" + d.Dealer);
@@ -197,12 +189,12 @@ namespace Tests
         public void DownloadMakesADeckWithASlidePerShopAndItsPhotoSlides()
         {
             var d = new PhotoData();
-            using (var fresh = d.Open("admin", Page))
+            using (var fresh = Site.Open(Page, "admin"))
             {
                 fresh.PostBack("btnDownload", "");
                 Assert.Equal("Bạn phải [TÌm kiếm] trước khi Download file!", fresh.Message("cpAlert"));
             }
-            var site = d.Open("admin", Page);
+            var site = Site.Open(Page, "admin");
             site.Post(Site.D("cbOutlet", d.Shop.ToString()), Panel, "filter");
             site.PostBack("btnDownload", "", "cbOutlet", d.Shop.ToString());
             string link = PhotoData.Link(site, "hpExport");
@@ -221,7 +213,7 @@ namespace Tests
         public void ShopCheckingExportLinksItsPresentation()
         {
             var d = new PhotoData();
-            var site = d.Open("admin", Page);
+            var site = Site.Open(Page, "admin");
             site.PostBack("ExportASPxCallbackPanel", "export");
             Assert.Equal("../Uploads/1/ShopChecking.pptx", PhotoData.Link(site, "hpExport"));
             var slides = PhotoData.Slides(site, "/Uploads/1/ShopChecking.pptx");
