@@ -65,9 +65,7 @@ namespace Tests
 
         static Site Open(string user = "admin", string password = "Admin@123")
         {
-            var site = As(user, password);
-            site.Get(Url);
-            return site;
+            return Site.Open(Url, user, password);
         }
 
         /// <summary>The pivot's header texts and rows (cell texts).</summary>
@@ -148,7 +146,7 @@ namespace Tests
             Assert.True(link.Success, site.Html);
             Assert.StartsWith("../Uploads/1/", link.Groups[1].Value);
             site.Get("/Pages/" + link.Groups[1].Value);
-            return new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result));
+            return site.Excel();
         }
 
         static object[] Cells(ExcelWorksheet ws, int row, int from, int to)
