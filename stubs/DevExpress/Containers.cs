@@ -83,11 +83,10 @@ namespace DevExpress.Web
     public class TabPage : Panel
     {
         public string Text { get; set; }
-        public string Name { get; set; }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
-            writer.Write("<h4 class=\"dxtcTab\">" + HttpUtility.HtmlEncode(Text ?? Name ?? "") + "</h4>");
+            writer.Write("<h4 class=\"dxtcTab\">" + HttpUtility.HtmlEncode(Text ?? "") + "</h4>");
             base.RenderContents(writer);
         }
     }

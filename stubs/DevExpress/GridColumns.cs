@@ -46,7 +46,6 @@ namespace DevExpress.Web
     {
         /// <summary>True: in the edit form even when the column is hidden; False: never; Default: when visible or templated.</summary>
         public DefaultBoolean Visible { get; set; } = DefaultBoolean.Default;
-        public string Caption { get; set; }
     }
 
     /// <summary>A grid column. Visible and Caption are kept in ViewState once the page changes them.</summary>

@@ -870,7 +870,7 @@ namespace DevExpress.Web
             foreach (KeyValuePair<int, GridViewEditItemTemplateContainer> pair in editContainers)
             {
                 GridViewDataColumn column = pair.Value.Column;
-                writer.Write("<tr><td class=\"dxgvEditCaption\">" + HttpUtility.HtmlEncode(column.EditFormSettings.Caption ?? column.HeaderText) + "</td><td>");
+                writer.Write("<tr><td class=\"dxgvEditCaption\">" + HttpUtility.HtmlEncode(column.HeaderText) + "</td><td>");
                 pair.Value.RenderControl(writer);
                 writer.Write("</td></tr>");
             }

@@ -122,7 +122,6 @@ namespace DevExpress.Web
         protected ASPxListEdit() { items = new ListEditItemCollection(this); }
 
         public event CallbackEventHandlerBase Callback;
-        public event EventHandler ValueChanged;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ListEditItemCollection Items { get { return items; } }
@@ -312,10 +311,7 @@ namespace DevExpress.Web
             return old != Dx.Key(StoredValue);
         }
 
-        void IPostBackDataHandler.RaisePostDataChangedEvent()
-        {
-            if (ValueChanged != null) ValueChanged(this, EventArgs.Empty);
-        }
+        void IPostBackDataHandler.RaisePostDataChangedEvent() { }
 
         bool inCallback, inInit;
 
