@@ -90,6 +90,8 @@ namespace Tests
                 Assert.Equal("Nhập cửa hàng, model, số lượng và giá.", site.Message("cpAlert"));
                 site.PostBack("cbModel", t.Product, "cbProduct", t.Product);
                 Assert.Contains("M2" + t.Code, site.Html);
+                site.PostBack(Panel, "save", "cbxOutlets", t.Shop.ToString(), "cbProduct", t.Product, "cbModel", t.Model2.ToString(), "txQuantity", "", "txPrice", "1000");
+                Assert.Equal("Nhập cửa hàng, model, số lượng và giá.", site.Message("cpAlert"));
                 site.PostBack(Panel, "save", "cbxOutlets", t.Shop.ToString(), "cbProduct", t.Product, "cbModel", t.Model2.ToString(), "cbColor", "Đen",
                     "txQuantity", "2", "txPrice", "1000", "txCustomerName", "An", "txMobile", "0901", "txAddress", "Hà Nội");
                 Assert.Equal("Lưu thành công.", site.Message("cpAlert"));

@@ -28,7 +28,7 @@ namespace WebApplication.Pages.Employee
             }
             else if (e.Parameter == "save")
             {
-                if (cbxOutlets.Value == null || cbModel.Value == null || ToInt(txQuantity.Text) == null || string.IsNullOrWhiteSpace(txPrice.Text))
+                if (cbxOutlets.Value == null || cbModel.Value == null || string.IsNullOrWhiteSpace(txQuantity.Text) || string.IsNullOrWhiteSpace(txPrice.Text))
                 {
                     ASPxCallbackPanel1.JSProperties["cpAlert"] = "Nhập cửa hàng, model, số lượng và giá.";
                     return;
