@@ -13,6 +13,7 @@
         // the news and events links of CustomerMain's menu
         routes.MapPageRoute("news", "news.html", "~/Pages/Community_News.aspx");
         routes.MapPageRoute("community-events", "Community_Events.aspx", "~/Pages/Community_Events.aspx");
+        routes.MapPageRoute("tasks", "tasks.html", "~/Pages/TaskReport.aspx");
         // CustomerMain's links and CustomerPriceActivity's: market information, its ATL documents and the price control
         routes.MapPageRoute("market-information", "market-information.html", "~/Pages/CustomerPriceActivity.aspx");
         routes.MapPageRoute("market-information-atl", "market-information-atl.html", "~/Pages/CustomerMarketATL.aspx");

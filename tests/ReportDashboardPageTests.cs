@@ -146,6 +146,7 @@ namespace Tests
                 Assert.Equal(System.Net.HttpStatusCode.OK, site.Get("/Content/Images/ic-6.jpg").StatusCode);
                 foreach (string link in new[] { "CustomerSellout.aspx", "CustomerDealerInfo.aspx" })
                     Assert.Equal(System.Net.HttpStatusCode.OK, site.Get("/Pages/" + link).StatusCode);
+                Assert.Equal(System.Net.HttpStatusCode.OK, site.Get("/tasks.html").StatusCode);
             }
         }
 
