@@ -33,7 +33,7 @@ namespace Tests
                 string href = Regex.Match(site.Html, "<a id=\"hpl\" href=\"([^\"]+)\">Download</a>").Groups[1].Value;
                 Assert.Equal("/Uploads/1/templateSystemLogin.xlsx", href.Replace('\\', '/'));
                 site.Get(href.Replace('\\', '/'));
-                using (var book = new ExcelPackage(new MemoryStream(site.Response.Content.ReadAsByteArrayAsync().Result)))
+                using (var book = site.Excel())
                 {
                     var ws = book.Workbook.Worksheets["Report"];
                     Assert.Equal(5, Convert.ToInt32(ws.Cells[3, 3].Value));
