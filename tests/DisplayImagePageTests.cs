@@ -231,6 +231,20 @@ namespace Tests
             Assert.DoesNotContain(slides, s => s.Contains("lblShopName") || s.Contains("currentmonth"));
         }
 
+        [Fact]
+        public void ExportLinksShowAfterAFilter()
+        {
+            var d = new PhotoData(true);
+            var site = d.Open("admin", Page);
+            site.PostBack(Panel, "filter");
+            site.PostBack("ExportASPxCallbackPanel", "export");
+            Assert.DoesNotContain("display:none", Regex.Match(site.Html, "<a id=\"hpExport\"[^>]*>").Value);
+            site = d.Open(d.Cus, "/Pages/DisplayImageControlNew.aspx");
+            site.PostBack(Panel, "filter");
+            site.PostBack("btnDownload", "");
+            Assert.DoesNotContain("display:none", Regex.Match(site.Html, "<a id=\"hpExport\"[^>]*>").Value);
+        }
+
         // ---- rules ----
 
         [Fact]

@@ -614,7 +614,7 @@ namespace WebApplication.Pages
             hpExport.NavigateUrl = string.Format(@"../Uploads/{0}/{1}", userInfo.EmployeeId, ToPptx());
             hpExport.ForeColor = Color.MidnightBlue;
             hpExport.Text = "Save As";
-            hpExport.Visible = true;
+            hpExport.ClientVisible = true;
 
         }
         #endregion

@@ -540,7 +540,7 @@ namespace WebApplication.Pages
             hpExport.NavigateUrl = string.Format("../Uploads/{0}/{1}", userInfo.EmployeeId,ToPptx());
             hpExport.ForeColor = Color.MidnightBlue;
             hpExport.Text = "Save As";
-            hpExport.Visible = true;
+            hpExport.ClientVisible = true;
         }
         protected void btnDownload_Click(object sender, EventArgs e)
         {
@@ -769,7 +769,7 @@ namespace WebApplication.Pages
                             hpExport.NavigateUrl = "../Pages/Uploads/" + pptx_filename;
                             hpExport.ForeColor = Color.MidnightBlue;
                             hpExport.Text = "Save As";
-                            hpExport.Visible = true;
+                            hpExport.ClientVisible = true;
                             FileInfo info = new FileInfo(template_filename);
                             if (info.Exists)
                             {
