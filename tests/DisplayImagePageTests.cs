@@ -227,11 +227,11 @@ namespace Tests
         public void ExportLinksShowAfterAFilter()
         {
             var d = new PhotoData(true);
-            var site = d.Open("admin", Page);
+            var site = Site.Open(Page, "admin");
             site.PostBack(Panel, "filter");
             site.PostBack("ExportASPxCallbackPanel", "export");
             Assert.DoesNotContain("display:none", Regex.Match(site.Html, "<a id=\"hpExport\"[^>]*>").Value);
-            site = d.Open(d.Cus, "/Pages/DisplayImageControlNew.aspx");
+            site = Site.Open("/Pages/DisplayImageControlNew.aspx", d.Cus);
             site.PostBack(Panel, "filter");
             site.PostBack("btnDownload", "");
             Assert.DoesNotContain("display:none", Regex.Match(site.Html, "<a id=\"hpExport\"[^>]*>").Value);
