@@ -223,6 +223,20 @@ namespace Tests
             Assert.DoesNotContain(slides, s => s.Contains("lblShopName") || s.Contains("currentmonth"));
         }
 
+        [Fact]
+        public void ExportLinksShowAfterAFilter()
+        {
+            var d = new PhotoData(true);
+            var site = Site.Open(Page, "admin");
+            site.PostBack(Panel, "filter");
+            site.PostBack("ExportASPxCallbackPanel", "export");
+            Assert.DoesNotContain("display:none", Regex.Match(site.Html, "<a id=\"hpExport\"[^>]*>").Value);
+            site = Site.Open("/Pages/DisplayImageControlNew.aspx", d.Cus);
+            site.PostBack(Panel, "filter");
+            site.PostBack("btnDownload", "");
+            Assert.DoesNotContain("display:none", Regex.Match(site.Html, "<a id=\"hpExport\"[^>]*>").Value);
+        }
+
         // ---- rules ----
 
         [Fact]
