@@ -93,7 +93,7 @@ namespace Tests
                 Assert.Contains("value=\"" + DateTime.Today.ToString("yyyy-MM-01") + "\"", site.Html);
                 site.PostBack("ASPxCallbackPanel1", "filter");
                 var rows = site.GridRows("grWPlan");
-                Assert.Equal(new[] { c.Card1 + "|" + Today + " 00:00:00", c.Card2 + "|" + Today + " 00:00:00" }, rows.Select(r => r.Key).OrderBy(k => k));
+                Assert.Equal(new[] { c.Card1 + "|" + Today + " 00:00:00", c.Card2 + "|" + Today + " 00:00:00" }.OrderBy(k => k), rows.Select(r => r.Key).OrderBy(k => k));
                 Assert.Contains(Regex.Matches(site.Html, "<tr class=\"dxgvDataRow\" style=\"color:Red;\"[^>]*data-key=\"(\\d+)").Cast<Match>(), m => m.Groups[1].Value == c.Card1.ToString());
                 Assert.DoesNotMatch("style=\"color:Red;\"[^>]*data-key=\"" + c.Card2 + "\\|", site.Html);
                 Assert.Contains(rows, r => r.Cells.Contains("05:45:00"));
