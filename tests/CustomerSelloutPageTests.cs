@@ -142,7 +142,13 @@ namespace Tests
                 site.Post(Site.D("cbMonth", LastMonth.AddYears(-1).ToString("yyyy-MM")), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "0", "1", "0" }, Row(site, "grDataQty", "Dealer 1").Skip(4).Take(3));
                 Assert.Equal(new[] { "0", "2", "0" }, Row(site, "grDataQty", "Dealer 2").Skip(4).Take(3));
-                site.Post(Site.D("cbMonth", Month, "rdProduct", "WM"), "aspCallbackPanel", "filter");
+                // the region box writes the pick into hdfKey ("gfk"): one region, both, none
+                Assert.Contains("onchange=\"hdfKey.Set(&#39;gfk&#39;, this.value);\"", site.Html);
+                site.Post(Site.D("cbMonth", Month, "hdfKey", "{\"gfk\":\"South\"}"), "aspCallbackPanel", "filter");
+                Assert.Equal(new[] { "Dealer 2" }, site.GridRows("pageControl_grDataQty").Select(r => r.Cells[0]));
+                site.Post(Site.D("hdfKey", "{\"gfk\":\"North,South\"}"), "aspCallbackPanel", "filter");
+                Assert.Equal(2, site.GridRows("pageControl_grDataQty").Count);
+                site.Post(Site.D("cbMonth", Month, "rdProduct", "WM", "hdfKey", "{\"gfk\":\"\"}"), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "0", "800", "0" }, Row(site, "grData", "Dealer 2").Skip(4).Take(3));
                 Assert.Equal("4", Series(site, "LbResult_Qty").Last());
                 Assert.Null(site.Message("cpAlert"));
@@ -194,6 +200,8 @@ namespace Tests
                 Assert.Equal(2, site.GridRows("pageControl_grDataQty").Count);
                 site.Post(Site.D("txtDate", day6, "cbArea", "S"), "aspCallbackPanel", "filter");
                 Assert.Equal(new[] { "Dealer 2" }, site.GridRows("pageControl_grDataQty").Select(r => r.Cells[0]));
+                site.Post(Site.D("cbArea", "", "hdfKey", "{\"gfk\":\"North\"}"), "aspCallbackPanel", "filter");
+                Assert.Equal(new[] { "Dealer 1" }, site.GridRows("pageControl_grDataQty").Select(r => r.Cells[0]));
                 site.Post(Site.D("txtDate", ""), "aspCallbackPanel", "filter");
                 Assert.Equal("Please select Date!.", site.Message("cpAlert"));
             }
@@ -266,6 +274,7 @@ namespace Tests
             Assert.Contains("p=WM&amp;sp=" + c.Shop2 + "&amp;cm=", (string)Value(wm, "ShopId = " + c.Shop2, "vDetail"));
             Assert.Equal(c.Shop1, bl.customer_getSellout(c.UserName, LastMonth.Year, LastMonth.Month, null, null, "N", null, null).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ShopId"])).Single());
             Assert.Equal(c.Shop2, bl.customer_getSellout(c.UserName, LastMonth.Year, LastMonth.Month, null, null, null, "South", null).Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ShopId"])).Single());
+            Assert.Equal(2, bl.customer_getSellout(c.UserName, LastMonth.Year, LastMonth.Month, null, null, null, "North,South", null).Rows.Count);
             Assert.Equal(0, bl.customer_getSellout("nobody", LastMonth.Year, LastMonth.Month, null, null, null, null, null).Rows.Count);
 
             DataTable toDay4 = bl.customer_getSellout(c.UserName, LastMonth.Year, LastMonth.Month, LastMonth, LastMonth.AddDays(3), null, null, null);

@@ -205,13 +205,14 @@ namespace Tests
         }
 
         /// <summary>A customer of a new account and its two PCs, with their places in an exam of the month three months ago
-        /// (the first PC has 2 right answers); the month's "yyyy-MM".</summary>
+        /// (the first PC has 2 right answers; the second one's shop, "S2" + u, is of another region and dealer, "D2" + u); the month's "yyyy-MM".</summary>
         static string CustomerWithResults(string u)
         {
             int account = Insert("INSERT INTO Account (AccountName) VALUES (@p0)", "Acc " + u);
-            int shop = Insert("INSERT INTO Outlet (ShopCode, ShopName, AccountId, Area, Region) VALUES (@p0, @p1, @p2, 'HCM', 'Miền Nam')", "S" + u, "Shop " + u, account);
+            Func<string, string, int> shop = (code, region) => Insert("INSERT INTO Outlet (ShopCode, ShopName, AccountId, Area, Region, ObjectId) VALUES (@p0, @p1, @p2, 'HCM', @p3, @p4)",
+                "S" + code, "Shop " + code, account, region, Insert("INSERT INTO ObjectData (ObjectName, AccountId) VALUES (@p0, @p1)", "D" + code, account));
             WorkingPlanPageTests.Employee("C" + u, "CUSTOMER", null, account);
-            int pc1 = WorkingPlanPageTests.Employee("P" + u, "PC", null, account, null, shop), pc2 = WorkingPlanPageTests.Employee("Q" + u, "PC", null, account, null, shop);
+            int pc1 = WorkingPlanPageTests.Employee("P" + u, "PC", null, account, null, shop(u, "Miền Nam")), pc2 = WorkingPlanPageTests.Employee("Q" + u, "PC", null, account, null, shop("2" + u, "Miền Bắc"));
             DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-3);
             int exam = Insert("INSERT INTO TrainingExam (CourseId, FromDate, ToDate, NoQuestion, Timer) VALUES (@p0, @p1, @p2, 4, 10)",
                 Course("R " + u), month.AddDays(2), month.AddDays(5));
@@ -242,6 +243,16 @@ namespace Tests
                     Assert.Equal("", ws.Cells[10, 1].Text);
                 }
                 site.Get("/Pages/PC_Onlinetest.aspx");
+                // the region and dealer lists write their picks into hdfKey
+                object dealer = Scalar("SELECT ObjectId FROM Outlet WHERE ShopCode = @p0", "S2" + u);
+                Assert.Contains("<option value=\"" + dealer + "\">D2" + u + "</option>", site.Html);
+                site.Post(Site.D("cbMonth", month, "hdfKey", "{\"gfk\":\"Miền Bắc\"}"), "aspCallbackPanel", "filter");
+                Assert.Contains("<td>Q" + u + "</td>", site.GridRows().Single());
+                site.Post(Site.D("hdfKey", "{\"gfk\":\"Miền Nam,Miền Bắc\",\"account\":\"" + dealer + "\"}"), "ImageExcelCallbackPanel", "export");
+                site.Get(Regex.Match(site.Html, "href=\"([^\"]*)\">Download</a>").Groups[1].Value.Replace('\\', '/'));
+                using (var package = site.Excel())
+                    Assert.Equal("Q" + u + "|", package.Workbook.Worksheets[1].Cells[8, 1].Text + "|" + package.Workbook.Worksheets[1].Cells[9, 1].Text);
+                site.Get("/Pages/PC_Onlinetest.aspx");
                 site.Post(Site.D("cbMonth", DateTime.Parse(month + "-01").AddMonths(-1).ToString("yyyy-MM")), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("No data!.", site.Message("cpAlert"));
             }
@@ -259,6 +270,8 @@ namespace Tests
                 site.Post(Site.D("cbMonth", month), "grData", "DETAILROW|0");
                 Assert.Contains("<h4 class=\"dxtcTab\">NV P" + u + "</h4>", site.Html);
                 Assert.Single(Regex.Matches(site.Html, "<tr class=\"evaluation\"><td>R " + u + "</td>"));
+                site.Post(Site.D("hdfKey", "{\"gfk\":\"Miền Bắc\"}"), "aspCallbackPanel", "filter");
+                Assert.Contains("<td>NV Q" + u + "</td>", site.GridRows().Single());
                 site.Post(Site.D("cbMonth", ""), "aspCallbackPanel", "filter");
                 Assert.Equal("Please select Month!.", site.Message("cpAlert"));
             }

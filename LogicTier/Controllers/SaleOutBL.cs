@@ -355,14 +355,14 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>The sell-out of the customer reports, as CTEs: shop = the outlets of the account of employee @p0 (user name)
-        /// or @p11 (EmployeeId) with area @p1, region @p2, ShopId @p3 and dealer @p4 (null: all); sale = their sales of category
-        /// @p5 (null: all) from @p6 to @p7 (LastYear 0) and from @p8 to @p9 (LastYear 1), Qty and Amt = Qty x Price;
+        /// or @p11 (EmployeeId) with area @p1, regions @p2 ("North,South"), ShopId @p3 and dealer @p4 (null: all); sale = their
+        /// sales of category @p5 (null: all) from @p6 to @p7 (LastYear 0) and from @p8 to @p9 (LastYear 1), Qty and Amt = Qty x Price;
         /// target = their ProductTarget of the month @p10 ("yyyy-MM") for category @p5.</summary>
         internal const string Scope = @"WITH shop AS (
                 SELECT o.ShopId, o.ObjectId, o.ShopName, o.City, o.IsDelete, d.ObjectName
                 FROM Outlet o LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId
                 WHERE o.Deleted = 0 AND o.AccountId = (SELECT AccountId FROM Employee WHERE UserName = @p0 COLLATE NOCASE OR EmployeeId = @p11)
-                  AND (@p1 IS NULL OR o.Area = @p1) AND (@p2 IS NULL OR o.Region = @p2)
+                  AND (@p1 IS NULL OR o.Area = @p1) AND (@p2 IS NULL OR instr(',' || @p2 || ',', ',' || o.Region || ',') > 0)
                   AND (@p3 IS NULL OR o.ShopId = @p3) AND (@p4 IS NULL OR o.ObjectId = @p4)),
             sale AS (
                 SELECT s.ShopId, date(s.SaleDate) AS Day, p.Product, p.RangeSellout AS Range,

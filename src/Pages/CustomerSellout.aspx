@@ -12,7 +12,7 @@
     <dx:ASPxCallbackPanel ID="aspCallbackPanel" runat="server" ClientInstanceName="aspCallbackPanel" OnCallback="aspCallbackPanel_Callback">
         Month <dx:ASPxComboBox ID="cbMonth" runat="server" DataSourceID="odsMonth" TextField="MonthName" ValueField="IdSelected" />
         Term <dx:ASPxComboBox ID="cbTerm" runat="server" DataSourceID="odsTerm" TextField="MonthName" ValueField="IdSelected" />
-        Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" />
+        Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" NullText="North,South" onchange="hdfKey.Set('gfk', this.value);" />
         Product <dx:ASPxRadioButtonList ID="rdProduct" runat="server" DataSourceID="odsProduct" TextField="Product" ValueField="Product" RepeatDirection="Horizontal" />
         <dx:ASPxRadioButtonList ID="rdr2" runat="server" RepeatDirection="Horizontal" />
         <dx:ASPxButton ID="FilterButton" runat="server" Text="Filter" AutoPostBack="false" OnClientClick="aspCallbackPanel.PerformCallback('filter');" />
@@ -58,7 +58,7 @@
             </dx:TabPage>
         </dx:ASPxPageControl>
     </dx:ASPxCallbackPanel>
-    <dx:ASPxHiddenField ID="hdfKey" runat="server" />
+    <dx:ASPxHiddenField ID="hdfKey" runat="server" ClientInstanceName="hdfKey" />
 </form>
 </body>
 </html>

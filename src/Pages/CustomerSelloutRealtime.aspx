@@ -14,7 +14,7 @@
     <h1>Sell-out realtime</h1>
     <dx:ASPxCallbackPanel ID="aspCallbackPanel" runat="server" ClientInstanceName="aspCallbackPanel" OnCallback="aspCallbackPanel_Callback">
         Date <dx:ASPxDateEdit ID="txtDate" runat="server" OnInit="txtDate_Init" />
-        Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" />
+        Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" NullText="North,South" onchange="hdfKey.Set('gfk', this.value);" />
         Product <dx:ASPxRadioButtonList ID="rdProduct" runat="server" DataSourceID="odsProduct" TextField="Product" ValueField="Product" RepeatDirection="Horizontal" />
         Term <dx:ASPxComboBox ID="cbTerm" runat="server" DataSourceID="odsTerm" TextField="MonthName" ValueField="IdSelected" />
         Area <dx:ASPxComboBox ID="cbArea" runat="server" DataSourceID="odsArea" TextField="Area" ValueField="Area" />
@@ -59,7 +59,7 @@
             </dx:TabPage>
         </dx:ASPxPageControl>
     </dx:ASPxCallbackPanel>
-    <dx:ASPxHiddenField ID="hdfKey" runat="server" />
+    <dx:ASPxHiddenField ID="hdfKey" runat="server" ClientInstanceName="hdfKey" />
 </form>
 </body>
 </html>

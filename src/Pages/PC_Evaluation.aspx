@@ -8,14 +8,16 @@
     <asp:ObjectDataSource ID="odsMonth" runat="server" TypeName="LogicTier.Controllers.TermInfoBL" SelectMethod="getMonth" />
     <asp:ObjectDataSource ID="odsArea" runat="server" TypeName="LogicTier.Controllers.OutletBL" SelectMethod="getArea" />
     <asp:ObjectDataSource ID="odsregion" runat="server" TypeName="LogicTier.Controllers.LocationBL" SelectMethod="getRegion" />
-    <dx:ASPxHiddenField ID="hdfKey" runat="server" />
+    <dx:ASPxHiddenField ID="hdfKey" runat="server" ClientInstanceName="hdfKey" />
 
     <h1>PC evaluation</h1>
     Term <dx:ASPxComboBox ID="cbTerm" runat="server" DataSourceID="odsTerm" TextField="MonthName" ValueField="IdSelected" />
     Month <dx:ASPxComboBox ID="cbMonth" runat="server" DataSourceID="odsMonth" TextField="MonthName" ValueField="IdSelected" />
     Area <dx:ASPxComboBox ID="cbArea" runat="server" DataSourceID="odsArea" TextField="Area" ValueField="Area" />
     Region <dx:ASPxComboBox ID="cbRegion" runat="server" DataSourceID="odsregion" TextField="Region" ValueField="Region" />
-    Regions <dx:ASPxDropDownEdit ID="checkRegion" runat="server" NullText="Region, ..." />
+    Regions <dx:ASPxDropDownEdit ID="checkRegion" runat="server" NullText="Region, ..." onchange="hdfKey.Set('gfk', this.value);" />
+    <dx:ASPxListBox ID="lbRegion" runat="server" DataSourceID="odsregion" TextField="Region" ValueField="Region" SelectionMode="CheckColumn"
+        onchange="hdfKey.Set('gfk', [].map.call(this.selectedOptions, function (o) { return o.value; }).join(','));" />
     Rank <dx:ASPxComboBox ID="cbRank" runat="server" />
     <dx:ASPxButton ID="FilterButton" runat="server" Text="Filter" AutoPostBack="false" OnClientClick="cpEval.PerformCallback('filter');" />
     <dx:ASPxButton ID="ExportButton" runat="server" Text="Export" AutoPostBack="false" />

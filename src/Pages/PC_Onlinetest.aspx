@@ -11,14 +11,18 @@
     <asp:ObjectDataSource ID="odsAccount" runat="server" TypeName="LogicTier.Controllers.ObjectDataBL" SelectMethod="getList">
         <SelectParameters><asp:Parameter Name="AccountId" Type="Int32" /></SelectParameters>
     </asp:ObjectDataSource>
-    <dx:ASPxHiddenField ID="hdfKey" runat="server" />
+    <dx:ASPxHiddenField ID="hdfKey" runat="server" ClientInstanceName="hdfKey" />
 
     <h1>Online test</h1>
     Term <dx:ASPxComboBox ID="cbTerm" runat="server" DataSourceID="odsTerm" TextField="MonthName" ValueField="IdSelected" />
     Month <dx:ASPxComboBox ID="cbMonth" runat="server" DataSourceID="odsMonth" TextField="MonthName" ValueField="IdSelected" />
     Area <dx:ASPxComboBox ID="cbArea" runat="server" DataSourceID="odsArea" TextField="Area" ValueField="Area" />
-    Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" NullText="Region, ..." />
-    Dealer <dx:ASPxDropDownEdit ID="checkComboBoxAccount" runat="server" NullText="Dealer, ..." />
+    Region <dx:ASPxDropDownEdit ID="checkRegion" runat="server" NullText="Region, ..." onchange="hdfKey.Set('gfk', this.value);" />
+    <dx:ASPxListBox ID="lbRegion" runat="server" DataSourceID="odsregion" TextField="Region" ValueField="Region" SelectionMode="CheckColumn"
+        onchange="hdfKey.Set('gfk', [].map.call(this.selectedOptions, function (o) { return o.value; }).join(','));" />
+    Dealer <dx:ASPxDropDownEdit ID="checkComboBoxAccount" runat="server" NullText="Dealer, ..." onchange="hdfKey.Set('account', this.value);" />
+    <dx:ASPxListBox ID="lbAccount" runat="server" DataSourceID="odsAccount" TextField="ObjectName" ValueField="ObjectId" SelectionMode="CheckColumn"
+        onchange="hdfKey.Set('account', [].map.call(this.selectedOptions, function (o) { return o.value; }).join(','));" />
     <dx:ASPxButton ID="FilterButton" runat="server" Text="Filter" AutoPostBack="false" OnClientClick="cpTest.PerformCallback('filter');" />
     <dx:ASPxButton ID="ASPxButton1" runat="server" Text="Export" AutoPostBack="false" OnClientClick="cpExcel.PerformCallback('export');" />
 
