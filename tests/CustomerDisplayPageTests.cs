@@ -34,7 +34,30 @@ namespace Tests
             return new ExcelPackage(new MemoryStream(bytes));
         }
 
-        static int Week(DateTime day) { return Convert.ToInt32(Site.Scalar("SELECT CAST(strftime('%W', @p0) AS INTEGER)", PhotoData.Day(day))); }
+        static int Week(DateTime day) { return Convert.ToInt32(Site.Scalar("SELECT (CAST(strftime('%j', date(@p0, '-3 days', 'weekday 4')) AS INTEGER) - 1) / 7 + 1", PhotoData.Day(day))); }
+
+        /// <summary>Adds dealers (names) of the account, each with a shop and a REF display row of the PC on day; returns their names.</summary>
+        internal static string[] Dealers(int account, int pc, string day, string model, params string[] names)
+        {
+            foreach (string n in names)
+            {
+                int shop = Site.Insert("INSERT INTO Outlet (ShopCode, ShopName, AccountId, ObjectId) VALUES (@p0, @p0, @p1, @p2)", n, account,
+                    Site.Insert("INSERT INTO ObjectData (ObjectName, AccountId) VALUES (@p0, @p1)", n, account));
+                Site.Insert("INSERT INTO StockDisplay (EmployeeId, ShopId, ReportDate, Product, Model, Display) VALUES (@p0, @p1, @p2, 'REF', @p3, 2)", pc, shop, day, model);
+            }
+            return names;
+        }
+
+        /// <summary>A weekly sheet: both summary blocks (columns C and K from row 3) list the dealers then Total, their last columns are
+        /// the week and four weeks before, and the detail starts below both, with the week first.</summary>
+        internal static void Blocks(ExcelWorksheet ws, int week, params string[] dealers)
+        {
+            foreach (int col in new[] { 3, 11 })
+                Assert.Equal(dealers.Concat(new[] { "Total" }), Enumerable.Range(3, dealers.Length + 1).Select(r => Convert.ToString(ws.Cells[r, col].Value)));
+            int detail = dealers.Length + 6;
+            Assert.Equal(new object[] { "W" + week, "W" + (week - 4), "Provinces", "W" + week },
+                new[] { ws.Cells[2, 8].Value, ws.Cells[2, 16].Value, ws.Cells[detail, 1].Value, ws.Cells[detail, 4].Value });
+        }
 
         [Fact]
         public void ShopPhotosShowTheMonthSummaryWithSumsTheShopsAndTheirPhotos()
@@ -59,9 +82,10 @@ namespace Tests
             var slides = PhotoData.Slides(site, "/Pages/" + link);
             Assert.Equal(4, slides.Count);
             Assert.StartsWith("SHOP CHECKING REPORT - " + d.Cus + "|Date Report: ", slides[0]);
-            Assert.StartsWith("Shop " + d.U + "|Product|Last|" + d.Today.ToString("MMM", new System.Globalization.CultureInfo("en")) + "|", slides[1]);
+            Assert.StartsWith("Shop " + d.U + "|Product|Range|" + d.Today.ToString("MMM", new System.Globalization.CultureInfo("en")) + "|", slides[1]);
             Assert.Contains("|REF|R1" + d.U + "|5|", slides[1]);
-            Assert.StartsWith("Shop " + d.U + " - Product: REF|" + d.Today.ToString("dd MMM", new System.Globalization.CultureInfo("en")), slides[2]);
+            Assert.Equal("Shop " + d.U + " - Product: REF|" + d.Today.ToString("dd MMM", new System.Globalization.CultureInfo("en")), slides[2]);
+            Assert.DoesNotContain(slides, s => s.Contains("Month2"));
             Assert.StartsWith("Shop " + d.U + " - Product: WM|", slides[3]);
 
             site.PostBack("ASPxCallbackPanel1", "filter", "cbMonth", "");
@@ -91,6 +115,7 @@ namespace Tests
             site.PostBack("aspCallbackPanel", "area", "cbArea", "A" + d.U);
             Assert.Single(site.GridRows("grData"));
 
+            var dealers = Dealers(d.Account, d.Pc, PhotoData.Day(d.Today), "R2" + d.U, "Dealer " + d.U + " 2", "Dealer " + d.U + " 3");
             site.PostBack("ImageExcelCallbackPanel", "excel");
             Assert.Equal("Export success!.", site.Message("cpAlert"));
             string link = Regex.Match(site.Html, "<a id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value;
@@ -101,6 +126,7 @@ namespace Tests
                 Assert.Equal(new[] { "Gap vs last Month", "REF", "WM", "VC", "RC", "RAC", "AP", "REF RAW", "WM RAW", "VC RAW", "RC RAW", "RAC RAW", "AP RAW" }, names);
                 var refs = book.Workbook.Worksheets["REF"];
                 Assert.Contains(refs.Cells.Where(c => c.Value != null), c => Convert.ToString(c.Value) == "Shop " + d.U);
+                Blocks(refs, weeks[0].WeekByYear.Value, new[] { "Dealer " + d.U }.Concat(dealers).ToArray());
                 Assert.Contains(book.Workbook.Worksheets["WM RAW"].Cells.Where(c => c.Value != null), c => Convert.ToString(c.Value) == "Shop " + d.U);
             }
         }
@@ -116,6 +142,7 @@ namespace Tests
             Assert.Contains("1", row.Cells);
             Assert.Equal("W" + Week(d.Today.AddDays(-1)), Header(site, "grDisplayWeek").Last());
 
+            var dealers = Dealers(d.Account, d.Pc, PhotoData.Day(d.Today.AddDays(-1)), "R2" + d.U, "Dealer " + d.U + " 2", "Dealer " + d.U + " 3");
             site.PostBack("ImageExcelCallbackPanel", "excel");
             Assert.Equal("Export succsess!.", site.Message("cpAlert"));
             string link = Regex.Match(site.Html, "<a id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/');
@@ -125,6 +152,7 @@ namespace Tests
                 Assert.Equal("Dealer " + d.U, gap.Cells[3, 3].Value);
                 Assert.Equal("R2" + d.U, gap.Cells[5, 2].Value);
                 Assert.Null(book.Workbook.Worksheets["tmp"]);
+                Blocks(book.Workbook.Worksheets["REF"], Week(d.Today.AddDays(-1)), new[] { "Dealer " + d.U }.Concat(dealers).ToArray());
             }
 
             site.PostBack("ImageExcelCallbackPanel", "excel", "txtDate", "");

@@ -20,7 +20,7 @@ namespace Tests
 
         static StockData Data() { Site.UseSiteDatabase(); return new StockData(); }
 
-        static int WeekOf(string day) { return Convert.ToInt32(SqlHelper.Scalar("SELECT CAST(strftime('%W', @p0) AS INTEGER)", day)); }
+        static int WeekOf(string day) { return Convert.ToInt32(SqlHelper.Scalar("SELECT (CAST(strftime('%j', date(@p0, '-3 days', 'weekday 4')) AS INTEGER) - 1) / 7 + 1", day)); }
 
         /// <summary>Signs in as admin and filters the display rows of a shop (every date).</summary>
         static Site Filter(int shop)
@@ -113,6 +113,8 @@ namespace Tests
         {
             var d = Data();
             int week = WeekOf(d.Week);
+            // more dealers this week than four weeks before
+            CustomerDisplayPageTests.Dealers(1, d.Pc1, d.Week, d.R1, "Dealer3 " + d.U, "Dealer4 " + d.U);
             var site = Site.Open(Page, "admin");
             site.Post(D("ddlYear", d.Year.ToString(), "ddlWeek", week.ToString()), "ImageExcelCallbackPanel", "excel");
             string href = Regex.Match(site.Html, "id=\"hplexcel\" href=\"([^\"]+)\">Download<").Groups[1].Value.Replace('\\', '/');
@@ -124,6 +126,7 @@ namespace Tests
             int row = Enumerable.Range(3, re.Dimension.End.Row).First(r => Convert.ToString(re.Cells[r, 3].Value) == "Dealer1 " + d.U);
             Assert.Equal("W" + week, re.Cells[2, 8].Value);
             Assert.Equal(11.0, Convert.ToDouble(re.Cells[row, 8].Value));
+            CustomerDisplayPageTests.Blocks(re, week, "Dealer1 " + d.U, "Dealer2 " + d.U, "Dealer3 " + d.U, "Dealer4 " + d.U);
             var raw = book.Worksheets["REF RAW"];
             int col = Enumerable.Range(4, raw.Dimension.End.Column).First(c => Convert.ToString(raw.Cells[3, c].Value) == d.R2);
             Assert.Equal("Fridge", raw.Cells[2, col].Value);
@@ -211,6 +214,19 @@ namespace Tests
             Assert.Equal(2, all.Rows.Count);
             Assert.Equal(new[] { "Dealer1 " + d.U, "Dealer2 " + d.U }, new ObjectDataBL().getlist(1, "Account").Select(o => o.ObjectName));
             Assert.Empty(new ObjectDataBL().getlist(1, "Shop"));
+        }
+
+        [Fact]
+        public void RulesWeeksAreIsoWeeksAtTheYearsTurn()
+        {
+            LogicTierBaseTests.FreshDatabase();
+            long shop = SqlHelper.Insert("INSERT INTO Outlet (ShopCode) VALUES ('S')");
+            foreach (string day in new[] { "2026-12-31", "2027-01-01", "2027-01-04" })
+                SqlHelper.Execute("INSERT INTO StockDisplay (ShopId, ReportDate, Product, Model, Display) VALUES (@p0, @p1, 'REF', 'M', 1)", shop, day);
+            var bl = new StockDisplayBL();
+            Assert.Equal(2L, bl.DisplaySummaryWeekreport(2026, 53, "REF", null).Rows[0]["53"]);
+            Assert.Equal(1L, bl.DisplaySummaryWeekreport(2027, 1, "REF", null).Rows[0]["1"]);
+            Assert.Equal("53|M", bl.DisplayWeekreport(null, null, "REF", null, null, null, new DateTime(2027, 1, 1)).Columns[3].ColumnName);
         }
 
         [Fact]

@@ -98,7 +98,7 @@ namespace Tests
             DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
             Assert.Equal(monday, weeks[0].FromDate);
             Assert.Equal(monday.AddDays(-7), weeks[1].FromDate);
-            Assert.Equal(monday.Month, weeks[0].Month);
+            Assert.Equal(monday.AddDays(3).Month, weeks[0].Month);
 
             int pc = Employee("PC1", "PC", 1); Employee("CUS1", "CUSTOMER", null);
             foreach (var w in weeks.Take(3))
@@ -112,10 +112,10 @@ namespace Tests
                 var list = new SaleOutBL().customer_getPclist("cus1", w.Year.Value, w.WeekByYear.Value, null, null);
                 Assert.Equal("PC1|0|1|1", list.Rows[0]["PC"] + "|" + list.Rows[0]["Mon"] + "|" + list.Rows[0]["Sun"] + "|" + list.Rows[0]["Working days"]);
             }
-            // a week across the new year (Monday 2024-12-30: week 53 of 2024)
+            // a week across the new year (Monday 2024-12-30: week 1 of 2025)
             SqlHelper.Execute("INSERT INTO WorkingPlan (EmployeeId, WorkingDate, ShiftType) VALUES (@p0, '2025-01-01', 'Ca sáng')", pc);
-            Assert.Equal("2024-12-30 Mon", new WorkingPlanBL().getByWeek("cus1", 53, 2024).Rows[0]["Day"]);
-            Assert.Equal(1L, new SaleOutBL().customer_getPclist("cus1", 2024, 53, null, null).Rows[0]["Wed"]);
+            Assert.Equal("2024-12-30 Mon", new WorkingPlanBL().getByWeek("cus1", 1, 2025).Rows[0]["Day"]);
+            Assert.Equal(1L, new SaleOutBL().customer_getPclist("cus1", 2025, 1, null, null).Rows[0]["Wed"]);
         }
 
         [Fact]

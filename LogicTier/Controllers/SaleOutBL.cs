@@ -20,7 +20,7 @@ namespace LogicTier.Controllers
                   AND e.AccountId = (SELECT AccountId FROM Employee WHERE UserName = @p0 COLLATE NOCASE AND Deleted = 0)
                   AND (@p3 IS NULL OR o.Area = @p3) AND (@p4 IS NULL OR instr(',' || @p4 || ',', ',' || o.Region || ',') > 0)) ";
 
-        /// <summary>The customer's PCs in a week (weeks of the year start on Monday, as strftime's %W): PC, then per day
+        /// <summary>The customer's PCs in a week (the ISO week of the year: Monday first, week 1 holds January 4th): PC, then per day
         /// Mon ... Sun 1 when a working shift is planned, the working days, the days off and the days with attendance.</summary>
         public DataTable customer_getPclist(string userName, int year, int week, string area, string gfk)
         {
@@ -28,7 +28,7 @@ namespace LogicTier.Controllers
             string[] names = { "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" };
             for (int i = 0; i < 7; i++)
                 days.Append("SUM(CASE WHEN wp.WorkingDate = date(w.d, '+" + i + " days') AND lower(wp.ShiftType) <> 'off' THEN 1 ELSE 0 END) AS " + names[i] + ", ");
-            return SqlHelper.Table("WITH w(d) AS (SELECT date(printf('%04d-01-01', @p1), 'weekday 1', ((@p2 - 1) * 7) || ' days')), " + customerPcs
+            return SqlHelper.Table("WITH w(d) AS (SELECT date(printf('%04d-01-04', @p1), '-6 days', 'weekday 1', ((@p2 - 1) * 7) || ' days')), " + customerPcs
                 + "SELECT pc.EmployeeName AS PC, " + days
                 + @"SUM(CASE WHEN lower(wp.ShiftType) <> 'off' THEN 1 ELSE 0 END) AS [Working days],
                     SUM(CASE WHEN lower(wp.ShiftType) = 'off' THEN 1 ELSE 0 END) AS [Off days],

@@ -14,8 +14,11 @@ namespace LogicTier.Controllers
             FROM StockDisplay sd LEFT JOIN Employee e ON e.EmployeeId = sd.EmployeeId LEFT JOIN Outlet o ON o.ShopId = sd.ShopId
             LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId ";
 
-        /// <summary>Week of the year of a 'yyyy-MM-dd' column (weeks start on Monday; days before the first Monday are week 0).</summary>
-        private const string week = "CAST(strftime('%W', sd.ReportDate) AS INTEGER)";
+        /// <summary>ISO week of the year of a 'yyyy-MM-dd' column: weeks start on Monday and belong to the year of their Thursday.</summary>
+        private const string week = "((CAST(strftime('%j', date(sd.ReportDate, '-3 days', 'weekday 4')) AS INTEGER) - 1) / 7 + 1)";
+
+        /// <summary>The year of that week (the year of its Thursday).</summary>
+        private const string weekYear = "strftime('%Y', date(sd.ReportDate, '-3 days', 'weekday 4'))";
 
         /// <summary>The display rows of a PC for a day, a shop and a product category (null shop or product: all).</summary>
         public List<StockDisplay> getByEmployee(int? empId, int? shopId, string rpDate, string product)
@@ -59,7 +62,7 @@ namespace LogicTier.Controllers
                     o.ObjectId, COALESCE(d.ObjectName, '') AS Dealer, o.ShopName
                 FROM StockDisplay sd JOIN Outlet o ON o.ShopId = sd.ShopId LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId
                 LEFT JOIN Employee e ON e.EmployeeId = sd.EmployeeId
-                WHERE sd.Deleted = 0 AND strftime('%Y', sd.ReportDate) = " + year + " AND " + EmployeeBL.ScopeWhere("e", "NULL", userName) + more + ") ";
+                WHERE sd.Deleted = 0 AND " + weekYear + " = " + year + " AND " + EmployeeBL.ScopeWhere("e", "NULL", userName) + more + ") ";
         }
 
         private static string Name(string text)
@@ -82,18 +85,18 @@ namespace LogicTier.Controllers
             return list;
         }
 
-        /// <summary>Per dealer of a product category: "Dealer", "No. of shop" (shops with rows), then the display of each of the
-        /// four weeks up to week (columns named by the week's number).</summary>
+        /// <summary>Per dealer of the shops with rows of a product category in the year (the same dealers for each week): "Dealer",
+        /// "No. of shop" (those shops), then the display of each of the four weeks up to week (columns named by the week's number, empty where none).</summary>
         public DataTable DisplaySummaryWeekreport(int year, int week, string product, string userName)
         {
-            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName), week - 3, week };
+            var args = new List<object> { Year(year), product, CodeHelper.Blank(userName) };
             string sql = Rows("@p0", "@p2") + "SELECT Dealer AS \"Dealer\", COUNT(DISTINCT ShopId) AS \"No. of shop\"";
             for (int w = week - 3; w <= week; w++)
             {
                 sql += ", SUM(CASE WHEN Wk = @p" + args.Count + " THEN Display END) AS " + Name(w.ToString(CultureInfo.InvariantCulture));
                 args.Add(w);
             }
-            return SqlHelper.Table(sql + " FROM rows WHERE Product = @p1 AND Wk BETWEEN @p3 AND @p4 GROUP BY Dealer ORDER BY Dealer", args.ToArray());
+            return SqlHelper.Table(sql + " FROM rows WHERE Product = @p1 GROUP BY Dealer ORDER BY Dealer", args.ToArray());
         }
 
         /// <summary>Per shop of a product category: "City", "Dealer", "ShopName", the display of each model in week
@@ -187,12 +190,13 @@ namespace LogicTier.Controllers
             return day == null ? null : day.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>A missing year or week becomes that of the day (else today), the week counted as strftime's %W.</summary>
+        /// <summary>A missing year or week becomes that of the day (else today): the ISO week, counted from the week's Thursday.</summary>
         private static void Week(ref int? year, ref int? week, DateTime? day)
         {
-            DateTime d = day ?? DateTime.Now;
-            if (year == null) year = d.Year;
-            if (week == null) week = (d.DayOfYear - 1 + 7 - ((int)d.DayOfWeek + 6) % 7) / 7;
+            DateTime d = (day ?? DateTime.Now).Date;
+            DateTime thursday = d.AddDays(3 - ((int)d.DayOfWeek + 6) % 7);
+            if (year == null) year = thursday.Year;
+            if (week == null) week = (thursday.DayOfYear - 1) / 7 + 1;
         }
     }
 }

@@ -31,15 +31,15 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>The weeks (Monday to Sunday) from the current one back to a year ago, current week first; Month and Year are
-        /// those of the Monday, WeekByYear its week of the year (strftime's %W), IdSelected "Www/yyyy (dd/MM - dd/MM)".</summary>
+        /// those of the Thursday, WeekByYear its ISO week of the year (counted from the Thursday), IdSelected "Www/yyyy (dd/MM - dd/MM)".</summary>
         public List<TermInfo> getWeek()
         {
-            return SqlHelper.Query<TermInfo>(@"WITH RECURSIVE w(d, n) AS (
-                    SELECT date(@p0, 'weekday 0', '-6 days'), 0
-                    UNION ALL SELECT date(d, '-7 days'), n + 1 FROM w WHERE n < 52)
-                SELECT CAST(strftime('%W', d) AS INTEGER) AS WeekByYear, CAST(strftime('%Y', d) AS INTEGER) AS Year,
-                    CAST(strftime('%m', d) AS INTEGER) AS Month, strftime('%m/%Y', d) AS MonthName, d AS FromDate, date(d, '+6 days') AS ToDate,
-                    'W' || strftime('%W', d) || '/' || strftime('%Y', d) || ' (' || strftime('%d/%m', d) || ' - ' || strftime('%d/%m', date(d, '+6 days')) || ')' AS IdSelected
+            return SqlHelper.Query<TermInfo>(@"WITH RECURSIVE w(d, t, n) AS (
+                    SELECT date(@p0, 'weekday 0', '-6 days'), date(@p0, 'weekday 0', '-3 days'), 0
+                    UNION ALL SELECT date(d, '-7 days'), date(t, '-7 days'), n + 1 FROM w WHERE n < 52)
+                SELECT (CAST(strftime('%j', t) AS INTEGER) - 1) / 7 + 1 AS WeekByYear, CAST(strftime('%Y', t) AS INTEGER) AS Year,
+                    CAST(strftime('%m', t) AS INTEGER) AS Month, strftime('%m/%Y', t) AS MonthName, d AS FromDate, date(d, '+6 days') AS ToDate,
+                    printf('W%02d/', (CAST(strftime('%j', t) AS INTEGER) - 1) / 7 + 1) || strftime('%Y', t) || ' (' || strftime('%d/%m', d) || ' - ' || strftime('%d/%m', date(d, '+6 days')) || ')' AS IdSelected
                 FROM w ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 

@@ -13,7 +13,7 @@ namespace LogicTier.Models
         public string MonthName { get; set; }
         public DateTime? FromDate { get; set; }
         public DateTime? ToDate { get; set; }
-        /// <summary>The week of the year of a week (weeks start on Monday, as strftime's %W).</summary>
+        /// <summary>The ISO week of the year of a week (weeks start on Monday and belong to the year of their Thursday).</summary>
         public int? WeekByYear { get; set; }
     }
 }

@@ -672,7 +672,7 @@ namespace WebApplication.Pages
 
                         string pptx_filename = string.Format("{0}_{1}.pptx", DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
                         string template_filename = string.Format("{0}Pages/Uploads/{1}", Server.MapPath("~"), pptx_filename);
-                        string template_path = string.Format("{0}Content/template/displayTemplate.pptx", Server.MapPath("~"));
+                        string template_path = string.Format("{0}Content/template/displayTemplateNew.pptx", Server.MapPath("~"));
                         if (!Code.Presentation.FileInUse(template_path))
                             File.Copy(template_path, template_filename, true);
                         else
