@@ -65,6 +65,11 @@ namespace Tests
                 site.Post(Site.D("ckDelete", "on"), "FormCallback", "save;" + id);
                 Assert.Equal("LoadData_" + id, site.Message("cpAlert"));
                 Assert.True(Saved(id).FilePath == null && Saved(id).ImagePath == saved.ImagePath);
+                site.PostFile("UploadControl", "lich.exe", new byte[] { 77, 90 });
+                Assert.Equal("Sucess_" + id, site.Message("CallbackData"));
+                Assert.Equal("/UploadFiles/Events/Files/lich.exe", Saved(id).FilePath);
+                site.Get(Saved(id).FilePath);
+                Assert.Equal("MZ", site.Html);
             }
         }
 

@@ -81,7 +81,7 @@ namespace WebApplication.Code
 
         /// <summary>
         /// A safe file name for an upload: no folder, no accents, only letters, digits, '.', '-', '_'.
-        /// "" when nothing is left or the extension is one the server would run.
+        /// "" when nothing is left.
         /// </summary>
         public static string renamefile(string fileName)
         {
@@ -95,9 +95,7 @@ namespace WebApplication.Code
                 sb.Append((c < 128 && char.IsLetterOrDigit(c)) || c == '.' || c == '-' || c == '_' ? c : '_');
             }
             string result = sb.ToString().Trim('.', '_');
-            string ext = Path.GetExtension(result).ToLower();
-            string[] denied = { ".aspx", ".ascx", ".ashx", ".asmx", ".asax", ".master", ".config", ".cs", ".dll", ".exe" };
-            if (Path.GetFileNameWithoutExtension(result).Trim('_') == "" || Array.IndexOf(denied, ext) >= 0)
+            if (Path.GetFileNameWithoutExtension(result).Trim('_') == "")
                 return "";
             return result;
         }
