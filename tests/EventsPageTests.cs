@@ -22,10 +22,10 @@ namespace Tests
         internal static string NewName(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         /// <summary>An article written straight into the site's database.</summary>
-        internal static int NewArticle(string type, string name, DateTime datePost, string imagePath = null)
+        internal static int NewArticle(string type, string name, DateTime datePost, string imagePath = null, int status = 1)
         {
             Site.UseSiteDatabase();
-            return ArticlesBL.Save(new Articles { ArticleName = name, ArticleType = type, ArticleContent = "<p>" + name + "</p>", DatePost = datePost, ImagePath = imagePath }).Value;
+            return ArticlesBL.Save(new Articles { ArticleName = name, ArticleType = type, ArticleContent = "<p>" + name + "</p>", DatePost = datePost, ImagePath = imagePath, StatusId = status }).Value;
         }
 
         static Articles Saved(int id) { Site.UseSiteDatabase(); return ArticlesBL.GetList(id, null).Single(); }
@@ -160,8 +160,8 @@ namespace Tests
         public void ArticlesAreListedByTypeAndDateNewestFirst()
         {
             LogicTierBaseTests.FreshDatabase();
-            int older = ArticlesBL.Save(new Articles { ArticleName = "old", ArticleType = "Events", DatePost = new DateTime(2030, 1, 1) }).Value;
-            int newer = ArticlesBL.Save(new Articles { ArticleName = "new", ArticleType = "Events", DatePost = new DateTime(2030, 1, 5, 8, 0, 0) }).Value;
+            int older = ArticlesBL.Save(new Articles { ArticleName = "old", ArticleType = "Events", DatePost = new DateTime(2030, 1, 1), StatusId = 1 }).Value;
+            int newer = ArticlesBL.Save(new Articles { ArticleName = "new", ArticleType = "Events", DatePost = new DateTime(2030, 1, 5, 8, 0, 0), StatusId = 1 }).Value;
             ArticlesBL.Save(new Articles { ArticleName = "news", ArticleType = "News", DatePost = new DateTime(2030, 1, 9) });
             Assert.Equal(new[] { newer, older }, ArticlesBL.GetArticles(null, "Events").Select(a => a.Id));
             Assert.Equal(new[] { older }, ArticlesBL.GetArticles(older, "Events").Select(a => a.Id));

@@ -72,6 +72,8 @@ namespace Tests
             SqlHelper.Execute("DELETE FROM Articles WHERE ArticleType = @p0", type);
             string lone = NewName("Lone");
             int loneId = NewArticle(type, lone, new DateTime(2030, 5, 6));
+            string hidden = NewName("Hidden");
+            NewArticle(type, hidden, new DateTime(2030, 5, 7), null, 0);
             using (var site = new Site())
             {
                 site.Get(route);
@@ -79,6 +81,7 @@ namespace Tests
                 Assert.Contains("Ngày đăng: 06/05/2030</i>", site.Html);
                 Assert.Contains("<p>" + lone + "</p>", site.Html);
                 Assert.DoesNotContain("<li>", site.Html);
+                Assert.DoesNotContain(hidden, site.Html);
 
                 var others = Enumerable.Range(1, 11).Select(i => NewArticle(type, NewName("Other"), new DateTime(2030, 5, 6).AddDays(-i), "/UploadFiles/o" + i + ".png")).ToList();
                 site.Get(page);
