@@ -162,6 +162,7 @@ namespace Tests
                 int late = sheet.Cells[2, 1].Text == "P1" + c.Code ? 2 : 3;
                 Assert.Equal(Today, sheet.Cells[late, 4].Text);
                 Assert.Equal("'05:45", sheet.Cells[late, 8].Text);
+                Assert.Equal(Today + " 08:20|" + Today + " 14:05", sheet.Cells[late, 6].Text + "|" + sheet.Cells[late, 7].Text);
 
                 site.Get("/Pages/Suppervisor/Attendance.aspx");
                 site.PostBack("ImageExcelCallbackPanel", "excel");
