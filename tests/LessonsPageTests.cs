@@ -80,7 +80,8 @@ namespace Tests
                 Assert.Equal("Thành công", site.Message("cpAlert"));
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Lessons WHERE Id = @p0", id));
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Lesson_bank WHERE LessonId = @p0", id));
-                site.Post(Site.D(), "ASPxCallbackPanel3", "filter");
+                Assert.Contains("if (done) cp3.PerformCallback('');", site.Html);
+                site.Post(Site.D(), "ASPxCallbackPanel3", "");
                 site.Post(Site.D(), "gvLessions", "PAGE|999");
                 Assert.DoesNotContain(site.GridRows(), r => r.Contains("Xoa " + u));
                 site.Post(Site.D(), Cp, "delete;" + id);

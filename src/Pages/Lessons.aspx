@@ -68,6 +68,13 @@
             items.sort(function (a, b) { return a.querySelector('input').value - b.querySelector('input').value; });
             cp2.PerformCallback('sort_' + items.map(function (li) { return li.getAttribute('data-id'); }).join('_'));
         }
+        // a deletion or a sort does not show the list again: it is asked for once the page is back
+        window.addEventListener('load', function () {
+            var done = Array.prototype.some.call(document.querySelectorAll('span.dxjs'), function (s) {
+                return s.getAttribute('data-key') == 'cpAlert' && (s.textContent == 'Thành công' || s.textContent == '1');
+            });
+            if (done) cp3.PerformCallback('');
+        });
     </script>
 </form>
 </body>
