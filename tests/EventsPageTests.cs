@@ -22,10 +22,10 @@ namespace Tests
         internal static string NewName(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
         /// <summary>An article written straight into the site's database.</summary>
-        internal static int NewArticle(string type, string name, DateTime datePost, string imagePath = null)
+        internal static int NewArticle(string type, string name, DateTime datePost, string imagePath = null, int status = 1)
         {
             Site.UseSiteDatabase();
-            return ArticlesBL.Save(new Articles { ArticleName = name, ArticleType = type, ArticleContent = "<p>" + name + "</p>", DatePost = datePost, ImagePath = imagePath }).Value;
+            return ArticlesBL.Save(new Articles { ArticleName = name, ArticleType = type, ArticleContent = "<p>" + name + "</p>", DatePost = datePost, ImagePath = imagePath, StatusId = status }).Value;
         }
 
         static Articles Saved(int id) { Site.UseSiteDatabase(); return ArticlesBL.GetList(id, null).Single(); }
@@ -65,6 +65,11 @@ namespace Tests
                 site.Post(Site.D("ckDelete", "on"), "FormCallback", "save;" + id);
                 Assert.Equal("LoadData_" + id, site.Message("cpAlert"));
                 Assert.True(Saved(id).FilePath == null && Saved(id).ImagePath == saved.ImagePath);
+                site.PostFile("UploadControl", "lich.exe", new byte[] { 77, 90 });
+                Assert.Equal("Sucess_" + id, site.Message("CallbackData"));
+                Assert.Equal("/UploadFiles/Events/Files/lich.exe", Saved(id).FilePath);
+                site.Get(Saved(id).FilePath);
+                Assert.Equal("MZ", site.Html);
             }
         }
 
@@ -155,8 +160,8 @@ namespace Tests
         public void ArticlesAreListedByTypeAndDateNewestFirst()
         {
             LogicTierBaseTests.FreshDatabase();
-            int older = ArticlesBL.Save(new Articles { ArticleName = "old", ArticleType = "Events", DatePost = new DateTime(2030, 1, 1) }).Value;
-            int newer = ArticlesBL.Save(new Articles { ArticleName = "new", ArticleType = "Events", DatePost = new DateTime(2030, 1, 5, 8, 0, 0) }).Value;
+            int older = ArticlesBL.Save(new Articles { ArticleName = "old", ArticleType = "Events", DatePost = new DateTime(2030, 1, 1), StatusId = 1 }).Value;
+            int newer = ArticlesBL.Save(new Articles { ArticleName = "new", ArticleType = "Events", DatePost = new DateTime(2030, 1, 5, 8, 0, 0), StatusId = 1 }).Value;
             ArticlesBL.Save(new Articles { ArticleName = "news", ArticleType = "News", DatePost = new DateTime(2030, 1, 9) });
             Assert.Equal(new[] { newer, older }, ArticlesBL.GetArticles(null, "Events").Select(a => a.Id));
             Assert.Equal(new[] { older }, ArticlesBL.GetArticles(older, "Events").Select(a => a.Id));
