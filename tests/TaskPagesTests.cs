@@ -146,14 +146,20 @@ namespace Tests
                 Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM TaskResult WHERE EmployeeId = @p0", pcId));
 
                 pc.Get("/Pages/Employee/TaskResult.aspx?Id=" + id);
-                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[0] + ";" + answers[0][0]);
-                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[0] + ";" + answers[0][2]);
-                pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[1] + ";" + answers[1][1]);
+                Func<int, int, string> click = (b, a) => { pc.Post(Site.D(), "aspxCallback", "updateAns;" + id + ";" + banks[b] + ";" + answers[b][a]);
+                    return string.Join(",", Regex.Matches(pc.Html, ";(\\d+)'\\);\" checked").Cast<Match>().Select(m => m.Groups[1].Value)); };
+                Assert.Equal(answers[0][0] + "", click(0, 0));
+                Assert.Equal(answers[0][0] + "," + answers[1][0], click(1, 0));
+                click(0, 2);
+                Assert.Equal(answers[0][2] + "," + answers[1][0] + "," + answers[1][1], click(1, 1));
+                Assert.Equal(answers[0][2] + "," + answers[1][1], click(1, 0));
                 pc.Post(Site.D(), "aspxCallback", "finish");
                 Assert.Equal("1", pc.Message("cpAlert"));
                 pc.Get("/Pages/Employee/Tasks.aspx");
                 Assert.Equal(2L, Site.Scalar("SELECT COUNT(*) FROM TaskResult WHERE EmployeeId = @p0", pcId));
             }
+            NewPC(out pcId);
+            TaskBL.updateAns(id, banks[1], answers[1][0], pcId); // part-way: not counted
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskReport.aspx");
@@ -326,7 +332,7 @@ namespace Tests
         public void ReportCountsTheFinishedAnswers()
         {
             LogicTierBaseTests.FreshDatabase();
-            int task = Survey(), bank = Bank(task, "radio", 1, "A", "B");
+            int task = Survey(), bank = Bank(task, "radio", 1, "A", "B"), free = Bank(task, "ckbox", 0, "C");
             int[] a = TaskBL.getAnsContent(bank).Select(x => x.AnsId.Value).ToArray();
             Assert.Equal(0, TaskBL.Report(task).Rows.Count);
             var table = new DataTable { Columns = { { "TaskId", typeof(string) }, { "BankId", typeof(int) }, { "AnsId", typeof(int) }, { "ResultTime", typeof(int) } } };
@@ -334,9 +340,10 @@ namespace Tests
             table.Rows.Add(task.ToString(), bank, a[1], 1);
             TaskBL.InsertReport(table);
             TaskBL.updateAns(task, bank, a[1], Employee("PC"));
+            TaskBL.updateAns(task, free, TaskBL.getAnsContent(free)[0].AnsId.Value, Employee("PC")); // part-way: not counted
             DataTable report = TaskBL.Report(task);
             Assert.Equal(typeof(int), report.Columns[3].DataType);
-            Assert.Equal("A:0:1,B:2:1", string.Join(",", report.AsEnumerable().Select(r => r["AnsContent"] + ":" + r.Field<int>(3) + ":" + r["NumOfEmp"])));
+            Assert.Equal("A:0:1,B:2:1,C:0:1", string.Join(",", report.AsEnumerable().Select(r => r["AnsContent"] + ":" + r.Field<int>(3) + ":" + r["NumOfEmp"])));
         }
     }
 }

@@ -133,12 +133,14 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>The answer counts of a survey: BankId, ControllType, AnsContent, Number (times chosen, Int32), BankContent,
-        /// NumOfEmp (employees who answered it); no rows while no one has finished it.</summary>
+        /// NumOfEmp (employees who finished it: answered every required question, as ReportFinish); no rows while no one has finished it.</summary>
         public static DataTable Report(int? taskId)
         {
             DataTable data = SqlHelper.Table(@"SELECT b.Id AS BankId, b.ControllType, a.AnsContent,
                     COALESCE((SELECT SUM(r.ResultTime) FROM TaskReport r WHERE r.TaskId = b.TaskId AND r.AnsId = a.Id), 0) AS Number,
-                    b.BankContent, (SELECT COUNT(DISTINCT x.EmployeeId) FROM TaskResult x WHERE x.TaskId = b.TaskId) AS NumOfEmp
+                    b.BankContent, (SELECT COUNT(DISTINCT x.EmployeeId) FROM TaskResult x WHERE x.TaskId = b.TaskId
+                        AND NOT EXISTS (SELECT 1 FROM TaskBank q WHERE q.TaskId = b.TaskId AND q.Required = 1
+                            AND NOT EXISTS (SELECT 1 FROM TaskResult y WHERE y.BankId = q.Id AND y.EmployeeId = x.EmployeeId))) AS NumOfEmp
                 FROM TaskBank b JOIN TaskAnswer a ON a.BankId = b.Id
                 WHERE b.TaskId = @p0 AND EXISTS (SELECT 1 FROM TaskReport r WHERE r.TaskId = @p0)
                 ORDER BY b.BankIndex, b.Id, a.Id", taskId);
@@ -154,11 +156,14 @@ namespace LogicTier.Controllers
             return table;
         }
 
-        /// <summary>The answer choices of a question (AnsId = Id) with the question's survey and control type.</summary>
-        public static List<TaskInfo> getAnsContent(int? bankId)
+        /// <summary>The answer choices of a question (AnsId = Id) with the question's survey and control type; Chosen 1 when the
+        /// employee employeeId has chosen it, else 0.</summary>
+        public static List<TaskInfo> getAnsContent(int? bankId, int? employeeId = null)
         {
-            return SqlHelper.Query<TaskInfo>(@"SELECT a.*, a.Id AS AnsId, b.TaskId, b.ControllType FROM TaskAnswer a JOIN TaskBank b ON b.Id = a.BankId
-                WHERE a.BankId = @p0 ORDER BY a.Id", bankId);
+            return SqlHelper.Query<TaskInfo>(@"SELECT a.*, a.Id AS AnsId, b.TaskId, b.ControllType,
+                    EXISTS (SELECT 1 FROM TaskResult r WHERE r.BankId = a.BankId AND r.AnsId = a.Id AND r.EmployeeId = @p1) AS Chosen
+                FROM TaskAnswer a JOIN TaskBank b ON b.Id = a.BankId
+                WHERE a.BankId = @p0 ORDER BY a.Id", bankId, employeeId);
         }
 
         /// <summary>Stores the answers of a survey (TaskId, EmployeeId, BankId, AnsId, AnsMark, AnsText, ResultTime).</summary>

@@ -15,7 +15,7 @@
                         <asp:Repeater ID="rpAnswer" runat="server" DataSource='<%# getAnswer((int?)Eval("BankId")) %>'>
                             <ItemTemplate>
                                 <label><input type='<%# Convert.ToString(Eval("ControllType")) == "ckbox" ? "checkbox" : "radio" %>' name='q<%# Eval("BankId") %>'
-                                    onclick="cb.PerformCallback('updateAns;<%# Eval("TaskId") %>;<%# Eval("BankId") %>;<%# Eval("AnsId") %>');" />
+                                    onclick="cb.PerformCallback('updateAns;<%# Eval("TaskId") %>;<%# Eval("BankId") %>;<%# Eval("AnsId") %>');" <%# Convert.ToString(Eval("Chosen")) == "1" ? "checked" : "" %> />
                                     <%# Eval("AnsContent") %></label><br />
                             </ItemTemplate>
                         </asp:Repeater>

@@ -47,7 +47,7 @@ namespace WebApplication.Pages.Employee
 
         public List<TaskInfo> getAnswer(int? bankId)
         {
-            return TaskBL.getAnsContent(bankId);
+            return TaskBL.getAnsContent(bankId, userInfo.EmployeeId);
         }
 
         protected void aspxCallback_Callback(object sender, CallbackEventArgsBase e)
@@ -57,6 +57,7 @@ namespace WebApplication.Pages.Employee
             {
                 var item = e.Parameter.Split('_');
                 TaskBL.updateAns(Convert.ToInt32(e.Parameter.ToString().Split(';')[1]), Convert.ToInt32(e.Parameter.ToString().Split(';')[2]), Convert.ToInt32(e.Parameter.ToString().Split(';')[3]), userInfo.EmployeeId);
+                load();
             }
             else if (e.Parameter.Contains("finish"))
             {
