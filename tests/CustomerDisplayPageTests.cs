@@ -34,7 +34,7 @@ namespace Tests
             return new ExcelPackage(new MemoryStream(bytes));
         }
 
-        static int Week(DateTime day) { return Convert.ToInt32(Site.Scalar("SELECT (CAST(strftime('%j', date(@p0, '-3 days', 'weekday 4')) AS INTEGER) - 1) / 7 + 1", PhotoData.Day(day))); }
+        static int Week(DateTime day) { return StockDisplayControlPageTests.WeekOf(PhotoData.Day(day)); }
 
         /// <summary>Adds dealers (names) of the account, each with a shop and a REF display row of the PC on day; returns their names.</summary>
         internal static string[] Dealers(int account, int pc, string day, string model, params string[] names)

@@ -37,10 +37,10 @@ namespace LogicTier.Controllers
             return SqlHelper.Query<TermInfo>(@"WITH RECURSIVE w(d, t, n) AS (
                     SELECT date(@p0, 'weekday 0', '-6 days'), date(@p0, 'weekday 0', '-3 days'), 0
                     UNION ALL SELECT date(d, '-7 days'), date(t, '-7 days'), n + 1 FROM w WHERE n < 52)
-                SELECT (CAST(strftime('%j', t) AS INTEGER) - 1) / 7 + 1 AS WeekByYear, CAST(strftime('%Y', t) AS INTEGER) AS Year,
+                SELECT k AS WeekByYear, CAST(strftime('%Y', t) AS INTEGER) AS Year,
                     CAST(strftime('%m', t) AS INTEGER) AS Month, strftime('%m/%Y', t) AS MonthName, d AS FromDate, date(d, '+6 days') AS ToDate,
-                    printf('W%02d/', (CAST(strftime('%j', t) AS INTEGER) - 1) / 7 + 1) || strftime('%Y', t) || ' (' || strftime('%d/%m', d) || ' - ' || strftime('%d/%m', date(d, '+6 days')) || ')' AS IdSelected
-                FROM w ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                    printf('W%02d/', k) || strftime('%Y', t) || ' (' || strftime('%d/%m', d) || ' - ' || strftime('%d/%m', date(d, '+6 days')) || ')' AS IdSelected
+                FROM (SELECT *, (CAST(strftime('%j', t) AS INTEGER) - 1) / 7 + 1 AS k FROM w) ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
         /// <summary>The 12 months up to the current one, oldest first (each month of the year once).</summary>
