@@ -20,7 +20,7 @@ namespace Tests
 
         static StockData Data() { Site.UseSiteDatabase(); return new StockData(); }
 
-        internal static int WeekOf(string day) { return Convert.ToInt32(SqlHelper.Scalar("SELECT (CAST(strftime('%j', date(@p0, '-3 days', 'weekday 4')) AS INTEGER) - 1) / 7 + 1", day)); }
+        internal static int WeekOf(string day) { return Convert.ToInt32(SqlHelper.Scalar("SELECT " + CodeHelper.IsoWeek("@p0"), day)); }
 
         /// <summary>Signs in as admin and filters the display rows of a shop (every date).</summary>
         static Site Filter(int shop)

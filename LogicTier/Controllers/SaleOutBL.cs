@@ -28,7 +28,7 @@ namespace LogicTier.Controllers
             string[] names = { "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" };
             for (int i = 0; i < 7; i++)
                 days.Append("SUM(CASE WHEN wp.WorkingDate = date(w.d, '+" + i + " days') AND lower(wp.ShiftType) <> 'off' THEN 1 ELSE 0 END) AS " + names[i] + ", ");
-            return SqlHelper.Table("WITH w(d) AS (SELECT date(printf('%04d-01-04', @p1), '-6 days', 'weekday 1', ((@p2 - 1) * 7) || ' days')), " + customerPcs
+            return SqlHelper.Table("WITH w(d) AS (SELECT " + CodeHelper.IsoMonday("@p1", "@p2") + "), " + customerPcs
                 + "SELECT pc.EmployeeName AS PC, " + days
                 + @"SUM(CASE WHEN lower(wp.ShiftType) <> 'off' THEN 1 ELSE 0 END) AS [Working days],
                     SUM(CASE WHEN lower(wp.ShiftType) = 'off' THEN 1 ELSE 0 END) AS [Off days],

@@ -15,10 +15,10 @@ namespace LogicTier.Controllers
             LEFT JOIN ObjectData d ON d.ObjectId = o.ObjectId ";
 
         /// <summary>ISO week of the year of a 'yyyy-MM-dd' column: weeks start on Monday and belong to the year of their Thursday.</summary>
-        private const string week = "((CAST(strftime('%j', date(sd.ReportDate, '-3 days', 'weekday 4')) AS INTEGER) - 1) / 7 + 1)";
+        private static readonly string week = CodeHelper.IsoWeek("sd.ReportDate");
 
         /// <summary>The year of that week (the year of its Thursday).</summary>
-        private const string weekYear = "strftime('%Y', date(sd.ReportDate, '-3 days', 'weekday 4'))";
+        private static readonly string weekYear = "strftime('%Y', " + CodeHelper.WeekThursday("sd.ReportDate") + ")";
 
         /// <summary>The display rows of a PC for a day, a shop and a product category (null shop or product: all).</summary>
         public List<StockDisplay> getByEmployee(int? empId, int? shopId, string rpDate, string product)

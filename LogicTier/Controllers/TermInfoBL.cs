@@ -34,13 +34,13 @@ namespace LogicTier.Controllers
         /// those of the Thursday, WeekByYear its ISO week of the year (counted from the Thursday), IdSelected "Www/yyyy (dd/MM - dd/MM)".</summary>
         public List<TermInfo> getWeek()
         {
-            return SqlHelper.Query<TermInfo>(@"WITH RECURSIVE w(d, t, n) AS (
-                    SELECT date(@p0, 'weekday 0', '-6 days'), date(@p0, 'weekday 0', '-3 days'), 0
-                    UNION ALL SELECT date(d, '-7 days'), date(t, '-7 days'), n + 1 FROM w WHERE n < 52)
+            return SqlHelper.Query<TermInfo>(@"WITH RECURSIVE w(d, n) AS (
+                    SELECT date(@p0, 'weekday 0', '-6 days'), 0
+                    UNION ALL SELECT date(d, '-7 days'), n + 1 FROM w WHERE n < 52)
                 SELECT k AS WeekByYear, CAST(strftime('%Y', t) AS INTEGER) AS Year,
                     CAST(strftime('%m', t) AS INTEGER) AS Month, strftime('%m/%Y', t) AS MonthName, d AS FromDate, date(d, '+6 days') AS ToDate,
                     printf('W%02d/', k) || strftime('%Y', t) || ' (' || strftime('%d/%m', d) || ' - ' || strftime('%d/%m', date(d, '+6 days')) || ')' AS IdSelected
-                FROM (SELECT *, (CAST(strftime('%j', t) AS INTEGER) - 1) / 7 + 1 AS k FROM w) ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                FROM (SELECT d, " + CodeHelper.WeekThursday("d") + " AS t, " + CodeHelper.IsoWeek("d") + @" AS k FROM w) ORDER BY d DESC", DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
         /// <summary>The 12 months up to the current one, oldest first (each month of the year once).</summary>

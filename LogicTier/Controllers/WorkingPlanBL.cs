@@ -43,7 +43,7 @@ namespace LogicTier.Controllers
         /// Shift = the shift's name, or "off" for a day off or without plan).</summary>
         public DataTable getByWeek(string UserName, int Week, int Year)
         {
-            return SqlHelper.Table(@"WITH RECURSIVE monday(d) AS (SELECT date(printf('%04d-01-04', @p2), '-6 days', 'weekday 1', ((@p1 - 1) * 7) || ' days')),
+            return SqlHelper.Table("WITH RECURSIVE monday(d) AS (SELECT " + CodeHelper.IsoMonday("@p2", "@p1") + @"),
                     week(d, n) AS (SELECT d, 0 FROM monday UNION ALL SELECT date(d, '+1 day'), n + 1 FROM week WHERE n < 6)
                 SELECT e.EmployeeName AS PC,
                     w.d || ' ' || substr('SunMonTueWedThuFriSat', 1 + 3 * CAST(strftime('%w', w.d) AS INTEGER), 3) AS Day,

@@ -31,6 +31,24 @@ namespace LogicTier.Helper
             return year.ToString("0000", CultureInfo.InvariantCulture) + "-" + month.ToString("00", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>SQL of the Thursday of the week (Monday first) of a 'yyyy-MM-dd' expression: its ISO week and the week's year are that Thursday's.</summary>
+        public static string WeekThursday(string day)
+        {
+            return "date(" + day + ", '-3 days', 'weekday 4')";
+        }
+
+        /// <summary>SQL of the ISO week of the year (1 to 53) of a 'yyyy-MM-dd' expression.</summary>
+        public static string IsoWeek(string day)
+        {
+            return "((CAST(strftime('%j', " + WeekThursday(day) + ") AS INTEGER) - 1) / 7 + 1)";
+        }
+
+        /// <summary>SQL of the Monday of ISO week week of the year year (SQL expressions; week 1 holds January 4th).</summary>
+        public static string IsoMonday(string year, string week)
+        {
+            return "date(printf('%04d-01-04', " + year + "), '-6 days', 'weekday 1', ((" + week + " - 1) * 7) || ' days')";
+        }
+
         private static readonly string[] dateFormats =
             { "yyyy-MM-dd", "yyyy-MM-dd HH:mm:ss", "yyyy/MM/dd", "dd/MM/yyyy", "dd-MM-yyyy", "d/M/yyyy", "yyyy-MM" };
 
