@@ -13,6 +13,12 @@ namespace LogicTier.Controllers
         private const string forPosition = @"(upper(replace(t.Position, ' ', '')) = 'ALL'
             OR ';' || upper(replace(t.Position, ' ', '')) || ';' LIKE '%;' || upper(e.Position) || ';%')";
 
+        /// <summary>SQL true when the employee (column employee) has answered every required question of the survey (column task).</summary>
+        private static string AnsweredRequired(string task, string employee)
+        {
+            return "NOT EXISTS (SELECT 1 FROM TaskBank q WHERE q.TaskId = " + task + " AND q.Required = 1 AND NOT EXISTS (SELECT 1 FROM TaskResult y WHERE y.BankId = q.Id AND y.EmployeeId = " + employee + "))";
+        }
+
         /// <summary>The surveys assigned to the employee @p1: active, of his account and position, today within their dates.</summary>
         private const string assigned = @"EXISTS (SELECT 1 FROM Employee e WHERE e.EmployeeId = @p1 AND e.Deleted = 0 AND t.Active = 1
             AND t.AccountId = e.AccountId AND " + forPosition + @"
@@ -121,8 +127,7 @@ namespace LogicTier.Controllers
                     e.EmployeeId, e.EmployeeCode, e.EmployeeName,
                     (SELECT MAX(r.ResultDate) FROM TaskResult r WHERE r.TaskId = t.Id AND r.EmployeeId = e.EmployeeId) AS SurveyDate,
                     CASE WHEN EXISTS (SELECT 1 FROM TaskResult r WHERE r.TaskId = t.Id AND r.EmployeeId = e.EmployeeId)
-                          AND NOT EXISTS (SELECT 1 FROM TaskBank b WHERE b.TaskId = t.Id AND b.Required = 1
-                              AND NOT EXISTS (SELECT 1 FROM TaskResult r WHERE r.BankId = b.Id AND r.EmployeeId = e.EmployeeId))
+                          AND " + AnsweredRequired("t.Id", "e.EmployeeId") + @"
                         THEN 1 ELSE 0 END AS Finish
                 FROM Task t JOIN Employee e ON e.AccountId = t.AccountId AND e.Deleted = 0 AND " + forPosition + @"
                     LEFT JOIN Outlet o ON o.ShopId = e.ShopId LEFT JOIN Employee p ON p.EmployeeId = e.ParentId
@@ -139,8 +144,7 @@ namespace LogicTier.Controllers
             DataTable data = SqlHelper.Table(@"SELECT b.Id AS BankId, b.ControllType, a.AnsContent,
                     COALESCE((SELECT SUM(r.ResultTime) FROM TaskReport r WHERE r.TaskId = b.TaskId AND r.AnsId = a.Id), 0) AS Number,
                     b.BankContent, (SELECT COUNT(DISTINCT x.EmployeeId) FROM TaskResult x WHERE x.TaskId = b.TaskId
-                        AND NOT EXISTS (SELECT 1 FROM TaskBank q WHERE q.TaskId = b.TaskId AND q.Required = 1
-                            AND NOT EXISTS (SELECT 1 FROM TaskResult y WHERE y.BankId = q.Id AND y.EmployeeId = x.EmployeeId))) AS NumOfEmp
+                        AND " + AnsweredRequired("b.TaskId", "x.EmployeeId") + @") AS NumOfEmp
                 FROM TaskBank b JOIN TaskAnswer a ON a.BankId = b.Id
                 WHERE b.TaskId = @p0 AND EXISTS (SELECT 1 FROM TaskReport r WHERE r.TaskId = @p0)
                 ORDER BY b.BankIndex, b.Id, a.Id", taskId);
