@@ -23,9 +23,7 @@ namespace LogicTier.Controllers
         /// <summary>The shown (StatusId 1) article of id (of that type), or with a null id all the type's shown articles, latest post first.</summary>
         public static List<Articles> GetArticles(int? id, string type)
         {
-            return SqlHelper.Query<Articles>(@"SELECT * FROM Articles
-                WHERE (@p0 IS NULL OR Id = @p0) AND (@p1 IS NULL OR ArticleType = @p1) AND StatusId = 1
-                ORDER BY DatePost DESC, Id DESC", id, CodeHelper.Blank(type));
+            return GetList(id, type).FindAll(a => a.StatusId == 1);
         }
 
         /// <summary>Inserts an article (Id 0 or less) or updates the one of Id, where a null field keeps
