@@ -104,6 +104,40 @@ namespace Tests
         }
 
         [Fact]
+        public void RegisterPlanKeepsNameAndReasonAsTextAndFilesOnlyTheOwnPlan()
+        {
+            string u = Uid(); int pc = Employee("P" + u, "PC", 1), other = Employee("Q" + u, "PC", 1);
+            SqlHelper.Execute("UPDATE Employee SET EmployeeName = @p0 WHERE EmployeeId = @p1", "O'Ha <b>" + u, pc);
+            Plan(pc, Day(1), "Ca sáng"); Plan(pc, Day(2), "Ca sáng"); Plan(other, Day(1), "Ca sáng");
+            Func<string, string, string> call = (html, verb) => Regex.Unescape(System.Net.WebUtility.HtmlDecode(Regex.Match(html, "cp2.PerformCallback\\('(" + verb + ";[^']*)'\\)").Groups[1].Value));
+            using (var site = Open("P" + u, "/Pages/Employee/RegisterPlan.aspx"))
+            {
+                site.Post(D("txFromDate", Day(0), "txToDate", Day(7)), "ASPxCallbackPanel1", "filter");
+                string edit = call(site.GridRows()[0], "edit");
+                Assert.Equal("edit;" + pc + ";O'Ha <b>" + u + ";" + Day(1) + ";Ca sáng", edit);
+                site.Post(D(), "ASPxCallbackPanel2", edit);
+                Assert.Equal("save" + edit.Substring(4), call(site.Html, "save"));
+                string evening = Regex.Match(site.Html, "value=\"(\\d+)\">Ca chiều<").Groups[1].Value;
+                site.Post(D("cbShift", evening, "txreason", "<b>Bận"), "ASPxCallbackPanel2", "save;" + other + ";x;" + Day(1) + ";Ca sáng");
+                Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM EditWorkPlan WHERE EmployeeId = @p0", other));
+                site.Post(D("cbShift", evening, "txreason", "<b>Bận"), "ASPxCallbackPanel2", "save" + edit.Substring(4));
+                Assert.Equal("Đổi ca thành công", site.Message("cpAlert"));
+                string key = (string)Scalar("SELECT BlockStatus FROM EditWorkPlan WHERE EmployeeId = @p0", pc);
+                Assert.Contains(">O&#39;Ha &lt;b&gt;" + u + "<", Mail(key));
+                Assert.Contains(">&lt;b&gt;Bận<", Mail(key));
+
+                site.Post(D(), "gvTimeSheet", "STARTEDIT|1");
+                site.Post(D("gvTimeSheet$ec7$cbNewShift", "Off", "gvTimeSheet$ec7$txComments", "<b>Ốm " + u), "gvTimeSheet", "UPDATE");
+                Assert.Contains("<p>Tên NV: O&#39;Ha &lt;b&gt;" + u + "</p>", Mail("Ốm " + u));
+                Assert.Contains("<p>Lý do: &lt;b&gt;Ốm " + u + "</p>", Mail("Ốm " + u));
+
+                site.Get("/chuyen-ca/" + key + "/1");
+                Assert.Contains(">O&#39;Ha &lt;b&gt;" + u + "<", site.Html);
+                Assert.Contains(">&lt;b&gt;Bận<", site.Html);
+            }
+        }
+
+        [Fact]
         public void ConfirmWPApprovesOnceAndRejectsWithoutSignIn()
         {
             string u = Uid(); int pc = Employee("P" + u, "PC", 1);
@@ -113,7 +147,7 @@ namespace Tests
             using (var site = new Site())
             {
                 site.Get("/chuyen-ca/A" + u + "/1");
-                string text = Regex.Replace(site.Html, "<[^>]+>", " ");
+                string text = System.Net.WebUtility.HtmlDecode(Regex.Replace(site.Html, "<[^>]+>", " "));
                 foreach (string part in new[] { "P" + u, "NV P" + u, "01/05/2025", "Ca sáng(08:00-14:00)", "Cả ngày(08:00-22:00)", "Đổi " + u, "DUYỆT" })
                     Assert.Contains(part, text);
                 Assert.Equal("Cả ngày", Scalar("SELECT ShiftType FROM WorkingPlan WHERE EmployeeId = @p0 AND WorkingDate = '2025-05-01'", pc));

@@ -44,7 +44,7 @@
                 </dx:GridViewDataTextColumn>
                 <dx:GridViewDataTextColumn Name="Change" Caption="Đổi ca">
                     <EditFormSettings Visible="False" />
-                    <DataItemTemplate><a href="javascript:void(0)" class="change" onclick="cp2.PerformCallback('edit;<%# Eval("EmployeeId") %>;<%# Eval("EmployeeName") %>;<%# Eval("WorkingDate", "{0:yyyy-MM-dd}") %>;<%# Eval("ShiftType") %>');pcImport.Show();">Đổi ca</a></DataItemTemplate>
+                    <DataItemTemplate><a href="javascript:void(0)" class="change" onclick="cp2.PerformCallback('edit;<%# Eval("EmployeeId") %>;<%# HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Eval("EmployeeName") + ";" + Eval("WorkingDate", "{0:yyyy-MM-dd}") + ";" + Eval("ShiftType"))) %>');pcImport.Show();">Đổi ca</a></DataItemTemplate>
                 </dx:GridViewDataTextColumn>
             </Columns>
         </dx:ASPxGridView>

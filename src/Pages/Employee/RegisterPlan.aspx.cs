@@ -81,7 +81,7 @@ namespace WebApplication.Pages.Employee
             if (value[0] == "edit")
             {
                 timeshift();
-                ltrbSave.Text = "<a onclick=\"javascript: cp2.PerformCallback('save;" + value[1] + ";" + value[2] + ";" + value[3] + ";" + value[4] + "');pcImport.Hide();\"  title='' class='btn btn-danger'>Save</a> ";
+                ltrbSave.Text = "<a onclick=\"javascript: cp2.PerformCallback('save;" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(string.Join(";", value, 1, 4))) + "');pcImport.Hide();\"  title='' class='btn btn-danger'>Save</a> ";
             }
             else
             {
@@ -97,9 +97,9 @@ namespace WebApplication.Pages.Employee
                         Comment = txreason.Text,
                         BlockStatus = key
                     };
-                    if (obj != null && new EditWorkPlanBL().Insert(obj))
+                    if (obj != null && obj.EmployeeId == userInfo.EmployeeId && new EditWorkPlanBL().Insert(obj))
                     {
-                        bool enableSSL = false;
+                        bool enableSSL = true;
 
                         string body = Email(key);
                         using (System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage())
@@ -127,7 +127,7 @@ namespace WebApplication.Pages.Employee
                             mail.IsBodyHtml = true;
                             using (SmtpClient smtp = new SmtpClient("mail.company.example", 587))
                             {
-                                smtp.Credentials = new System.Net.NetworkCredential("hps.support@company.example", "<SMTP_PASSWORD>");
+                                smtp.Credentials = new System.Net.NetworkCredential("hps.support@company.example", System.Configuration.ConfigurationManager.AppSettings["HpsSmtpPassword"]);
                                 smtp.EnableSsl = enableSSL;
                                 smtp.Send(mail);
                             }
@@ -238,17 +238,17 @@ namespace WebApplication.Pages.Employee
 
                 body = body + "<tr>";
                 body = body + "<td style='width: 30%'>Mã nhân viên: </td>";
-                body = body + "<td style='width: 70%'>" + obj.EmployeeCode + "</td>";
+                body = body + "<td style='width: 70%'>" + HttpUtility.HtmlEncode(obj.EmployeeCode) + "</td>";
                 body = body + "</tr>";
 
                 body = body + "<tr>";
                 body = body + "<td style='width: 30%'>Tên nhân viên: </td>";
-                body = body + "<td style='width: 70%'>" + obj.EmployeeName + "</td>";
+                body = body + "<td style='width: 70%'>" + HttpUtility.HtmlEncode(obj.EmployeeName) + "</td>";
                 body = body + "</tr>";
 
                 body = body + "<tr>";
                 body = body + "<td style='width: 30%'>Cửa hàng: </td>";
-                body = body + "<td style='width: 70%'>" + obj.ShopCode + " / " + obj.ShopName + "</td>";
+                body = body + "<td style='width: 70%'>" + HttpUtility.HtmlEncode(obj.ShopCode + " / " + obj.ShopName) + "</td>";
                 body = body + "</tr>";
 
                 body = body + "<tr>";
@@ -258,17 +258,17 @@ namespace WebApplication.Pages.Employee
 
                 body = body + "<tr>";
                 body = body + "<td style='width: 30%'>Ca theo lịch: </td>";
-                body = body + "<td style='width: 70%'>" + obj.ShiftType + "(" + obj.FromTime + "-" + obj.ToTime + ")</td>";
+                body = body + "<td style='width: 70%'>" + HttpUtility.HtmlEncode(obj.ShiftType + "(" + obj.FromTime + "-" + obj.ToTime + ")") + "</td>";
                 body = body + "</tr>";
 
                 body = body + "<tr>";
                 body = body + "<td style='width: 30%'>Ca muốn đổi: </td>";
-                body = body + "<td style='width: 70%'>" + obj.NewShift + "(" + obj.NewFromTime + "-" + obj.NewToTime + ")</td>";
+                body = body + "<td style='width: 70%'>" + HttpUtility.HtmlEncode(obj.NewShift + "(" + obj.NewFromTime + "-" + obj.NewToTime + ")") + "</td>";
                 body = body + "</tr>";
 
                 body = body + "<tr>";
                 body = body + "<td style='width: 30%'>Lý do: </td>";
-                body = body + "<td style='width: 70%'>" + obj.Comment + "</td>";
+                body = body + "<td style='width: 70%'>" + HttpUtility.HtmlEncode(obj.Comment) + "</td>";
                 body = body + "</tr>";
 
                 body = body + "</tbody>";
@@ -424,8 +424,8 @@ namespace WebApplication.Pages.Employee
                     };
                     if (obj != null && new EditWorkPlanBL().Insert(obj))
                     {
-                        bool enableSSL = false;
-                        string body = $@"<html><body><p>Tên NV: {EmployeeName}</p><p>Ngày đổi ca: {WorkingDates}</p><p>Ca đổi: {OldShift} -> {cbNewShifts}</p><p>Lý do: {obj.Comment}</p></body></html>";
+                        bool enableSSL = true;
+                        string body = $@"<html><body><p>Tên NV: {HttpUtility.HtmlEncode(EmployeeName)}</p><p>Ngày đổi ca: {WorkingDates}</p><p>Ca đổi: {HttpUtility.HtmlEncode(OldShift)} -> {HttpUtility.HtmlEncode(cbNewShifts)}</p><p>Lý do: {HttpUtility.HtmlEncode(obj.Comment)}</p></body></html>";
                         using (System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage())
                         {
                             mail.From = new MailAddress("system@vendor.example");
@@ -438,7 +438,7 @@ namespace WebApplication.Pages.Employee
                             mail.IsBodyHtml = true;
                             using (SmtpClient smtp = new SmtpClient("mail.vendor.example", 587))
                             {
-                                smtp.Credentials = new System.Net.NetworkCredential("system@vendor.example", "<SMTP_PASSWORD>");
+                                smtp.Credentials = new System.Net.NetworkCredential("system@vendor.example", System.Configuration.ConfigurationManager.AppSettings["SystemSmtpPassword"]);
                                 smtp.EnableSsl = enableSSL;
                                 smtp.Send(mail);
                             }
