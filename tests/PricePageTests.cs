@@ -180,6 +180,10 @@ namespace Tests
             var site = Open("/Pages/PriceControl.aspx", user, "pw");
             Assert.Contains("id=\"grReportPrice\"", site.Html);
             Assert.DoesNotContain("id=\"DeleteButton\"", site.Html);
+            int id = Insert("INSERT INTO PriceReport (ShopId, ProductId, Price, ReportDate) VALUES (0, 0, 1, '2025-01-01')");
+            site.Post(D(), "cpPriceDelete", "delete_" + id);
+            Assert.NotEqual("delete", site.Message("cpAlert"));
+            Assert.NotNull(Scalar("SELECT Id FROM PriceReport WHERE Id = @p0", id));
         }
 
         [Fact]
@@ -245,6 +249,8 @@ namespace Tests
             site.Get("/market-information.html");
             site.Post(D("cbMonth", Term.ToString("yyyy-MM")), "aspCallbackPanel", "Filter|");
             Assert.Contains("Atl" + u, string.Join("", Rows(site, "grALT")));
+            Assert.DoesNotContain("Brand" + u, string.Join("", Rows(site, "grALT")));
+            site.Post(D("cbMonth", Term.ToString("yyyy-MM"), "hdfKey", "{\"userName\":\"\"}"), "aspCallbackPanel", "Filter|");
             Assert.DoesNotContain("Brand" + u, string.Join("", Rows(site, "grALT")));
 
             site.Get("/market-information-atl.html");

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using LogicTier.Helper;
 using LogicTier.Models;
+using Mono.Data.Sqlite;
 
 namespace LogicTier.Controllers
 {
@@ -19,10 +20,10 @@ namespace LogicTier.Controllers
                 p.BrandId, p.BrandName, p.Product, p.Cat, p.Range, p.Model, p.Cap);
         }
 
-        /// <summary>Removes the survey's prices of a month (by ReportDate).</summary>
-        public int DeletePriceByBrand(int month, int year)
+        /// <summary>Removes the survey's prices of a month (by ReportDate), in the transaction when one is given.</summary>
+        public int DeletePriceByBrand(int month, int year, SqliteTransaction transaction = null)
         {
-            return SqlHelper.Execute("DELETE FROM PriceByBrand WHERE substr(ReportDate, 1, 7) = @p0", CodeHelper.MonthKey(year, month));
+            return SqlHelper.Execute(transaction, "DELETE FROM PriceByBrand WHERE substr(ReportDate, 1, 7) = @p0", CodeHelper.MonthKey(year, month));
         }
     }
 }

@@ -105,6 +105,17 @@ namespace LogicTier.Helper
                 return cmd.ExecuteNonQuery();
         }
 
+        /// <summary>Runs an insert, update or delete in that transaction (none: on a connection of its own); parameters are @p0, @p1, ...</summary>
+        public static int Execute(SqliteTransaction transaction, string sql, params object[] args)
+        {
+            if (transaction == null) return Execute(sql, args);
+            using (var cmd = Command(transaction.Connection, sql, args))
+            {
+                cmd.Transaction = transaction;
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
         /// <summary>Runs an insert and returns the new row's id.</summary>
         public static long Insert(string sql, params object[] args)
         {

@@ -82,7 +82,7 @@ namespace WebApplication.Pages
             grDataBrand.DataBind();
             grData.DataSource = lstData.Where(r => r.DealerId != null).ToList();
             grData.DataBind();
-            grALT.DataSource = new PriceActivityBL().getDynamic(null, year, month, Convert.ToString(hdfKey.Get("userName")), null, null);
+            grALT.DataSource = new PriceActivityBL().getDynamic(null, year, month, userInfo.UserName, null, null);
             grALT.DataBind();
         }
     }

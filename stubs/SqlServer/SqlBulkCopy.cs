@@ -1,12 +1,14 @@
 // Stand-in for SQL Server's bulk copy (System.Data.SqlClient.SqlBulkCopy), which needs a SQL Server.
 // Compiled into WebApplication, where it wins over System.Data's type (warning CS0436 is suppressed):
-// WriteToServer inserts the DataTable's rows into the named table of the application's SQLite database.
+// WriteToServer inserts the DataTable's rows into the named table of the application's SQLite database
+// (in the caller's transaction when it is given one, as SQL Server's external transaction).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using LogicTier.Helper;
+using Mono.Data.Sqlite;
 
 namespace System.Data.SqlClient
 {
@@ -44,6 +46,7 @@ namespace System.Data.SqlClient
     {
         private readonly string connectionString;
         private readonly SqlBulkCopyOptions options;
+        private readonly SqliteTransaction externalTransaction;
 
         public SqlBulkCopy(string connectionString, SqlBulkCopyOptions options)
         {
@@ -52,12 +55,19 @@ namespace System.Data.SqlClient
             ColumnMappings = new SqlBulkCopyColumnMappingCollection();
         }
 
+        /// <summary>Writes on that connection, in that transaction, which the caller commits.</summary>
+        public SqlBulkCopy(SqliteConnection connection, SqlBulkCopyOptions options, SqliteTransaction externalTransaction)
+            : this(connection.ConnectionString, options)
+        {
+            this.externalTransaction = externalTransaction;
+        }
+
         public string DestinationTableName { get; set; }
         public int BatchSize { get; set; }
         public int BulkCopyTimeout { get; set; }
         public SqlBulkCopyColumnMappingCollection ColumnMappings { get; private set; }
 
-        /// <summary>Inserts every row in one transaction, through the column mappings (same-name columns when there are none).</summary>
+        /// <summary>Inserts every row in one transaction (the external one when given), through the column mappings (same-name columns when there are none).</summary>
         public void WriteToServer(DataTable table)
         {
             var mappings = ColumnMappings.Count > 0
@@ -73,11 +83,11 @@ namespace System.Data.SqlClient
                 string.Join(", ", mappings.Select(m => "\"" + m.DestinationColumn + "\"")),
                 string.Join(", ", mappings.Select((m, i) => "@p" + i)));
 
-            using (var con = SqlHelper.Open(connectionString))
-            using (var tx = con.BeginTransaction())
-            using (var cmd = con.CreateCommand())
+            using (var con = externalTransaction == null ? SqlHelper.Open(connectionString) : null)
+            using (var tx = externalTransaction == null ? con.BeginTransaction() : null)
+            using (var cmd = (con ?? externalTransaction.Connection).CreateCommand())
             {
-                cmd.Transaction = tx;
+                cmd.Transaction = tx ?? externalTransaction;
                 cmd.CommandText = sql;
                 foreach (DataRow row in table.Rows)
                 {
@@ -92,7 +102,7 @@ namespace System.Data.SqlClient
                     }
                     cmd.ExecuteNonQuery();
                 }
-                tx.Commit();
+                if (tx != null) tx.Commit();
             }
         }
 

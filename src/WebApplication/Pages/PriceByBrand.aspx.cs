@@ -20,7 +20,7 @@ namespace WebApplication.Pages
         {
             if (!IsPostBack)
             {
-                string strUserName = "Hitachi";
+                string strUserName = userInfo.UserName;
                 hdfKey.Set("userName", strUserName);
                 hdfKey.Set("gfk", "");
 
@@ -92,7 +92,7 @@ namespace WebApplication.Pages
                 }
             }
             string GFK = Convert.ToString(hdfKey.Get("gfk"));
-            var dtdata = new ReportPriceBL().customer_getPrice_Brand(Convert.ToString(hdfKey.Get("userName")), year, month, GFK != "" ? GFK : null);
+            var dtdata = new ReportPriceBL().customer_getPrice_Brand(userInfo.UserName, year, month, GFK != "" ? GFK : null);
             if (dtdata != null)
             {
                 DataView dv = new DataView(dtdata);
@@ -151,7 +151,7 @@ namespace WebApplication.Pages
             }
             var strdate = new ReportPriceBL().GetReportDate(month, year);
             string GFK = Convert.ToString(hdfKey.Get("gfk"));
-            var dtdata = new ReportPriceBL().customer_getPrice_Brand(Convert.ToString(hdfKey.Get("userName")), year, month, GFK != "" ? GFK : null);
+            var dtdata = new ReportPriceBL().customer_getPrice_Brand(userInfo.UserName, year, month, GFK != "" ? GFK : null);
             if (dtdata != null && dtdata.Rows.Count > 0)
             {
                 var file = GetFileExcel("template_price_by_brand.xlsx");
@@ -167,7 +167,7 @@ namespace WebApplication.Pages
                         if (ws != null)
                         {
                             dt.Columns.RemoveAt(0);
-                            ws.InsertRow(7, dt.Rows.Count - 1, 6);
+                            ws.InsertRow(7, Math.Max(dt.Rows.Count - 1, 0), 6);
                             ws.Cells["B6"].LoadFromDataTable(dt, false);
                             ws.Cells["L2"].Value = strdate;
                         }
@@ -442,9 +442,11 @@ namespace WebApplication.Pages
                                 string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["talravoConnection"].ConnectionString;
                                 int thang = Convert.ToDateTime(strdate).Month;
                                 int nam= Convert.ToDateTime(strdate).Year;
-                                new ProductByBrandBL().DeletePriceByBrand(thang, nam);
-                                using (SqlBulkCopy sqlBulk = new SqlBulkCopy(connectionString, SqlBulkCopyOptions.FireTriggers))
+                                using (var con = LogicTier.Helper.SqlHelper.Open(connectionString))
+                                using (var tran = con.BeginTransaction())
+                                using (SqlBulkCopy sqlBulk = new SqlBulkCopy(con, SqlBulkCopyOptions.FireTriggers, tran))
                                 {
+                                    new ProductByBrandBL().DeletePriceByBrand(thang, nam, tran);
                                     sqlBulk.BatchSize = tbl.Rows.Count;
                                     sqlBulk.DestinationTableName = "PriceByBrand";
                                     sqlBulk.BulkCopyTimeout = 600;
@@ -454,6 +456,7 @@ namespace WebApplication.Pages
                                     }
                                     sqlBulk.WriteToServer(tbl);
                                     sqlBulk.Close();
+                                    tran.Commit();
                                 }
                                 tbl.Dispose();
                                 return "Lưu thành công";

@@ -149,6 +149,7 @@ namespace WebApplication.Pages
             }
             int month = GetMonth();
             int year = GetYear();
+            string account = userInfo.UserName == "QUARIZA" ? "Draviria" : userInfo.UserName;
             List<SaleOut> ldAccount = new SaleOutBL().getAccountGroup();
             FileInfo fileInfo = GetFileExcel("template_price_report.xlsx");
             using (ExcelPackage ep = new ExcelPackage(fileInfo))
@@ -163,7 +164,7 @@ namespace WebApplication.Pages
 
                     for (int i = 0; i < ldAccount.Count; i++)
                     {
-                        DataTable dtsumAcc = new ReportPriceBL().customer_getPrice_Shop(hdfKey.Get("userName").ToString(), year, month, ldAccount[i].ObjectId);
+                        DataTable dtsumAcc = new ReportPriceBL().customer_getPrice_Shop(account, year, month, ldAccount[i].ObjectId);
 
                         if (dtsumAcc != null && dtsumAcc.Rows.Count > 0)
                         {
@@ -177,7 +178,7 @@ namespace WebApplication.Pages
 
                 }
 
-                DataTable ds = new ReportPriceBL().customer_getPrice_Model(hdfKey.Get("userName").ToString(), year, month, null);
+                DataTable ds = new ReportPriceBL().customer_getPrice_Model(account, year, month, null);
                 if (ds != null && ds.Rows.Count > 0)
                 {
 
@@ -308,7 +309,10 @@ namespace WebApplication.Pages
             {
                 try
                 {
-                    new ReportPriceBL().DeletePriceById(Convert.ToInt32(par[1]));
+                    if (userInfo.Position.ToLower() == "admin")
+                        new ReportPriceBL().DeletePriceById(Convert.ToInt32(par[1]));
+                    else
+                        result = "Only admin can delete!.";
                 }
                 catch (Exception ex)
                 {
