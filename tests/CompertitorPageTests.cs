@@ -155,6 +155,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEditStoresTheDateGiven()
+        {
+            string u = Uid().ToLower();
+            var ids = PcWithOutlet(u);
+            int rec = Record(ids[0], ids[1], "REF", 3, 1);
+            string day = DateTime.Today.AddDays(-2).ToString("yyyy-MM-dd");
+            using (var site = Open("/Pages/Compertitor.aspx"))
+            {
+                Filter(site, ids[0], "Display");
+                site.Post(D(), Grid, "STARTEDIT|" + Index(site, rec));
+                site.Post(D(Grid + "$ec1$txtReportDate", day, Grid + "$ec4$eCbxOutlets", ids[1].ToString(), Grid + "$ec5$cbeditEmployee", ids[0].ToString()), Grid, "UPDATE");
+                Assert.Equal(day, Scalar("SELECT date(ReportDate) FROM Compertitor WHERE CompertitorId = @p0", rec));
+            }
+        }
+
+        [Fact]
         public void CommandCellsShowOnlyOnTheRowsTheUserMayStillEdit()
         {
             string u = Uid().ToLower();
@@ -167,6 +183,8 @@ namespace Tests
                 Filter(site, ids[0], "Display");
                 Assert.Contains(">Delete</a>", Row(site, pcRow));
                 Assert.DoesNotContain(">Delete</a>", Row(site, supRow));
+                site.Post(D(), Grid, "DELETE|" + Index(site, supRow));
+                Assert.Equal(0L, Scalar("SELECT Deleted FROM Compertitor WHERE CompertitorId = @p0", supRow));
             }
         }
     }

@@ -265,6 +265,14 @@ namespace DevExpress.Web
             return ValuesFor(GetRow(visibleIndex), fieldNames);
         }
 
+        /// <summary>The value of one field (object) or of several (object[]) of the row with that key; null when there is no such row.</summary>
+        public object GetRowValuesByKeyValue(object keyValue, params string[] fieldNames)
+        {
+            foreach (object row in EnsureRows())
+                if (KeyText(KeyOf(row)) == KeyText(keyValue)) return ValuesFor(row, fieldNames);
+            return null;
+        }
+
         static object ValuesFor(object row, string[] fieldNames)
         {
             if (row == null || fieldNames == null || fieldNames.Length == 0) return null;

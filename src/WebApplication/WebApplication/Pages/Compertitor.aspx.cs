@@ -266,7 +266,13 @@ namespace WebApplication.Pages
                 {
                     e.Cancel = true;
                 }
-                new CompertitorBL().Delete(Convert.ToInt64(key));
+                var blockUser = ToInt(grid.GetRowValuesByKeyValue(key, "BlockStatus"));
+                if ((userInfo.Position == "PC" && blockUser == -1)
+                    || (userInfo.Position == "Leader" && blockUser == 0)
+                    || (userInfo.Position == "Admin" && blockUser == 1))
+                    new CompertitorBL().Delete(Convert.ToInt64(key));
+                else
+                    grid.JSProperties["cpCompertitor"] = "Your Permission is not allowed.";
             }
             catch (Exception ex)
             {
@@ -380,7 +386,7 @@ namespace WebApplication.Pages
                 {
                     EmployeeId = ToInt(cbeditEmployeeCombo.Value),
                     ShopId = ToInt(outletCombo.Value),
-                    ReportDate = DateTime.Now,
+                    ReportDate = Convert.ToDateTime(e.NewValues["ReportDate"]),
                     Brand = ToString(brand),
                     BlockStatus = GetBlock,
                     Deleted = false,
