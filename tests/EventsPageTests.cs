@@ -73,6 +73,25 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData("EventsCreate", "txtEventsName", "Events")]
+        [InlineData("NewsCreate", "txtNewsName", "News")]
+        public void SaveWritesTheArticleOfItsOwnPageWhenAnotherIsOpen(string page, string title, string type)
+        {
+            string first = NewName("First"), second = NewName("Second");
+            int a = NewArticle(type, first, DateTime.Today), b = NewArticle(type, second, DateTime.Today);
+            using (var site = Site.Open("/Pages/" + page + ".aspx?Id=" + a))
+            {
+                var form = site.Fields();
+                site.Get("/Pages/" + page + ".aspx?Id=" + b);
+                form[title] = first + "!";
+                form["__EVENTTARGET"] = "FormCallback";
+                form["__EVENTARGUMENT"] = "save;" + a;
+                site.Post(form);
+                Assert.True(Saved(a).ArticleName == first + "!" && Saved(b).ArticleName == second);
+            }
+        }
+
         [Fact]
         public void EventsSlideUploadsSeveralImagesSortsAndDeletesThem()
         {

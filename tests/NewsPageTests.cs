@@ -94,6 +94,8 @@ namespace Tests
                 Assert.Contains("Ngày đăng: 25/04/2030</i>", site.Html);
                 Assert.Contains("?Id=" + loneId + "\">" + lone + "</a>", site.Html);
                 Assert.DoesNotContain("?Id=" + others[10] + "\">", site.Html);
+                site.Get(page + "?Id=0");
+                Assert.True(site.Response.IsSuccessStatusCode);
             }
         }
     }

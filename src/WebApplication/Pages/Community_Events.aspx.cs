@@ -30,6 +30,8 @@ namespace WebApplication.Pages
         protected void LoadEvent(int? Id)
         {
             List<Articles> articleByEmp = ArticlesBL.GetArticles(Id, "Events");
+            if (articleByEmp.Count == 0)
+                return;
             string str = "";
             str += "<div class='row'>\r\n                                 <div class='col-md-12'>";
             str += "<h5 class='cate-title'>" + articleByEmp[0].ArticleName + "</h5>";

@@ -126,7 +126,7 @@ namespace WebApplication.Pages
                 {
                     var obj = new Articles
                     {
-                        Id = Convert.ToInt32(Session["Id"]),
+                        Id = ToInt(param[1]),
                         ArticleName = txtNewsName.Text,
                         ArticleType = "News",
                         ArticleContent = editorContent.Html,
@@ -157,6 +157,7 @@ namespace WebApplication.Pages
                         if (result > 0)
                         {
                             Session["Id"] = result;
+                            ltrbSave.Text = "<a onclick=\"javascript: FormCallback.PerformCallback('save;" + result + "');\"  title='' class='btn btn-danger'>Save</a> ";
                         }
                         else
                         {
