@@ -235,9 +235,10 @@ namespace Tests
             using (var site = new Site())
             {
                 site.Get("/Handler/CustomerGetSellChartHandler.ashx?username=" + c.UserName);
-                Assert.Equal("[{\"SaleDate\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "\",\"Quantity\":3,\"Amount\":400}]", site.Html);
-                site.Get("/Handler/CustomerGetSellChartHandler.ashx?username=nobody" + c.UserName);
                 Assert.Equal("[]", site.Html);
+                site.SignIn(c.UserName, "secret1");
+                site.Get("/Handler/CustomerGetSellChartHandler.ashx?username=nobody" + c.UserName);
+                Assert.Equal("[{\"SaleDate\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "\",\"Quantity\":3,\"Amount\":400}]", site.Html);
             }
         }
 

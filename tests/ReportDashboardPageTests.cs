@@ -219,6 +219,7 @@ namespace Tests
             string month = "&month=" + Today.Month + "&year=" + Today.Year;
             using (var site = new Site())
             {
+                site.SignIn("u" + u, "pw");
                 var sale = Json(site, "/Handler/DailySaleHandler.ashx?" + q + "&from=" + first + "&to=" + Day(Today) + "&by=Day");
                 Assert.Equal(Today.Day, sale.Count());
                 Assert.Equal(250, (double)sale.Last()["Price"]);
@@ -241,6 +242,11 @@ namespace Tests
                 var customer = Json(site, "/Handler/CustomerAttendanceHandler.ashx?" + q + "&fromdate=" + Day(Today.AddDays(-1)) + "&todate=" + Day(Today));
                 Assert.Equal(new[] { 0, 1 }, customer.Select(d => (int)d["Actual"]));
                 Assert.Equal(1, (int)customer[1]["Plan"]);
+
+                // the figures are those of the signed-in user, whatever name the query gives; none without a session
+                Assert.Equal(3, (double)Json(site, "/Handler/MonthlySaleHandler.ashx?username=admin" + month + "&by=Total")[0]["Quantity"]);
+                using (var anonymous = new Site())
+                    Assert.Equal(JTokenType.Null, Json(anonymous, "/Handler/MonthlySaleHandler.ashx?" + q + month + "&by=Total")[0]["Quantity"].Type);
             }
         }
 
@@ -251,8 +257,14 @@ namespace Tests
             string u = Uid().ToLower();
             int[] ids = SeedToday("CUSTOMER", u);
             string q = "/Handler/DashboardHandler.ashx?UserName=u" + u + "&Month=" + Today.Month + "&Year=" + Today.Year;
+            using (var anonymous = new Site())
+            {
+                anonymous.Get(q + "&Function=SELLOUT&Type=ACCOUNT&Filter=3");
+                Assert.Equal("", anonymous.Html);
+            }
             using (var site = new Site())
             {
+                site.SignIn("u" + u, "pw");
                 var account = Json(site, q + "&Function=SELLOUT&Type=ACCOUNT&Filter=3");
                 Assert.Equal("SELL OUT BY OUTLET ACCOUNT", (string)account["Title"]);
                 Assert.Equal(new[] { 3.0, 250 }, account["Series"][0]["data"].Select(v => (double)v));

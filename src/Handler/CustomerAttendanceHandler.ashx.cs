@@ -9,13 +9,13 @@ namespace WebApplication.Handler
     /// <summary>
     /// Summary description for CustomerAttendanceHandler
     /// </summary>
-    public class CustomerAttendanceHandler : IHttpHandler
+    public class CustomerAttendanceHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
 
         public void ProcessRequest(HttpContext context)
         {
             context.Response.ContentType = "text/plain";
-            string userName = context.Request["username"];
+            string userName = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
             string from = context.Request["fromdate"];
             string to = context.Request["todate"];
             string Region = string.IsNullOrEmpty(context.Request["Region"]) ? null : context.Request["Region"];

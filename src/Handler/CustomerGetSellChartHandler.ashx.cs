@@ -9,13 +9,13 @@ namespace WebApplication.Handler
     /// <summary>
     /// Summary description for CustomerGetSellChartHandler
     /// </summary>
-    public class CustomerGetSellChartHandler : IHttpHandler
+    public class CustomerGetSellChartHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
 
         public void ProcessRequest(HttpContext context)
         {
             context.Response.ContentType = "text/plain";
-            string userName = context.Request["username"];
+            string userName = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
 
             var data = JsonConvert.SerializeObject(new SaleOutBL().customer_getSelloutChart(userName,new DateTime(DateTime.Now.Year,DateTime.Now.Month,1) as DateTime?,DateTime.Now as DateTime?));
             context.Response.Write(data);

@@ -13,13 +13,13 @@ namespace WebApplication.Handler
     /// <summary>
     /// Summary description for DailyMarketShareHandler
     /// </summary>
-    public class DailyMarketShareHandler : IHttpHandler
+    public class DailyMarketShareHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
 
         public void ProcessRequest(HttpContext context)
         {
             context.Response.ContentType = "text/plain";
-            string userName = context.Request["username"];
+            string userName = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
             string from = context.Request["from"];
             string to = context.Request["to"];
             string by = context.Request["by"];

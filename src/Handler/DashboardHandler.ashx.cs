@@ -11,7 +11,7 @@ namespace WebApplication.Handler
     /// <summary>
     /// Summary description for DashboardHandler
     /// </summary>
-    public class DashboardHandler : IHttpHandler
+    public class DashboardHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
         public static string draviria_color = "#c51919";
         public static string blue_0070c0 = "#0070c0";
@@ -111,7 +111,7 @@ namespace WebApplication.Handler
             String City = Convert.ToString(context.Request["City"]) == "null" ? null : Convert.ToString(context.Request["City"]);
             String ParentId = Convert.ToString(context.Request["ParentId"]) == "null" ? null : Convert.ToString(context.Request["ParentId"]);
             String EmployeeId = Convert.ToString(context.Request["EmployeeId"]) == "null" ? null : Convert.ToString(context.Request["EmployeeId"]);
-            String UserName = Convert.ToString(context.Request["UserName"]) == "null" ? null : Convert.ToString(context.Request["UserName"]);
+            String UserName = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
             String Year = Convert.ToString(context.Request["Year"]) == "null" ? null : Convert.ToString(context.Request["Year"]);
             String Month = Convert.ToString(context.Request["Month"]) == "null" ? null : Convert.ToString(context.Request["Month"]);
             String Week = Convert.ToString(context.Request["Week"]) == "null" ? null : Convert.ToString(context.Request["Week"]);

@@ -6,14 +6,14 @@ namespace WebApplication.Handler
     /// <summary>
     /// Summary description for MonthlyAttendanceHandler
     /// </summary>
-    public class MonthlyAttendanceHandler : IHttpHandler
+    public class MonthlyAttendanceHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
 
         public void ProcessRequest(HttpContext context)
         {
             context.Response.ContentType = "text/plain";
 
-            string username = context.Request["username"];
+            string username = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
             string month = context.Request["month"];
             string year = context.Request["year"];
             string by = context.Request["by"];

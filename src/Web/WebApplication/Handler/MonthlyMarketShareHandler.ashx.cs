@@ -8,14 +8,14 @@ namespace WebApplication.Handler
     /// <summary>
     /// Summary description for MonthlyMarketShareHandler
     /// </summary>
-    public class MonthlyMarketShareHandler : IHttpHandler
+    public class MonthlyMarketShareHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
 
         public void ProcessRequest(HttpContext context)
         {
             context.Response.ContentType = "text/plain";
 
-            string username = context.Request["username"];
+            string username = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
             string month = context.Request["month"];
             string year = context.Request["year"];
             string by = context.Request["by"];
