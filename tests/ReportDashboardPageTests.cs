@@ -110,6 +110,10 @@ namespace Tests
                     Assert.Equal(Today.Year.ToString(), Selected(site, control + "$cbYear"));
                     Assert.Equal(Today.Month.ToString(), Selected(site, control + "$cbMonth"));
                 }
+                var controls = new[] { "MonthlySale", "MonthlyMarketShare", "MonthlyAttendance" };
+                site.Post(D(controls.SelectMany(c => new[] { c + "$cbYear", "2018", c + "$cbMonth", "3" }).ToArray()));
+                foreach (string control in controls)
+                    Assert.Equal("2018|3", Selected(site, control + "$cbYear") + "|" + Selected(site, control + "$cbMonth"));
             }
         }
 

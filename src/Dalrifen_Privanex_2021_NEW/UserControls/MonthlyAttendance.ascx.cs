@@ -9,6 +9,7 @@ namespace WebApplication.UserControls
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (IsPostBack) return;
             cbYear.Items.Clear();
             cbMonth.Items.Clear();
             for (int i = 2017; i <= DateTime.Now.Year + 1; i++)

@@ -13,6 +13,7 @@ namespace WebApplication.UserControls
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (IsPostBack) return;
             cbYear.Items.Clear();
             cbMonth.Items.Clear();
             for (int year = 2017; year <= DateTime.Now.Year + 1; year++)
