@@ -433,6 +433,8 @@ namespace Tests
             Assert.Empty(bl.SaleOutDashboardbyAccount("2026-03-01", "2026-03-31", null, null, null, null, "nobody").Rows);
             DataTable region = bl.SaleOutDashboardbyRegionbyProduct("2026-03-01", "2026-03-31", "ua");
             Assert.Equal(new object[] { "North", 20L, DBNull.Value }, region.Rows[0].ItemArray.Select(v => v is DBNull || v is string ? v : Convert.ToInt64(v)));
+            Sale(a[1], a[2], (int)SqlHelper.Insert("INSERT INTO Products (Model) VALUES ('no category')"), new DateTime(2026, 5, 2), 1, 7);
+            Assert.Equal(new object[] { "North", 7L }, bl.SaleOutDashboardbyRegionbyProduct("2026-05-01", "2026-05-31", "ua").Rows[0].ItemArray.Select(v => v is string ? v : (object)Convert.ToInt64(v)));
         }
     }
 }

@@ -225,14 +225,15 @@ namespace LogicTier.Controllers
         {
             DataTable dt = new DataTable();
             dt.Columns.Add(rowField, typeof(string));
-            foreach (string c in data.AsEnumerable().Select(r => Convert.ToString(r[columnField])).Distinct().OrderBy(c => c))
+            List<string> columns = data.AsEnumerable().Select(r => Convert.ToString(r[columnField])).Distinct().OrderBy(c => c).ToList();
+            foreach (string c in columns)
                 dt.Columns.Add(c, typeof(object));
             foreach (string key in data.AsEnumerable().Select(r => Convert.ToString(r[rowField])).Distinct().OrderBy(k => k))
             {
                 DataRow row = dt.NewRow();
                 row[rowField] = key;
                 foreach (DataRow r in data.Rows)
-                    if (Convert.ToString(r[rowField]) == key) row[Convert.ToString(r[columnField])] = r[value];
+                    if (Convert.ToString(r[rowField]) == key) row[1 + columns.IndexOf(Convert.ToString(r[columnField]))] = r[value];
                 dt.Rows.Add(row);
             }
             return dt;
