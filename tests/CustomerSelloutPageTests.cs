@@ -208,6 +208,25 @@ namespace Tests
         }
 
         [Fact]
+        public void StoredNamesShowAsTextAndTheShopsCallbackBindsOnce()
+        {
+            var c = OnSite();
+            SqlHelper.Execute("UPDATE ObjectData SET ObjectName = 'Dealer <b>1' WHERE ObjectId = @p0", c.Dealer1);
+            using (var site = SignIn(c, "/Pages/CustomerSelloutRealtime.aspx"))
+            {
+                site.Post(Site.D("txtDate", LastMonth.AddDays(5).ToString("yyyy-MM-dd")), "aspCallbackPanel", "filter");
+                Assert.Contains("Dealer <b>1", site.GridRows("pageControl_grDataQty").Select(r => r.Cells[0]));
+                Assert.DoesNotContain("<b>1", site.Html);
+                site.Get("/Pages/CustomerSelloutByShop.aspx?p=REF&sp=" + c.Shop1 + "&cm=" + LastMonth.Month + "&cy=" + LastMonth.Year);
+                Assert.Equal("Dealer <b>1", Label(site, "lbqdealer"));
+                var head = Line(site, "grData", "dxgvHeader");
+                site.Post(Site.D(), "aspCallbackPanel", "");
+                Assert.Equal(head, Line(site, "grData", "dxgvHeader"));
+                Assert.DoesNotContain("<b>1", site.Html);
+            }
+        }
+
+        [Fact]
         public void MobileChartPagesOpenWithoutSignInAndTheirHandlersAnswerJson()
         {
             var c = OnSite();

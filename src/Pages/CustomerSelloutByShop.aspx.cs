@@ -34,7 +34,7 @@ namespace WebApplication.Pages
         #endregion
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.QueryString["p"] != null && Request.QueryString["sp"] != null && Request.QueryString["cm"] != null && Request.QueryString["cy"] != null)
+            if (!IsPostBack && Request.QueryString["p"] != null && Request.QueryString["sp"] != null && Request.QueryString["cm"] != null && Request.QueryString["cy"] != null)
             {
                 var product = Convert.ToString(Request.QueryString["p"]);
                 var shop = Convert.ToString(Request.QueryString["sp"]);
@@ -141,7 +141,7 @@ namespace WebApplication.Pages
                             }
                         }
                         DataRow drALY = tempDt.NewRow();
-                        if (target.Count() > 0)
+                        if (result.Count() > 0)
                         {
                             for (int k = 0; k < dt2.Columns.Count; k++)
                             {
@@ -274,18 +274,18 @@ namespace WebApplication.Pages
 
                     try
                     {
-                        lbqdealer.Text = Convert.ToString(dt.Rows[0][2]);
-                        lbqprovince.Text = Convert.ToString(dt.Rows[0][1]);
-                        lbqshopname.Text = Convert.ToString(dt.Rows[0][3]);
+                        lbqdealer.Text = Server.HtmlEncode(Convert.ToString(dt.Rows[0][2]));
+                        lbqprovince.Text = Server.HtmlEncode(Convert.ToString(dt.Rows[0][1]));
+                        lbqshopname.Text = Server.HtmlEncode(Convert.ToString(dt.Rows[0][3]));
                     }
                     catch
                     {
                     }
                     try
                     {
-                        lbadealer.Text = Convert.ToString(dt2.Rows[0][2]);
-                        lbaprovince.Text = Convert.ToString(dt2.Rows[0][1]);
-                        lbashopname.Text = Convert.ToString(dt2.Rows[0][3]);
+                        lbadealer.Text = Server.HtmlEncode(Convert.ToString(dt2.Rows[0][2]));
+                        lbaprovince.Text = Server.HtmlEncode(Convert.ToString(dt2.Rows[0][1]));
+                        lbashopname.Text = Server.HtmlEncode(Convert.ToString(dt2.Rows[0][3]));
                     }
                     catch
                     {

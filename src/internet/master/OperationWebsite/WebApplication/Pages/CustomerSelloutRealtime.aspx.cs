@@ -426,7 +426,7 @@ namespace WebApplication.Pages
 
                         gData.CellStyle.VerticalAlign = VerticalAlign.Middle;
                         gData.CellStyle.Wrap = DevExpress.Utils.DefaultBoolean.True;
-                        gData.PropertiesEdit.EncodeHtml = false;
+                        gData.PropertiesEdit.EncodeHtml = dt.Columns[i].ColumnName != "vDetail";
 
 
                         gData.Settings.AllowHeaderFilter = DevExpress.Utils.DefaultBoolean.True;
@@ -540,7 +540,7 @@ namespace WebApplication.Pages
 
                         gData.CellStyle.VerticalAlign = VerticalAlign.Middle;
                         gData.CellStyle.Wrap = DevExpress.Utils.DefaultBoolean.True;
-                        gData.PropertiesEdit.EncodeHtml = false;
+                        gData.PropertiesEdit.EncodeHtml = dt.Columns[i].ColumnName != "vDetail";
 
 
                         gData.Settings.AllowHeaderFilter = DevExpress.Utils.DefaultBoolean.True;
