@@ -110,6 +110,10 @@ namespace Tests
                     Assert.Equal(Today.Year.ToString(), Selected(site, control + "$cbYear"));
                     Assert.Equal(Today.Month.ToString(), Selected(site, control + "$cbMonth"));
                 }
+                var controls = new[] { "MonthlySale", "MonthlyMarketShare", "MonthlyAttendance" };
+                site.Post(D(controls.SelectMany(c => new[] { c + "$cbYear", "2018", c + "$cbMonth", "3" }).ToArray()));
+                foreach (string control in controls)
+                    Assert.Equal("2018|3", Selected(site, control + "$cbYear") + "|" + Selected(site, control + "$cbMonth"));
             }
         }
 
@@ -219,6 +223,7 @@ namespace Tests
             string month = "&month=" + Today.Month + "&year=" + Today.Year;
             using (var site = new Site())
             {
+                site.SignIn("u" + u, "pw");
                 var sale = Json(site, "/Handler/DailySaleHandler.ashx?" + q + "&from=" + first + "&to=" + Day(Today) + "&by=Day");
                 Assert.Equal(Today.Day, sale.Count());
                 Assert.Equal(250, (double)sale.Last()["Price"]);
@@ -241,6 +246,11 @@ namespace Tests
                 var customer = Json(site, "/Handler/CustomerAttendanceHandler.ashx?" + q + "&fromdate=" + Day(Today.AddDays(-1)) + "&todate=" + Day(Today));
                 Assert.Equal(new[] { 0, 1 }, customer.Select(d => (int)d["Actual"]));
                 Assert.Equal(1, (int)customer[1]["Plan"]);
+
+                // the figures are those of the signed-in user, whatever name the query gives; none without a session
+                Assert.Equal(3, (double)Json(site, "/Handler/MonthlySaleHandler.ashx?username=admin" + month + "&by=Total")[0]["Quantity"]);
+                using (var anonymous = new Site())
+                    Assert.Equal(JTokenType.Null, Json(anonymous, "/Handler/MonthlySaleHandler.ashx?" + q + month + "&by=Total")[0]["Quantity"].Type);
             }
         }
 
@@ -251,8 +261,14 @@ namespace Tests
             string u = Uid().ToLower();
             int[] ids = SeedToday("CUSTOMER", u);
             string q = "/Handler/DashboardHandler.ashx?UserName=u" + u + "&Month=" + Today.Month + "&Year=" + Today.Year;
+            using (var anonymous = new Site())
+            {
+                anonymous.Get(q + "&Function=SELLOUT&Type=ACCOUNT&Filter=3");
+                Assert.Equal("", anonymous.Html);
+            }
             using (var site = new Site())
             {
+                site.SignIn("u" + u, "pw");
                 var account = Json(site, q + "&Function=SELLOUT&Type=ACCOUNT&Filter=3");
                 Assert.Equal("SELL OUT BY OUTLET ACCOUNT", (string)account["Title"]);
                 Assert.Equal(new[] { 3.0, 250 }, account["Series"][0]["data"].Select(v => (double)v));
@@ -417,6 +433,8 @@ namespace Tests
             Assert.Empty(bl.SaleOutDashboardbyAccount("2026-03-01", "2026-03-31", null, null, null, null, "nobody").Rows);
             DataTable region = bl.SaleOutDashboardbyRegionbyProduct("2026-03-01", "2026-03-31", "ua");
             Assert.Equal(new object[] { "North", 20L, DBNull.Value }, region.Rows[0].ItemArray.Select(v => v is DBNull || v is string ? v : Convert.ToInt64(v)));
+            Sale(a[1], a[2], (int)SqlHelper.Insert("INSERT INTO Products (Model) VALUES ('no category')"), new DateTime(2026, 5, 2), 1, 7);
+            Assert.Equal(new object[] { "North", 7L }, bl.SaleOutDashboardbyRegionbyProduct("2026-05-01", "2026-05-31", "ua").Rows[0].ItemArray.Select(v => v is string ? v : (object)Convert.ToInt64(v)));
         }
     }
 }
