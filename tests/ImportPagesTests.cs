@@ -54,6 +54,28 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void SellOutRowWithoutAQuantityIsMarkedAndTheOthersAreSaved()
+        {
+            string u = Site.Uid();
+            string employee = SignInTests.CreateUser("PC", "secret1").ToUpper(), shop = "WS" + u, model = "WM" + u;
+            new OutletBL().Insert(new Outlet { ShopCode = shop, ShopName = "Shop " + u, AccountId = 1 });
+            new ProductsBL().Insert(new Products { Product = "REF", Model = model });
+            var blank = Sale(shop, employee, "2020-05-02", model, 0);
+            blank[13] = null;
+            using (var package = new ExcelPackage())
+            using (var site = Site.Open("/Pages/WebForm1.aspx"))
+            {
+                package.Workbook.Worksheets.Add("Sale").Cells[3, 1].LoadFromArrays(new[] { Sale(shop, employee, "2020-05-01", model, 4), blank });
+                site.PostFile("upFile", "sale.xlsx", package.GetAsByteArray());
+                string link = site.Message("CallbackData");
+                Assert.StartsWith("/File/tmp/", link);
+                Assert.Equal("4", Convert.ToString(Site.Scalar("SELECT group_concat(s.Quantity) FROM SaleOut s JOIN Products p ON p.ProductId = s.ProductId WHERE p.Model = @p0", model)));
+                site.Get(link);
+                Assert.Equal("FF00FFFF", site.Excel().Workbook.Worksheets[1].Cells[4, 1].Style.Fill.BackgroundColor.Rgb);
+            }
+        }
+
         static byte[] Quantities(int month, int year, params object[][] dealers)
         {
             using (var package = new ExcelPackage())
@@ -117,6 +139,8 @@ namespace Tests
                 Assert.Equal(20, JpegWidth(File.ReadAllBytes(saved)));
                 site.Get("/Pages/ImageAnswerUploaded.aspx?width=250&fileName=a" + u + ".jpg");
                 Assert.Equal(40, JpegWidth(site.Response.Content.ReadAsByteArrayAsync().Result));
+                site.Get("/Pages/ImageAnswerUploaded.aspx?width=20&fileName=x/b" + u + ".jpg");
+                Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(saved), "b" + u + ".jpg")));
             }
         }
     }

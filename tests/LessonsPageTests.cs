@@ -90,6 +90,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ALessonOfAnotherAccountIsNeitherSavedNorDeleted()
+        {
+            string u = Site.Uid(); int cat = Category("C" + u);
+            Assert.True(new LessonsBL().Save(new Lessons { Id = -1, CourseType = "Other", AccountId = 3, AccountName = "Draviria", CourseName = "D" + u, ProductId = cat }));
+            int id = Convert.ToInt32(Site.Scalar("SELECT Id FROM Lessons WHERE CourseName = @p0", "D" + u));
+            using (var site = Site.Open("/Pages/Lessons.aspx"))
+            {
+                site.Post(Site.D("txtnameedit", "X" + u, "cbCategoriesedit", cat.ToString()), Cp, "save;" + id);
+                Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
+                site.Post(Site.D(), Cp, "delete;" + id);
+                Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
+                Assert.Equal("D" + u + "|3", Site.Scalar("SELECT CourseName || '|' || AccountId FROM Lessons WHERE Id = @p0", id));
+            }
+        }
+
+        [Fact]
         public void SortPopupPutsTheLessonsInTheOrderGiven()
         {
             string u = Site.Uid();
@@ -203,6 +219,12 @@ namespace Tests
                 Assert.Contains("Trang: 2 / 3 trang", site.Html);
                 site.Get("/Pages/Employee/LessonOnline.aspx?Id=-5");
                 Assert.DoesNotContain("class=\"slide\"", site.Html);
+                int quoted = Lesson("Q " + u, null, "/q\"" + u + ".jpg"), doc = Lesson("Doc " + u, null);
+                new Lesson_bankBL().save(new Lesson_bank { LessonId = doc, SlideContent = "/d\"" + u + ".pdf", IsDocument = true });
+                site.Get("/Pages/Employee/LessonOnline.aspx?Id=" + quoted);
+                Assert.Contains("src=\"/q&quot;" + u + ".jpg\"", site.Html);
+                site.Get("/Pages/Employee/LessonOnline.aspx?Id=" + doc);
+                Assert.Contains("<iframe src=\"/d&quot;" + u + ".pdf\"", site.Html);
             }
         }
 

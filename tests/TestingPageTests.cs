@@ -65,6 +65,25 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void TestingSavesCoursesUnderTheUsersAccountAndLeavesThoseOfOtherAccounts()
+        {
+            string u = Site.Uid();
+            int account = Insert("INSERT INTO Account (AccountName) VALUES (@p0)", "Acc " + u), other = Course("Other " + u);
+            WorkingPlanPageTests.Employee("A" + u, "Admin", null, account);
+            using (var site = WorkingPlanPageTests.Open("A" + u, "/Pages/Testing.aspx"))
+            {
+                site.Post(Site.D("txtnameedit", "Mine " + u), "ASPxCallbackPanel1", "save;-1");
+                Assert.Contains(site.GridRows(), r => r.Contains("Mine " + u));
+                Assert.Equal(account + "|Acc " + u, Scalar("SELECT AccountId || '|' || AccountName FROM Lessons WHERE CourseName = @p0", "Mine " + u));
+                site.Post(Site.D("txtnameedit", "Taken " + u), "ASPxCallbackPanel1", "save;" + other);
+                Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
+                site.Post(Site.D(), "ASPxCallbackPanel1", "delete;" + other);
+                Assert.Equal("KHÔNG thành công", site.Message("cpAlert"));
+                Assert.Equal("Other " + u + "|3", Scalar("SELECT CourseName || '|' || AccountId FROM Lessons WHERE Id = @p0", other));
+            }
+        }
+
         static byte[] Workbook(params string[][] rows)
         {
             using (var package = new ExcelPackage())
@@ -178,6 +197,26 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlineTestingCountsEachPCsTimeFromItsOwnStartAndCourseNamesShowAsText()
+        {
+            string u = Site.Uid();
+            int course = Course("<b>T " + u, "AB"), exam = Exam(course, -1, 1, 2, 10);
+            Place(exam, WorkingPlanPageTests.Employee("P" + u, "PC", null, 3)); Place(exam, WorkingPlanPageTests.Employee("Q" + u, "PC", null, 3));
+            string url = "/pg/online-testing/" + exam + "/" + course + ".html";
+            using (var first = WorkingPlanPageTests.Open("P" + u, "/Pages/Employee/TestingList.aspx"))
+            using (var second = WorkingPlanPageTests.Open("Q" + u, "/Pages/Employee/TestingList.aspx"))
+            {
+                Assert.Contains("<h5>&lt;b&gt;T " + u + "</h5>", first.Html);
+                first.Get(url);
+                Assert.Contains("&lt;b&gt;T " + u, first.Html);
+                System.Threading.Thread.Sleep(2500);
+                second.Get(url);
+                first.Get(url);
+                Assert.InRange(int.Parse(Regex.Match(first.Html, "Date.now\\(\\) \\+ (-?\\d+) \\* 1000").Groups[1].Value), 0, 598);
+            }
+        }
+
+        [Fact]
         public void PGAssesmentSavesTheThreeScoresEachOnItsPlace()
         {
             string u = Site.Uid();
@@ -255,6 +294,20 @@ namespace Tests
                 site.Get("/Pages/PC_Onlinetest.aspx");
                 site.Post(Site.D("cbMonth", DateTime.Parse(month + "-01").AddMonths(-1).ToString("yyyy-MM")), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("No data!.", site.Message("cpAlert"));
+            }
+        }
+
+        [Fact]
+        public void PC_OnlinetestShowsItsCellsAsTextAndTheIncentiveOfTheMonth()
+        {
+            string u = Site.Uid(), month = CustomerWithResults(u);
+            Scalar("UPDATE Lessons SET CourseName = @p0 WHERE CourseName = @p1", "<b>R " + u, "R " + u);
+            using (var site = WorkingPlanPageTests.Open("C" + u, "/Pages/PC_Onlinetest.aspx"))
+            {
+                site.Post(Site.D("cbMonth", month), "aspCallbackPanel", "filter");
+                Assert.Contains("<td>&lt;b&gt;R " + u + "</td>", site.GridRows()[0]);
+                site.Post(Site.D("cbMonth", month), "aspCallbackPanel", "month|");
+                Assert.Contains("<th>Basic incentive/PC</th>", site.Html);
             }
         }
 

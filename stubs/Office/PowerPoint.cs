@@ -24,6 +24,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Application() { Presentations = new Presentations(); }
 
         public Presentations Presentations { get; private set; }
+
+        /// <summary>Ends the PowerPoint program (nothing to end here).</summary>
+        public void Quit() { }
     }
 
     public class Presentations

@@ -12,8 +12,8 @@
             <ItemTemplate>
                 <div class="slide">
                     <%# (bool)Eval("IsVideo")
-                        ? "<video controls width=\"1140\" src=\"" + Eval("SlideContent") + "\"></video>"
-                        : "<img class=\"img-responsive\" src=\"" + Eval("SlideContent") + "\" />" %>
+                        ? "<video controls width=\"1140\" src=\"" + HttpUtility.HtmlEncode(Eval("SlideContent")) + "\"></video>"
+                        : "<img class=\"img-responsive\" src=\"" + HttpUtility.HtmlEncode(Eval("SlideContent")) + "\" />" %>
                 </div>
             </ItemTemplate>
         </asp:Repeater>

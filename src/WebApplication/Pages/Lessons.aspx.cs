@@ -74,6 +74,8 @@ namespace WebApplication.Pages
                 Microsoft.Office.Interop.PowerPoint.Application objPPT = new Microsoft.Office.Interop.PowerPoint.Application();
                 Microsoft.Office.Interop.PowerPoint.Presentation objPresentation = objPPT.Presentations.Open(source, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoFalse);
 
+                try
+                {
                 using (DocumentFormat.OpenXml.Packaging.PresentationDocument presentationDocument = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(dirPathSer + file.FileName, true))
                 {
                     int index = 1;
@@ -89,7 +91,7 @@ namespace WebApplication.Pages
                         Lesson_bank mc = new Lesson_bank()
                         {
                             Id = -1,
-                            LessonId = 1,
+                            LessonId = Convert.ToInt64(LessionId),
                             SlideContent = string.Format("/Pages/Uploads/Lessions/{0}/{1}", LessionId, nameNewSlide),
                             IsVideo = false,
                             IsDocument = false,
@@ -107,7 +109,12 @@ namespace WebApplication.Pages
                     }
                 }
 
+                }
+                finally
+                {
                 objPresentation.Close();
+                objPPT.Quit();
+                }
 
                 if (modelList.Count > 0)
                 {
@@ -185,7 +192,7 @@ namespace WebApplication.Pages
                 if (param[0] == "edit")
                 {
                     List<LogicTier.Models.Lessons> ds = new LessonsBL().getDynamic(Convert.ToInt32(param[1]), userInfo.AccountId, null, null);
-                    if (ds != null)
+                    if (ds != null && ds.Count > 0)
                     {
                         txtnameedit.Text = ds[0].CourseName;
                         for (int i = 0; i < cbCategoriesedit.Items.Count; i++)
@@ -247,7 +254,7 @@ namespace WebApplication.Pages
                     };
                     if (mc != null)
                     {
-                        if (new LogicTier.Controllers.LessonsBL().Save(mc))
+                        if ((mc.Id == -1 || new LessonsBL().getDynamic(mc.Id, userInfo.AccountId, null, null).Count > 0) && new LogicTier.Controllers.LessonsBL().Save(mc))
                         {
                             bind();
                             ASPxCallbackPanel1.JSProperties["cpAlert"] = "Thành công";
@@ -259,7 +266,7 @@ namespace WebApplication.Pages
                 }
                 else if (param[0] == "delete")
                 {
-                    int? kq = new LogicTier.Controllers.LessonsBL().delete(Convert.ToInt32(param[1]));
+                    int? kq = new LessonsBL().getDynamic(Convert.ToInt32(param[1]), userInfo.AccountId, null, null).Count > 0 ? new LogicTier.Controllers.LessonsBL().delete(Convert.ToInt32(param[1])) : 0;
                     if (kq > 0)
                     {
                         ASPxCallbackPanel1.JSProperties["cpAlert"] = "Thành công";

@@ -127,7 +127,7 @@ namespace WebApplication.Pages
                     colText.HeaderStyle.VerticalAlign = System.Web.UI.WebControls.VerticalAlign.Middle;
                     colText.CellStyle.VerticalAlign = System.Web.UI.WebControls.VerticalAlign.Middle;
                     colText.CellStyle.Wrap = DevExpress.Utils.DefaultBoolean.True;
-                    colText.PropertiesEdit.EncodeHtml = false;
+                    colText.PropertiesEdit.EncodeHtml = true;
 
                     colText.Settings.AllowHeaderFilter = DevExpress.Utils.DefaultBoolean.True;
 
@@ -207,7 +207,7 @@ namespace WebApplication.Pages
 
 
                 incent = String.Format(incent, monthFromText, endDateMonth.Day, selectedDate.Year);
-
+                ltrsum1.Text = incent;
 
             }
         }

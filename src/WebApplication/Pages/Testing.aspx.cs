@@ -42,7 +42,7 @@ namespace WebApplication.Pages
                 if (tmp[0] == "edit")
                 {
                     var tp = new LessonsBL().getDynamic(id: Convert.ToInt32(tmp[1]), accountid: userInfo.AccountId);
-                    if (tp != null)
+                    if (tp != null && tp.Count > 0)
                     {
 
                         txtnameedit.Text = tp[0].CourseName;
@@ -66,8 +66,8 @@ namespace WebApplication.Pages
                         return;
                     }
                     nameedit = txtnameedit.Text;
-                    id = 3;
-                    rationvalue = "Draviria";
+                    id = userInfo.AccountId;
+                    rationvalue = userInfo.AccountName;
                     var item = new LogicTier.Models.Lessons
                     {
                         Id = Convert.ToInt32(tmp[1]),
@@ -78,7 +78,7 @@ namespace WebApplication.Pages
                     };
                     if (item != null)
                     {
-                        if (new LessonsBL().Save(item))
+                        if ((item.Id == -1 || new LessonsBL().getDynamic(id: item.Id, accountid: userInfo.AccountId).Count > 0) && new LessonsBL().Save(item))
                         {
                             bind();
                             ASPxCallbackPanel1.JSProperties["cpAlert"] = "Thành công";
@@ -90,7 +90,7 @@ namespace WebApplication.Pages
                 else if (tmp[0] == "delete")
                 {
 
-                    int? count = new LessonsBL().delete(Id: Convert.ToInt32(tmp[1]));
+                    int? count = new LessonsBL().getDynamic(id: Convert.ToInt32(tmp[1]), accountid: userInfo.AccountId).Count > 0 ? new LessonsBL().delete(Id: Convert.ToInt32(tmp[1])) : 0;
                     if (count > 0)
                     {
 

@@ -98,7 +98,7 @@ namespace WebApplication.Pages
                         isErr = 1;
                         FillBackgroundColor(ws, rw, 1, rw, columnCount, "green");
                     }
-                    else if (string.IsNullOrEmpty(date) || !_date.HasValue)
+                    else if (string.IsNullOrEmpty(date) || !_date.HasValue || !int.TryParse(display, out _))
                     {
                         isErr = 1;
                         FillBackgroundColor(ws, rw, 1, rw, columnCount, "aqua");
@@ -205,7 +205,7 @@ namespace WebApplication.Pages
                         isErr = 1;
                         FillBackgroundColor(ws, i, 1, i, columnCount, "green");
                     }
-                    else if (string.IsNullOrEmpty(saleDate) || !_date.HasValue)
+                    else if (string.IsNullOrEmpty(saleDate) || !_date.HasValue || !int.TryParse(quantity, out _))
                     {
                         isErr = 1;
                         FillBackgroundColor(ws, i, 1, i, columnCount, "aqua");

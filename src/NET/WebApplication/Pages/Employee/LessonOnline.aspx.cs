@@ -90,7 +90,7 @@ namespace WebApplication.Pages.Employee
                         {
                             this.rptLessions.Visible = false;
                             this.pages.Visible = false;
-                            this.ltrDocs.Text = " <iframe src=\"" + result[0].link + "\" frameborder=\"0\" width=\"1140\" height=\"680\" allowfullscreen=\"true\" mozallowfullscreen=\"true\" webkitallowfullscreen=\"true\"></iframe>";
+                            this.ltrDocs.Text = " <iframe src=\"" + Server.HtmlEncode(result[0].link) + "\" frameborder=\"0\" width=\"1140\" height=\"680\" allowfullscreen=\"true\" mozallowfullscreen=\"true\" webkitallowfullscreen=\"true\"></iframe>";
                         }
                         else
                         {

@@ -26,7 +26,7 @@ namespace WebApplication.Pages.Employee
                 load();
             }
         }
-        private static DateTime timefirstload;
+        private DateTime timefirstload { get { return Convert.ToDateTime(Session["timefirstload"]); } set { Session["timefirstload"] = value; } }
         private void load()
         {
 
@@ -48,7 +48,7 @@ namespace WebApplication.Pages.Employee
             if (dt.Rows.Count > 0)
             {
                 lbtotal.Text = Convert.ToString(dt.Rows.Count);
-                ltrname.Text = Convert.ToString(dt.Rows[0]["CourseName"]);
+                ltrname.Text = Server.HtmlEncode(Convert.ToString(dt.Rows[0]["CourseName"]));
                 timeInterval = Convert.ToInt32(dt.Rows[0]["Timer"]) * 60;
                 lbfinish.Text = Convert.ToString(dt.Rows[0]["Finish"]);
                 if (Session["FinishTest"] == null)

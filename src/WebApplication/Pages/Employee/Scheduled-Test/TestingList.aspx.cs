@@ -30,7 +30,7 @@ namespace WebApplication.Pages.Employee
                     test += "<div class='col-xs-1' style='border-radius:0 70px 70px 0; padding:0; height: 88px; width: 10px; background:#" + (i == 0 ? "f5627a" : "72a1fb") + "'>";
                     test += "</div>";
                     test += "<div class='col-xs-6 text-left' style='padding-top: 10px'>";
-                    test += "<h5>" + data[i].CourseName + "</h5>";
+                    test += "<h5>" + Server.HtmlEncode(data[i].CourseName) + "</h5>";
                     test += "<a>Số câu: " + data[i].NoQuestion.ToString() + "</a>";
                     test += "</div>";
                     test += "<div class='col-xs-5 text-left' style='padding-top: 10px'>";

@@ -34,7 +34,7 @@ namespace WebApplication.Pages
             img.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
             string path = Path.Combine(MapPath("~/UploadFiles/Answer/"), "Images");
 
-            Utils.WriteImage(data.ToArray(), path, fileName);
+            Utils.WriteImage(data.ToArray(), path, Path.GetFileName(fileName));
 
         }
     }
