@@ -212,6 +212,7 @@ namespace Tests
             Report(shop, other, 2, 9);
             var issued = new IssuedBL();
             Assert.Single(issued.getIssued(null, null, null, null, "s1"));
+            Assert.Empty(issued.getTree(null));
             Assert.Equal(2, issued.getIssued(null, shop, Today, Today, "admin").Count);
             Assert.Empty(issued.getIssued(null, shop, DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"), null, "admin"));
             Assert.Equal(2, issued.getList("admin", null, null, "Đèn", null, null, 2).Single().IssueId);

@@ -189,6 +189,11 @@ namespace Tests
             int[] banks; int[][] answers;
             int id = NewSurvey(out banks, out answers);
             int pcId;
+            using (var guest = new Site())
+            {
+                guest.Get("/Pages/Employee/TaskSurvey.aspx?Id=" + id);
+                Assert.Equal("/Pages/Account/Login.aspx", guest.Location);
+            }
             using (var pc = Site.As(NewPC(out pcId), "secret1"))
             {
                 pc.Get("/Pages/Employee/TaskSurvey.aspx?Id=" + id);
@@ -239,6 +244,29 @@ namespace Tests
                 site.Get("/Pages/TaskFinish.aspx?Id=0");
                 site.Post(Site.D(), "ImageExcelCallbackPanel", "export");
                 Assert.Equal("Export empty!.", site.Message("cpAlert"));
+            }
+        }
+
+        [Fact]
+        public void ReportShowsTheTextsAsTyped()
+        {
+            string name = "Khảo sát " + Site.Uid();
+            using (var site = Admin())
+            {
+                Assert.Equal("Import thành công!", Import(site, name, Book(name, Header(name), new[] { "2", "1", "Món 'nào'?", "<b>Phở</b>", "Bún" })));
+                int id = Convert.ToInt32(Site.Scalar("SELECT Id FROM Task WHERE TaskName = @p0", name)), pcId;
+                var bank = TaskBL.getTaskBanks(id)[0];
+                int ans = TaskBL.getAnsContent(bank.Id)[0].AnsId.Value;
+                NewPC(out pcId);
+                TaskBL.updateAns(id, bank.Id.Value, ans, pcId);
+                var table = new DataTable { Columns = { { "TaskId", typeof(string) }, { "BankId", typeof(int) }, { "AnsId", typeof(int) }, { "ResultTime", typeof(int) } } };
+                table.Rows.Add(id.ToString(), bank.Id, ans, 1);
+                TaskBL.InsertReport(table);
+                site.Get("/Pages/TaskReport.aspx");
+                site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
+                Assert.Contains("text-align:center'>&lt;b&gt;Phở&lt;/b&gt;</th>", site.Html);
+                Assert.Contains("text: 'Câu 1: Món \\u0027nào\\u0027?'", site.Html);
+                Assert.Contains("categories: ['\\u003cb\\u003ePhở\\u003c/b\\u003e','Bún']", site.Html);
             }
         }
 

@@ -50,7 +50,7 @@ namespace LogicTier.Controllers
         /// <summary>The issue tree of an employee: his reports and those of the employees under him (Id, ParentID).</summary>
         public List<Issued> getTree(Employee user)
         {
-            return getIssued(null, null, null, null, user == null ? "" : user.UserName);
+            return user == null ? new List<Issued>() : getIssued(null, null, null, null, user.UserName);
         }
 
         /// <summary>The photos of the reports of an outlet, an employee and a state between the dates.</summary>

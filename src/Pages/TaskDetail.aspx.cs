@@ -93,7 +93,7 @@ namespace WebApplication.Pages
                 #region Image
                 if (ImageControl.ContentBytes != null)
                 {
-                    string dirpath = System.IO.Path.Combine(MapPath("~/UploadFiles/Tasks/"), param[1]);
+                    string dirpath = System.IO.Path.Combine(MapPath("~/UploadFiles/Tasks/"), Convert.ToInt32(param[1]).ToString());
                     if (!Directory.Exists(dirpath))
                     {
                         Directory.CreateDirectory(dirpath);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using DevExpress.Web;
@@ -66,11 +67,11 @@ namespace WebApplication.Pages
 
                             decimal? fNumber = Math.Round(Convert.ToDecimal(dtBank.Rows[j]["Number"])/ Convert.ToDecimal(dtBank.AsEnumerable().Sum(x => x.Field<int>(3)))*100,1);
                             html += "<tr>";
-                            html += "<td>" + dtBank.Rows[j]["AnsContent"]?.ToString() + "</td>";
+                            html += "<td>" + HttpUtility.HtmlEncode(dtBank.Rows[j]["AnsContent"]?.ToString()) + "</td>";
                             html += "<td>" + dtBank.Rows[j]["Number"]?.ToString() + "</td>";
                             html += "<td>" + fNumber + "%</td>";
                             html += "</tr>";
-                            sereisdata +="{ name: '"+ dtBank.Rows[j]["AnsContent"]?.ToString() + "', y: "+ fNumber.ToString().Replace(",",".") + ", color: '"+ color.Split(',')[j] + "' },";
+                            sereisdata +="{ name: '"+ HttpUtility.JavaScriptStringEncode(dtBank.Rows[j]["AnsContent"]?.ToString()) + "', y: "+ fNumber.ToString().Replace(",",".") + ", color: '"+ color.Split(',')[j] + "' },";
                         }
                         html += "</table>";
                         html += "</div>";
@@ -83,7 +84,7 @@ namespace WebApplication.Pages
                         htmlscript += "type: 'pie'";
                         htmlscript += "},";
                         htmlscript += "title: {";
-                        htmlscript += "text: 'Câu " + (i + 1) + ": " + dtBank.Rows[0]["BankContent"]?.ToString() + "'";
+                        htmlscript += "text: 'Câu " + (i + 1) + ": " + HttpUtility.JavaScriptStringEncode(dtBank.Rows[0]["BankContent"]?.ToString()) + "'";
                         htmlscript += "},";
                         htmlscript += "tooltip: {";
                         htmlscript += "pointFormat: '{series.name}: <b>{point.percentage:.1f}%</b>'";
@@ -128,8 +129,8 @@ namespace WebApplication.Pages
                         for (int j = 0; j < dtBank.Rows.Count; j++)
                         {
                             if (j == 0) { html += "<th>Câu " + (i + 1) + "</th>"; }
-                            html += "<th colspan='2' style='text-align:center'>"+ dtBank.Rows[j]["AnsContent"]?.ToString() + "</th>";
-                            scategories += "'"+ dtBank.Rows[j]["AnsContent"]?.ToString() + "'" +","; 
+                            html += "<th colspan='2' style='text-align:center'>"+ HttpUtility.HtmlEncode(dtBank.Rows[j]["AnsContent"]?.ToString()) + "</th>";
+                            scategories += "'"+ HttpUtility.JavaScriptStringEncode(dtBank.Rows[j]["AnsContent"]?.ToString()) + "'" +","; 
                         }
                         html += "</thead>";
                         html += "<tbody>";
@@ -164,7 +165,7 @@ namespace WebApplication.Pages
                         htmlscript += "type: 'column'";
                         htmlscript += "},";
                         htmlscript += "title: {";
-                        htmlscript += "text: 'Câu " + (i + 1) + ": " + dtBank.Rows[0]["BankContent"]?.ToString() + "'";
+                        htmlscript += "text: 'Câu " + (i + 1) + ": " + HttpUtility.JavaScriptStringEncode(dtBank.Rows[0]["BankContent"]?.ToString()) + "'";
                         htmlscript += "},";
                         htmlscript += "xAxis: {";
                         htmlscript += "categories: ["+ scategories.TrimEnd(',') + "]";

@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
 
 namespace WebApplication.Pages.Employee
 {
-    public partial class TaskSurvey : System.Web.UI.Page
+    public partial class TaskSurvey : WebApplication.Code.Permission
     {
         public int timeInterval = 300;
         protected void Page_Load(object sender, EventArgs e)
