@@ -87,14 +87,18 @@ namespace Tests
         public void ImportRefusesAMissingHeaderCellOrAnswer()
         {
             string name = "Khảo sát " + Site.Uid();
-            string[] header = Header(name);
+            string[] header = Header(name), numberDate = Header(name);
             header[5] = null;
+            numberDate[2] = "45000";
             using (var site = Admin())
             {
                 Assert.Equal("Import KHÔNG thành công. Vui lòng xem lại hướng dẫn trên template", Import(site, name, Book(name, header, new[] { "1", "1", "Q", "A", "B" })));
+                Assert.Equal("Import KHÔNG thành công. Vui lòng xem lại hướng dẫn trên template", Import(site, name, Book(name, numberDate, new[] { "1", "1", "Q", "A", "B" })));
                 Assert.Equal("Import KHÔNG thành công [dòng 13]. Vui lòng xem lại hướng dẫn trên template",
                     Import(site, name, Book(name, Header(name), new[] { "1", "1", "Q", "A", "B" }, new[] { "1", "1", "Q2", "A" })));
-                Assert.Equal(1L, Site.Scalar("SELECT COUNT(*) FROM TaskBank b JOIN Task t ON t.Id = b.TaskId WHERE t.TaskName = @p0", name));
+                Assert.Equal("Import KHÔNG thành công [dòng 13]. Vui lòng xem lại hướng dẫn trên template",
+                    Import(site, name, Book(name, Header(name), new[] { "1", "1", "Q", "A", "B" }, new[] { "1", "có", "Q2", "A", "B" })));
+                Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Task WHERE TaskName = @p0", name));
             }
         }
 
@@ -327,6 +331,18 @@ namespace Tests
             new TaskBL().SaveTaskBank(new TaskInfo { Id = bank, BankPath = "" });
             Assert.Null(SqlHelper.Scalar("SELECT BankPath FROM TaskBank WHERE Id = @p0", bank));
             Assert.Equal((int?)0, new TaskBL().SaveTaskBank(new TaskInfo { Id = 999, BankContent = "x" }));
+        }
+
+        [Fact]
+        public void AnswerImageEmptyKeepsTheStoredOne()
+        {
+            LogicTierBaseTests.FreshDatabase();
+            int bank = Bank(Survey(), "cklist", 1);
+            int ans = TaskBL.InsertTaskAnswer(new TaskInfo { BankId = bank, AnsContent = "A", AnsMark = 1, AnsPath = "/a.png" });
+            var table = new DataTable { Columns = { { "Id", typeof(int) }, { "BankId", typeof(int) }, { "AnsContent", typeof(string) }, { "AnsMark", typeof(int) }, { "AnsPath", typeof(string) } } };
+            table.Rows.Add(ans, bank, "B", 1, "");
+            Assert.Equal(1, TaskBL.SaveTaskAnswer(table));
+            Assert.Equal("B|/a.png", SqlHelper.Scalar("SELECT AnsContent || '|' || AnsPath FROM TaskAnswer WHERE Id = @p0", ans));
         }
 
         [Fact]

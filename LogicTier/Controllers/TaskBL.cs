@@ -96,7 +96,7 @@ namespace LogicTier.Controllers
                     n += InsertTaskAnswer(new TaskInfo { BankId = Convert.ToInt32(r["BankId"]), AnsContent = Convert.ToString(r["AnsContent"]),
                         AnsMark = r["AnsMark"] == DBNull.Value ? (int?)null : Convert.ToInt32(r["AnsMark"]), AnsPath = (string)path }) > 0 ? 1 : 0;
                 else
-                    n += SqlHelper.Execute(@"UPDATE TaskAnswer SET AnsContent = @p2, AnsMark = COALESCE(@p3, AnsMark), AnsPath = COALESCE(@p4, AnsPath)
+                    n += SqlHelper.Execute(@"UPDATE TaskAnswer SET AnsContent = @p2, AnsMark = COALESCE(@p3, AnsMark), AnsPath = COALESCE(NULLIF(@p4, ''), AnsPath)
                         WHERE Id = @p0 AND BankId = @p1", id, r["BankId"], r["AnsContent"], r["AnsMark"], path);
             }
             return n;

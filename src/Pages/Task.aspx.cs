@@ -113,7 +113,7 @@ namespace WebApplication.Pages
                     var Region = nSheet.Cells["C5"].Value != null ? nSheet.Cells["C5"].Value.ToString() : string.Empty;
                     var Position = nSheet.Cells["F5"].Value != null ? nSheet.Cells["F5"].Value.ToString() : string.Empty;
 
-                    if (string.IsNullOrEmpty(CompanyName) || string.IsNullOrEmpty(TaskName) || string.IsNullOrEmpty(fromdate) || string.IsNullOrEmpty(todate) || string.IsNullOrEmpty(Region) || string.IsNullOrEmpty(Position))
+                    if (string.IsNullOrEmpty(CompanyName) || string.IsNullOrEmpty(TaskName) || string.IsNullOrEmpty(fromdate) || string.IsNullOrEmpty(todate) || string.IsNullOrEmpty(Region) || string.IsNullOrEmpty(Position) || !DateTime.TryParse(fromdate, out _) || !DateTime.TryParse(todate, out _))
                     {
                         e.CallbackData = "Import KHÔNG thành công. Vui lòng xem lại hướng dẫn trên template";
                         return;
@@ -127,9 +127,10 @@ namespace WebApplication.Pages
                         string BankContent = nSheet.Cells[rowIterator, 4].Value != null ? nSheet.Cells[rowIterator, 4].Value.ToString() : string.Empty;
                         string Proposition1 = nSheet.Cells[rowIterator, 5].Value != null ? nSheet.Cells[rowIterator, 5].Value.ToString() : string.Empty;
                         string Proposition2 = nSheet.Cells[rowIterator, 6].Value != null ? nSheet.Cells[rowIterator, 6].Value.ToString() : string.Empty;
-                        if (string.IsNullOrEmpty(FuntionStyle) || string.IsNullOrEmpty(Required) || string.IsNullOrEmpty(BankContent) || string.IsNullOrEmpty(Proposition1) || string.IsNullOrEmpty(Proposition2))
+                        if (string.IsNullOrEmpty(FuntionStyle) || string.IsNullOrEmpty(Required) || string.IsNullOrEmpty(BankContent) || string.IsNullOrEmpty(Proposition1) || string.IsNullOrEmpty(Proposition2) || !int.TryParse(Required, out _))
                         {
                             e.CallbackData = "Import KHÔNG thành công [dòng "+ rowIterator +"]. Vui lòng xem lại hướng dẫn trên template";
+                            if (TaskId > 0) TaskBL.Delete(TaskId.Value);
                             return;
                         }
                         #region insert task

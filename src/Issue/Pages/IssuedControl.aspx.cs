@@ -203,7 +203,7 @@ namespace WebApplication.Pages
                 IssuedBL bl = new IssuedBL();
                 bl.StatusUpdate(item);
             }
-            catch { }
+            catch (Exception ex) { gvSale.JSProperties["cpAlert"] = ex.Message; }
             finally
             {
                 e.Cancel = true;
@@ -259,7 +259,7 @@ namespace WebApplication.Pages
                 IssuedBL bl = new IssuedBL();
                 bl.Del(item);
             }
-            catch { }
+            catch (Exception ex) { gvSale.JSProperties["cpAlert"] = ex.Message; }
             finally
             {
                 e.Cancel = true;
