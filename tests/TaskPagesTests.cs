@@ -278,10 +278,19 @@ namespace Tests
         public void ReportHasNoDataUntilSomeoneFinishes()
         {
             int[] banks; int[][] answers;
-            int id = NewSurvey(out banks, out answers);
+            int id = NewSurvey(out banks, out answers), pcId;
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskReport.aspx");
+                site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
+                Assert.Contains("No data return", site.Html);
+
+                NewPC(out pcId); // he finished, then question 2 became required
+                TaskBL.updateAns(id, banks[0], answers[0][0], pcId);
+                var table = new DataTable { Columns = { { "TaskId", typeof(string) }, { "BankId", typeof(int) }, { "AnsId", typeof(int) }, { "ResultTime", typeof(int) } } };
+                table.Rows.Add(id.ToString(), banks[0], answers[0][0], 1);
+                TaskBL.InsertReport(table);
+                SqlHelper.Execute("UPDATE TaskBank SET Required = 1 WHERE Id = @p0", banks[1]);
                 site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
                 Assert.Contains("No data return", site.Html);
             }

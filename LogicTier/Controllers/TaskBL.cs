@@ -147,6 +147,7 @@ namespace LogicTier.Controllers
                         AND " + AnsweredRequired("b.TaskId", "x.EmployeeId") + @") AS NumOfEmp
                 FROM TaskBank b JOIN TaskAnswer a ON a.BankId = b.Id
                 WHERE b.TaskId = @p0 AND EXISTS (SELECT 1 FROM TaskReport r WHERE r.TaskId = @p0)
+                  AND EXISTS (SELECT 1 FROM TaskResult x WHERE x.TaskId = @p0 AND " + AnsweredRequired("@p0", "x.EmployeeId") + @")
                 ORDER BY b.BankIndex, b.Id, a.Id", taskId);
             var table = new DataTable("Report");
             table.Columns.Add("BankId", typeof(int));
