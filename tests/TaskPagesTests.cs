@@ -87,14 +87,18 @@ namespace Tests
         public void ImportRefusesAMissingHeaderCellOrAnswer()
         {
             string name = "Khảo sát " + Site.Uid();
-            string[] header = Header(name);
+            string[] header = Header(name), numberDate = Header(name);
             header[5] = null;
+            numberDate[2] = "45000";
             using (var site = Admin())
             {
                 Assert.Equal("Import KHÔNG thành công. Vui lòng xem lại hướng dẫn trên template", Import(site, name, Book(name, header, new[] { "1", "1", "Q", "A", "B" })));
+                Assert.Equal("Import KHÔNG thành công. Vui lòng xem lại hướng dẫn trên template", Import(site, name, Book(name, numberDate, new[] { "1", "1", "Q", "A", "B" })));
                 Assert.Equal("Import KHÔNG thành công [dòng 13]. Vui lòng xem lại hướng dẫn trên template",
                     Import(site, name, Book(name, Header(name), new[] { "1", "1", "Q", "A", "B" }, new[] { "1", "1", "Q2", "A" })));
-                Assert.Equal(1L, Site.Scalar("SELECT COUNT(*) FROM TaskBank b JOIN Task t ON t.Id = b.TaskId WHERE t.TaskName = @p0", name));
+                Assert.Equal("Import KHÔNG thành công [dòng 13]. Vui lòng xem lại hướng dẫn trên template",
+                    Import(site, name, Book(name, Header(name), new[] { "1", "1", "Q", "A", "B" }, new[] { "1", "có", "Q2", "A", "B" })));
+                Assert.Equal(0L, Site.Scalar("SELECT COUNT(*) FROM Task WHERE TaskName = @p0", name));
             }
         }
 
@@ -189,6 +193,11 @@ namespace Tests
             int[] banks; int[][] answers;
             int id = NewSurvey(out banks, out answers);
             int pcId;
+            using (var guest = new Site())
+            {
+                guest.Get("/Pages/Employee/TaskSurvey.aspx?Id=" + id);
+                Assert.Equal("/Pages/Account/Login.aspx", guest.Location);
+            }
             using (var pc = Site.As(NewPC(out pcId), "secret1"))
             {
                 pc.Get("/Pages/Employee/TaskSurvey.aspx?Id=" + id);
@@ -243,13 +252,45 @@ namespace Tests
         }
 
         [Fact]
+        public void ReportShowsTheTextsAsTyped()
+        {
+            string name = "Khảo sát " + Site.Uid();
+            using (var site = Admin())
+            {
+                Assert.Equal("Import thành công!", Import(site, name, Book(name, Header(name), new[] { "2", "1", "Món 'nào'?", "<b>Phở</b>", "Bún" })));
+                int id = Convert.ToInt32(Site.Scalar("SELECT Id FROM Task WHERE TaskName = @p0", name)), pcId;
+                var bank = TaskBL.getTaskBanks(id)[0];
+                int ans = TaskBL.getAnsContent(bank.Id)[0].AnsId.Value;
+                NewPC(out pcId);
+                TaskBL.updateAns(id, bank.Id.Value, ans, pcId);
+                var table = new DataTable { Columns = { { "TaskId", typeof(string) }, { "BankId", typeof(int) }, { "AnsId", typeof(int) }, { "ResultTime", typeof(int) } } };
+                table.Rows.Add(id.ToString(), bank.Id, ans, 1);
+                TaskBL.InsertReport(table);
+                site.Get("/Pages/TaskReport.aspx");
+                site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
+                Assert.Contains("text-align:center'>&lt;b&gt;Phở&lt;/b&gt;</th>", site.Html);
+                Assert.Contains("text: 'Câu 1: Món \\u0027nào\\u0027?'", site.Html);
+                Assert.Contains("categories: ['\\u003cb\\u003ePhở\\u003c/b\\u003e','Bún']", site.Html);
+            }
+        }
+
+        [Fact]
         public void ReportHasNoDataUntilSomeoneFinishes()
         {
             int[] banks; int[][] answers;
-            int id = NewSurvey(out banks, out answers);
+            int id = NewSurvey(out banks, out answers), pcId;
             using (var site = Admin())
             {
                 site.Get("/Pages/TaskReport.aspx");
+                site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
+                Assert.Contains("No data return", site.Html);
+
+                NewPC(out pcId); // he finished, then question 2 became required
+                TaskBL.updateAns(id, banks[0], answers[0][0], pcId);
+                var table = new DataTable { Columns = { { "TaskId", typeof(string) }, { "BankId", typeof(int) }, { "AnsId", typeof(int) }, { "ResultTime", typeof(int) } } };
+                table.Rows.Add(id.ToString(), banks[0], answers[0][0], 1);
+                TaskBL.InsertReport(table);
+                SqlHelper.Execute("UPDATE TaskBank SET Required = 1 WHERE Id = @p0", banks[1]);
                 site.Post(Site.D("cbSurvey", id.ToString(), "FilterButton", "Lọc"));
                 Assert.Contains("No data return", site.Html);
             }
@@ -299,6 +340,18 @@ namespace Tests
             new TaskBL().SaveTaskBank(new TaskInfo { Id = bank, BankPath = "" });
             Assert.Null(SqlHelper.Scalar("SELECT BankPath FROM TaskBank WHERE Id = @p0", bank));
             Assert.Equal((int?)0, new TaskBL().SaveTaskBank(new TaskInfo { Id = 999, BankContent = "x" }));
+        }
+
+        [Fact]
+        public void AnswerImageEmptyKeepsTheStoredOne()
+        {
+            LogicTierBaseTests.FreshDatabase();
+            int bank = Bank(Survey(), "cklist", 1);
+            int ans = TaskBL.InsertTaskAnswer(new TaskInfo { BankId = bank, AnsContent = "A", AnsMark = 1, AnsPath = "/a.png" });
+            var table = new DataTable { Columns = { { "Id", typeof(int) }, { "BankId", typeof(int) }, { "AnsContent", typeof(string) }, { "AnsMark", typeof(int) }, { "AnsPath", typeof(string) } } };
+            table.Rows.Add(ans, bank, "B", 1, "");
+            Assert.Equal(1, TaskBL.SaveTaskAnswer(table));
+            Assert.Equal("B|/a.png", SqlHelper.Scalar("SELECT AnsContent || '|' || AnsPath FROM TaskAnswer WHERE Id = @p0", ans));
         }
 
         [Fact]
