@@ -138,10 +138,10 @@ namespace Tests
             }
         }
         /// <summary>Exports the report type for February and opens the workbook of the "Download" link.</summary>
-        static ExcelPackage Export(Site site, Data d, int type)
+        static ExcelPackage Export(Site site, Data d, int type, params string[] more)
         {
             site.Get(Url);
-            site.PostBack("ExportASPxCallbackPanel", "export", Filter(d, d.Feb(1), d.Feb(28), "cbreporttype", type.ToString()));
+            site.PostBack("ExportASPxCallbackPanel", "export", Filter(d, d.Feb(1), d.Feb(28), new[] { "cbreporttype", type.ToString() }.Concat(more).ToArray()));
             var link = Regex.Match(site.Html, "<a id=\"hpExport\" href=\"([^\"]+)\"[^>]*>Download</a>");
             Assert.True(link.Success, site.Html);
             Assert.StartsWith("../Uploads/1/", link.Groups[1].Value);
@@ -175,6 +175,7 @@ namespace Tests
                     Assert.Equal(1500m, Convert.ToDecimal(actual.Cells[15, 10].Value));
                     Assert.Equal(new object[] { "Shop B" + u, 300m, 0m, 300m }, Cells(actual, 16, 3, 3).Concat(Cells(actual, 16, 7, 8)).Concat(Cells(actual, 16, 10, 10)).ToArray());
                     Assert.Equal("SUM(G15:H15)", actual.Cells[15, 9].Formula);
+                    Assert.Equal("SUM(G15:G16)", actual.Cells[17, 7].Formula);
                 }
                 using (var book = Export(site, d, 5))
                 {
@@ -182,7 +183,7 @@ namespace Tests
                     Assert.Equal(new object[] { 1m, d.City1, "D" + u, "Shop A" + u, 3m, 2m, 1m, 0m, 0m, 0m, 0m }, Cells(ws, 5, 1, 11));
                     Assert.Equal(new object[] { 2m, d.City2, "D" + u, "Shop B" + u, 1m, 0m, 0m, 0m, 0m, 0m, 1m }, Cells(ws, 6, 1, 11));
                 }
-                using (var book = Export(site, d, 6))
+                using (var book = Export(site, d, 6, "cbProduct", "REF"))
                 {
                     var data = book.Workbook.Worksheets["DATA"];
                     Assert.Equal(new object[] { "Ngành hàng", "Nhãn", "Số lượng", "%" }, Cells(data, 1, 1, 4));

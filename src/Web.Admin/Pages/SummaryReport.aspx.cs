@@ -738,7 +738,7 @@ namespace WebApplication.Pages
             {
                 for (int i = 7; i < columIndex + 1; i++)
                 {
-                    ws.Cells[rowIndex, i].Formula = string.Format("SUM({0}:{1})", ws.Cells[14, i].Address, ws.Cells[rowIndex - 1, i].Address);// Formula SUM
+                    ws.Cells[rowIndex, i].Formula = string.Format("SUM({0}:{1})", ws.Cells[15, i].Address, ws.Cells[rowIndex - 1, i].Address);// Formula SUM
                     ws.Cells[rowIndex, i].Style.Numberformat.Format = m_Numberformat;
                     ws.Cells[rowIndex, i].Style.Font.Bold = true;
                 }
@@ -952,7 +952,7 @@ namespace WebApplication.Pages
             {
                 OutletID = cbOutlet.Value.ToString();
             }
-            if (cbProduct.Value != null)
+            if (cbProduct.Value != null && product == null)
             {
                 product = cbProduct.Value.ToString();
             }
