@@ -88,6 +88,11 @@ namespace Tests
                 site.PostBack(Grid, "DELETE|0");
                 Assert.Empty(site.GridRows(Grid));
                 Assert.Equal(1L, Scalar("SELECT Deleted FROM SaleOut WHERE SaleId = @p0", id));
+
+                Sale(t, Today, 1, 10);
+                Sale(t, Today, 1, 20, 1);
+                site.PostBack(Panel, "filter", "txReportDate", Today);
+                Assert.Equal(2, site.GridRows(Grid).Count(r => !r.Cells.Contains("Delete") && !r.Cells.Contains("Sửa")));
             }
         }
 
@@ -104,6 +109,10 @@ namespace Tests
                 long old = Sale(t, Today, 9, 9, 0);
                 Assert.Equal("Import thành công", site.Upload("UploadControl", "sale.xlsx", Book("Sheet1", DateTime.Today.Month, DateTime.Today.Year, 5, row, copy)));
                 Assert.Null(Scalar("SELECT SaleId FROM SaleOut WHERE SaleId = @p0", old));
+                object[] noModel = (object[])row.Clone();
+                noModel[5] = null;
+                Assert.Equal("Vui lòng kiểm tra dòng 6 cột 7. Model không tồn tại trên hệ thống",
+                    site.Upload("UploadControl", "sale.xlsx", Book("Sheet1", DateTime.Today.Month, DateTime.Today.Year, 5, row, noModel)));
                 long pcSale = Sale(t, Today, 4, 4);
 
                 site.PostBack(Panel, "filter", "fFromDate", Today, "fToDate", Today, "cbEmployee", t.Pc.ToString());

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using LogicTier.Helper;
 using LogicTier.Models;
+using Mono.Data.Sqlite;
 
 namespace LogicTier.Controllers
 {
@@ -205,10 +206,10 @@ namespace LogicTier.Controllers
             return SqlHelper.Execute("UPDATE SaleOut SET BlockStatus = @p1 WHERE SaleId = @p0 AND Deleted = 0 AND BlockStatus < @p1", id, status) > 0;
         }
 
-        /// <summary>Removes the sales of a month at the outlets of an account (null: every account).</summary>
-        public int DeleteMonthly(int? accountId, int month, int year)
+        /// <summary>Removes the sales of a month at the outlets of an account (null: every account), in the transaction when one is given.</summary>
+        public int DeleteMonthly(int? accountId, int month, int year, SqliteTransaction transaction = null)
         {
-            return SqlHelper.Execute(@"DELETE FROM SaleOut WHERE substr(date(SaleDate), 1, 7) = @p1
+            return SqlHelper.Execute(transaction, @"DELETE FROM SaleOut WHERE substr(date(SaleDate), 1, 7) = @p1
                 AND (@p0 IS NULL OR ShopId IN (SELECT ShopId FROM Outlet WHERE AccountId = @p0))", accountId, CodeHelper.MonthKey(year, month));
         }
 

@@ -194,6 +194,7 @@ namespace WebApplication.Pages.Employee
                             {
                                 grid.Columns[0].Visible = false;
                                 grid.Columns[5].Visible = false;
+                                break;
                             }
                         }
                     }

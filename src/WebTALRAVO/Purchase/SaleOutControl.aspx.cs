@@ -632,9 +632,9 @@ namespace WebApplication.Pages
                             var totalRows = workSheet.Dimension.End.Row;
                             for (int rowIterator = 5; rowIterator <= totalRows; rowIterator++)
                             {
-                                var ModelId = lstProduct.Where(md => workSheet.Cells[rowIterator, 6].Value.ToString().Trim().ToLower() == md.Model.Trim().ToLower()).Select(md => md.ProductId).FirstOrDefault();
-                                var ShopId = lstoutlet.Where(s => workSheet.Cells[rowIterator, 3].Value.ToString().Trim().ToLower() == s.ShopCode.Trim().ToLower()).Select(s => s.ShopId).FirstOrDefault();
-                                var EmployeeId = lstEmp.Where(e => workSheet.Cells[rowIterator, 2].Value.ToString().Trim().ToLower() == e.EmployeeCode.Trim().ToLower()).Select(e => e.EmployeeId).FirstOrDefault();
+                                var ModelId = lstProduct.Where(md => Convert.ToString(workSheet.Cells[rowIterator, 6].Value).Trim().ToLower() == md.Model.Trim().ToLower()).Select(md => md.ProductId).FirstOrDefault();
+                                var ShopId = lstoutlet.Where(s => Convert.ToString(workSheet.Cells[rowIterator, 3].Value).Trim().ToLower() == s.ShopCode.Trim().ToLower()).Select(s => s.ShopId).FirstOrDefault();
+                                var EmployeeId = lstEmp.Where(e => Convert.ToString(workSheet.Cells[rowIterator, 2].Value).Trim().ToLower() == e.EmployeeCode.Trim().ToLower()).Select(e => e.EmployeeId).FirstOrDefault();
 
                                 if (ModelId == null)
                                 {
@@ -685,11 +685,13 @@ namespace WebApplication.Pages
                             #endregion
                             if (dt != null && dt.Rows.Count > 0)
                             {
-                                new SaleOutBL().DeleteMonthly(userInfo.AccountId, Convert.ToInt32(workSheet.Cells["C1"].Value), Convert.ToInt32(workSheet.Cells["C2"].Value));
                                 string connectionString = ConfigurationManager.ConnectionStrings["talravoConnection"].ConnectionString;
 
-                                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(connectionString, SqlBulkCopyOptions.FireTriggers))
+                                using (var con = LogicTier.Helper.SqlHelper.Open(connectionString))
+                                using (var tran = con.BeginTransaction())
+                                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(con, SqlBulkCopyOptions.FireTriggers, tran))
                                 {
+                                    new SaleOutBL().DeleteMonthly(userInfo.AccountId, Convert.ToInt32(workSheet.Cells["C1"].Value), Convert.ToInt32(workSheet.Cells["C2"].Value), tran);
                                     bulkCopy.BatchSize = dt.Rows.Count;
                                     bulkCopy.DestinationTableName = "SaleOut";
                                     bulkCopy.BulkCopyTimeout = 600;
@@ -700,6 +702,7 @@ namespace WebApplication.Pages
                                     }
                                     bulkCopy.WriteToServer(dt);
                                     bulkCopy.Close();
+                                    tran.Commit();
                                 }
                                 dt.Dispose();
                                 return "Import thành công";
