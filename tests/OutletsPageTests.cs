@@ -124,7 +124,7 @@ namespace Tests
             var site = Open(code);
             object[] good = { 1, code, "", product, "R" + code, 7, "1,500,000" };
             Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 4", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good, new object[] { 2, code, "", "NO" + code, "R" + code, 1, "1" })));
-            Assert.Equal("Import thành công", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good)));
+            Assert.Equal("Import thành công", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good, new object[] { 2, code, "", product, "R" + code, 3 })));
 
             site.Post(D("ShopCode", code, "cbMonth", Now.ToString("yyyy-MM")), Panel, "filter");
             Assert.Matches("<td>" + code + "</td>.*<td>7</td>", Table(site, "ASPxPageControl1_gvtargetshop"));

@@ -90,10 +90,18 @@ namespace Tests
                 Assert.Contains("value=\"E" + cat + "\"", site.Html);
                 site.Post(None, "gvProduct$ec3$cbRangeedit", cat);
                 Assert.Matches("name=\"gvProduct\\$ec3\\$cbRangeedit\" type=\"text\" value=\"R1\".*?<datalist [^>]*><option value=\"R1\">R1</option></datalist>", site.Html);
-                site.Post(D("gvProduct$ec4$cboCapacityedit", "75", "gvProduct$ec8$chkIsNew", "on"), "gvProduct", "UPDATE");
+                site.Post(D("gvProduct$ec4$cboCapacityedit", "75", "gvProduct$ec6$txtDescription", "D" + cat, "gvProduct$ec8$chkIsNew", "on"), "gvProduct", "UPDATE");
                 Site.UseSiteDatabase();
                 var p = new ProductsBL().getList(cat, null, null, null, null, null).Single();
-                Assert.True(p.Capacity == "75" && p.IsNew && p.Range == "R1" && p.Model == "E" + cat);
+                Assert.True(p.Capacity == "75" && p.IsNew && p.Range == "R1" && p.Model == "E" + cat && p.Description == "D" + cat);
+                SqlHelper.Execute("CREATE TRIGGER T" + cat + " BEFORE UPDATE ON Products WHEN NEW.ProductId = " + id + " BEGIN SELECT RAISE(ABORT, 'busy'); END");
+                try
+                {
+                    site.Post(None, "gvProduct", "STARTEDIT|0");
+                    site.Post(D("gvProduct$ec4$cboCapacityedit", "85"), "gvProduct", "UPDATE");
+                    Assert.Contains("busy", site.Message("error"));
+                }
+                finally { SqlHelper.Execute("DROP TRIGGER T" + cat); }
                 site.Post(None, "gvProduct", "DELETE|0");
                 Assert.Empty(Rows(site));
             }
@@ -151,9 +159,13 @@ namespace Tests
             Assert.Equal("Nhập năm cột C2", import(PriceBook(month, null, "P" + cat, 100)));
             Assert.Equal("Vui lòng kiểm tra dòng 6 cột 2. Model không tồn tại", import(PriceBook(month, year, "P" + cat, 100, "NONE" + cat, 5)));
             Assert.Equal("Vui lòng kiểm tra dòng 5 cột 3. ListPrice không bỏ trống", import(PriceBook(month, year, "P" + cat, null)));
+            Assert.Equal("Vui lòng kiểm tra dòng 6 cột 2. Model không tồn tại", import(PriceBook(month, year, "P" + cat, 100, null, 5)));
             Assert.Equal("Lưu thành công", import(PriceBook(month, year, " p" + cat.ToLower(), 100)));
             Assert.Equal("Lưu thành công", import(PriceBook(month, year, "P" + cat, 120)));
             Site.UseSiteDatabase();
+            SqlHelper.Execute("CREATE TRIGGER T" + cat + " BEFORE INSERT ON ListedPrice WHEN NEW.ProductId = " + id + " AND NEW.Price + 0 = 130 BEGIN SELECT RAISE(ABORT, 'busy'); END");
+            try { Assert.Contains("busy", import(PriceBook(month, year, "P" + cat, 130))); }
+            finally { SqlHelper.Execute("DROP TRIGGER T" + cat); }
             var price = Assert.Single(new ProductsBL().getPriceByProduct(id));
             Assert.Equal(string.Format("{0}-03-01", year), price.ActiveDate);
             Assert.Equal(120m, price.Price);

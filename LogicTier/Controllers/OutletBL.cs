@@ -120,7 +120,7 @@ namespace LogicTier.Controllers
                     FromDate = @p16, ToDate = @p17, UpdateDate = @p18
                 WHERE ShopId = @p0",
                 o.ShopId, o.ShopCode, o.ShopName, o.AccountId, o.ObjectId, o.Area, o.Region, o.City, o.District, o.Address, o.Latitude,
-                o.Longitude, o.Pic, o.IsDelete, o.StatusName, o.ShopNotice, o.FromDate, o.ToDate, o.UpdateDate ?? DateTime.Now);
+                o.Longitude, o.Pic, o.IsDelete, o.StatusName, o.ShopNotice, o.FromDate, o.ToDate, DateTime.Now);
         }
 
         /// <summary>Removes an outlet from the lists (its history stays).</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using LogicTier.Helper;
 using LogicTier.Models;
+using Mono.Data.Sqlite;
 
 namespace LogicTier.Controllers
 {
@@ -131,10 +132,10 @@ namespace LogicTier.Controllers
                 ORDER BY p.Product, p.Range, p.Model");
         }
 
-        /// <summary>Removes the listed prices of a month.</summary>
-        public int DeleteListPrice(int month, int year)
+        /// <summary>Removes the listed prices of a month, in the transaction when one is given.</summary>
+        public int DeleteListPrice(int month, int year, SqliteTransaction transaction = null)
         {
-            return SqlHelper.Execute("DELETE FROM ListedPrice WHERE substr(ActiveDate, 1, 7) = @p0", CodeHelper.MonthKey(year, month));
+            return SqlHelper.Execute(transaction, "DELETE FROM ListedPrice WHERE substr(ActiveDate, 1, 7) = @p0", CodeHelper.MonthKey(year, month));
         }
     }
 }

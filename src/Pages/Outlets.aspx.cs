@@ -499,8 +499,8 @@ namespace WebApplication.Pages
         }
         protected void ImageExcelCallbackPanel2_Callback(object sender, CallbackEventArgsBase e)
         {
-            hplexcel.Visible = false;
-            ImageExcelCallbackPanel.JSProperties["cpAlert"] = "";
+            hplexcel2.Visible = false;
+            ImageExcelCallbackPanel2.JSProperties["cpAlert"] = "";
 
             int month = 0;
             int year = 0;
@@ -849,7 +849,7 @@ namespace WebApplication.Pages
 
                                 var pname = ws.Cells[rowNumber, 4].Value;
                                 var pindex = ws.Cells[rowNumber, 6].Value;
-                                var tamount = ws.Cells[rowNumber, 7].Value.ToString().Trim().Replace(",", "").Replace(".", "");
+                                var tamount = ws.Cells[rowNumber, 7].Value?.ToString().Trim().Replace(",", "").Replace(".", "");
                                 if (shopid != null && productId != null && rageSellOut != null && pindex != null && tamount != null)
                                 {
                                     tbl.Rows.Add(activeDate, shopid, productId, pname, rageSellOut, pindex, tamount);

@@ -168,7 +168,7 @@ namespace WebApplication.Pages
                 ASPxTextBox txtRangeDisplay = gv.FindEditRowCellTemplateControl((GridViewDataColumn)gv.Columns["RangeDisplay"], "txtRangeDisplay") as ASPxTextBox;
                 ASPxTextBox txtGroupRange = gv.FindEditRowCellTemplateControl((GridViewDataColumn)gv.Columns["GroupRange"], "txtGroupRange") as ASPxTextBox;
 
-                string description = null;
+                string description = txtDescription.Text;
 
                 var model = new LogicTier.Models.Products()
                 {
@@ -222,7 +222,7 @@ namespace WebApplication.Pages
                 ASPxTextBox txtGroupRange = gv.FindEditRowCellTemplateControl((GridViewDataColumn)gv.Columns["GroupRange"], "txtGroupRange") as ASPxTextBox;
 
 
-                string description = null;
+                string description = txtDescription.Text;
 
                 var model = new LogicTier.Models.Products()
                 {
@@ -241,7 +241,7 @@ namespace WebApplication.Pages
                 };
                 new ProductsBL().Update(model);
             }
-            catch { }
+            catch { throw; }
             finally
             {
                 e.Cancel = true;
@@ -437,7 +437,7 @@ namespace WebApplication.Pages
                             for (int rowNumber = 5; rowNumber <= Rows; rowNumber++)
                             {
                                 var productid = productList.Where(p =>
-                                ws.Cells[rowNumber, 2].Value.ToString().Trim().ToLower() == p.Model.Trim().ToLower()
+                                ToString(ws.Cells[rowNumber, 2].Value).Trim().ToLower() == p.Model.Trim().ToLower()
                                 ).Select(p => p.ProductId).FirstOrDefault();
 
                                 if (!productid.HasValue)
@@ -464,11 +464,13 @@ namespace WebApplication.Pages
 
                                 var sqlConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["talravoConnection"].ConnectionString;
 
-     
+                                using (var con = LogicTier.Helper.SqlHelper.Open(sqlConnectionString))
+                                using (var tran = con.BeginTransaction())
+                                {
                                     //Excute delete tung Month,years
-                                    new ProductsBL().DeleteListPrice(Convert.ToInt32(ws.Cells["C1"].Value), Convert.ToInt32(ws.Cells["C2"].Value));
+                                    new ProductsBL().DeleteListPrice(Convert.ToInt32(ws.Cells["C1"].Value), Convert.ToInt32(ws.Cells["C2"].Value), tran);
 
-                                    using (System.Data.SqlClient.SqlBulkCopy bulkCopy = new System.Data.SqlClient.SqlBulkCopy(sqlConnectionString, System.Data.SqlClient.SqlBulkCopyOptions.FireTriggers))
+                                    using (System.Data.SqlClient.SqlBulkCopy bulkCopy = new System.Data.SqlClient.SqlBulkCopy(con, System.Data.SqlClient.SqlBulkCopyOptions.FireTriggers, tran))
                                     {
                                         bulkCopy.BatchSize = dt.Rows.Count;
                                         bulkCopy.DestinationTableName = "ListedPrice";
@@ -482,9 +484,10 @@ namespace WebApplication.Pages
                                         bulkCopy.WriteToServer(dt);
                                         bulkCopy.Close();
                                     }
+                                    tran.Commit();
                                     dt.Dispose();
                                     return "Lưu thành công";
-                               
+                                }
                             }
                             else
                                 return "KHÔNG có dữ liệu nào được lưu";
