@@ -97,6 +97,7 @@ namespace Tests
             int shop = NewShop(code);
             var site = Open(code);
             Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code }, new object[] { 2, "NO" + code })));
+            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code }, new object[] { 2 })));
             Assert.Equal("Lưu thành công", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code })));
             string month = Now.ToString("yyyy-MM");
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM OutletByMonth WHERE ShopId = @p0 AND substr(ActiveDate, 1, 7) = @p1", shop, month));

@@ -732,7 +732,7 @@ namespace WebApplication.Pages
                             var nol = ws.Dimension.End.Row;
                             for (var rowNumber = 5; rowNumber <= nol; rowNumber++)
                             {
-                                var shopid = outlet.Where(s => ws.Cells[rowNumber, 2].Value.ToString().Trim().ToLower() == s.ShopCode.Trim().ToLower()).Select(s => s.ShopId).FirstOrDefault();
+                                var shopid = outlet.Where(s => ToString(ws.Cells[rowNumber, 2].Value).Trim().ToLower() == s.ShopCode.Trim().ToLower()).Select(s => s.ShopId).FirstOrDefault();
                                 if (shopid == null)
                                 {
                                     return "Vui lòng kiểm tra dòng " + rowNumber + " cột 2. Shop Code không tồn tại hoặc chưa phân quyền shop";
