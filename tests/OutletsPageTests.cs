@@ -97,6 +97,7 @@ namespace Tests
             int shop = NewShop(code);
             var site = Open(code);
             Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code }, new object[] { 2, "NO" + code })));
+            Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 2", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code }, new object[] { 2 })));
             Assert.Equal("Lưu thành công", site.Upload("UploadControl", "import.xlsx", Book("Shop", Now.Month, Now.Year, 5, new object[] { 1, code })));
             string month = Now.ToString("yyyy-MM");
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM OutletByMonth WHERE ShopId = @p0 AND substr(ActiveDate, 1, 7) = @p1", shop, month));
@@ -124,7 +125,7 @@ namespace Tests
             var site = Open(code);
             object[] good = { 1, code, "", product, "R" + code, 7, "1,500,000" };
             Assert.StartsWith("Vui lòng kiểm tra dòng 6 cột 4", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good, new object[] { 2, code, "", "NO" + code, "R" + code, 1, "1" })));
-            Assert.Equal("Import thành công", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good)));
+            Assert.Equal("Import thành công", site.Upload("ASPxUploadControl1", "import.xlsx", Book("Product", Now.Month, Now.Year, 5, good, new object[] { 2, code, "", product, "R" + code, 3 })));
 
             site.Post(D("ShopCode", code, "cbMonth", Now.ToString("yyyy-MM")), Panel, "filter");
             Assert.Matches("<td>" + code + "</td>.*<td>7</td>", Table(site, "ASPxPageControl1_gvtargetshop"));

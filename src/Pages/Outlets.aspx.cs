@@ -499,8 +499,8 @@ namespace WebApplication.Pages
         }
         protected void ImageExcelCallbackPanel2_Callback(object sender, CallbackEventArgsBase e)
         {
-            hplexcel.Visible = false;
-            ImageExcelCallbackPanel.JSProperties["cpAlert"] = "";
+            hplexcel2.Visible = false;
+            ImageExcelCallbackPanel2.JSProperties["cpAlert"] = "";
 
             int month = 0;
             int year = 0;
@@ -732,7 +732,7 @@ namespace WebApplication.Pages
                             var nol = ws.Dimension.End.Row;
                             for (var rowNumber = 5; rowNumber <= nol; rowNumber++)
                             {
-                                var shopid = outlet.Where(s => ws.Cells[rowNumber, 2].Value.ToString().Trim().ToLower() == s.ShopCode.Trim().ToLower()).Select(s => s.ShopId).FirstOrDefault();
+                                var shopid = outlet.Where(s => ToString(ws.Cells[rowNumber, 2].Value).Trim().ToLower() == s.ShopCode.Trim().ToLower()).Select(s => s.ShopId).FirstOrDefault();
                                 if (shopid == null)
                                 {
                                     return "Vui lòng kiểm tra dòng " + rowNumber + " cột 2. Shop Code không tồn tại hoặc chưa phân quyền shop";
@@ -849,7 +849,7 @@ namespace WebApplication.Pages
 
                                 var pname = ws.Cells[rowNumber, 4].Value;
                                 var pindex = ws.Cells[rowNumber, 6].Value;
-                                var tamount = ws.Cells[rowNumber, 7].Value.ToString().Trim().Replace(",", "").Replace(".", "");
+                                var tamount = ws.Cells[rowNumber, 7].Value?.ToString().Trim().Replace(",", "").Replace(".", "");
                                 if (shopid != null && productId != null && rageSellOut != null && pindex != null && tamount != null)
                                 {
                                     tbl.Rows.Add(activeDate, shopid, productId, pname, rageSellOut, pindex, tamount);
