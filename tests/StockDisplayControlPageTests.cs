@@ -153,6 +153,10 @@ namespace Tests
 
             site.Get("/Pages/ShopChecking.aspx");
             Assert.Contains(name, site.Html);
+            // a file of another account stays
+            int other = Insert("INSERT INTO ShopChecking (AccountId, FileName, Month, Year, Active) VALUES (2, @p0, 11, 2025, 1)", name);
+            site.Post(D(), Panel, "delete;" + other);
+            Assert.Equal(1L, Scalar("SELECT Active FROM ShopChecking WHERE Id = @p0", other));
             site.Post(D(), Panel, "delete;" + file.Id);
             Assert.Equal("Xóa thành công", site.Message("cpAlert"));
             site.Post(D(), Panel, "filter;1");

@@ -46,7 +46,7 @@ namespace WebApplication.Pages
                     Session["filter"] = true;
                     bind();
                 }
-                else if(param[0] == "delete")
+                else if(param[0] == "delete" && new ShopCheckingBL().getDynamic(Convert.ToInt32(param[1]), userInfo.AccountId, null, null).Count > 0)
                 {
                     new ShopCheckingBL().Active(Convert.ToInt32(param[1]),0);
                     ASPxCallbackPanel1.JSProperties["cpAlert"] = "Xóa thành công";
