@@ -530,7 +530,7 @@ namespace WebApplication.Pages
             Repeater rep = item.NamingContainer as Repeater;
             GridViewDetailRowTemplateContainer cont = rep.NamingContainer as GridViewDetailRowTemplateContainer;
 
-            btDelete.ClientSideEvents.Click = String.Format("function (s, e) {{comfirmDel(); grWPlan.PerformCallback('{0};{1};{2}'); }}", "Delete", cont.VisibleIndex, item.ItemIndex);
+            btDelete.ClientSideEvents.Click = String.Format("function (s, e) {{if (comfirmDel()) grWPlan.PerformCallback('{0};{1};{2}'); }}", "Delete", cont.VisibleIndex, item.ItemIndex);
         }
 
         protected void btDuplicate_Init(object sender, EventArgs e)

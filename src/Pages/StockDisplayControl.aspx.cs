@@ -897,7 +897,7 @@ namespace WebApplication.Pages
         {
             var s = Convert.ToString(e.Value1);
             var s1 = Convert.ToString(e.Value2);
-            e.Result = fieldSortOrder.IndexOf(s).CompareTo(fieldSortOrder.IndexOf(s1));
+            e.Result = ((uint)fieldSortOrder.IndexOf(s)).CompareTo((uint)fieldSortOrder.IndexOf(s1)); // a field not in the list (-1) compares as the largest: last
             e.Handled = true;
         }
         #endregion thêm mới sort field trên pivot theo thứ tự: RC,WM,VC,RAC,AP, field khác đưa xuống cuối

@@ -66,7 +66,7 @@ namespace WebApplication.Pages.Employee
                 }
             }
 
-            if (e.Item.ItemType == ListItemType.Footer)
+            if (e.Item.ItemType == ListItemType.Footer && cbxOutlets.Value == null)
             {
                 var btnSave = e.Item.FindControl("btnSave") as ASPxButton;
                 if (btnSave != null)
