@@ -78,7 +78,7 @@ namespace Tests
 
             site.PostBack("btnDownload", "");
             string link = PhotoData.Link(site, "hpExport");
-            Assert.Matches("^\\.\\./Pages/Uploads/\\d{8}_\\d+\\.pptx$", link);
+            Assert.Matches("^\\.\\./Pages/Uploads/" + d.Customer + "_\\d{8}_\\d+\\.pptx$", link);
             var slides = PhotoData.Slides(site, "/Pages/" + link);
             Assert.Equal(4, slides.Count);
             Assert.StartsWith("SHOP CHECKING REPORT - " + d.Cus + "|Date Report: ", slides[0]);
@@ -90,6 +90,21 @@ namespace Tests
 
             site.PostBack("ASPxCallbackPanel1", "filter", "cbMonth", "");
             Assert.Equal("Please select Month!.", site.Message("cpAlert"));
+        }
+
+        [Fact]
+        public void ShopCheckingExportIsOfTheChosenMonthWithEveryPicture()
+        {
+            var d = new PhotoData(true);
+            d.EmptyPhoto(d.LastMonth);
+            var site = Site.Open("/Pages/DisplayImageControlNew.aspx", d.Cus);
+            site.PostBack("ExportASPxCallbackPanel", "export", "cbMonth", d.LastMonth.ToString("yyyy-MM"));
+            string link = "/Uploads/" + d.Customer + "/ShopChecking.pptx";
+            Assert.Equal(".." + link, PhotoData.Link(site, "hpExport"));
+            var slides = PhotoData.Slides(site, link);
+            Assert.StartsWith("SHOP CHECKING REPORT|" + d.LastMonth.ToString("yyyy-MM"), slides[0]);
+            Assert.Contains(slides, s => s.Contains("|Shop " + d.U + "|" + d.LastMonth.ToString("dd/MM/yyyy")));
+            Assert.Empty(PhotoData.Unlinked(link));
         }
 
         [Fact]
@@ -157,6 +172,28 @@ namespace Tests
 
             site.PostBack("ImageExcelCallbackPanel", "excel", "txtDate", "");
             Assert.Equal("Please select Date!.", site.Message("cpAlert"));
+        }
+
+        [Fact]
+        public void RealtimeExportsTheWeeksAtTheTurnOfTheYear()
+        {
+            var d = new PhotoData(true);
+            var site = Site.Open("/Pages/CustomerDisplayRealtime.aspx", d.Cus);
+            Func<string, ExcelWorksheet> export = day =>
+            {
+                site.PostBack("ImageExcelCallbackPanel", "excel", "txtDate", day);
+                return Book(Regex.Match(site.Html, "<a id=\"hplexcel\" href=\"([^\"]+)\"").Groups[1].Value.Replace('\\', '/')).Workbook.Worksheets["REF"];
+            };
+            // 1 January 2027 is in week 53 of 2026
+            Site.Insert("INSERT INTO StockDisplay (EmployeeId, ShopId, ReportDate, Product, Model, Display) VALUES (@p0, @p1, '2026-12-31', 'REF', @p2, 4)", d.Pc, d.Shop, "R1" + d.U);
+            var ws = export("2027-01-01");
+            Assert.Equal(new object[] { "Dealer " + d.U, "W53", 4.0 }, new[] { ws.Cells[3, 3].Value, ws.Cells[2, 8].Value, Convert.ToDouble(ws.Cells[3, 8].Value) });
+            Assert.Contains(ws.Cells.Where(c => c.Value != null), c => Convert.ToString(c.Value) == "Shop " + d.U);
+            // week 1 of 2027 has more dealers than week 50 of 2026, four weeks before
+            var dealers = Dealers(d.Account, d.Pc, "2027-01-08", "R1" + d.U, "Dealer " + d.U + " 2", "Dealer " + d.U + " 3", "Dealer " + d.U + " 4", "Dealer " + d.U + " 5");
+            ws = export("2027-01-08");
+            Assert.Equal(new object[] { "W50", "Dealer " + d.U, "Total", "Provinces" },
+                new[] { ws.Cells[2, 16].Value, ws.Cells[3, 11].Value, ws.Cells[dealers.Length + 3, 3].Value, ws.Cells[dealers.Length + 6, 1].Value });
         }
 
         // ---- rules ----

@@ -95,6 +95,24 @@ namespace Tests
         {
             return WebUtility.HtmlDecode(Regex.Match(site.Html, "<a id=\"" + id + "\"[^>]*href=\"([^\"]*)\"").Groups[1].Value);
         }
+
+        /// <summary>A photo of the shop on that day, chosen for the export, without bytes.</summary>
+        public void EmptyPhoto(DateTime day)
+        {
+            SqlHelper.Insert("INSERT INTO ImageDisplay (EmployeeId, ShopId, ReportDate, Product, Model, isExport) VALUES (@p0, @p1, @p2, 'REF', @p3, 1)", Pc, Shop, Day(day), "R3" + U);
+        }
+
+        /// <summary>The pictures of the .pptx a link names whose relationship names no part of their slide.</summary>
+        public static List<string> Unlinked(string link)
+        {
+            using (var zip = new ZipArchive(new MemoryStream(new System.Net.Http.HttpClient().GetByteArrayAsync(Site.Base + link).Result)))
+            {
+                string Read(string name) { var e = zip.GetEntry(name); if (e == null) return ""; using (var r = new StreamReader(e.Open())) return r.ReadToEnd(); }
+                return zip.Entries.Where(e => Regex.IsMatch(e.FullName, "^ppt/slides/[^/]+\\.xml$")).ToList().SelectMany(e =>
+                    Regex.Matches(Read(e.FullName), "r:embed=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value)
+                        .Where(id => !Read("ppt/slides/_rels/" + e.Name + ".rels").Contains("Id=\"" + id + "\"")).Select(id => e.Name + " " + id)).ToList();
+            }
+        }
     }
 
     /// <summary>DisplayImage.aspx (the admin's display photos) on the started site, then the photo rules.</summary>
@@ -198,7 +216,7 @@ namespace Tests
             site.Post(Site.D("cbOutlet", d.Shop.ToString()), Panel, "filter");
             site.PostBack("btnDownload", "", "cbOutlet", d.Shop.ToString());
             string link = PhotoData.Link(site, "hpExport");
-            Assert.Matches("^\\.\\./Pages/Uploads/\\d{8}_\\d+\\.pptx$", link);
+            Assert.Matches("^\\.\\./Pages/Uploads/1_\\d{8}_\\d+\\.pptx$", link);
             var slides = PhotoData.Slides(site, "/Pages/" + link);
             Assert.Equal(3, slides.Count);
             Assert.StartsWith("SHOP CHECKING REPORT - |Date Report: ", slides[0]);
@@ -207,12 +225,26 @@ namespace Tests
             Assert.Contains("|WM||2|Product|Range|" + last + "|" + cur + "|GAP|REF|R1" + d.U + "|3|5|2|", slides[1]);
             Assert.Equal("Shop " + d.U + " - Product: REF|" + last + "|" + cur, slides[2]);
             Assert.DoesNotContain(slides, s => s.Contains("ShopTitle") || s.Contains("Month1") || s == "Title|Date");
+
+            // no from-date: last month is the one before today's
+            site.PostBack("btnDownload", "", "cbOutlet", d.Shop.ToString(), "fFromDate", "");
+            Assert.Matches("^\\.\\./Pages/Uploads/1_\\d{8}_\\d+\\.pptx$", PhotoData.Link(site, "hpExport"));
+            // each user's export keeps the other users' decks
+            var customer = Site.Open("/Pages/DisplayImageControlNew.aspx", new PhotoData(true).Cus);
+            customer.PostBack("btnDownload", "");
+            string theirs = PhotoData.Link(customer, "hpExport");
+            site.PostBack("btnDownload", "", "cbOutlet", d.Shop.ToString());
+            string mine = PhotoData.Link(site, "hpExport");
+            Assert.NotEmpty(PhotoData.Slides(site, "/Pages/" + theirs));
+            customer.PostBack("btnDownload", "");
+            Assert.NotEmpty(PhotoData.Slides(site, "/Pages/" + mine));
         }
 
         [Fact]
         public void ShopCheckingExportLinksItsPresentation()
         {
             var d = new PhotoData();
+            d.EmptyPhoto(d.Today);
             var site = Site.Open(Page, "admin");
             site.PostBack("ExportASPxCallbackPanel", "export");
             Assert.Equal("../Uploads/1/ShopChecking.pptx", PhotoData.Link(site, "hpExport"));
@@ -221,6 +253,7 @@ namespace Tests
             Assert.Contains(slides, s => s.Contains("|Shop " + d.U + "|" + d.Today.ToString("dd/MM/yyyy")));
             Assert.Contains(slides, s => s.Contains(".Shop " + d.U + "|") && s.Contains("|REF|R1" + d.U + "|3|5|2|"));
             Assert.DoesNotContain(slides, s => s.Contains("lblShopName") || s.Contains("currentmonth"));
+            Assert.Empty(PhotoData.Unlinked("/Uploads/1/ShopChecking.pptx"));
         }
 
         [Fact]

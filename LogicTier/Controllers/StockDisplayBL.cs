@@ -86,9 +86,17 @@ namespace LogicTier.Controllers
         }
 
         /// <summary>Per dealer of the shops with rows of a product category in the year (the same dealers for each week): "Dealer",
-        /// "No. of shop" (those shops), then the display of each of the four weeks up to week (columns named by the week's number, empty where none).</summary>
+        /// "No. of shop" (those shops), then the display of each of the four weeks up to week (columns named by the week's number, empty where none).
+        /// A week below 1 counts back into the year before (0: its last week).</summary>
         public DataTable DisplaySummaryWeekreport(int year, int week, string product, string userName)
         {
+            if (week < 1)
+            {
+                int? last = null, lastWeek = null;
+                Week(ref last, ref lastWeek, new DateTime(year - 1, 12, 28));
+                year = last.Value;
+                week += lastWeek.Value;
+            }
             var args = new List<object> { Year(year), product, CodeHelper.Blank(userName) };
             string sql = Rows("@p0", "@p2") + "SELECT Dealer AS \"Dealer\", COUNT(DISTINCT ShopId) AS \"No. of shop\"";
             for (int w = week - 3; w <= week; w++)

@@ -21,7 +21,7 @@ namespace WebApplication.Code
             }
             catch (IOException)
             {
-                return true;
+                return File.Exists(path);
             }
         }
 
@@ -29,7 +29,8 @@ namespace WebApplication.Code
         public static SlidePart CloneSlidePart(PresentationPart presentationPart, SlidePart slideTemplate, int pos)
         {
             SlidePart slidePart = presentationPart.AddNewPart<SlidePart>("newSlide" + pos);
-            slidePart.FeedData(slideTemplate.GetStream(FileMode.Open));
+            using (Stream stream = slideTemplate.GetStream(FileMode.Open))
+                slidePart.FeedData(stream);
             slidePart.AddPart(slideTemplate.SlideLayoutPart);
 
             SlideIdList slideIdList = presentationPart.Presentation.SlideIdList;

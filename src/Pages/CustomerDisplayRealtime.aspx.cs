@@ -221,7 +221,7 @@ namespace WebApplication.Pages
         public int GetWeekNumber(DateTime DateInput)
         {
             return System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(
-                DateInput, System.Globalization.CalendarWeekRule.FirstFourDayWeek, System.DayOfWeek.Monday);
+                DateInput.AddDays(3 - ((int)DateInput.DayOfWeek + 6) % 7), System.Globalization.CalendarWeekRule.FirstFourDayWeek, System.DayOfWeek.Monday);
         }
         public DateTime FistDateOfWeekIsMonday(int year, int weekOfyear)
         {
@@ -236,7 +236,7 @@ namespace WebApplication.Pages
 
             double d = (weekOfyear - 1) * 7;
             
-            jan1 = jan1.AddDays(1 - (int)jan1.DayOfWeek);
+            jan1 = jan1.AddDays(3 - ((int)jan1.AddDays(3).DayOfWeek + 6) % 7); // the Monday of week 1, the week of 4 January
             DateTime dt = jan1.AddDays(d);
             dt = dt.AddDays(1 - (int)dt.DayOfWeek);
             return dt;
@@ -260,8 +260,8 @@ namespace WebApplication.Pages
             using (ExcelPackage ep = new ExcelPackage(templateExcelFile))
             {
                 int Week = GetWeekNumber(txtDate.Date);
-                int year = txtDate.Date.Year;
-                DateTime? from = FistDateOfWeekIsMonday(txtDate.Date.Year, Week).AddDays(-7);
+                int year = txtDate.Date.AddDays(3 - ((int)txtDate.Date.DayOfWeek + 6) % 7).Year;
+                DateTime? from = FistDateOfWeekIsMonday(year, Week).AddDays(-7);
                 DateTime? to = txtDate.Date;
                 ExcelWorksheet tmp = ep.Workbook.Worksheets["tmp"];
                 ExcelWorksheet tmpraw = ep.Workbook.Worksheets["tmpraw"];
@@ -501,7 +501,7 @@ namespace WebApplication.Pages
                 ws.Cells[start, j + 11].Formula = "SUM(" + ws.Cells[3, j + 11].Address + ":" + ws.Cells[start - 1, j + 11].Address + ")";
             }
 
-            start = start + 3;
+            start = Math.Max(start, _month.Rows.Count + 3) + 3;
             ws.Cells[start, 1].Value = "Provinces";
             ws.Cells[start, 2].Value = "Dealer";
             ws.Cells[start, 3].Value = "Shop name";
@@ -670,7 +670,7 @@ namespace WebApplication.Pages
             addColumns(grData, dt, product);
             grData.DataBind();
 
-            DataTable summary = getSummaryDisplayReport(product, Week, date.Year, username);
+            DataTable summary = getSummaryDisplayReport(product, Week, date.AddDays(3 - ((int)date.DayOfWeek + 6) % 7).Year, username);
             grDisplayWeek.Columns.Clear();
             grDisplayWeek.TotalSummary.Clear();
             grDisplayWeek.DataSource = summary;

@@ -716,7 +716,7 @@ namespace WebApplication.Pages
             }
             #endregion
             #region[CHI TIET]
-            rowStart  = rowStart + 3;
+            rowStart  = Math.Max(rowStart, _month.Rows.Count + 3) + 3;
             ws.Cells[rowStart, 1].Value = "Provinces";
             ws.Cells[rowStart, 2].Value = "Dealer";
             ws.Cells[rowStart, 3].Value = "Shop name";

@@ -285,7 +285,8 @@ namespace WebApplication.Pages
         SlidePart CloneSlidePart(PresentationPart presentationPart, SlidePart slideTemplate, int pos)
         {
             SlidePart slidePart = presentationPart.AddNewPart<SlidePart>("newSlide" + pos);
-            slidePart.FeedData(slideTemplate.GetStream(FileMode.Open));
+            using (Stream stream = slideTemplate.GetStream(FileMode.Open))
+                slidePart.FeedData(stream);
             slidePart.AddPart(slideTemplate.SlideLayoutPart);
 
             SlideIdList slideIdList = presentationPart.Presentation.SlideIdList;
@@ -319,7 +320,7 @@ namespace WebApplication.Pages
             MemoryStream ms;
             if (null == bytes)
             {
-                return;
+                bytes = File.ReadAllBytes(tempImage);
             }
             ImagePart imgPictA = newSlide.AddImagePart(ImagePartType.Png, rIdImg);
             ms = new MemoryStream(bytes);
@@ -715,7 +716,7 @@ namespace WebApplication.Pages
                     List<ImageDisplay> lstMaster = odsSale.Select().Cast<ImageDisplay>().ToList();
                     if (lstMaster != null && lstMaster.Count > 0)
                     {
-                        DateTime datelastmonth = Convert.ToDateTime(FromDate).AddMonths(-1);
+                        DateTime datelastmonth = (FromDate == null ? DateTime.Now : Convert.ToDateTime(FromDate)).AddMonths(-1);
                         DateTime startDate = new DateTime(datelastmonth.Year, datelastmonth.Month, 1);
                         DateTime endDate = startDate.AddMonths(1).AddDays(-1);
 
@@ -812,7 +813,7 @@ namespace WebApplication.Pages
                         if (mastersendPresent != null && mastersendPresent.Count > 0)
                         {
                             string noImageUrl = string.Format("{0}Content/Images/image_not_available.jpg", Server.MapPath("~"));
-                            string file_Name = string.Format("{0}_{1}.pptx", DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
+                            string file_Name = string.Format("{0}_{1}_{2}.pptx", userInfo.EmployeeId, DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
                             string rootFilePath = string.Format("{0}Pages/Uploads/{1}", Server.MapPath("~"), file_Name);
                             string templateFilePath = string.Format("{0}Content/template/displayTemplate.pptx", Server.MapPath("~"));
 
@@ -951,7 +952,7 @@ namespace WebApplication.Pages
                                     {
                                         foreach (string filenName in Directory.GetFiles(folderRoot))
                                         {
-                                            if (filenName != fi.FullName)
+                                            if (filenName != fi.FullName && System.IO.Path.GetFileName(filenName).StartsWith(userInfo.EmployeeId + "_"))
                                                 File.Delete(filenName);
                                         }
                                     }

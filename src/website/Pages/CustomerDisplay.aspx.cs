@@ -329,7 +329,7 @@ namespace WebApplication.Pages
                 ws.Cells[row, i + 11].Formula = "SUM(" + ws.Cells[3, i + 11].Address + ":" + ws.Cells[row - 1, i + 11].Address + ")";
             }
 
-            row = row + 3;
+            row = Math.Max(row, _month.Rows.Count + 3) + 3;
             ws.Cells[row, 1].Value = "Provinces";
             ws.Cells[row, 2].Value = "Dealer";
             ws.Cells[row, 3].Value = "Shop name";

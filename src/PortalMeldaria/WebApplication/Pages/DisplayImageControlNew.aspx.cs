@@ -246,7 +246,8 @@ namespace WebApplication.Pages
         {
 
             SlidePart slide = presentationPart.AddNewPart<SlidePart>("newSlide" + pos);
-            slide.FeedData(slideTemplate.GetStream(FileMode.Open));
+            using (Stream stream = slideTemplate.GetStream(FileMode.Open))
+                slide.FeedData(stream);
 
             slide.AddPart(slideTemplate.SlideLayoutPart);
             SlideIdList slideIdList = presentationPart.Presentation.SlideIdList;
@@ -276,7 +277,7 @@ namespace WebApplication.Pages
             lstImgId.Add(rId);
             if (bytes == null)
             {
-                return;
+                bytes = File.ReadAllBytes(tempImage);
             }
             ImagePart _imagePart = newSlide.AddImagePart(ImagePartType.Png, rId);
             _imagePart.FeedData(new MemoryStream(bytes));
@@ -424,7 +425,7 @@ namespace WebApplication.Pages
             try
             {
                 string tempImage = Server.MapPath("~") + "//Content//Images//noimage.png";
-                DateTime now = DateTime.Now;
+                DateTime now = DateTime.ParseExact(cbMonth.Value.ToString(), "yyyy-MM", CultureInfo.InvariantCulture);
                 var year = cbMonth.Value.ToString();
                 string lastMonth = now.AddMonths(-1).Month.ToString();
                 string currentmonth = now.Month.ToString();
@@ -670,7 +671,7 @@ namespace WebApplication.Pages
                     {
                         string qImage = string.Format("{0}Content/Images/image_not_available.jpg", Server.MapPath("~"));
 
-                        string pptx_filename = string.Format("{0}_{1}.pptx", DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
+                        string pptx_filename = string.Format("{0}_{1}_{2}.pptx", userInfo.EmployeeId, DateTime.Now.ToString("yyyyMMdd"), DateTime.Now.Millisecond);
                         string template_filename = string.Format("{0}Pages/Uploads/{1}", Server.MapPath("~"), pptx_filename);
                         string template_path = string.Format("{0}Content/template/displayTemplateNew.pptx", Server.MapPath("~"));
                         if (!Code.Presentation.FileInUse(template_path))
@@ -778,7 +779,7 @@ namespace WebApplication.Pages
                                 {
                                     foreach (string filename in System.IO.Directory.GetFiles(dir))
                                     {
-                                        if (filename != info.FullName)
+                                        if (filename != info.FullName && Path.GetFileName(filename).StartsWith(userInfo.EmployeeId + "_"))
                                         {
                                             System.IO.File.Delete(filename);
                                         }
