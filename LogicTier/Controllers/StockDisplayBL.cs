@@ -202,7 +202,7 @@ namespace LogicTier.Controllers
         private static void Week(ref int? year, ref int? week, DateTime? day)
         {
             DateTime d = (day ?? DateTime.Now).Date;
-            DateTime thursday = d.AddDays(3 - ((int)d.DayOfWeek + 6) % 7);
+            DateTime thursday = CodeHelper.WeekThursday(d);
             if (year == null) year = thursday.Year;
             if (week == null) week = (thursday.DayOfYear - 1) / 7 + 1;
         }

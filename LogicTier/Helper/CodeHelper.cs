@@ -37,6 +37,12 @@ namespace LogicTier.Helper
             return "date(" + day + ", '-3 days', 'weekday 4')";
         }
 
+        /// <summary>The Thursday of the week (Monday first) of a day: its ISO week and the week's year are that Thursday's.</summary>
+        public static DateTime WeekThursday(DateTime day)
+        {
+            return day.AddDays(3 - ((int)day.DayOfWeek + 6) % 7);
+        }
+
         /// <summary>SQL of the ISO week of the year (1 to 53) of a 'yyyy-MM-dd' expression.</summary>
         public static string IsoWeek(string day)
         {

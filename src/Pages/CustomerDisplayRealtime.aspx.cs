@@ -221,7 +221,7 @@ namespace WebApplication.Pages
         public int GetWeekNumber(DateTime DateInput)
         {
             return System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(
-                DateInput.AddDays(3 - ((int)DateInput.DayOfWeek + 6) % 7), System.Globalization.CalendarWeekRule.FirstFourDayWeek, System.DayOfWeek.Monday);
+                LogicTier.Helper.CodeHelper.WeekThursday(DateInput), System.Globalization.CalendarWeekRule.FirstFourDayWeek, System.DayOfWeek.Monday);
         }
         public DateTime FistDateOfWeekIsMonday(int year, int weekOfyear)
         {
@@ -260,7 +260,7 @@ namespace WebApplication.Pages
             using (ExcelPackage ep = new ExcelPackage(templateExcelFile))
             {
                 int Week = GetWeekNumber(txtDate.Date);
-                int year = txtDate.Date.AddDays(3 - ((int)txtDate.Date.DayOfWeek + 6) % 7).Year;
+                int year = LogicTier.Helper.CodeHelper.WeekThursday(txtDate.Date).Year;
                 DateTime? from = FistDateOfWeekIsMonday(year, Week).AddDays(-7);
                 DateTime? to = txtDate.Date;
                 ExcelWorksheet tmp = ep.Workbook.Worksheets["tmp"];
@@ -670,7 +670,7 @@ namespace WebApplication.Pages
             addColumns(grData, dt, product);
             grData.DataBind();
 
-            DataTable summary = getSummaryDisplayReport(product, Week, date.AddDays(3 - ((int)date.DayOfWeek + 6) % 7).Year, username);
+            DataTable summary = getSummaryDisplayReport(product, Week, LogicTier.Helper.CodeHelper.WeekThursday(date).Year, username);
             grDisplayWeek.Columns.Clear();
             grDisplayWeek.TotalSummary.Clear();
             grDisplayWeek.DataSource = summary;
