@@ -25,6 +25,8 @@ namespace Tests
             string employee = SignInTests.CreateUser("PC", "secret1").ToUpper(), shop = "WS" + u, model = "WM" + u;
             new OutletBL().Insert(new Outlet { ShopCode = shop, ShopName = "Shop " + u, AccountId = 1 });
             new ProductsBL().Insert(new Products { Product = "REF", Model = model });
+            var blank = Sale(shop, employee, "2019-03-16", model, 0);
+            blank[13] = null;
             byte[] book;
             using (var package = new ExcelPackage())
             {
@@ -33,7 +35,7 @@ namespace Tests
                     Sale(shop, employee, "2019-03-15", model, 2), Sale(shop, employee.ToLower(), "2019-01-10", model, 1),
                     Sale(shop, employee, "2020-05-01", model, 3), Sale(shop, "NOBODY" + u, "2019-03-15", model, 1),
                     Sale("NOSHOP" + u, employee, "2019-03-15", model, 1), Sale(shop, employee, "2019-03-15", "NOMODEL" + u, 1),
-                    Sale(shop, employee, "abc", model, 1) });
+                    Sale(shop, employee, "abc", model, 1), blank });
                 book = package.GetAsByteArray();
             }
             using (var site = Site.Open("/Pages/WebForm1.aspx"))
@@ -48,31 +50,9 @@ namespace Tests
 
                 site.Get(link);
                 var marked = site.Excel().Workbook.Worksheets[1];
-                var colors = Enumerable.Range(3, 7).Select(r => marked.Cells[r, 1].Style.Fill.BackgroundColor.Rgb ?? "").ToArray();
-                Assert.Equal(new[] { "", "", "", "FFFF0000", "FFFFFF00", "FF008000", "FF00FFFF" }, colors);
+                var colors = Enumerable.Range(3, 8).Select(r => marked.Cells[r, 1].Style.Fill.BackgroundColor.Rgb ?? "").ToArray();
+                Assert.Equal(new[] { "", "", "", "FFFF0000", "FFFFFF00", "FF008000", "FF00FFFF", "FF00FFFF" }, colors);
                 Assert.Equal("FFFF0000", marked.Cells[6, 16].Style.Fill.BackgroundColor.Rgb);
-            }
-        }
-
-        [Fact]
-        public void SellOutRowWithoutAQuantityIsMarkedAndTheOthersAreSaved()
-        {
-            string u = Site.Uid();
-            string employee = SignInTests.CreateUser("PC", "secret1").ToUpper(), shop = "WS" + u, model = "WM" + u;
-            new OutletBL().Insert(new Outlet { ShopCode = shop, ShopName = "Shop " + u, AccountId = 1 });
-            new ProductsBL().Insert(new Products { Product = "REF", Model = model });
-            var blank = Sale(shop, employee, "2020-05-02", model, 0);
-            blank[13] = null;
-            using (var package = new ExcelPackage())
-            using (var site = Site.Open("/Pages/WebForm1.aspx"))
-            {
-                package.Workbook.Worksheets.Add("Sale").Cells[3, 1].LoadFromArrays(new[] { Sale(shop, employee, "2020-05-01", model, 4), blank });
-                site.PostFile("upFile", "sale.xlsx", package.GetAsByteArray());
-                string link = site.Message("CallbackData");
-                Assert.StartsWith("/File/tmp/", link);
-                Assert.Equal("4", Convert.ToString(Site.Scalar("SELECT group_concat(s.Quantity) FROM SaleOut s JOIN Products p ON p.ProductId = s.ProductId WHERE p.Model = @p0", model)));
-                site.Get(link);
-                Assert.Equal("FF00FFFF", site.Excel().Workbook.Worksheets[1].Cells[4, 1].Style.Fill.BackgroundColor.Rgb);
             }
         }
 
