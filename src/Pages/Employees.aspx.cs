@@ -82,7 +82,7 @@ namespace WebApplication.Pages
         private int? ExtractEmpId()
         {
             ASPxGridView gridView = this.gvEmployee;
-            return (int?)gridView.GetRowValues(gridView.EditingRowVisibleIndex, new string[1] { gridView.KeyFieldName });
+            return (int?)gridView.GetRowValues(gridView.EditingRowVisibleIndex, gridView.KeyFieldName);
         }
 
         private string ExtractActType()
@@ -697,7 +697,7 @@ namespace WebApplication.Pages
         {
             try
             {
-                Code.Permission.DeleteFileAndFolder(Path.Combine(new string[] { this.MapPath("~/Uploads/") }));
+                Code.Permission.DeleteFileAndFolder(Path.Combine(this.MapPath("~/Uploads/")));
             }
             catch
             {
