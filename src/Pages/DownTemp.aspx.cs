@@ -59,7 +59,7 @@ namespace WebApplication.Pages
         private void Outlet()
         {
             DataTable dt = new OutletBL().getByAccount(userInfo.AccountId);
-            string fileName = string.Format("{0}_{1}_{2}.xlsx", "Outlet_Info", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
+            string fileName = string.Format("{0}_{1}_{2}.xlsx", "Outlet_Info", DateTime.Now.ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
             FileInfo template = new FileInfo(Server.MapPath("~/Content/template/template_outlet_info.xlsx"));
             string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
@@ -85,7 +85,7 @@ namespace WebApplication.Pages
         private void Dealer()
         {
             DataTable dt = new OutletBL().getByAccount(userInfo.AccountId);
-            string fileName = string.Format("{0}_{1}_{2}.xlsx", "Dealer_Info", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
+            string fileName = string.Format("{0}_{1}_{2}.xlsx", "Dealer_Info", DateTime.Now.ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
             FileInfo template = new FileInfo(Server.MapPath("~/Content/template/template_dealer_info.xlsx"));
             string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
@@ -104,7 +104,7 @@ namespace WebApplication.Pages
         private void ListPrice()
         {
             DataTable dt = new ProductsBL().getListPrice();
-            string fileName = string.Format("{0}_{1}_{2}.xlsx", "ListPrice", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
+            string fileName = string.Format("{0}_{1}_{2}.xlsx", "ListPrice", DateTime.Now.ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
             FileInfo template = new FileInfo(Server.MapPath("~/Content/template/List_Price.xlsx"));
             string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
@@ -129,7 +129,7 @@ namespace WebApplication.Pages
         private void ListPriceBrand()
         {
             new ProductsBL().getListPrice();
-            string fileName = string.Format("{0}_{1}_{2}.xlsx", "ListPriceBrand", Convert.ToDateTime(DateTime.Now).ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
+            string fileName = string.Format("{0}_{1}_{2}.xlsx", "ListPriceBrand", DateTime.Now.ToString("yyyyMMdd_hhmmss"), System.DateTime.Now.Millisecond);
             FileInfo template = new FileInfo(Server.MapPath("~/Content/template/TemplateImportPriceBrand.xlsx"));
             string path = Server.MapPath("~/Content/Export/" + fileName);
             using (ExcelPackage p = new ExcelPackage(template.CopyTo(path)))
