@@ -102,14 +102,14 @@ namespace WebApplication.Pages
         }
         private double? getLng()
         {
-            double? lat = null;
+            double? lng = null;
             ASPxTextBox edit = gvOutlet.FindEditRowCellTemplateControl(gvOutlet.Columns["Longitude"] as GridViewDataColumn, "eLng") as ASPxTextBox;
             if (!string.IsNullOrEmpty(edit.Text))
             {
-                lat = Utils.ConvertToDouble(edit.Text);
+                lng = Utils.ConvertToDouble(edit.Text);
             }
 
-            return lat;
+            return lng;
         }
         private int? getAccount()
         {
@@ -182,13 +182,13 @@ namespace WebApplication.Pages
         }
         private DateTime? ToDate()
         {
-            DateTime? fromdate = null;
+            DateTime? todate = null;
             ASPxDateEdit edit = gvOutlet.FindEditRowCellTemplateControl(gvOutlet.Columns["tDate"] as GridViewDataColumn, "tDate") as ASPxDateEdit;
             if (edit.Value != null)
             {
-                fromdate = edit.Date;
+                todate = edit.Date;
             }
-            return fromdate;
+            return todate;
         }
 
         private bool checkExists(string fieldName, string fieldValue, int? shopId)
@@ -258,8 +258,8 @@ namespace WebApplication.Pages
             {
                 object key = e.Keys[0];
                 if (key == null) e.Cancel = true;
-                OutletBL phone = new OutletBL();
-                phone.Delete(Convert.ToInt32(key));
+                OutletBL outletBL = new OutletBL();
+                outletBL.Delete(Convert.ToInt32(key));
             }
             catch
             {
