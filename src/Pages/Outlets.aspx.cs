@@ -1174,10 +1174,10 @@ namespace WebApplication.Pages
             {
                 int value1 = Convert.ToInt32(e.GetListSourceColumnValue(e.ListSourceRowIndex1, "ColumnIndex"));
                 int value2 = Convert.ToInt32(e.GetListSourceColumnValue(e.ListSourceRowIndex2, "ColumnIndex"));
-                if (Convert.ToInt32(value1) > Convert.ToInt32(value2))
+                if (value1 > value2)
                     e.Result = 1;
-                else if (Convert.ToInt32(value1) == Convert.ToInt32(value2))
-                    e.Result = Comparer<Int32>.Default.Compare(Convert.ToInt32(value1), Convert.ToInt32(value2));
+                else if (value1 == value2)
+                    e.Result = Comparer<Int32>.Default.Compare(value1, value2);
                 else
                     e.Result = -1;
                 e.Handled = true;
