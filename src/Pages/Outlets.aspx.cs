@@ -102,14 +102,14 @@ namespace WebApplication.Pages
         }
         private double? getLng()
         {
-            double? lat = null;
+            double? lng = null;
             ASPxTextBox edit = gvOutlet.FindEditRowCellTemplateControl(gvOutlet.Columns["Longitude"] as GridViewDataColumn, "eLng") as ASPxTextBox;
             if (!string.IsNullOrEmpty(edit.Text))
             {
-                lat = Utils.ConvertToDouble(edit.Text);
+                lng = Utils.ConvertToDouble(edit.Text);
             }
 
-            return lat;
+            return lng;
         }
         private int? getAccount()
         {
@@ -182,13 +182,13 @@ namespace WebApplication.Pages
         }
         private DateTime? ToDate()
         {
-            DateTime? fromdate = null;
+            DateTime? todate = null;
             ASPxDateEdit edit = gvOutlet.FindEditRowCellTemplateControl(gvOutlet.Columns["tDate"] as GridViewDataColumn, "tDate") as ASPxDateEdit;
             if (edit.Value != null)
             {
-                fromdate = edit.Date;
+                todate = edit.Date;
             }
-            return fromdate;
+            return todate;
         }
 
         private bool checkExists(string fieldName, string fieldValue, int? shopId)
@@ -258,8 +258,8 @@ namespace WebApplication.Pages
             {
                 object key = e.Keys[0];
                 if (key == null) e.Cancel = true;
-                OutletBL phone = new OutletBL();
-                phone.Delete(Convert.ToInt32(key));
+                OutletBL outletBL = new OutletBL();
+                outletBL.Delete(Convert.ToInt32(key));
             }
             catch
             {
@@ -1174,10 +1174,10 @@ namespace WebApplication.Pages
             {
                 int value1 = Convert.ToInt32(e.GetListSourceColumnValue(e.ListSourceRowIndex1, "ColumnIndex"));
                 int value2 = Convert.ToInt32(e.GetListSourceColumnValue(e.ListSourceRowIndex2, "ColumnIndex"));
-                if (Convert.ToInt32(value1) > Convert.ToInt32(value2))
+                if (value1 > value2)
                     e.Result = 1;
-                else if (Convert.ToInt32(value1) == Convert.ToInt32(value2))
-                    e.Result = Comparer<Int32>.Default.Compare(Convert.ToInt32(value1), Convert.ToInt32(value2));
+                else if (value1 == value2)
+                    e.Result = Comparer<Int32>.Default.Compare(value1, value2);
                 else
                     e.Result = -1;
                 e.Handled = true;
