@@ -16,7 +16,7 @@ namespace WebApplication.Pages
             string result = "";
             if (editWP != null && editWP.EmployeeId > 0)
             {
-                if (Convert.ToString(Request.QueryString["Status"]) == "0")
+                if (Request.QueryString["Status"] == "0")
                 {
                     result = "KHÔNG DUYỆT";
                     if (!new EditWorkPlanBL().Delete(editWP.EmployeeId, Convert.ToDateTime(editWP.WorkingDate).ToString("yyyy-MM-dd")))

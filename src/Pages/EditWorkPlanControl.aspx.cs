@@ -228,7 +228,7 @@ namespace WebApplication.Pages
                     object o2 = keys[1];
                     if (o != null && o2 != null)
                     {
-                        id = o.ToString(); ;
+                        id = o.ToString();
                         date = o2.ToString();
                         new EditWorkPlanBL().Delete(Convert.ToInt32(id), Convert.ToDateTime(date).ToString(m_Dateformat));
                     }
@@ -267,7 +267,7 @@ namespace WebApplication.Pages
                     if (keys != null && keys.Length == 3)
                     {
                         int? shiftId = 0;
-                        TimeShiftInfo objTS = new TimeShiftBL().getByType(Convert.ToString(keys[2]), userInfo.AccountId);
+                        TimeShiftInfo objTS = new TimeShiftBL().getByType(keys[2], userInfo.AccountId);
                         if (objTS != null)
                         {
                             if (objTS.Id > 0)
@@ -279,7 +279,7 @@ namespace WebApplication.Pages
                         {
                             EmployeeId = Convert.ToInt32(keys[0]),
                             WorkingDate = Convert.ToDateTime(keys[1]),
-                            ShiftType = Convert.ToString(keys[2]),
+                            ShiftType = keys[2],
                             ShiftId = shiftId,
                             confirmBy = userInfo.EmployeeId
                         };
@@ -312,8 +312,8 @@ namespace WebApplication.Pages
             if (e.Parameter != null)
             {
                 string parentId = null;
-                if (e.Parameter.ToString() != "null")
-                    parentId = e.Parameter.ToString();
+                if (e.Parameter != "null")
+                    parentId = e.Parameter;
                 odsEmployee.SelectParameters["pos"].DefaultValue = "PC";
                 odsEmployee.SelectParameters["AccountId"].DefaultValue = userInfo.AccountId.ToString();
                 odsEmployee.SelectParameters["parentId"].DefaultValue = parentId;

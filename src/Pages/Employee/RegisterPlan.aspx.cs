@@ -85,7 +85,7 @@ namespace WebApplication.Pages.Employee
             }
             else
             {
-                string validate = Message(Convert.ToString(value[4]));
+                string validate = Message(value[4]);
                 if (validate == "")
                 {
                     string key = Code.Permission.UniqueId(10);
@@ -150,7 +150,7 @@ namespace WebApplication.Pages.Employee
             {
                 return "Bạn chưa chọn ca đổi!";
             }
-            else if (OldShift == Convert.ToString(cbShift.Text))
+            else if (OldShift == cbShift.Text)
             {
                 return "Bạn phải chọn Ca đổi khác Ca làm việc!";
             }
