@@ -97,7 +97,7 @@ namespace WebApplication.Pages
             }
         }
 
-        private void bind2()
+        private void bindWorkPlan()
         {
             if (cbTerm.SelectedIndex <= -1)
             {
@@ -270,14 +270,14 @@ namespace WebApplication.Pages
 
                         ExcelWorksheet worksheet1 = package.Workbook.Worksheets[2];
 
-                        DateTime firstDateOwn4W = new DateTime(year, month, 1);
+                        DateTime day = new DateTime(year, month, 1);
                         DateTime endDate = new DateTime(year, month, DateTime.DaysInMonth(year, month));
 
                         int j = 10;
-                        while (endDate >= firstDateOwn4W)
+                        while (endDate >= day)
                         {
-                            worksheet1.Cells[9, j].Value = firstDateOwn4W.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture);
-                            firstDateOwn4W = firstDateOwn4W.AddDays(1);
+                            worksheet1.Cells[9, j].Value = day.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture);
+                            day = day.AddDays(1);
                             j++;
                         }
                       
@@ -305,13 +305,13 @@ namespace WebApplication.Pages
             else
             {
                 bind();
-                bind2();
+                bindWorkPlan();
             }
         }
 
         protected void gvWorkPlan_Load(object sender, EventArgs e)
         {
-            bind2();
+            bindWorkPlan();
         }
         #endregion
 
