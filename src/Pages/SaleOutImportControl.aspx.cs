@@ -170,7 +170,7 @@ namespace WebApplication.Pages
         private DataTable GetDataTableFromExcel(ExcelWorksheet ws, Boolean hasHeader = true)
         {
             DataTable tbl = new DataTable();
-            foreach (var firstRowCell in ((ExcelRangeBase)ws.Cells[1, 1, 1, ws.Dimension.End.Column]))
+            foreach (var firstRowCell in ws.Cells[1, 1, 1, ws.Dimension.End.Column])
             {
                 tbl.Columns.Add(hasHeader ? firstRowCell.Text
                     : string.Format("Column {0}", firstRowCell.Start.Column));
@@ -180,7 +180,7 @@ namespace WebApplication.Pages
             {
                 ExcelRange wsRow = ws.Cells[rowNum, 1, rowNum, ws.Dimension.End.Column];
                 DataRow row = tbl.Rows.Add();
-                foreach (var cell in ((ExcelRangeBase)wsRow))
+                foreach (var cell in wsRow)
                 {
                     row[cell.Start.Column - 1] = cell.Value;
                 }
@@ -226,7 +226,7 @@ namespace WebApplication.Pages
                     row["BlockStatus"] = Block;
                     row["Deleted"] = 0;
                     row["UserId"] = _empID;
-                    foreach (var cell in ((ExcelRangeBase)wsRow))
+                    foreach (var cell in wsRow)
                     {
                         if (cell.Start.Column == 7)
                         {
