@@ -255,7 +255,7 @@ namespace WebApplication.Pages
                     {
                         for (int i = 0; i < lstId.Count; i++)
                         {
-                            var bCheck = new SaleOutBL().Confirm(((Convert.ToInt64(lstId[i]))), status);
+                            var bCheck = new SaleOutBL().Confirm(Convert.ToInt64(lstId[i]), status);
                             if (bCheck)
                             {
                                 bl = bCheck;
@@ -385,8 +385,7 @@ namespace WebApplication.Pages
                 if (!string.IsNullOrEmpty(outletShop.ToString().Split('|')[4]))
                 {
                     var val = Convert.ToInt32(outletShop.ToString().Split('|')[4]);
-                    Int32? ShopId = val;
-                    var item = comboBox.Items.FindByValue(ShopId);
+                    var item = comboBox.Items.FindByValue(val);
 
                     if (item != null)
                         comboBox.Items[item.Index].Selected = true;
@@ -506,8 +505,7 @@ namespace WebApplication.Pages
             if (outletShop != null && !string.IsNullOrEmpty(outletShop.ToString().Split('|')[5]))
             {
                 var val = Convert.ToInt32(outletShop.ToString().Split('|')[5]);
-                Int32? ProductId = val;
-                var item = cb.Items.FindByValue(ProductId);
+                var item = cb.Items.FindByValue(val);
 
                 if (item != null)
                     cb.Items[item.Index].Selected = true;
