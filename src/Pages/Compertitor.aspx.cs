@@ -4,7 +4,6 @@ using DevExpress.Web;
 using WebApplication.Models;
 using WebApplication.Code;
 using LogicTier.Controllers;
-using WebApplication.Global0.Acount;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using ExportToolbar;
