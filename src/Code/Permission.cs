@@ -137,7 +137,7 @@ namespace WebApplication.Code
         }
 
         /// <summary>The order of the product categories (then the channels) in the pivots' custom sort.</summary>
-        public System.Collections.Generic.List<string> l = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
+        public System.Collections.Generic.List<string> pivotSortOrder = new System.Collections.Generic.List<string> { "RC", "WM", "VC", "RAC", "AP", "REF", "EC", "Horeca", "Retail", "General", "Online" };
 
         /// <summary>A random text of that many letters and digits (keys of links, unique file names).</summary>
         public static string UniqueId(int length)

@@ -489,8 +489,8 @@ namespace WebApplication.Pages
         protected void gvSale_CustomFieldSort(object sender, PivotGridCustomFieldSortEventArgs e)
         {
             string item = Convert.ToString(e.Value1);
-            string dim10Item = Convert.ToString(e.Value2);
-            e.Result = l.IndexOf(item).CompareTo(l.IndexOf(dim10Item));
+            string otherItem = Convert.ToString(e.Value2);
+            e.Result = pivotSortOrder.IndexOf(item).CompareTo(pivotSortOrder.IndexOf(otherItem));
             e.Handled = true;
         }
         protected void cbLearder_Callback(object sender, CallbackEventArgsBase e)
