@@ -27,10 +27,10 @@ namespace WebApplication.Pages
             int? month = null;
             if (cbYear.SelectedIndex > 0) year = Convert.ToInt32(cbYear.SelectedItem.Value);
             if (cbMonth.SelectedIndex > 0) month = Convert.ToInt32(cbMonth.SelectedItem.Value);
-            List<PriceActivityInfo> lstSaleOut = new PriceActivityBL().getAdmin(null,year, month,null);
-            if (lstSaleOut != null)
+            List<PriceActivityInfo> lstActivity = new PriceActivityBL().getAdmin(null,year, month,null);
+            if (lstActivity != null)
             {
-                grData.DataSource = lstSaleOut;
+                grData.DataSource = lstActivity;
                 grData.DataBind();
             }
             else
