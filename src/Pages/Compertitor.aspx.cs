@@ -4,7 +4,6 @@ using DevExpress.Web;
 using WebApplication.Models;
 using WebApplication.Code;
 using LogicTier.Controllers;
-using WebApplication.Global0.Acount;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using ExportToolbar;
@@ -490,8 +489,8 @@ namespace WebApplication.Pages
         protected void gvSale_CustomFieldSort(object sender, PivotGridCustomFieldSortEventArgs e)
         {
             string item = Convert.ToString(e.Value1);
-            string dim10Item = Convert.ToString(e.Value2);
-            e.Result = l.IndexOf(item).CompareTo(l.IndexOf(dim10Item));
+            string otherItem = Convert.ToString(e.Value2);
+            e.Result = pivotSortOrder.IndexOf(item).CompareTo(pivotSortOrder.IndexOf(otherItem));
             e.Handled = true;
         }
         protected void cbLearder_Callback(object sender, CallbackEventArgsBase e)
