@@ -210,12 +210,12 @@ namespace WebApplication.Pages
                         return;
                     }
                     bool done = false;
-                    List<object> fileNames = gvStock.GetSelectedFieldValues("StockId");
-                    if (fileNames != null && fileNames.Count > 0)
+                    List<object> stockIds = gvStock.GetSelectedFieldValues("StockId");
+                    if (stockIds != null && stockIds.Count > 0)
                     {
-                        for (int i = 0; i < fileNames.Count; i++)
+                        for (int i = 0; i < stockIds.Count; i++)
                         {
-                            bool isConfirmed = new StockBL().Confirm(Convert.ToInt64(fileNames[i]), level);
+                            bool isConfirmed = new StockBL().Confirm(Convert.ToInt64(stockIds[i]), level);
                             if (isConfirmed)
                             {
                                 done = isConfirmed;
@@ -359,10 +359,10 @@ namespace WebApplication.Pages
 
         protected void gvStock_HtmlCommandCellPrepared(object sender, DevExpress.Web.ASPxGridViewTableCommandCellEventArgs e)
         {
-            ASPxGridView gvComment = sender as ASPxGridView;
+            ASPxGridView grid = sender as ASPxGridView;
             if (e.CommandColumn.VisibleIndex == 24)
             {
-                object pId = gvComment.GetRowValues(e.VisibleIndex, gvComment.KeyFieldName);
+                object pId = grid.GetRowValues(e.VisibleIndex, grid.KeyFieldName);
                 int? blockStatus = Convert.ToInt32(pId.ToString().Split('|')[3]);
                 if (blockStatus.HasValue)
                 {
