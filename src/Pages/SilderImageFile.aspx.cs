@@ -19,7 +19,7 @@ namespace WebApplication.Pages
             if (!IsPostBack)
             {
                 string slider = "";
-                List<ImageDisplay> listImage = bindImge((string)Request.QueryString["product"], Convert.ToInt32(Request.QueryString["shopId"]), (string)Request.QueryString["rpDate"]);
+                List<ImageDisplay> listImage = bindImge(Request.QueryString["product"], Convert.ToInt32(Request.QueryString["shopId"]), Request.QueryString["rpDate"]);
                 if (listImage != null && listImage.Count>0)
                 {
                     for (int i = 0; i < listImage.Count; i++)
