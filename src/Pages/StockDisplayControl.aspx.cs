@@ -983,7 +983,7 @@ namespace WebApplication.Pages
                     }
                     DateTime date;
                     object cell = ws.Cells[rw, 3].Value;
-                    bool isDate = cell is DateTime ? true : cell is double ? true : DateTime.TryParse(Convert.ToString(cell), out date);
+                    bool isDate = cell is DateTime || cell is double || DateTime.TryParse(Convert.ToString(cell), out date);
                     date = cell is DateTime ? (DateTime)cell : cell is double ? DateTime.FromOADate((double)cell) : isDate ? Convert.ToDateTime(cell) : DateTime.MinValue;
                     int number;
                     Outlet sp = lstSp.Where(w => w.ShopCode.ToLower() == shopCode.ToLower()).FirstOrDefault();
