@@ -164,7 +164,7 @@ namespace WebApplication.Pages
                         string ids = param[1];
                         if (param[0] == "delImg")
                         {
-                            new ImageDisplayBL().DeleteMultiId(Convert.ToString(ids));
+                            new ImageDisplayBL().DeleteMultiId(ids);
                         }
                     }
                     gvSale.DataBind();
@@ -261,7 +261,7 @@ namespace WebApplication.Pages
             return slidePart.Slide
                     .Descendants<CommonSlideData>().FirstOrDefault()
                     .Descendants<ShapeTree>().FirstOrDefault()
-                    .Descendants<DocumentFormat.OpenXml.Presentation.GraphicFrame>().ElementAt((int)tableIndex)
+                    .Descendants<DocumentFormat.OpenXml.Presentation.GraphicFrame>().ElementAt(tableIndex)
                     .Descendants<Graphic>().FirstOrDefault()
                     .Descendants<GraphicData>().FirstOrDefault()
                     .Descendants<DocumentFormat.OpenXml.Drawing.Table>().FirstOrDefault();
@@ -278,7 +278,7 @@ namespace WebApplication.Pages
         public void SetContent(DocumentFormat.OpenXml.Drawing.Table table, int row, int column, string value)
         {
 
-            var t = table.Descendants<TableRow>().ElementAt((int)row).Descendants<TableCell>().ElementAt((int)column).Descendants<DocumentFormat.OpenXml.Drawing.TextBody>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Paragraph>().FirstOrDefault().Descendants<Run>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Text>().FirstOrDefault();
+            var t = table.Descendants<TableRow>().ElementAt(row).Descendants<TableCell>().ElementAt(column).Descendants<DocumentFormat.OpenXml.Drawing.TextBody>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Paragraph>().FirstOrDefault().Descendants<Run>().FirstOrDefault().Descendants<DocumentFormat.OpenXml.Drawing.Text>().FirstOrDefault();
 
             t.Text = value;
         }
@@ -506,7 +506,7 @@ namespace WebApplication.Pages
                     List<ImageDisplay> lstoutlet = GetListShoptable(currenDate.Year, currenDate.Month);
 
                     int numberDisplay = 24;
-                    int pageNumber = (lstoutlet.Count % numberDisplay == 0) ? (int)(lstoutlet.Count / numberDisplay) : (int)(lstoutlet.Count / numberDisplay) + 1;
+                    int pageNumber = (lstoutlet.Count % numberDisplay == 0) ? lstoutlet.Count / numberDisplay : lstoutlet.Count / numberDisplay + 1;
                     for (int i = 1; i <= pageNumber; i++)
                     {
                         List<ImageDisplay> displaypage = lstoutlet.Skip((i - 1) * numberDisplay).Take(numberDisplay).ToList();
@@ -551,7 +551,7 @@ namespace WebApplication.Pages
 
                         List<ImageDisplay> displayimgshop = imgcontroller.getGetImagepptx((int)displayImg.ShopId, displayImg.ReportDate.Value.ToString(m_Dateformat));
                         int numberImgText = 4;
-                        int pageNumberImg = (displayimgshop.Count % numberImgText == 0) ? (int)(displayimgshop.Count / numberImgText) : (int)(displayimgshop.Count / numberImgText) + 1;
+                        int pageNumberImg = (displayimgshop.Count % numberImgText == 0) ? displayimgshop.Count / numberImgText : displayimgshop.Count / numberImgText + 1;
                         for (int i = 1; i <= pageNumberImg; i++)
                         {
 

@@ -213,7 +213,7 @@ namespace WebApplication.Pages
                         string ShopCode = arg[1];
                         if (arg[0] == "delImg")
                         {
-                            new ImageDisplayBL().DeleteMultiId(Convert.ToString(ShopCode));
+                            new ImageDisplayBL().DeleteMultiId(ShopCode);
                         }
                     }
                     gvSale.DataBind();
@@ -569,9 +569,9 @@ namespace WebApplication.Pages
                     if (lst != null && lst.Count > 0)
                     {
                         strMonth = lst[iMovIndex].Month.Value.ToString();
-                        monthCheck = Convert.ToInt32(lst[iMovIndex].Month.Value);
+                        monthCheck = lst[iMovIndex].Month.Value;
                         Year = lst[iMovIndex].Year.Value.ToString();
-                        yearCheck = Convert.ToInt32(lst[iMovIndex].Year.Value);
+                        yearCheck = lst[iMovIndex].Year.Value;
                     }
                 }
 
