@@ -261,8 +261,8 @@ namespace WebApplication.Pages
 
         private DataTable getDisplayWeekreport(string product, int Week, int year, string username)
         {
-            string a = cbArea.SelectedIndex > -1 ? cbArea.Value.ToString() : null;
-            DataTable dt = new StockDisplayBL().DisplayWeekreport(year, Week, product, username, a, null, null);
+            string area = cbArea.SelectedIndex > -1 ? cbArea.Value.ToString() : null;
+            DataTable dt = new StockDisplayBL().DisplayWeekreport(year, Week, product, username, area, null, null);
             return dt;
         }
 

@@ -90,14 +90,14 @@ namespace WebApplication.Pages
             string Product = null;
             string Objectid = null;
 
-            int iMovIndex = cbMonth.SelectedIndex;
-            if (iMovIndex > -1)
+            int monthIndex = cbMonth.SelectedIndex;
+            if (monthIndex > -1)
             {
                 List<TermInfo> lst = odsMonth.Select().Cast<TermInfo>().ToList();
                 if (lst != null && lst.Count > 0)
                 {
-                    strMonth = lst[iMovIndex].Month.Value.ToString();
-                    Year = lst[iMovIndex].Year.Value.ToString();
+                    strMonth = lst[monthIndex].Month.Value.ToString();
+                    Year = lst[monthIndex].Year.Value.ToString();
                 }
             }
 
@@ -210,10 +210,10 @@ namespace WebApplication.Pages
                     string[] arg = e.Parameter.ToString().Split(';');
                     if (arg.Length >= 2)
                     {
-                        string ShopCode = arg[1];
+                        string ids = arg[1];
                         if (arg[0] == "delImg")
                         {
-                            new ImageDisplayBL().DeleteMultiId(ShopCode);
+                            new ImageDisplayBL().DeleteMultiId(ids);
                         }
                     }
                     gvSale.DataBind();
@@ -562,16 +562,16 @@ namespace WebApplication.Pages
                 string Shop = null;
                 int? monthCheck = null;
                 int? yearCheck = null;
-                int iMovIndex = cbMonth.SelectedIndex;
-                if (iMovIndex > -1)
+                int monthIndex = cbMonth.SelectedIndex;
+                if (monthIndex > -1)
                 {
                     List<TermInfo> lst = odsMonth.Select().Cast<TermInfo>().ToList();
                     if (lst != null && lst.Count > 0)
                     {
-                        strMonth = lst[iMovIndex].Month.Value.ToString();
-                        monthCheck = lst[iMovIndex].Month.Value;
-                        Year = lst[iMovIndex].Year.Value.ToString();
-                        yearCheck = lst[iMovIndex].Year.Value;
+                        strMonth = lst[monthIndex].Month.Value.ToString();
+                        monthCheck = lst[monthIndex].Month.Value;
+                        Year = lst[monthIndex].Year.Value.ToString();
+                        yearCheck = lst[monthIndex].Year.Value;
                     }
                 }
 
