@@ -533,8 +533,7 @@ namespace WebApplication.Pages
         private List<ImageDisplay> GetListShoptable(int Year, int Month)
         {
 
-            List<ImageDisplay> lstShirtOnline = new ImageDisplayBL().getImageExport(null, null, null, null, null, null, Year, Month, null, null, null, null, 1,userInfo.UserName);
-            return lstShirtOnline;
+            return new ImageDisplayBL().getImageExport(null, null, null, null, null, null, Year, Month, null, null, null, null, 1,userInfo.UserName);
         }
         protected void ExportASPxCallbackPanel_Callback(object sender, CallbackEventArgsBase e)
         {
