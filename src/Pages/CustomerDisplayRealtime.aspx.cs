@@ -510,7 +510,7 @@ namespace WebApplication.Pages
             ws.Cells[start, 3, start + 1, 3].Merge = true;
             string tmpGroup = ""; string tmpCity = "";
             int strColumnGroup = 0; int endColumnGroup = 0;
-            int _refend = start; int startRef = 4;int _refcity = start + 2;
+            int headerRow = start; int startRef = 4;int cityStartRow = start + 2;
             for (int i = 0; i < _week.Rows.Count; i++)
             {
                 for (int j = 0; j < _week.Columns.Count; j++)
@@ -571,26 +571,26 @@ namespace WebApplication.Pages
                 {
                     if(Convert.ToString(_week.Rows[i]["City"]) != tmpCity)
                     {
-                        ws.Cells[_refcity, 1, start + 1, 1].Merge = true;
-                        _refcity = start + 2;
+                        ws.Cells[cityStartRow, 1, start + 1, 1].Merge = true;
+                        cityStartRow = start + 2;
                     }
                     if(i == _week.Rows.Count - 1)
                     {
-                        ws.Cells[_refcity, 1, start + 2, 1].Merge = true;
-                        _refcity = start + 2;
+                        ws.Cells[cityStartRow, 1, start + 2, 1].Merge = true;
+                        cityStartRow = start + 2;
                     }
                 }
                 tmpCity = Convert.ToString(_week.Rows[i]["City"]);
                 start = start + 1;
             }
-            Permission.Border(ws, _refend, 1, _refend + _week.Rows.Count + 1, strColumnGroup - 1);
-            Permission.Border(ws, _refend, strColumnGroup + 1, _refend + _week.Rows.Count + 1, endColumnGroup - 1);
-            Permission.Border(ws, _refend, endColumnGroup + 1, _refend + _week.Rows.Count + 1, _week.Columns.Count);
+            Permission.Border(ws, headerRow, 1, headerRow + _week.Rows.Count + 1, strColumnGroup - 1);
+            Permission.Border(ws, headerRow, strColumnGroup + 1, headerRow + _week.Rows.Count + 1, endColumnGroup - 1);
+            Permission.Border(ws, headerRow, endColumnGroup + 1, headerRow + _week.Rows.Count + 1, _week.Columns.Count);
 
-            ws.Row(_refend + 1).Height = 45;
-            ws.Cells[_refend, 1, _refend + 1, _week.Columns.Count].Style.Font.Bold = true;
-            ws.Cells[_refend, 1, _refend + 1, _week.Columns.Count].Style.WrapText = true;
-            ws.Cells[_refend, 1, _refend + 1, _week.Columns.Count].Style.HorizontalAlignment = ExcelHorizontalAlignment.Center;
+            ws.Row(headerRow + 1).Height = 45;
+            ws.Cells[headerRow, 1, headerRow + 1, _week.Columns.Count].Style.Font.Bold = true;
+            ws.Cells[headerRow, 1, headerRow + 1, _week.Columns.Count].Style.WrapText = true;
+            ws.Cells[headerRow, 1, headerRow + 1, _week.Columns.Count].Style.HorizontalAlignment = ExcelHorizontalAlignment.Center;
             
         }
         private void WriteExcelRaw(ExcelWorksheet ws, DataTable raw)
