@@ -13,9 +13,9 @@ namespace WebApplication.Pages
             if (!IsPostBack)
             {
                 DateTime d = DateTime.Now;
-                DateTime todate = new DateTime(d.Year, d.Month, 1);
-                fFromDate.Text = todate.ToString(m_Dateformat);
-                fToDate.Text = todate.AddMonths(1).AddDays(-1).ToString(m_Dateformat);
+                DateTime firstDate = new DateTime(d.Year, d.Month, 1);
+                fFromDate.Text = firstDate.ToString(m_Dateformat);
+                fToDate.Text = firstDate.AddMonths(1).AddDays(-1).ToString(m_Dateformat);
 
                 ddlWeek.Value = "1";
                 ddlMonth.Value = d.Month.ToString();
