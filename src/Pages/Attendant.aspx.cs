@@ -586,7 +586,7 @@ namespace WebApplication.Pages
             }
 
             String shiftType = (String)e.GetValue("ShiftType");
-            Object checkIn = (Object)e.GetValue("CheckIn");
+            Object checkIn = e.GetValue("CheckIn");
             if (checkIn != null)
             {
                 try

@@ -35,7 +35,7 @@ namespace WebApplication.Pages
                 odsTerm.DataBind();
                 cbTerm.DataBind();
 
-                var dts = Enumerable.ToList(Enumerable.Cast<TermInfo>(odsTerm.Select()));
+                var dts = odsTerm.Select().Cast<TermInfo>().ToList();
                 if (dts != null && dts.Count > 0)
                 {
                     cbTerm.Value = dts[0].IdSelected;
