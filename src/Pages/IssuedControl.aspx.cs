@@ -157,7 +157,7 @@ namespace WebApplication.Pages
             GridViewDetailRowTemplateContainer rowContainer = rp.NamingContainer as GridViewDetailRowTemplateContainer;
             ASPxGridView gv = rowContainer.Grid;
 
-            object data = gv.GetRowValues(rowContainer.VisibleIndex, ((ASPxGridView)gv).KeyFieldName);
+            object data = gv.GetRowValues(rowContainer.VisibleIndex, gv.KeyFieldName);
             if (data != null)
             {
                 

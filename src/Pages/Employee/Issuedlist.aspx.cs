@@ -43,8 +43,8 @@ namespace WebApplication.Pages.Employee
         {
             if (e.Item.ItemType == ListItemType.Footer)
             {
-                ASPxButton lbObj = (e.Item.FindControl("btnSave") as ASPxButton);
-                if (lbObj != null) ((Control)lbObj).Visible = blockEdit(userInfo.ShopId);
+                ASPxButton btnSave = e.Item.FindControl("btnSave") as ASPxButton;
+                if (btnSave != null) btnSave.Visible = blockEdit(userInfo.ShopId);
             }
         }
 
