@@ -81,7 +81,7 @@ namespace WebApplication.Pages.Employee
                         }
                         break;
                     case 4:
-                        e.CommandColumn.CustomButtons[0].Visibility = 0;
+                        e.CommandColumn.CustomButtons[0].Visibility = TreeListCustomButtonVisibility.Hidden;
                         break;
                     default:
                         break;
