@@ -40,11 +40,11 @@ namespace WebApplication.Pages
             if (!IsPostBack)
             {
                 DataCallback.JSProperties["cpAlert"] = "";
-                DateTime firstDayOfMonth = DateTime.Now;
-                DateTime lastDayOfMonth = new DateTime(firstDayOfMonth.Year, firstDayOfMonth.Month, 1);
+                DateTime now = DateTime.Now;
+                DateTime firstDayOfMonth = new DateTime(now.Year, now.Month, 1);
 
                 fFromDate.Text = DateTime.Now.AddDays(-1).ToString(m_Dateformat);
-                fToDate.Text = lastDayOfMonth.AddMonths(1).AddDays(-1).ToString(m_Dateformat);
+                fToDate.Text = firstDayOfMonth.AddMonths(1).AddDays(-1).ToString(m_Dateformat);
             }
         }
         protected void DataCallback_Callback(object sender, CallbackEventArgsBase e)
