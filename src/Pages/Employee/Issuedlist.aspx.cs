@@ -43,8 +43,8 @@ namespace WebApplication.Pages.Employee
         {
             if (e.Item.ItemType == ListItemType.Footer)
             {
-                ASPxButton lbObj = (e.Item.FindControl("btnSave") as ASPxButton);
-                if (lbObj != null) ((Control)lbObj).Visible = blockEdit(userInfo.ShopId);
+                ASPxButton btnSave = e.Item.FindControl("btnSave") as ASPxButton;
+                if (btnSave != null) btnSave.Visible = blockEdit(userInfo.ShopId);
             }
         }
 
@@ -81,7 +81,7 @@ namespace WebApplication.Pages.Employee
                         }
                         break;
                     case 4:
-                        e.CommandColumn.CustomButtons[0].Visibility = 0;
+                        e.CommandColumn.CustomButtons[0].Visibility = TreeListCustomButtonVisibility.Hidden;
                         break;
                     default:
                         break;
