@@ -29,21 +29,21 @@ namespace WebApplication.Pages
 
         protected void LoadEvent(int? Id)
         {
-            List<Articles> articleByEmp = ArticlesBL.GetArticles(Id, "Events");
-            if (articleByEmp.Count == 0)
+            List<Articles> articles = ArticlesBL.GetArticles(Id, "Events");
+            if (articles.Count == 0)
                 return;
             string str = "";
             str += "<div class='row'>\r\n                                 <div class='col-md-12'>";
-            str += "<h5 class='cate-title'>" + articleByEmp[0].ArticleName + "</h5>";
-            str += " <i style='color: #828282; margin-right: 10px; padding-bottom: 5px; display: block'>Ngày đăng: " + Convert.ToDateTime(articleByEmp[0].DatePost).ToString("dd/MM/yyyy") + "</i>";
+            str += "<h5 class='cate-title'>" + articles[0].ArticleName + "</h5>";
+            str += " <i style='color: #828282; margin-right: 10px; padding-bottom: 5px; display: block'>Ngày đăng: " + Convert.ToDateTime(articles[0].DatePost).ToString("dd/MM/yyyy") + "</i>";
             str += " </div>\r\n                    </div>\r\n                    <div class='row'>\r\n                    <div class='col-md-12'>";
-            str += articleByEmp[0].ArticleContent;
+            str += articles[0].ArticleContent;
             str += " </div>\r\n                    </div>";
             ltrContent.Text = str;
             if (Id == null)
             {
-                articleByEmp.RemoveAt(0);
-                LoadMoreEvents(articleByEmp);
+                articles.RemoveAt(0);
+                LoadMoreEvents(articles);
             }
             else
             {
