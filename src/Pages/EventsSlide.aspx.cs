@@ -60,8 +60,8 @@ namespace WebApplication.Pages
                 dtSort.Columns.Add("Sort", typeof(int));
                 for (int i = 1; i < p.Length; i++)
                 {
-                    int deptid = Convert.ToInt32(p[i]);
-                    dtSort.Rows.Add(deptid, i);
+                    int slideId = Convert.ToInt32(p[i]);
+                    dtSort.Rows.Add(slideId, i);
                 }
                 if (dtSort.Rows.Count > 0)
                 {
