@@ -857,7 +857,7 @@ namespace WebApplication.Pages
 
         private DataTable Broken()
         {
-            string Regionsdu = null, FromDate = null, ToDate = null, OutletID = null;
+            string Region = null, FromDate = null, ToDate = null, OutletID = null;
             DateTime SDate = DateTime.MinValue, EDate = DateTime.MinValue;
             if (!string.IsNullOrEmpty(fFromDate.Text))
             {
@@ -878,14 +878,14 @@ namespace WebApplication.Pages
 
             if (cbRegion.Value != null)
             {
-                Regionsdu = cbRegion.Value.ToString();
+                Region = cbRegion.Value.ToString();
             }
 
             if (cbOutlet.Value != null)
             {
                 OutletID = cbOutlet.Value.ToString();
             }
-            return new ReportBL().Report_Broken(Regionsdu, null, Convert.ToInt32(OutletID), null, null, null, FromDate, ToDate, null, userInfo.UserName);
+            return new ReportBL().Report_Broken(Region, null, Convert.ToInt32(OutletID), null, null, null, FromDate, ToDate, null, userInfo.UserName);
         }
 
         /// <summary>
@@ -893,7 +893,7 @@ namespace WebApplication.Pages
         /// </summary>
         private DataTable GetCompertitordata()
         {
-            string Regionsdu = null, FromDate = null, ToDate = null, OutletID = null;
+            string Region = null, FromDate = null, ToDate = null, OutletID = null;
             DateTime SDate = DateTime.MinValue, EDate = DateTime.MinValue;
             if (!string.IsNullOrEmpty(fFromDate.Text))
             {
@@ -914,18 +914,18 @@ namespace WebApplication.Pages
 
             if (cbRegion.Value != null)
             {
-                Regionsdu = cbRegion.Value.ToString();
+                Region = cbRegion.Value.ToString();
             }
             if (cbOutlet.Value != null)
             {
                 OutletID = cbOutlet.Value.ToString();
             }
-            return new ReportBL().Report_Compertitordata(Regionsdu, null, Convert.ToInt32(OutletID), null, null, null, FromDate, ToDate, userInfo.UserName, "Display");
+            return new ReportBL().Report_Compertitordata(Region, null, Convert.ToInt32(OutletID), null, null, null, FromDate, ToDate, userInfo.UserName, "Display");
         }
 
         private DataTable GetCompertitorProduct(string product)
         {
-            string Regionsdu = null, FromDate = null, ToDate = null, OutletID = null;
+            string Region = null, FromDate = null, ToDate = null, OutletID = null;
             DateTime SDate = DateTime.MinValue, EDate = DateTime.MinValue;
             if (!string.IsNullOrEmpty(fFromDate.Text))
             {
@@ -946,7 +946,7 @@ namespace WebApplication.Pages
 
             if (cbRegion.Value != null)
             {
-                Regionsdu = cbRegion.Value.ToString();
+                Region = cbRegion.Value.ToString();
             }
             if (cbOutlet.Value != null)
             {
@@ -956,7 +956,7 @@ namespace WebApplication.Pages
             {
                 product = cbProduct.Value.ToString();
             }
-            return new ReportBL().Report_CompertitorProduct(Regionsdu, null, Convert.ToInt32(OutletID), null, null, null, FromDate, ToDate, product, userInfo.UserName, "Display");
+            return new ReportBL().Report_CompertitorProduct(Region, null, Convert.ToInt32(OutletID), null, null, null, FromDate, ToDate, product, userInfo.UserName, "Display");
         }
 
 
