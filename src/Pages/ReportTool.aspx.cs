@@ -66,13 +66,13 @@ namespace WebApplication.Pages
         {
             string[] par = e.Parameter.Split(new[] { ';' });
 
-            if (par[0].ToString() == "Export")
+            if (par[0] == "Export")
             {
-                string report = par[1].ToString();
+                string report = par[1];
                 switch (report)
                 {
                     case "LoginReport":
-                        ExportSystemLogin(Convert.ToInt32(par[2].ToString()), Convert.ToInt32(par[3].ToString()));
+                        ExportSystemLogin(Convert.ToInt32(par[2]), Convert.ToInt32(par[3]));
                         break;
                     default:
                         break;
