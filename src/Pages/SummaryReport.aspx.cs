@@ -64,7 +64,6 @@ namespace WebApplication.Pages
         }
         protected void ASPxCallbackPanel_Callback(object sender, CallbackEventArgsBase e)
         {
-            string param = e.Parameter;
             Export();
         }
 
@@ -84,9 +83,9 @@ namespace WebApplication.Pages
             if (e.Parameter != null)
             {
                 String passindata = null;
-                if (e.Parameter.ToString() != "null")
+                if (e.Parameter != "null")
                 {
-                    passindata = e.Parameter.ToString();
+                    passindata = e.Parameter;
                 }
                 odsEmployee.SelectParameters["pos"].DefaultValue = "PC";
                 odsEmployee.SelectParameters["AccountId"].DefaultValue = userInfo.AccountId.ToString();
@@ -608,7 +607,7 @@ namespace WebApplication.Pages
                 ws.Cells[row, 15].Style.Numberformat.Format = m_Numberformat;
                 ws.Cells[row, 16].Value = item.ListedPrice;
                 ws.Cells[row, 16].Style.Numberformat.Format = m_Numberformat;
-                ws.Cells[row, 17].Value = (decimal?)item.Quantity * item.Price;
+                ws.Cells[row, 17].Value = item.Quantity * item.Price;
                 ws.Cells[row, 17].Style.Numberformat.Format = m_Numberformat;
                 row++;
             }
@@ -640,7 +639,7 @@ namespace WebApplication.Pages
         {
             var listRangeMerge = sheetData.Cells[rawIdex, statCol].Address + ":" + sheetData.Cells[rawIdex, endCol].Address;
 
-            var ss = sheetData.Cells[listRangeMerge].Select(cell => ToString(cell.Value)).ToList().Select(x => x).GroupBy(g => g.ToString()).ToDictionary(g => g.Key, g => g.Count());
+            var ss = sheetData.Cells[listRangeMerge].Select(cell => ToString(cell.Value)).ToList().GroupBy(g => g).ToDictionary(g => g.Key, g => g.Count());
 
             int columnStart = statCol;//Bat dau
             foreach (var item in ss)
@@ -664,7 +663,6 @@ namespace WebApplication.Pages
         {
             int rowIndex = 15;  // tu dong thu 2 phan ew ngan cach boi ti log
             int columIndex = 7;
-            int countColumn = dt.Columns.Count;
             int year = fFromDate.Date.Year;
             int month = fFromDate.Date.Month;
             if (dt.Rows.Count == 0) return;
@@ -1087,7 +1085,6 @@ namespace WebApplication.Pages
 
         protected void cbLearder_Callback(object sender, CallbackEventArgsBase e)
         {
-            string passindata = e.Parameter;
             odsLeader.SelectParameters["pos"].DefaultValue = "Sup";
             odsLeader.SelectParameters["AccountId"].DefaultValue = userInfo.AccountId.ToString();
             odsLeader.SelectParameters["parentId"].DefaultValue = userInfo.EmployeeId.ToString();
