@@ -324,20 +324,20 @@ namespace WebApplication.Pages
 
                         if (!string.IsNullOrEmpty(QuestionName) && !string.IsNullOrEmpty(ansA) && !string.IsNullOrEmpty(ansB) && !string.IsNullOrEmpty(ansTrue))
                         {
-                            DataRow _ravi = xDT.NewRow();
-                            _ravi["QuestionId"] = 0;
-                            _ravi["CourseId"] = Convert.ToInt32(Request.QueryString["id"]);
-                            _ravi["QuestionName"] = QuestionName;
-                            _ravi["KindOfType"] = "radio";
-                            _ravi["ansA"] = ansA;
-                            _ravi["ansB"] = ansB;
-                            _ravi["ansC"] = ansC;
-                            _ravi["ansD"] = ansD;
-                            _ravi["ansE"] = ansE;
-                            _ravi["ansF"] = ansF;
-                            _ravi["ansTrue"] = ansTrue;
-                            _ravi["numHeight"] = 0;
-                            xDT.Rows.Add(_ravi);
+                            DataRow dr = xDT.NewRow();
+                            dr["QuestionId"] = 0;
+                            dr["CourseId"] = Convert.ToInt32(Request.QueryString["id"]);
+                            dr["QuestionName"] = QuestionName;
+                            dr["KindOfType"] = "radio";
+                            dr["ansA"] = ansA;
+                            dr["ansB"] = ansB;
+                            dr["ansC"] = ansC;
+                            dr["ansD"] = ansD;
+                            dr["ansE"] = ansE;
+                            dr["ansF"] = ansF;
+                            dr["ansTrue"] = ansTrue;
+                            dr["numHeight"] = 0;
+                            xDT.Rows.Add(dr);
                         }
                     }
 

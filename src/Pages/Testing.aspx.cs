@@ -55,10 +55,10 @@ namespace WebApplication.Pages
                 }
                 else if (tmp[0] == "save")
                 {
-                    int? id = null;
+                    int? accountId = null;
 
                     string nameedit = null;
-                    string rationvalue = null;
+                    string accountName = null;
 
                     if (string.IsNullOrEmpty(txtnameedit.Text))
                     {
@@ -66,14 +66,14 @@ namespace WebApplication.Pages
                         return;
                     }
                     nameedit = txtnameedit.Text;
-                    id = userInfo.AccountId;
-                    rationvalue = userInfo.AccountName;
+                    accountId = userInfo.AccountId;
+                    accountName = userInfo.AccountName;
                     var item = new LogicTier.Models.Lessons
                     {
                         Id = Convert.ToInt32(tmp[1]),
                         CourseType = "Manner",
-                        AccountId = id,
-                        AccountName = rationvalue,
+                        AccountId = accountId,
+                        AccountName = accountName,
                         CourseName = nameedit
                     };
                     if (item != null)
