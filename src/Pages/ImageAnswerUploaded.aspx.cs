@@ -25,16 +25,16 @@ namespace WebApplication.Pages
 
             byte[] data = (byte[])Session["ImageUploaded"];
             if (img.Width > width)
-                data = Utils.CreateThumbnail(data.ToArray(), "", width);
+                data = Utils.CreateThumbnail(data, "", width);
             else
-                data = Utils.CreateThumbnail(data.ToArray(), "", img.Width);
+                data = Utils.CreateThumbnail(data, "", img.Width);
 
 
-            img = Utils.byteArrayToImage(data.ToArray());
+            img = Utils.byteArrayToImage(data);
             img.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
             string path = Path.Combine(MapPath("~/UploadFiles/Answer/"), "Images");
 
-            Utils.WriteImage(data.ToArray(), path, Path.GetFileName(fileName));
+            Utils.WriteImage(data, path, Path.GetFileName(fileName));
 
         }
     }

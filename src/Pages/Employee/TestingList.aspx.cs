@@ -42,14 +42,14 @@ namespace WebApplication.Pages.Employee
                         test += "<a style='color:#fff'>Đúng: " + Convert.ToInt32(data[i].NoCorrect).ToString() + " câu</a>";
 
                     }
-                    else if (data[i].NoCorrect == null || Convert.ToDateTime(DateTime.Now) >= Convert.ToDateTime(data[i].FromDate))
+                    else if (data[i].NoCorrect == null || DateTime.Now >= Convert.ToDateTime(data[i].FromDate))
                     {
-                        if (Convert.ToDateTime(DateTime.Now) >= Convert.ToDateTime(data[i].FromDate) && Convert.ToDateTime(DateTime.Now) <= Convert.ToDateTime(data[i].ToDate))
+                        if (DateTime.Now >= Convert.ToDateTime(data[i].FromDate) && DateTime.Now <= Convert.ToDateTime(data[i].ToDate))
                         {
                             test += "<div style='position: absolute;bottom: -16px;width: 40%;left: 30%;background:#4eb3e4;height: 32px;border-radius: 16px;line-height: 32px;'>";
                             test += "<a href='/pg/online-testing/" + data[i].ExamId.ToString() + "/" + data[i].CourseId.ToString() + ".html' style='color:#fff'>Bắt đầu thi</a>";
                         }
-                        else if (Convert.ToDateTime(DateTime.Now) >= Convert.ToDateTime(data[i].ToDate))
+                        else if (DateTime.Now >= Convert.ToDateTime(data[i].ToDate))
                         {
                             test += "<div style='position: absolute;bottom: -16px;width: 40%;left: 30%;background:#ffcc37;height: 32px;border-radius: 16px;line-height: 32px;'>";
                             test += "<a style='color:#fff'>Hết hạn</a>";
