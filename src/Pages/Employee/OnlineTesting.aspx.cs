@@ -79,7 +79,7 @@ namespace WebApplication.Pages.Employee
                     new answer() { ansName = Convert.ToString(item["ansD"]), isAns = Convert.ToString(item["ansKey"]) == "D" ? "true": "false",ansKey="D", order= newRandom.Next(1000000, 9999999) % 9, LogId= Convert.ToInt32(item["LogId"]) },
                      new answer() { ansName = Convert.ToString(item["ansE"]), isAns = Convert.ToString(item["ansKey"]) == "E" ? "true": "false",ansKey="E", order= newRandom.Next(1000000, 9999999) % 9, LogId= Convert.ToInt32(item["LogId"]) },
                     new answer() { ansName = Convert.ToString(item["ansF"]), isAns = Convert.ToString(item["ansKey"]) == "F" ? "true": "false",ansKey="F", order= newRandom.Next(1000000, 9999999) % 9, LogId= Convert.ToInt32(item["LogId"]) }
-                    }.AsEnumerable().Select(answerList => answerList);
+                    };
 
                     items.Add(new questions()
                     {
@@ -87,7 +87,7 @@ namespace WebApplication.Pages.Employee
                         QuestionName = Convert.ToString(item["QuestionName"]),
                         AnsTL = Convert.ToString(item["AnsKey"]),
                         numHeight = Convert.ToInt32(item["numHeight"]),
-                        answers = temp.ToList()
+                        answers = temp
 
                     });
 
@@ -114,13 +114,10 @@ namespace WebApplication.Pages.Employee
         public List<_answer> LoadTraLoi(string _questionId)
         {
             List<_answer> _result = new List<_answer>();
-            List<_answer> _answer = new List<_answer>();
 
 
             if (Session["questionList"] != null)
             {
-                var newRandom = new Random(DateTime.Now.Millisecond);
-
                 List<questions> item = (List<questions>)Session["questionList"];
 
                 List<questions> _temp = new List<questions>();
