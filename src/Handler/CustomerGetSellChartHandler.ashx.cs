@@ -17,7 +17,7 @@ namespace WebApplication.Handler
             context.Response.ContentType = "text/plain";
             string userName = (context.Session["UserInfo"] as LogicTier.Models.Employee)?.UserName;
 
-            var data = JsonConvert.SerializeObject(new SaleOutBL().customer_getSelloutChart(userName,new DateTime(DateTime.Now.Year,DateTime.Now.Month,1) as DateTime?,DateTime.Now as DateTime?));
+            var data = JsonConvert.SerializeObject(new SaleOutBL().customer_getSelloutChart(userName,new DateTime(DateTime.Now.Year,DateTime.Now.Month,1),DateTime.Now));
             context.Response.Write(data);
         }
         public bool IsReusable
