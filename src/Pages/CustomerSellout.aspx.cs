@@ -63,7 +63,7 @@ namespace WebApplication.Pages
                 DataSet DsTable = new SaleOutBL().customer_getSellout_Summary_Chart(hdfKey.Get("userName").ToString(),
                   Year, Month, null, null, null, Region, Product, null);
                 string day = ""; string Last_Year_Amt = ""; string Last_Year_Qty = ""; string Result_Amt = ""; string Result_Qty = ""; string Target_Amt = ""; string Target_Qty = "";
-                string @QtyAT = ""; string @AmtAT = ""; string @QtyALY = ""; string @AmtALY = "";
+                string QtyAT = ""; string AmtAT = ""; string QtyALY = ""; string AmtALY = "";
                 if (DsTable != null && DsTable.Tables.Count > 0)
                 {
                     int _Result_Qty = 0; int _Result_Amt = 0; int _Last_Qty = 0; int _Last_Amt = 0; int _AmtAT = 0; int _QtyAT = 0;
