@@ -20,8 +20,8 @@ namespace WebApplication.Pages
         {
             if (!IsPostBack)
             {
-                string _Last_update = QueryUserName();
-                hdfKey.Set("userName", _Last_update);
+                string userName = QueryUserName();
+                hdfKey.Set("userName", userName);
 
                 hdfKey.Set("gfk", "");
                 odsTerm.DataBind();
@@ -62,9 +62,9 @@ namespace WebApplication.Pages
         {
             try
             {
-                SaleOutBL saleInMonthlyBL = new SaleOutBL();
+                SaleOutBL saleOutBL = new SaleOutBL();
 
-                DataSet ds = saleInMonthlyBL.customer_getSellout_Summary_Chart(QueryUserName(), txtDate.Date.Year, txtDate.Date.Month, new DateTime(txtDate.Date.Year, txtDate.Date.Month, 1), txtDate.Date, cbArea.SelectedIndex > -1 ? cbArea.Value.ToString() : null, Region != "" ? Region : null, Product, null);
+                DataSet ds = saleOutBL.customer_getSellout_Summary_Chart(QueryUserName(), txtDate.Date.Year, txtDate.Date.Month, new DateTime(txtDate.Date.Year, txtDate.Date.Month, 1), txtDate.Date, cbArea.SelectedIndex > -1 ? cbArea.Value.ToString() : null, Region != "" ? Region : null, Product, null);
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     string _day = "";
@@ -81,7 +81,7 @@ namespace WebApplication.Pages
 
                     int _resultQtymtd = 0;
 
-                    int _resultQTY = 0;
+                    int _resultAmtMtd = 0;
                     int _LastYearAmt = 0;
                     int _LastYearQty = 0;
 
@@ -112,13 +112,13 @@ namespace WebApplication.Pages
 
                         if (ResultsAmt.Count() > 0 && !string.IsNullOrEmpty(Convert.ToString(ResultsAmt[0][k])))
                         {
-                            _resultQTY = Convert.ToInt32(ResultsAmt[0][k]);
+                            _resultAmtMtd = Convert.ToInt32(ResultsAmt[0][k]);
                             _result_amt += (ResultsAmt[0][k]?.ToString()) + ",";
                         }
                         else
                         {
                             if (Convert.ToInt32(dt.Columns[k].ColumnName) <= txtDate.Date.Day)
-                                _result_amt += _resultQTY.ToString() + ",";
+                                _result_amt += _resultAmtMtd.ToString() + ",";
                         }
 
                         if (LastYearAmt.Count() > 0 && !string.IsNullOrEmpty(Convert.ToString(LastYearAmt[0][k])))
@@ -165,7 +165,7 @@ namespace WebApplication.Pages
                         }
                         try
                         {
-                            _AtAmt += Convert.ToString(Math.Round(Convert.ToDecimal(_resultQTY) / Convert.ToDecimal(_GroupQTYMTD) * 100, 2)).Replace(",", ".") + ",";
+                            _AtAmt += Convert.ToString(Math.Round(Convert.ToDecimal(_resultAmtMtd) / Convert.ToDecimal(_GroupQTYMTD) * 100, 2)).Replace(",", ".") + ",";
 
                         }
                         catch
@@ -184,7 +184,7 @@ namespace WebApplication.Pages
                 }
 
                 //Range Chart
-                string _LYear = "";
+                string _range = "";
                 DataTable dt1 = new SaleOutBL().customer_getSellout_ByShop_Chart_Range(QueryUserName(), Convert.ToInt32(txtDate.Date.Year), Convert.ToInt32(txtDate.Date.Month), null, null, null, Region, Product, null, null);
                 if (dt1 != null && dt1.Rows.Count > 0)
                 {
@@ -202,17 +202,17 @@ namespace WebApplication.Pages
                     string ALY_amt = "";
                     for (int k = 4; k < dt1.Columns.Count; k++)
                     {
-                        _LYear = _LYear + dt1.Columns[k].ColumnName + ",";
+                        _range = _range + dt1.Columns[k].ColumnName + ",";
                     }
 
-                    DataRow[] column1 = dt1.Select("DataGroup='Qty' and columnPivot='Target_Qty'");
-                    if (column1.Count() > 0)
+                    DataRow[] dTargetQty = dt1.Select("DataGroup='Qty' and columnPivot='Target_Qty'");
+                    if (dTargetQty.Count() > 0)
                     {
                         for (int k = 4; k < dt1.Columns.Count; k++)
                         {
                             try
                             {
-                                _target_qty += Util.ToString(column1[0][k]) == "" ? "0," : Util.ToString(column1[0][k]) + ",";
+                                _target_qty += Util.ToString(dTargetQty[0][k]) == "" ? "0," : Util.ToString(dTargetQty[0][k]) + ",";
                             }
                             catch
                             {
@@ -221,14 +221,14 @@ namespace WebApplication.Pages
                         }
                     }
 
-                    DataRow[] column2 = dt1.Select("DataGroup='Qty' and columnPivot='Result_Qty'");
-                    if (column2.Count() > 0)
+                    DataRow[] dResultQty = dt1.Select("DataGroup='Qty' and columnPivot='Result_Qty'");
+                    if (dResultQty.Count() > 0)
                     {
                         for (int k = 4; k < dt1.Columns.Count; k++)
                         {
                             try
                             {
-                                _result_qty += Util.ToString(column2[0][k]) == "" ? "0," : Util.ToString(column2[0][k]) + ",";
+                                _result_qty += Util.ToString(dResultQty[0][k]) == "" ? "0," : Util.ToString(dResultQty[0][k]) + ",";
                             }
                             catch
                             {
@@ -236,14 +236,14 @@ namespace WebApplication.Pages
                             }
                         }
                     }
-                    DataRow[] column3 = dt1.Select("DataGroup='Qty' and columnPivot='Last_Qty'");
-                    if (column3.Count() > 0)
+                    DataRow[] dLastQty = dt1.Select("DataGroup='Qty' and columnPivot='Last_Qty'");
+                    if (dLastQty.Count() > 0)
                     {
                         for (int k = 4; k < dt1.Columns.Count; k++)
                         {
                             try
                             {
-                                _Last_qty += Util.ToString(column3[0][k]) == "" ? "0," : Util.ToString(column3[0][k]) + ",";
+                                _Last_qty += Util.ToString(dLastQty[0][k]) == "" ? "0," : Util.ToString(dLastQty[0][k]) + ",";
                             }
                             catch
                             {
@@ -260,14 +260,14 @@ namespace WebApplication.Pages
                     }
 
 
-                    DataRow[] column4 = dt1.Select("DataGroup='Amt' and columnPivot='Target_Amt'");
-                    if (column4.Count() > 0)
+                    DataRow[] dTargetAmt = dt1.Select("DataGroup='Amt' and columnPivot='Target_Amt'");
+                    if (dTargetAmt.Count() > 0)
                     {
                         for (int k = 4; k < dt1.Columns.Count; k++)
                         {
                             try
                             {
-                                _target_amt += Util.ToString(column4[0][k]) == "" ? "0," : Util.ToString(column4[0][k]) + ",";
+                                _target_amt += Util.ToString(dTargetAmt[0][k]) == "" ? "0," : Util.ToString(dTargetAmt[0][k]) + ",";
                             }
                             catch
                             {
@@ -276,14 +276,14 @@ namespace WebApplication.Pages
                         }
                     }
 
-                    DataRow[] column5 = dt1.Select("DataGroup='Amt' and columnPivot='Result_Amt'");
-                    if (column5.Count() > 0)
+                    DataRow[] dResultAmt = dt1.Select("DataGroup='Amt' and columnPivot='Result_Amt'");
+                    if (dResultAmt.Count() > 0)
                     {
                         for (int k = 4; k < dt1.Columns.Count; k++)
                         {
                             try
                             {
-                                _result_amt += Util.ToString(column5[0][k]) == "" ? "0," : Util.ToString(column5[0][k]) + ",";
+                                _result_amt += Util.ToString(dResultAmt[0][k]) == "" ? "0," : Util.ToString(dResultAmt[0][k]) + ",";
                             }
                             catch
                             {
@@ -291,14 +291,14 @@ namespace WebApplication.Pages
                             }
                         }
                     }
-                    DataRow[] column6 = dt1.Select("DataGroup='Amt' and columnPivot='Last_Amt'");
-                    if (column6.Count() > 0)
+                    DataRow[] dLastAmt = dt1.Select("DataGroup='Amt' and columnPivot='Last_Amt'");
+                    if (dLastAmt.Count() > 0)
                     {
                         for (int k = 4; k < dt1.Columns.Count; k++)
                         {
                             try
                             {
-                                _Last_amt += Util.ToString(column6[0][k]) == "" ? "0," : Util.ToString(column6[0][k]) + ",";
+                                _Last_amt += Util.ToString(dLastAmt[0][k]) == "" ? "0," : Util.ToString(dLastAmt[0][k]) + ",";
                             }
                             catch
                             {
@@ -314,7 +314,7 @@ namespace WebApplication.Pages
                         }
                     }
 
-                    this.RLbRange.Text = _LYear.TrimEnd(',');
+                    this.RLbRange.Text = _range.TrimEnd(',');
                     this.RTarget_Qty.Text = _target_qty.TrimEnd(',');
                     this.RResult_Qty.Text = _result_qty.TrimEnd(',');
                     this.RLast_Qty.Text = _Last_qty.TrimEnd(',');
