@@ -185,7 +185,7 @@ namespace WebApplication.Pages
 
                 //Range Chart
                 string _range = "";
-                DataTable dt1 = new SaleOutBL().customer_getSellout_ByShop_Chart_Range(QueryUserName(), Convert.ToInt32(txtDate.Date.Year), Convert.ToInt32(txtDate.Date.Month), null, null, null, Region, Product, null, null);
+                DataTable dt1 = new SaleOutBL().customer_getSellout_ByShop_Chart_Range(QueryUserName(), txtDate.Date.Year, txtDate.Date.Month, null, null, null, Region, Product, null, null);
                 if (dt1 != null && dt1.Rows.Count > 0)
                 {
                     string _target_qty = "";
